@@ -1,0 +1,28 @@
+namespace AutomatedTestMiddleware.Messages
+{
+    using PLC_Attributes;
+    using PLC_Host_Message_Library;
+
+    [Message("PHY_TEST", "Host", "PHY_TEST")]
+    [MiddleWare(MessageType.Response, 12299, MiddlewareDevices.PRIME_LLC_CP_601_DEVICE)]
+    public class Set_PHY_RX_Test_Parameters_Status : Status_Reply
+    {
+        string statusDetails;
+
+        [MessageData()]
+        public string StatusDetails
+        {
+            get { return statusDetails; }
+            set { statusDetails = value; }
+        }
+
+        /// <summary>
+        /// The constructor sets Id to 12297, while the MiddleWare attribute on the class carries
+        /// 12299, so the two numbers differ here.
+        /// </summary>
+        public Set_PHY_RX_Test_Parameters_Status()
+        {
+            Id = 12297;
+        }
+    }
+}

@@ -1,0 +1,330 @@
+using System;
+using System.IO;
+using System.Text;
+using PLC_Attributes;
+using ApplicationSuiteLibrary;
+using PLC_Message_Library;
+
+namespace PLC_Host_Message_Library
+{
+    /// <summary>
+    /// Set message that carries the G3 transmit test settings to the modem; the body after the base
+    /// header is a 16-byte record of flags, four 16-bit fields, two pattern bytes and a 32-bit tone
+    /// map.
+    /// </summary>
+    [MessageAttribute("PLC", "Host", new string[] { "G3", "P1901.2" })]
+    [MiddleWareAttribute(
+        MessageType.Set,
+        4126,
+        (MiddlewareDevices[]) new MiddlewareDevices[] { 
+            MiddlewareDevices.EVLKSerialDevice, 
+            MiddlewareDevices.SerialDevice, 
+            MiddlewareDevices.PLC_MAC_SerialDevice,
+            MiddlewareDevices.EVLKTestManager
+        }
+)]
+    public class Set_G3_PHY_TX_Test_Parameters : Set_Information
+    {
+        #region Fields
+
+        // Field order here does not set the wire order; ReadMessage and MakeMessage define it, and
+        // both put StaticPattern before DataPattern.
+        private TestMode testMode;
+        private bool doSweepMCS;
+        private bool doSweepPPDU;
+        private bool doContinuous;
+        private bool zeroCrossingEnabled;
+        private ushort zeroCrossingDelay;
+        private ushort ppduLength;
+        private ushort ppduCount;
+        private ushort interPPDUtime;
+        private byte dataPattern;
+        private byte staticPattern;
+        private uint toneMap;
+
+        #endregion Fields
+
+        #region Properties
+
+        [MessageData()]
+        public TestMode TestMode
+        {
+            get { return testMode; }
+            set { testMode = value; }
+        }
+
+        [MessageData()]
+        public bool Sweep_MCS
+        {
+            get { return doSweepMCS; }
+            set { doSweepMCS = value; }
+        }
+
+        [MessageData()]
+        public bool Sweep_PPDU
+        {
+            get { return doSweepPPDU; }
+            set { doSweepPPDU = value; }
+        }
+
+        [MessageData()]
+        public bool Continuous
+        {
+            get { return doContinuous; }
+            set { doContinuous = value; }
+        }
+
+        [MessageData()]
+        public bool ZeroCrossingEnabled
+        {
+            get { return zeroCrossingEnabled; }
+            set { zeroCrossingEnabled = value; }
+        }
+
+        [MessageData]
+        public ushort ZeroCrossingDelay
+        {
+            get { return zeroCrossingDelay; }
+            set { zeroCrossingDelay = value; }
+        }
+
+        [MessageData()]
+        public ushort PPDU_Length
+        {
+            get { return ppduLength; }
+            set { ppduLength = value; }
+        }
+
+        [MessageData()]
+        public ushort Number_PPDU
+        {
+            get { return ppduCount; }
+            set { ppduCount = value; }
+        }
+
+        [MessageData()]
+        public ushort Inter_PPDU_Time
+        {
+            get { return interPPDUtime; }
+            set { interPPDUtime = value; }
+        }
+
+        [MessageData()]
+        public byte DataPattern
+        {
+            get { return dataPattern; }
+            set { dataPattern = value; }
+        }
+
+        [MessageData()]
+        public byte StaticPattern
+        {
+            get { return staticPattern; }
+            set { staticPattern = value; }
+        }
+
+        [MessageData()]
+        public uint ToneMap
+        {
+            get { return toneMap; }
+            set { toneMap = value; }
+        }
+
+        #endregion Properties
+
+        #region Constructors
+
+        public Set_G3_PHY_TX_Test_Parameters()
+        {
+
+            // InformationLength 16 matches the payload below: 2 flag bytes + 4 x 2 bytes + 2
+            // pattern bytes + 4 tone map bytes = 16.
+            MessageBodyLength = 24;
+            InformationLength = 16;
+
+            this.Type = Set_Info_TLV_Id.G3_PHY_TX_Test;
+
+        }
+
+        public Set_G3_PHY_TX_Test_Parameters(byte[] serialData, int offset)
+            : this()
+        {
+            this.ReadMessage(serialData, offset);
+        }
+
+        #endregion Constructors
+
+        #region public methods
+
+        public override int ReadMessage(byte[] serialData, int offset)
+        {
+            try
+            {
+                offset = base.ReadMessage(serialData, offset);
+
+                // Flag word: bit 0 test mode, bit 1 MCS sweep, bit 2 PPDU length sweep, bit 3
+                // continuous, bit 4 zero crossing. Other bits are dropped on read and never
+                // written back.
+                ushort tsData = BitConverter.ToUInt16(serialData, offset);
+                offset += 2;
+
+                // Any value with bit 0 clear reads as Default, so only PHY_TX and Default survive
+                // a round trip.
+                this.TestMode = TestMode.Default;
+
+                if ((tsData & 0x0001) == 0x0001)
+                {
+                    this.TestMode = TestMode.PHY_TX;
+                }
+
+                this.Sweep_MCS = ((tsData & 0x0002) == 0x0002);
+                this.Sweep_PPDU = ((tsData & 0x0004) == 0x0004);
+                this.Continuous = ((tsData & 0x0008) == 0x0008);
+                this.ZeroCrossingEnabled = ((tsData & 0x0010) == 0x0010);
+
+                this.ZeroCrossingDelay = BitConverter.ToUInt16(serialData, offset);
+                offset += 2;
+
+                this.PPDU_Length = BitConverter.ToUInt16(serialData, offset);
+                offset += 2;
+
+                this.Number_PPDU = BitConverter.ToUInt16(serialData, offset);
+                offset += 2;
+
+                this.Inter_PPDU_Time = BitConverter.ToUInt16(serialData, offset);
+                offset += 2;
+
+                // StaticPattern comes before DataPattern on the wire; swapping these two reads
+                // will swap the values with no error.
+                this.StaticPattern = serialData[offset++];
+
+                this.DataPattern = serialData[offset++];
+
+                // BitConverter uses machine byte order, so this layout assumes a little-endian
+                // host for the modem's little-endian fields.
+                this.ToneMap = BitConverter.ToUInt32(serialData, offset);
+                offset += 4;
+            }
+            catch (InvalidMessageException ex)
+            {
+                // Rethrowing here keeps base-class format errors from being wrapped a second time
+                // by the general handler below.
+                throw ex;
+            }
+            catch (Exception ex)
+            {
+                // Any short buffer surfaces as an ArgumentException from BitConverter or an
+                // IndexOutOfRangeException, which are wrapped here with the message id and
+                // expected length.
+                throw new InvalidMessageException("ReadMessage: Invalid Message format: Id= " + Print.Enum(Id)
+                    + " - Len= " + MessageBodyLength.ToString(), ex);
+            }
+
+            return offset;
+        }
+
+        public override string ToString()
+        {
+            StringBuilder builder = new StringBuilder();
+            builder.Append(base.ToString());
+
+            builder.AppendFormat("\r     Test Mode:\t\t{0}\r", Print.Enum(TestMode));
+            builder.AppendFormat("     Sweep MCS:\t\t{0}\r", Sweep_MCS);
+            builder.AppendFormat("     Sweep PPDU Length:\t{0}\r", Sweep_PPDU);
+            builder.AppendFormat("     Continuous:\t\t{0}\r", Continuous);
+            builder.AppendFormat("     Zero Crossing Enabled:\t{0}\r", ZeroCrossingEnabled);
+            builder.AppendFormat("     Zero Crossing Delay\t{0}\r", ZeroCrossingDelay);
+            builder.AppendFormat("     PPDU Length:\t\t{0}\r", PPDU_Length);
+            builder.AppendFormat("     Number of PPDU:\t{0}\r", Number_PPDU);
+            builder.AppendFormat("     Inter PPDU Time:\t{0}\r", Inter_PPDU_Time);
+
+            // Unnamed pattern codes print as hex. With X4 a byte shows four digits, so 9 prints as
+            // 0x0009.
+            string dataPatternText = String.Format("0x{0:X4}", DataPattern);
+
+            if (this.DataPattern == 0x02)
+            {
+                dataPatternText = "Ramp";
+            }
+            else if (this.DataPattern == 0x03)
+            {
+                dataPatternText = "IOT TC1";
+            }
+            else if (this.DataPattern == 0x04)
+            {
+                dataPatternText = "IOT TC2";
+            }
+            else if (this.DataPattern == 0x05)
+            {
+                dataPatternText = "IOT TC3";
+            }
+            else if (this.DataPattern == 0x06)
+            {
+                dataPatternText = "IOT TC4";
+            }
+            else if (this.DataPattern == 0x07)
+            {
+                dataPatternText = "IOT TC5";
+            }
+
+            builder.AppendFormat("     Data Pattern:\t\t{0}\r", dataPatternText);
+            builder.AppendFormat("     Static Pattern:\t\t0x{0:X2}\r", StaticPattern);
+            builder.AppendFormat("     Tone Map:\t\t0x{0:X8}\r", ToneMap);
+
+            return builder.ToString();
+        }
+
+        public override int MakeMessage(MemoryStream headerMemoryStream, MemoryStream messageMemoryStream)
+        {
+
+            // The start length is taken before the base header is written, so the returned size
+            // includes the header bytes as well as the 16-byte payload.
+            int startLength = (int)messageMemoryStream.Length;
+
+            base.MakeMessage(headerMemoryStream, messageMemoryStream);
+            ushort tempShort = 0;
+
+            // Only PHY_TX sets bit 0; every other TestMode value is sent as zero.
+            if (TestMode == TestMode.PHY_TX)
+            {
+                tempShort |= 0x0001;
+            }
+
+            if (Sweep_MCS)
+            {
+                tempShort |= 0x0002;
+            }
+
+            if (Sweep_PPDU)
+            {
+                tempShort |= 0x0004;
+            }
+
+            if (Continuous)
+            {
+                tempShort |= 0x0008;
+            }
+
+            if (ZeroCrossingEnabled)
+            {
+                tempShort |= 0x0010;
+            }
+
+            // The write order must mirror ReadMessage exactly, because the receiver parses these
+            // fields by position.
+            messageMemoryStream.Write(BitConverter.GetBytes(tempShort), 0, 2);
+            messageMemoryStream.Write(BitConverter.GetBytes(ZeroCrossingDelay), 0, 2);
+            messageMemoryStream.Write(BitConverter.GetBytes(PPDU_Length), 0, 2);
+            messageMemoryStream.Write(BitConverter.GetBytes(Number_PPDU), 0, 2);
+            messageMemoryStream.Write(BitConverter.GetBytes(Inter_PPDU_Time), 0, 2);
+            messageMemoryStream.WriteByte(StaticPattern);
+            messageMemoryStream.WriteByte(DataPattern);
+            messageMemoryStream.Write(BitConverter.GetBytes(ToneMap), 0, 4);
+
+            int messageSize = (int)messageMemoryStream.Length - startLength;
+            return messageSize;
+        }
+
+        #endregion public methods
+    }
+}

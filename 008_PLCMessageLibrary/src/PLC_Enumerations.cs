@@ -1,0 +1,258 @@
+namespace PLC_Message_Library
+{
+    // This enum defines the lengths expected for different diagnostic messages
+    public enum DiagMessageLengths
+      {
+      /// <summary>
+      /// Zero marks a message with no fixed length, shared by DataTransfer, FirmwareFlash and
+      /// EventLoggerOutput, so zero cannot be used as a "known length" test.
+      /// </summary>
+      DataTransfer = 0,
+      SystemInformation = 42,
+      GetPhyPib = 2,
+      GetMacPib = 3,
+      LinkQualityControl = 6,
+      /// <summary>
+      /// LinkQualityReport has one message ID (129) but four lengths, 112, 124, 136 and 116, so the
+      /// length alone selects the report variant.
+      /// </summary>
+      LinkQualityReport_00 = 112,
+      LinkQualityReport_01 = 124,
+      LinkQualityReport_02 = 136,
+      LinkQualityReport_03 = 116,
+      ChannelSynchronizationStatus = 20,
+      SetupEstimationPeriod = 11,
+      PHYParameters = 26,
+      Set_TX_PHY_Parameters = 6,
+      Set_RX_PHY_Parameters = 4,
+      Set_PHY_TX_Test_Mode = 16,
+      Set_PHY_RX_Test_Mode = 6,
+      /// <summary>
+      /// MAC_Command and SetHardwareRevision carry their message ID values (147, 149) as lengths;
+      /// check these before relying on them as byte counts.
+      /// </summary>
+      MAC_Command = 147,
+      FirmwareFlash = 0, // Not specified
+      FirmwareFlashUpload = 4,
+      FirmwareFlashReply = 8,
+      SetHardwareRevision = 149,
+      ReadBlob = 8,
+      WriteBlob = 8,
+      DiagnosticStatus = 2,
+      EventLoggerOutput = 0,
+      EventLoggerControl = 1,
+      Set_PHY_SuspendMode = 2,
+      /// <summary>
+      /// InvalidMessage is 255 here and 0xFF in DiagMessageId, so both enums share the same
+      /// sentinel value.
+      /// </summary>
+      InvalidMessage = 255,
+      }
+    
+    // A list of the diagnostic message IDs for the PLC library
+    public enum DiagMessageId
+       {
+       /// <summary>
+       /// Members mirror DiagMessageLengths by name, so a name lookup between the two enums only
+       /// works if new entries are added to both with identical spelling.
+       /// </summary>
+       DataTransfer = 0,
+       SystemInformation = 1,
+       GetPhyPib = 2,
+       GetMacPib = 3,
+       LinkQualityControl = 128,
+       LinkQualityReport = 129,
+       ChannelSynchronizationStatus = 130,
+       SetupEstimationPeriod = 133,
+       PHYParameters = 138,
+       Set_TX_PHY_Parameters = 139,
+       Set_RX_PHY_Parameters = 140,
+       Set_PHY_TX_Test_Mode = 141,
+       Set_PHY_RX_Test_Mode = 142,
+       MAC_Command = 147,
+       /// <summary>
+       /// FirmwareFlash (148) and FirmwareUpload (153) are separate IDs, while the length table
+       /// uses FirmwareFlashUpload and FirmwareFlashReply, so these names do not pair up.
+       /// </summary>
+       FirmwareFlash = 148, // Firmare Upgrade Start Message from DiagSvc
+       SetHardwareRevision = 149,
+       ReadBlob = 150,
+       WriteBlob = 151,
+       Set_PHY_SuspendMode = 152,
+       FirmwareUpload = 153, // Firmware Upgrade Download Message from DiagSvc
+       /// <summary>
+       /// IDs from 0xA4 upward have no entry in DiagMessageLengths.
+       /// </summary>
+       EventLoggerOutput = 0xA4,
+       EventLoggerControl = 0xA8,
+       ChannelAnalyzerDataUpload = 0xB0,
+       ChannelAnalyzerStartWaveForm = 0xB1,
+       ChannelAnalyzerStopWaveForm = 0xB2,
+       Sniffer_G3_DataIndication = 0xC0,
+       Sniffer_PRIME_DataIndication = 0xC1,
+       InvalidMessage = 0xFF
+       }
+    
+    // G3 PHY Modulation Modes
+    public enum G3_ModulationType { ROBO, BPSK, QPSK, _8PSK };
+
+    // IP version flag
+    public enum IPFlag { IPv4 = 0, IPv6 = 1 };
+
+    // The PRIME Modulation Types 
+    public enum ModulationType { DBPSK, 
+       /// <summary>
+       /// The attribute applies to the member below it, so DBPSK carries no product tag and DQPSK
+       /// is tagged for PRIME and Flex Lite.
+       /// </summary>
+       [PLC_Attributes.MessageData( "PRIME", "Flex Lite" )]
+       DQPSK, 
+       [PLC_Attributes.MessageData( "PRIME" )]
+       D8PSK, 
+       [PLC_Attributes.MessageData( "PRIME", "Flex", "Flex Lite" )]
+       DBPSK_Quarter_Repetition, 
+       [PLC_Attributes.MessageData( "PRIME", "Flex", "Flex Lite" )]
+       DBPSK_Eighth_Repetition,
+       // G3 PHY Modulation Modes
+       [PLC_Attributes.MessageData("G3")]
+       G3_ROBO = 0, 
+       [PLC_Attributes.MessageData("G3")]
+       G3_BPSK = 1, 
+       [PLC_Attributes.MessageData("G3")]
+       G3_QPSK = 2, 
+       [PLC_Attributes.MessageData("G3")]
+       G3_8PSK = 3};
+    
+     // The PRIME Bit Flags available by RevisionID
+     public enum PHY_Flags {FEC_ON = 0x0001, 
+                            AGC_ON = 0x0002,
+                            TX_TEST_MODE_ON = 0x0004,
+                            RX_TEST_MODE_ON = 0x0008,
+                            SWEEP_MCS= 0x0010,
+                            SWEEP_PPDU_LENGTH= 0x0020,
+                            CONTINUOUS = 0x0040,
+                            TX_ROBO_Mode = 0x0080,
+                            RX_ROBO_Mode = 0x0100,
+                            PRM_OR_TMR = 0x0200,
+                            TX_TONE_MASK_ENABLED = 0x0400,
+                            RX_TONE_MASK_ENABLED = 0x0800,
+                            COHERENT_MODULATION_ENABLED =0x1000,
+                            ZERO_CROSSING_ENABLED = 0x2000,
+                            CENELEC_FCC_BAND_ENABLED = 0x4000
+	                       };
+                           
+     /// <summary>
+     /// The TX and RX subsets keep the same bit positions as PHY_Flags, so a value can be cast
+     /// between them without remapping.
+     /// </summary>
+     public enum PHY_TX_Flags {FEC_ON = 0x0001, 
+	                            TX_ROBO_Mode = 0x0080,
+                                PRM_OR_TMR = 0x0200,
+                                TX_TONE_MASK_ENABLED = 0x0400,
+                                COHERENT_MODULATION_ENABLED =0x1000,
+                                ZERO_CROSSING_ENABLED = 0x2000,
+                                CENELEC_FCC_BAND_ENABLED = 0x4000
+	                           };
+                               
+     public enum PHY_RX_Flags {AGC_ON = 0x0002,
+                               RX_TEST_MODE_ON = 0x0008,
+                               /// <summary>
+                               /// RX_ROBO_MODE differs in case from RX_ROBO_Mode in PHY_Flags, so
+                               /// name-based conversion between the enums fails for this bit.
+                               /// </summary>
+                               RX_ROBO_MODE = 0x0100,
+                               RX_TONE_MASK_ENABLED = 0x0800,
+                               COHERENT_MODULATION_ENABLED =0x1000,
+	                           CENELEC_FCC_BAND_ENABLED = 0x4000
+                               };
+
+    // The Message origination sequences available in protocol header fields
+    public enum Origin {Host = 0x01, Device = 0x00, Either = 0x63};            
+
+
+    // The Message reply types
+    public enum Reply {Diag_Message_Reply_Expected = 0x00, 
+                       Diag_Message_End_Of_Sequence = 0x01, 
+                       Host_Message_No_Acknowledgement_Req = 0x00, 
+                       Host_Message_Acknowledgement_Req = 0x01 }; 
+
+    // How System Information contents affect network registration
+    public enum NetworkRegistrationType { Automatic = 0x00, Register_To_SNA = 0x01, Register_To_EUI48 = 0x02 };
+    
+    // Is the device set up as a Pan coordinator?
+    public enum PanCoordinator { Not_Pan_Coordinator = 0x00, Pan_Coordinator = 0x01 };
+
+    // Flash Commands and Responses
+    public enum Port {SCI_A = 0x00, SCI_B = 0x01};
+    /// <summary>
+    /// Index counts run from Min to Max (1 to 0xFFFD); 0x0000, 0xFFFE and 0xFFFF are reserved as
+    /// terminators, so a page index must never reach them.
+    /// </summary>
+    public enum FlashStatus { BOF = 0x00,    // Terminator to infer page is blank
+                                      EOF = 0xFFFE,   // Terminator to indicate template is done
+                                      Abort = 0xFFFF, // Terminator to indicate something went wrong
+                                      Min = 0x0001,   // Lowest index count
+                                      Max = 0xFFFD,   // Highest index count
+                                      };             
+    public enum PayloadType { SREC, Binary, Raw };
+
+    // Statistics Mask Options
+    public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01};
+    /// <summary>
+    /// These two masks use the same 0 and 1 encoding but are separate types, so they cannot be
+    /// mixed without a cast.
+    /// </summary>
+    public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01};
+
+    // Diagnostic Status Codes
+	public enum StatusCode
+    {  
+      Success = 0x0000,
+      Invalid_Parameter = 0x0002,
+      Feature_Unsupported = 0x0003,
+      Payload_CRC_Error = 0x0004,
+      NO_EEPROM = 0x0005,
+      Header_CRC_Error = 0x0006,
+      Invalid_Handle = 0x0007, 
+      Invalid_Format = 0x0008, 
+      Rpy_Not_Blocked = 0x000A,
+      Invalid_Message_Length = 0x000B,
+      /* adp status codes */
+      Invalid_IPv6_Frame = 0x0084,
+      Invalid_Request = 0x0085,
+      No_Key = 0x0086,
+      Bad_CCM_Output = 0x0087,
+      Route_Error = 0x0088,
+      BT_Table_Full = 0x0089,
+      Frame_Not_Buffered = 0x008A,
+      ADP_Index_Past_End_Of_Array = 0x0091,
+      /* mac status codes - SET by CONF according to mac spec */
+      MAC_Channel_Access_Failure = 0x00E1,
+      MAC_Invalid_Address = 0x00F5,
+      /// <summary>
+      /// MAC codes are not in numeric order; keep the values unique when adding to this block.
+      /// </summary>
+      MAC_No_ACK = 0x00E9,
+      MAC_Counter_Error = 0x00DB,
+      MAC_Frame_Too_Long = 0x00E5,
+      MAC_Unavailable_Key = 0x00F3,
+      MAC_Unsupported_Security = 0x00DF,
+      MAC_Invalid_Parameter = 0x00E8,
+      /* Non MAC Messages */
+      Error_No_Handler = 0x00F3,
+      MAC_Index_Past_End_Of_Array = 0x00F9,
+      /* Error Codes - non conf devices will not have an asssociated CONF */
+      Pending = 0x00FC,
+      Error_Timeout = 0x00FD,
+      Error_No_Memeory = 0x00FE,
+      General_Failure = 0x00FF,
+      /* Bootloader Codes */
+      Host_Does_Support_Firmware_Upgrade = 0x5001,
+      Host_Does_Not_Have_Firmware_Image = 0x5002,
+      Incomplete_Upgrade_Image = 0x5003,
+      Image_Failed_CRC_Check = 0x5004,
+      Bad_Image = 0x5005,
+      Host_Not_Prepared_For_Firmware_Upgrade = 0x5006,
+      Invalid_Page_Length = 0x5007
+    };
+}

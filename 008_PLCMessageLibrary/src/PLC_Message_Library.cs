@@ -1,0 +1,118 @@
+using ApplicationSuiteLibrary;
+using PLC_Attributes;
+
+namespace PLC_Message_Library
+{
+    #region Enumerations
+
+    /// <summary>Represents the state of device configuration.</summary>
+    public enum DeviceMode : int
+    {
+        #region Members
+
+        /// <summary>Device is operating in normal mode.</summary>
+        Normal = 0,
+
+        /// <summary>Device is operating in MAC layer debug mode.</summary>
+        MAC = 1,
+
+        /// <summary>Device is operating in LLC layer debug mode.</summary>
+        LLC = 2,
+
+        /// <summary>Device is operating in Point to Point mode.</summary>
+        Point_To_Point = 3,
+
+        /// <summary>Device is in MAC State Machine Debug mode.</summary>
+        MAC_No_AppEmu = 4,
+
+        /// <summary>Device is in PHY Debug mode.</summary>
+        PHY = 5,
+
+        /// <summary>This has previously been used with the PLM device, but is no moe used. At that time there was no indication wether endpoints was configured correctly as the device firmware could not be upgraded to its correct state.</summary>
+		SNIFFER = 6,
+
+        /// <summary>G3 Embedded Ethernet NCP mode.</summary>
+        [MessageData(new string[] { "G3" })]
+        G3_Embedded_App_EMU = 7,
+
+        /// <summary>G3 serial based EMU mode.</summary>
+        [MessageData(new string[] { "G3" })]
+        G3_uIP = 8,
+
+        /// <summary>In Analyzer mode the device will produces PHY Rx Indications at the serial port in the response to any detected transmissions.
+        ///     No functionality at the MAC or PHY layer is affected.
+		///     If the protocol type is FlexOFDM, switching to Analyzer Mode will automatically switch the protocol type to FlexOFDM Lite. </summary>
+		[MessageData(new string[] { "Analyzer" })]
+        Analyzer_RX = 9,
+
+        /// <summary>In Analyzer mode the device will produce Basic Tx Report at the serial port in the response to any transmissions.
+		///     Promiscuous mode is required to be enabled in order to receive PHY Rx Indications.
+		///     No functionality at the MAC or PHY layer is affected. </summary>
+		[MessageData(new string[] { "Analyzer" })] Analyzer_TX = 10,
+
+		/// <summary>In Analyzer mode the device will produce Waveform Metrics at the serial port in the response to any transmissions.
+		///     Sniffer mode is required to be enabled in order to receive PHY Rx Indications.
+		///     No functionality at the MAC or PHY layer is affected.
+		///     Waveform metrics can only be enabled if an analyzer mode is enabled.</summary>
+		[MessageData(new string[] { "Analyzer" })] Analyzer_TX_Waveform = 11
+        #endregion
+
+    }
+
+    /// <summary>Defines whether an option is set manually or automatically.</summary>
+    public enum AutoMode : int
+    {
+        /// <summary>Manual mode.</summary>
+        Manual = 0,
+
+        /// <summary>Automatic Mode.</summary>
+        Automatic = 1
+    }
+
+    /// <summary>This is an enumeration of the different variations of the blob message defined for the G3 protocol.</summary>
+    public enum BlobId : int
+    {
+        /// <summary>Configure Blob Message Id</summary>
+        Configure = 0,
+        /// <summary>Firmware Status blob message Id</summary>
+        FW_UpgradeStatus = 1,
+
+        /// <summary>DMEM blob message Id</summary>
+        DMEM_DataBlob = 2,
+
+        /// <summary>PMEM blob message Id</summary>
+        PMEM_DataBlob = 3,
+
+        /// <summary>Extension to the Blob message, providing stronger type checking</summary>
+        AddressedDataBlob = 4
+    }
+
+    /// <summary>
+    /// Protocol family a device reports, compared against BaseMessage.PLC_Type to choose how some
+    /// fields are printed. Values are explicit because they travel as raw numbers; reordering
+    /// members would change what a received byte means.
+    /// </summary>
+    public enum DeviceType
+    {
+        /// <summary>
+        /// Sits at 0xFF rather than 0 so that an unset or unrecognised type can never collide with
+        /// a real protocol value.
+        /// </summary>
+        Invalid_Type = 0xFF,
+
+        PRIME_LLC_Convergence = 0x01,
+        PRIME_IP_Convergence = 0x02,
+        /// <summary>
+        /// Only this member is tested by PHY_Parameters.ToString, which reinterprets the modulation
+        /// field as G3_ModulationType when the device is G3.
+        /// </summary>
+        G3 = 0x3,
+        Flex = 0x4,
+        FLEX_Lite = 0x5,
+        FLEX_OFDM = 0x6,
+        CHANNEL_ANALYZER = 0x7,
+        P1901_2 = 0x8,
+        PRIME_DC = 0x9,
+    }
+    #endregion
+}

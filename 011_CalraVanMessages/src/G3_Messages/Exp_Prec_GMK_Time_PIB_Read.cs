@@ -1,0 +1,54 @@
+using ApplicationSuiteLibrary;
+using PLC_Attributes;
+
+namespace CalraVan.Messages.G3_Messages
+{
+    [Message("DC", "Device", "G3")]
+    [MiddleWare((MiddlewareDevices)1006, MessageType.Notification, 9245)]
+    public class Exp_Prec_GMK_Time_PIB_Read : Base_PIB
+    {
+        [MessageData]
+        public G3_ADP_IB_Id PIB_ID
+        {
+            get
+            {
+                return (G3_ADP_IB_Id)_PIB_Id;
+            }
+            set
+            {
+                _PIB_Id = (uint)value;
+            }
+        }
+
+        [MessageData]
+        public ushort Status { get; set; }
+
+        [MessageData]
+        public ushort Exp_Prec_GMK_Time { get; set; }
+
+        public Exp_Prec_GMK_Time_PIB_Read()
+            : base(36u, DC_Standard.G3, MessageId.G3_Get_ADP_IB)
+        {
+        }
+
+        public override int ReadBody(byte[] serialData, int offset)
+        {
+            offset = base.ReadBody(serialData, offset);
+            Common.TLV tlv = GetTLV(TLV_Id.ADP_IB_Response);
+            Read_TLV(tlv.Value, 0);
+
+            Status = GetTLV(TLV_Id.Status).UINT16;
+
+            // On a non-zero status Exp_Prec_GMK_Time keeps its earlier value instead of being
+            // cleared.
+            if (Status == 0)
+            {
+
+                // The PIB value is read as 16 bits, so at least two bytes are expected.
+                Exp_Prec_GMK_Time = GetTLV(TLV_Id.PIB_Value).UINT16;
+            }
+
+            return offset;
+        }
+    }
+}

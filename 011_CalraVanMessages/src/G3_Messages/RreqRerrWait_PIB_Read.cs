@@ -1,0 +1,45 @@
+using System;
+
+namespace CalraVan.Messages.G3_Messages
+{
+    /// <summary>
+    /// Reply to an ADP read of attribute 0x1A, the route request/error wait time.
+    /// </summary>
+    [PLC_Attributes.Message("DC", "Device", "G3")]
+    [PLC_Attributes.MiddleWare(PLC_Attributes.MiddlewareDevices.G3, PLC_Attributes.MessageType.Response, 0x2410)]
+    public class RreqRerrWait_PIB_Read : Base_PIB
+    {
+        [PLC_Attributes.MessageData()]
+        public G3_ADP_IB_Id PIB_ID
+        {
+            get { return (G3_ADP_IB_Id)_PIB_Id; }
+            set { _PIB_Id = (uint)value; }
+        }
+        [PLC_Attributes.MessageData()]
+        public UInt16 Status { get; set; }
+        
+        [PLC_Attributes.MessageData()]
+        public UInt16 Wait{ get; set; }
+
+        public RreqRerrWait_PIB_Read()
+            : base(0x1A, DC_Standard.G3, MessageId.G3_Get_ADP_IB)
+        {
+        }
+        /// <summary>
+        /// Parses the nested ADP_IB_Response TLV list before looking up the status and value.
+        /// </summary>
+        public override int ReadBody(byte[] serialData, int offset)
+        {
+            offset = base.ReadBody(serialData, offset);
+            Common.TLV AdpIbResponseTLV = GetTLV(TLV_Id.ADP_IB_Response);
+            Read_TLV(AdpIbResponseTLV.Value, 0);
+            this.Status = GetTLV(Messages.TLV_Id.Status).UINT16;
+            // Wait is only updated when status is 0; on error it keeps whatever it held before.
+            if (Status == 0)
+            {
+                Wait = GetTLV(TLV_Id.PIB_Value).UINT16;
+            }
+            return offset;
+        }
+    }
+}

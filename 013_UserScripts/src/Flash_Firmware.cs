@@ -1,0 +1,44 @@
+using System;
+using System.Windows.Forms;
+using User_Scripts.BasicPLCDemoDialog;
+using ApplicationSuiteLibrary;
+using PLC_Host_Message_Library;
+using System_Forms;
+using Scripts;
+using System_GUI.Basic;
+using Obrenia.ConfigParser;
+using PLC_Message_Library;
+using System_GUI;
+using User_Scripts.UserScriptDialogs;
+using System_GUI.Basic.Windows;
+
+[assembly: CLSCompliant(true)]
+namespace User_Scripts
+{
+    public class Flash_Firmware : Scripts.PLC_Script 
+    {
+
+        [System_GUI.ScriptAttribute(Type = System_GUI.ScriptType.Modem, ShortName = "Flash PLC Firmware")]
+        public void Flash_PLC_Firmware()
+        {
+            FirmwareFlashDialog firmwareloader;
+            // MessageTimeOutException is caught first so a missing reply gets its own message. C#
+            // requires the specific catch to come before the general one.
+            try
+            {
+                firmwareloader = new FirmwareFlashDialog();
+                // ShowDialog blocks, so the script returns only after the loader is closed.
+                firmwareloader.ShowDialog();
+            }
+            catch (MessageTimeOutException)
+            {
+                BasicForm.BasicMessageBox(new object[] { "Missing a reply message."});
+            }
+            catch (Exception e)
+            {
+                BasicForm.BasicMessageBox(new object[] { "Exiting Script: " + e.Message });
+            }
+        }
+
+    }
+}
