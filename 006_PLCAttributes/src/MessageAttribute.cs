@@ -163,6 +163,24 @@ namespace PLC_Attributes
             set { deviceTypeArray = value; }
         }
 
+        public string Processor
+        {
+            get { return Type; }
+            set { Type = value.ToUpper(); }
+        }
+
+        public string Destination
+        {
+            get { return Source; }
+            set { Source = value.ToUpper(); }
+        }
+
+        public string[] Tags
+        {
+            get { return DeviceTypeArray; }
+            set { DeviceTypeArray = Array.ConvertAll(value, tag => tag.ToUpper()); }
+        }
+
         private string excludedDeviceType;
         /// <summary>
         /// device types that the message is not part of.

@@ -31,6 +31,32 @@ namespace PLC_Attributes
             set { uniqueId = value; }
         }
 
+        public MessageType MessageType
+        {
+            get { return Type; }
+            set { Type = value; }
+        }
+
+        public int MessageId
+        {
+            get { return UniqueId; }
+            set { UniqueId = value; }
+        }
+
+        public int Destination
+        {
+            get { return UniqueId; }
+            set { UniqueId = value; }
+        }
+
+        public MiddlewareDevices[] Connectivity
+        {
+            get { return DeviceArray; }
+            set { DeviceArray = value; }
+        }
+
+        public DeviceProcessor Processor { get; set; }
+
         /// <summary>
         /// An empty device list makes DeviceTypeValid false for every device; -1 and Invalid mark
         /// an item with no id and no type.
@@ -50,6 +76,11 @@ namespace PLC_Attributes
             Type = type;
             DeviceArray = new MiddlewareDevices[1];
             DeviceArray[0] = device;
+        }
+
+        public MiddleWareAttribute(byte device, byte type, int uid)
+            : this((MiddlewareDevices)device, (MessageType)type, uid)
+        {
         }
 
         /// <summary>

@@ -61,6 +61,7 @@ namespace PLC_Message_Library
        GetPhyPib = 2,
        GetMacPib = 3,
        LinkQualityControl = 128,
+       Link_Quality_Control = LinkQualityControl,
        LinkQualityReport = 129,
        ChannelSynchronizationStatus = 130,
        SetupEstimationPeriod = 133,
@@ -77,6 +78,7 @@ namespace PLC_Message_Library
        FirmwareFlash = 148, // Firmare Upgrade Start Message from DiagSvc
        SetHardwareRevision = 149,
        ReadBlob = 150,
+       Read_Blob_Request = ReadBlob,
        WriteBlob = 151,
        Set_PHY_SuspendMode = 152,
        FirmwareUpload = 153, // Firmware Upgrade Download Message from DiagSvc
@@ -91,6 +93,15 @@ namespace PLC_Message_Library
        Sniffer_G3_DataIndication = 0xC0,
        Sniffer_PRIME_DataIndication = 0xC1,
        InvalidMessage = 0xFF
+       }
+
+    // The names some diagnostic messages give their DiagMessageId
+    public enum MsgId
+       {
+       Diag_Estimation_Period_Report = DiagMessageId.SetupEstimationPeriod,
+       Diag_PHY_Parameters_Report = DiagMessageId.PHYParameters,
+       Diag_Set_PHY_SuspendMode = DiagMessageId.Set_PHY_SuspendMode,
+       Diag_LogEvent = DiagMessageId.EventLoggerControl
        }
     
     // G3 PHY Modulation Modes
