@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using PLC_Attributes;
 using ApplicationSuiteLibrary;
 using PLC_Message_Library;
-using IP_Protocols.HDLC;
 
 namespace PLC_Host_Message_Library
 {

@@ -14,7 +14,7 @@ namespace PLC_Host_Message_Library
     [MiddleWareAttribute(
         MessageType.Set,
         4111,
-        (MiddlewareDevices[]) new MiddlewareDevices[] { 
+        new MiddlewareDevices[] { 
             MiddlewareDevices.EVLKSerialDevice, 
             MiddlewareDevices.SerialDevice }
     )]

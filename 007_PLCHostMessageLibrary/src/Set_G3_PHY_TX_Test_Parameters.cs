@@ -16,7 +16,7 @@ namespace PLC_Host_Message_Library
     [MiddleWareAttribute(
         MessageType.Set,
         4126,
-        (MiddlewareDevices[]) new MiddlewareDevices[] { 
+        new MiddlewareDevices[] { 
             MiddlewareDevices.EVLKSerialDevice, 
             MiddlewareDevices.SerialDevice, 
             MiddlewareDevices.PLC_MAC_SerialDevice,

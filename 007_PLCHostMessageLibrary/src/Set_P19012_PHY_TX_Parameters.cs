@@ -197,23 +197,4 @@ namespace PLC_Host_Message_Library
 		#endregion
 	}
 
-	#region Enumerations
-	public enum ToneMapRequestMode : byte
-	{
-		ToneMapNotRequested = 0,
-		ToneMapRequestMode = 1
-	}
-
-	public enum P19012_Modulation : byte
-	{
-		BPSK = 0,
-		QPSK = 1,
-		_8PSK = 2,
-		_4PAM = 3,
-		Invalid = 4,
-		ROBO = 5,
-		DBPSK = 6,
-		DQPSK = 7
-	}
-	#endregion
 }

@@ -129,7 +129,7 @@ namespace PLC_Host_Message_Library
 		{
 			try
 			{
-				((HostBaseMessage)this).MakeMessage(ms);
+				base.MakeMessage(headerMemoryStream, ms);
 				ByteArray byteArray = new ByteArray(18);
 				byteArray.MakeMessage(ms);
 

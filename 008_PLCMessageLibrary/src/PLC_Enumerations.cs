@@ -91,6 +91,7 @@ namespace PLC_Message_Library
        ChannelAnalyzerStartWaveForm = 0xB1,
        ChannelAnalyzerStopWaveForm = 0xB2,
        Sniffer_G3_DataIndication = 0xC0,
+       PD_DATA_IND = Sniffer_G3_DataIndication,
        Sniffer_PRIME_DataIndication = 0xC1,
        InvalidMessage = 0xFF
        }
@@ -104,11 +105,17 @@ namespace PLC_Message_Library
        Diag_LogEvent = DiagMessageId.EventLoggerControl
        }
     
+    // The name a host message gives its id
+    public enum MessageId
+       {
+       SetParm = PLC_Host_Message_Library.HostMessageId.Set_MAC_PIB
+       }
+
     // G3 PHY Modulation Modes
     public enum G3_ModulationType { ROBO, BPSK, QPSK, _8PSK };
 
     // IP version flag
-    public enum IPFlag { IPv4 = 0, IPv6 = 1 };
+    public enum IPFlag { IPv4 = 0, IPv6 = 1, IPV6 = IPv6, IPv6Static = IPv6 };
 
     // The PRIME Modulation Types 
     public enum ModulationType { DBPSK, 
@@ -178,14 +185,21 @@ namespace PLC_Message_Library
                                };
 
     // The Message origination sequences available in protocol header fields
-    public enum Origin {Host = 0x01, Device = 0x00, Either = 0x63};            
+    public enum Origin {Host = 0x01, Device = 0x00, Either = 0x63,
+                        // Other names of the two directions (only bit 0x80 goes on the wire)
+                        HostSystem_DTE = Host, External_Host = Host, host = Host, ADP = Host, BPL = Host,
+                        PLC = Device, PLC_device = Device, device = Device, MASTER = Device, PC = Device};            
 
 
     // The Message reply types
     public enum Reply {Diag_Message_Reply_Expected = 0x00, 
                        Diag_Message_End_Of_Sequence = 0x01, 
                        Host_Message_No_Acknowledgement_Req = 0x00, 
-                       Host_Message_Acknowledgement_Req = 0x01 }; 
+                       Host_Message_Acknowledgement_Req = 0x01,
+                       // Other names: 0 (no 0x40 bit) where a reply is asked for, 1 where none is
+                       Request = 0x00, RESPONSE_EXPECTED = 0x00, Is_Message = 0x00, Host = 0x00, Reply = 0x00,
+                       NA = 0x01, None = 0x01, No = 0x01, No_Response = 0x01, IsNotReply = 0x01, MessageOnly = 0x01,
+                       UnSolicited = 0x01, Confirm = 0x01, CONFIRM = 0x01, NACK = 0x01 }; 
 
     // How System Information contents affect network registration
     public enum NetworkRegistrationType { Automatic = 0x00, Register_To_SNA = 0x01, Register_To_EUI48 = 0x02 };
@@ -194,7 +208,9 @@ namespace PLC_Message_Library
     public enum PanCoordinator { Not_Pan_Coordinator = 0x00, Pan_Coordinator = 0x01 };
 
     // Flash Commands and Responses
-    public enum Port {SCI_A = 0x00, SCI_B = 0x01};
+    public enum Port {SCI_A = 0x00, SCI_B = 0x01,
+                      // A port flag set in the system information
+                      Enable = SCI_B, PLC = SCI_B, UDP = SCI_B};
     /// <summary>
     /// Index counts run from Min to Max (1 to 0xFFFD); 0x0000, 0xFFFE and 0xFFFF are reserved as
     /// terminators, so a page index must never reach them.
@@ -205,20 +221,22 @@ namespace PLC_Message_Library
                                       Min = 0x0001,   // Lowest index count
                                       Max = 0xFFFD,   // Highest index count
                                       };             
-    public enum PayloadType { SREC, Binary, Raw };
+    public enum PayloadType { SREC, Binary, Raw, RFD_FPGA_CODE, WAVEFORM, FIRMWARE_FLASH_DATA = SREC, FIRMWARE_FLASH_BIN_DATA = Binary };
 
     // Statistics Mask Options
-    public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01};
+    public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, ARQ_On = Enabled};
     /// <summary>
     /// These two masks use the same 0 and 1 encoding but are separate types, so they cannot be
     /// mixed without a cast.
     /// </summary>
-    public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01};
+    public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, PAC_On = Enabled};
 
     // Diagnostic Status Codes
 	public enum StatusCode
     {  
       Success = 0x0000,
+      SUCCESS = Success,
+      GENERAL_SUCCESS = Success,
       Invalid_Parameter = 0x0002,
       Feature_Unsupported = 0x0003,
       Payload_CRC_Error = 0x0004,

@@ -12,6 +12,7 @@ namespace PLC_Message_Library
 
         /// <summary>Device is operating in normal mode.</summary>
         Normal = 0,
+        NonCoordinator = Normal,
 
         /// <summary>Device is operating in MAC layer debug mode.</summary>
         MAC = 1,
@@ -66,7 +67,10 @@ namespace PLC_Message_Library
         Manual = 0,
 
         /// <summary>Automatic Mode.</summary>
-        Automatic = 1
+        Automatic = 1,
+        Auto = Automatic,
+        On = Automatic,
+        FullyAutomatic = Automatic
     }
 
     /// <summary>This is an enumeration of the different variations of the blob message defined for the G3 protocol.</summary>
@@ -113,6 +117,17 @@ namespace PLC_Message_Library
         CHANNEL_ANALYZER = 0x7,
         P1901_2 = 0x8,
         PRIME_DC = 0x9,
+        P19012 = P1901_2,
+        LITE = FLEX_Lite,
+        None = Invalid_Type,
+        // Device models some messages tell apart
+        ATPL230 = 0x20,
+        PL360 = 0x21,
+        FLEX_190 = 0x22,
+        PLT2010US = 0x23,
+        PLT2020EU = 0x24,
+        PLT2020US = 0x25,
+        S5500 = 0x26,
     }
     #endregion
 }

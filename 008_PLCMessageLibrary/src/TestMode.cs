@@ -2,12 +2,12 @@ namespace PLC_Message_Library
 {
     // The PRIME TX-RX Control Flags
     // Turn TX and RX test mode off and on 
-    public enum PRM_Mode { Off = 0x00,On = 0x01};
+    public enum PRM_Mode { Off = 0x00,On = 0x01, Disable = Off, Enable = On};
     /// <summary>
     /// Each step is 3 dB, so the gain is value * 3 dB, for example 0x05 gives 15 dB, with 0x07 (21
     /// dB) as the highest value.
     /// </summary>
-    public enum RX_GAIN {_0_dB = 0x00, _3_dB = 0x01 ,_6_dB = 0x02, _9_dB = 0x03, _12_dB = 0x04, _15_dB = 0x05, _18_dB = 0x06, _21_dB = 0x07};
+    public enum RX_GAIN {m0dB = 0x00, _0_dB = 0x00, _3_dB = 0x01 ,_6_dB = 0x02, _9_dB = 0x03, _12_dB = 0x04, _15_dB = 0x05, _18_dB = 0x06, _21_dB = 0x07};
     
     // The transmitter output dB range, depending on the product 
     public enum TransmitLevelDB 
@@ -118,10 +118,12 @@ public enum RSSI{ _70_dBuV = 0x00,_72_dbuV = 0x01, _74_dbuV = 0x02, _76_dbuV = 0
                  _88_dbuV = 0x09,_90_dbuV = 0x0A, _92_dbuV = 0x0B, _94_dbuV = 0x0C, _96_dbuV = 0x0D, _98_dbuV = 0x0E, _100_dbuV = 0x0F};
 
 // write "PHY" mode 
-public enum PHYMode {Prime = 0x00, ROBO = 0x01};
+public enum PHYMode {Prime = 0x00, ROBO = 0x01, HighRate = ROBO,
+                     // bit 0 of the PRIME PHY configuration
+                     G3 = 0x00, PRIME = 0x01};
 
 // If the device can lett the PHY go idle to conserve power....  
 public enum PHY_SuspendMode {Normal = 0x00, Suspended = 0x01};
 
-public enum TestMode {Disabled = 0x00, Enabled = 0x01};
+public enum TestMode {Disabled = 0x00, Enabled = 0x01, Inactive = Disabled, Default = Disabled, Active = Enabled, CORE_STATIC = Enabled, PHY_TX = Enabled};
 }
