@@ -146,9 +146,7 @@ namespace PLC_Host_Message_Library
 		{
 			try
 			{
-				// The base call's return is not used, so offset still points at the start of this
-				// body when the fields below are read.
-				base.ReadMessage(serialData, offset);
+				offset = base.ReadMessage(serialData, offset);
 
 				this.LQI_0 = serialData[offset];
 				offset++;

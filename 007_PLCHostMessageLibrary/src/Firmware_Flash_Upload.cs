@@ -129,7 +129,8 @@ namespace PLC_Host_Message_Library
         /// </summary>
         public KeyValuePair<ulong, iMessageFactory>[] RegisterMessage()
         {
-            return (new KeyValuePair<ulong, iMessageFactory>[] { new KeyValuePair<ulong, iMessageFactory>(this.ExtendedId, this) });
+            // Every body length: the requests and the replies of any payload size.
+            return (new KeyValuePair<ulong, iMessageFactory>[] { new KeyValuePair<ulong, iMessageFactory>((ulong)this.Id << 32, this) });
         }
 
         #endregion //END:: Message factory

@@ -54,9 +54,9 @@ namespace PLC_Host_Message_Library
             StringBuilder sb = new StringBuilder();
             sb.Append("G3 MAC PIB.Reply:\t\r");
             sb.AppendFormat("     Status:\t{0}\r", Print.Enum(Status));
-            // MAC_PIB_TLV is null after a 4-byte reply, so this line then throws
-            // NullReferenceException.
-            sb.AppendFormat("     {0}\r", MAC_PIB_TLV.ToString());
+            // MAC_PIB_TLV is null after a 4-byte reply.
+            if (MAC_PIB_TLV != null)
+                sb.AppendFormat("     {0}\r", MAC_PIB_TLV.ToString());
             return sb.ToString();
         }
         public override int MakeMessage(System.IO.MemoryStream headerStream, System.IO.MemoryStream messageStream)

@@ -35,6 +35,14 @@ namespace PLC_Host_Message_Library
         public StatusCode CRC_Status { get; set; }
 
         /// <summary>
+        /// The message's header.
+        /// </summary>
+        public PLC_MessageHeader Header
+        {
+            get { return this; }
+        }
+
+        /// <summary>
         /// The CRC-16 of the host frames (the same as the G3 frame check sequence).
         /// </summary>
         public static ushort CRC16(byte[] data, int offset, int length)

@@ -12,8 +12,11 @@ namespace PLC_Host_Message_Library
         Get_MAC_PIB = 0x03,
         Set_Information = 0x04,
         ShutDown = 0x05,
+        Setup_Alarm = 0x06,
+        Alarm = 0x07,
         Network_Register = 0x08,
         Network_Unregister = 0x09,
+        Network_Start = 0x0A,
         G3_Virtual_Mapping_Disconnection = 0x0B,
         Load_System_Config = 0x0C,
         Set_MAC_PIB = 0x0D,
@@ -127,7 +130,10 @@ namespace PLC_Host_Message_Library
     public enum CoherentModulation
     {
         Off = 0,
-        On = 1
+        On = 1,
+        // Other names (the dialogs and scripts)
+        Disabled = Off, DISABLE = Off, COH_OFF = Off, OFF_COH = Off, Differential = Off, DQPSK = Off, TONE_MAP_REQUEST = Off,
+        Enabled = On, ENABLE = On, COH_ON = On, ON_COH = On, Coherent = On, coherentDQPSK = On, APSK_SCHEME = On
     }
 
     // The G3 modulations, numbered as PLC_Message_Library.G3_ModulationType
@@ -136,34 +142,44 @@ namespace PLC_Host_Message_Library
         ROBO = PLC_Message_Library.G3_ModulationType.ROBO,
         BPSK = PLC_Message_Library.G3_ModulationType.BPSK,
         QPSK = PLC_Message_Library.G3_ModulationType.QPSK,
-        _8PSK = PLC_Message_Library.G3_ModulationType._8PSK
+        _8PSK = PLC_Message_Library.G3_ModulationType._8PSK,
+        // The modulations coherent modulation applies to
+        COHERENT_DBPSK = BPSK, Coherent = BPSK, coherentDQPSK = QPSK, Both = QPSK
     }
 
     // Flag 0x40 of the G3 PHY options
     public enum BandSelection
     {
         Cenelec = 0,
-        FCC = 1
+        FCC = 1,
+        CENELEC = Cenelec, Cenelec_A_BAND = Cenelec, Cenelec_A_or_B = Cenelec, Low = Cenelec, LowTones = Cenelec,
+        Cenelec_FCC_BAND = FCC
     }
 
     // Flag 0x01 of the RX options
     public enum AGC
     {
         Off = 0,
-        On = 1
+        On = 1,
+        OFF = Off, AGC_OFF = Off, Disble = Off, No_Gain_Control = Off, Manual_AGFE_settings_for_AGC_loop = Off,
+        ON = On, AGC_ON = On, Enable = On, enable = On, Continuous_Gain_Control = On
     }
 
     // Flag 0x04 of the RX options
     public enum BlockLevelInterLeaver
     {
         Off = 0,
-        On = 1
+        On = 1,
+        Disabled = Off, Bypass = Off,
+        ON = On, BLI_ON = On, BLI_PROCESSING_ON = On, Enable = On, Auto = On
     }
 
     public enum FEC
     {
         Off = 0,
-        On = 1
+        On = 1,
+        NO_FEC = Off,
+        FEC_ON = On
     }
 
     // Flag 0x01 of a G3 data transfer request
@@ -177,7 +193,8 @@ namespace PLC_Host_Message_Library
     public enum Confirmation
     {
         Confirm = 0,
-        Indication = 1
+        Indication = 1,
+        IndicationOnlyMode = Indication
     }
 
     // G3 segment control: last segment flag (0x01), contention control (0x04), channel access
@@ -230,7 +247,11 @@ namespace PLC_Host_Message_Library
         Push_Mode_G3 = 1,
         G3_Test_Mode = 2,
         MAC = 3,
-        Channel_Analyzer = 4
+        Channel_Analyzer = 4,
+        // Other names: the families' push modes, and the 16-bit samples of the channel analyzer
+        PRIME = Push_Mode_PRIME, AckOne = Push_Mode_PRIME,
+        G3 = Push_Mode_G3, AckEach = Push_Mode_G3, Ethernet = Push_Mode_G3,
+        uint16 = Channel_Analyzer
     }
 
     // The HCT connection of a G3 virtual mapping disconnection

@@ -6,7 +6,7 @@ using PLC_Message_Library;
 namespace PLC_Host_Message_Library
 {
     /// <summary>
-    /// Decodes the host messages of ids 8, 9, 11 and 16 to 19 in both directions: requests sent by
+    /// Decodes the host messages of ids 6 to 11 and 16 to 19 in both directions: requests sent by
     /// the host (flag 0x80) and what the device sends (replies, confirms, indications, and the
     /// firmware upgrade requests).
     /// </summary>
@@ -16,7 +16,7 @@ namespace PLC_Host_Message_Library
 
         public KeyValuePair<ulong, iMessageFactory>[] RegisterMessage()
         {
-            HostMessageId[] ids = { HostMessageId.Network_Register, HostMessageId.Network_Unregister,
+            HostMessageId[] ids = { HostMessageId.Setup_Alarm, HostMessageId.Alarm, HostMessageId.Network_Start, HostMessageId.Network_Register, HostMessageId.Network_Unregister,
                 HostMessageId.G3_Virtual_Mapping_Disconnection, HostMessageId.Attach, HostMessageId.Detach,
                 HostMessageId.Path_Discovery, HostMessageId.Firmware_Upgrade };
             return Array.ConvertAll(ids, id => new KeyValuePair<ulong, iMessageFactory>((ulong)id << 32, this));
@@ -29,6 +29,12 @@ namespace PLC_Host_Message_Library
             int payload = offset + header.HeaderLength + 4;
             switch ((HostMessageId)header.Id)
             {
+                case HostMessageId.Setup_Alarm:
+                    return fromHost ? (iBaseMessage)new Setup_Alarm_Request(serialData, offset) : new Status_Reply(serialData, offset);
+                case HostMessageId.Alarm:
+                    return new PRIME_Alarm_Reply(serialData, offset);
+                case HostMessageId.Network_Start:
+                    return fromHost ? (iBaseMessage)new Network_Start_Request(serialData, offset) : new Status_Reply(serialData, offset);
                 case HostMessageId.Network_Register:
                     if (!fromHost)
                         return new Network_Register_Reply(serialData, offset);

@@ -114,8 +114,6 @@ namespace PLC_Host_Message_Library
         /// <returns>always 0</returns>
         public override int MakeMessage(MemoryStream headerStream, MemoryStream messageStream)
         {
-            // The returned count is never updated, so callers always get 0, as the summary says;
-            // the length total is kept only inside the try.
             int count = 0;
             try
             {
@@ -128,6 +126,7 @@ namespace PLC_Host_Message_Library
                 {
                     length += tlv.MakeMessage(messageStream);
                 }
+                count = length;
             }
             catch
             {

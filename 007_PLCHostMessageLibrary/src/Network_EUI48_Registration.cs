@@ -36,6 +36,8 @@ namespace PLC_Host_Message_Library
         /// </summary>
         public Network_EUI48_Registration()
         {
+            Id = (uint)HostMessageId.Network_Register;
+            Origin = Origin.Host;
             // DataLength must be 6 for an EUI48; ReadMessage rejects any other value.
             DataLength = 6;
             // Body length is 8 plus the address length, giving 14 here.

@@ -54,6 +54,8 @@ namespace PLC_Host_Message_Library
         public Network_SNA_Registration()
             : base()
         {
+            Id = (uint)HostMessageId.Network_Register;
+            Origin = Origin.Host;
             DataLength = 6;
             // 4 + 2 + 2 + 6 = 14 bytes: base body fields, registration type, data length and the
             // SNA.

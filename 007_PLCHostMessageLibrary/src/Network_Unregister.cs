@@ -130,9 +130,8 @@ namespace PLC_Host_Message_Library
         /// <returns>iBaseMessage version of the created message.</returns>
         public iBaseMessage CreateMessage(byte[] serialData, int offset)
         {
-            // Builds a new parsed instance each time; this instance is only used as the registered
-            // factory.
-            return new Network_Unregister(serialData, offset);
+            // The request and the device's status reply share the key; the origin tells them apart.
+            return new Host_Message_Factory().CreateMessage(serialData, offset);
         }
 
         /// <summary>

@@ -24,7 +24,9 @@ namespace PLC_Host_Message_Library
     public enum Security
     {
         Enabled = 1,
-        Disabled = 0
+        Disabled = 0,
+        SecurityEnabled = Enabled,
+        SecurityDisabled = Disabled
     }
 
     /// <summary>
@@ -75,7 +77,12 @@ namespace PLC_Host_Message_Library
     public enum ToneMapRequestMode //  used for tonemap request intial packet data
     {
         NonDesignated = 0x00,
-        ToneMapRequestMode = 0x01
+        ToneMapRequestMode = 0x01,
+        // Other names (the dialogs and scripts)
+        Disabled = NonDesignated, OFF = NonDesignated, TMR_DISABLE = NonDesignated, STANDARD = NonDesignated,
+        Calculated = NonDesignated, Not_Required = NonDesignated,
+        Enabled = ToneMapRequestMode, ON = ToneMapRequestMode, ACTIVE = ToneMapRequestMode,
+        TMR_ENABLE = ToneMapRequestMode, TMR_1 = ToneMapRequestMode
     }
 
     public enum ResetType
@@ -116,7 +123,11 @@ namespace PLC_Host_Message_Library
         OK = 0,
         No_Firmware_Loaded = 9,
         End_Of_Firmware = 10,
-        Out_Of_Range = 11
+        Out_Of_Range = 11,
+        upload_success = OK,
+        invalid_page = No_Firmware_Loaded,
+        upload_last_packet = End_Of_Firmware,
+        page_out_of_range = Out_Of_Range
     }
 
 }

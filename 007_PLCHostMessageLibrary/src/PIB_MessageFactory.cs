@@ -47,8 +47,13 @@ namespace PLC_Host_Message_Library
             PLC_MessageHeader header = new PLC_MessageHeader();
             header.ReadHeader(serialData, offset);
 
+            // Set MAC PIB (0x0D) is registered by Set_G3_MAC_PIB as well; both decode it alike.
+            if (header.Id == 0x0000000D)
+            {
+                msg = new Set_G3_MAC_PIB().CreateMessage(serialData, offset);
+            }
             // PHY ids 0x02 and 0x0E are handled the same way for every PLC type.
-            if (header.Id == 0x00000002)//PHY
+            else if (header.Id == 0x00000002)//PHY
             {
                 if (header.Origin == Origin.Device)
                 {

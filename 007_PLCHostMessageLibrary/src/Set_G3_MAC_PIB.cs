@@ -117,7 +117,11 @@ namespace PLC_Host_Message_Library
 		{
 			iBaseMessage inObj = null;
 
-			if (BaseMessage.PLC_Type == DeviceType.G3 ||
+			if (new PLC_MessageHeader(serialData, offset).Origin == Origin.Device)
+			{
+				inObj = new Status_Reply(serialData, offset);
+			}
+			else if (BaseMessage.PLC_Type == DeviceType.G3 ||
 				BaseMessage.PLC_Type == DeviceType.P1901_2 ||
 				BaseMessage.PLC_Type == DeviceType.ATPL230)
 			{

@@ -83,15 +83,13 @@ namespace PLC_Host_Message_Library
 
         public KeyValuePair<ulong, iMessageFactory>[] RegisterMessage()
         {
-            // Registers id 4 with a 6-byte body and id 9 with a 4-byte body; the low 32 bits hold
-            // the body length.
+            // Registers id 4 with a 6-byte body; the low 32 bits hold the body length. Id 9 is
+            // decoded by Network_Unregister, which tells the request from the reply.
             ulong key = (4UL << 32) | 6UL;
-            ulong key2 = (9UL << 32) | 4UL;
 
 
             KeyValuePair<ulong, iMessageFactory> p1 = new KeyValuePair<ulong, iMessageFactory>(key, this);
-            KeyValuePair<ulong, iMessageFactory> p2 = new KeyValuePair<ulong, iMessageFactory>(key2, this);
-            return new KeyValuePair<UInt64, iMessageFactory>[] { p1, p2 };
+            return new KeyValuePair<UInt64, iMessageFactory>[] { p1 };
         }
         #endregion
 

@@ -9,7 +9,7 @@ using PLC_Message_Library;
 namespace PLC_Host_Message_Library
 {
     /// <summary>
-    /// System_Information.Reply (id 1): the 42 bytes every family sends (firmware version 4, serial
+    /// System_Information.Reply (id 1): the 42 bytes every family sends (firmware version u32, serial
     /// number length 2, serial number 16, type, mode, hardware revision 2, EUI 6, port flags,
     /// global flags, reserved 6, MAC flags, security profile), then the family's own fields. The
     /// body length tells the families apart, so each subclass registers (1, its length).
@@ -33,14 +33,18 @@ namespace PLC_Host_Message_Library
             set { _deviceType = value; }
         }
 
+        /// <summary>
+        /// The firmware version as it is on the wire: build, revision, minor, major.
+        /// </summary>
+        public byte[] Firmware_Version { get; set; }
         [MessageData(ReadOnly = true)]
-        public byte Major { get; set; }
+        public byte Major { get { return Firmware_Version[3]; } set { Firmware_Version[3] = value; } }
         [MessageData(ReadOnly = true)]
-        public byte Minor { get; set; }
+        public byte Minor { get { return Firmware_Version[2]; } set { Firmware_Version[2] = value; } }
         [MessageData(ReadOnly = true)]
-        public byte Revision { get; set; }
+        public byte Revision { get { return Firmware_Version[1]; } set { Firmware_Version[1] = value; } }
         [MessageData(ReadOnly = true)]
-        public byte Build { get; set; }
+        public byte Build { get { return Firmware_Version[0]; } set { Firmware_Version[0] = value; } }
         [MessageData]
         public ushort PLC_SerialNumberLength { get; set; }
         [MessageData]
@@ -83,6 +87,7 @@ namespace PLC_Host_Message_Library
         {
             Id = (uint)HostMessageId.System_Information;
             Origin = Origin.Device;
+            Firmware_Version = new byte[4];
             PLC_SerialNumber = new ByteArray(16);
             EUI = new ByteArray(6);
             Reserved = new ByteArray(6);
@@ -91,10 +96,9 @@ namespace PLC_Host_Message_Library
         public override int ReadMessage(byte[] serialData, int offset)
         {
             offset = base.ReadMessage(serialData, offset);
-            Major = serialData[offset++];
-            Minor = serialData[offset++];
-            Revision = serialData[offset++];
-            Build = serialData[offset++];
+            Firmware_Version = new byte[4];
+            Buffer.BlockCopy(serialData, offset, Firmware_Version, 0, 4);
+            offset += 4;
             PLC_SerialNumberLength = BitConverter.ToUInt16(serialData, offset);
             offset += 2;
             offset = PLC_SerialNumber.ReadMessage(serialData, offset);
@@ -128,10 +132,7 @@ namespace PLC_Host_Message_Library
         /// </summary>
         public override int MakeMessage(MemoryStream headerStream, MemoryStream messageStream)
         {
-            messageStream.WriteByte(Major);
-            messageStream.WriteByte(Minor);
-            messageStream.WriteByte(Revision);
-            messageStream.WriteByte(Build);
+            messageStream.Write(Firmware_Version, 0, 4);
             return 4;
         }
 

@@ -701,6 +701,17 @@ namespace PLC_Host_Message_Library{
 					UtilityMissing = 6,
 					MessageNotSupported = 7,
 					EraseError = 8,
+					NoFirmware = 9,
+					// Other names (the flash dialogs)
+					OK = Success, Ok = Success, SUCCESS = Success, ready_to_load = Success,
+					SYSTEM_RESET = Abort,
+					Bad_CRC = BadCRC, CRCFAILED = BadCRC,
+					MISSING_PACKET = Missing, MissingPacket = Missing, Missing_Packet = Missing,
+					EraseInProgress = ErasePending, Erase_in_Progess = ErasePending, RECEIVED_AND_ERASING = ErasePending, busy = ErasePending,
+					ERASE_COMPLETE = EraseComplete, EraseCompelte = EraseComplete, Erase_Complete = EraseComplete,
+					Missing_Firmware_Utility = UtilityMissing, NoFlashUtilityPresent = UtilityMissing, UTIL_MISSING = UtilityMissing,
+					MessageNotsupported = MessageNotSupported, Msg_Not_Supported = MessageNotSupported, NOT_SUPPORTED = MessageNotSupported,
+					Erase_Error = EraseError, ERASE_ERROR_IN_CMD_FIRMWARE_FLASH_PACKET = EraseError,
 				}
 			
 				public Firmware_Flash_Reply()

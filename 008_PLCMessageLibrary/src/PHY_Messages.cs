@@ -179,7 +179,7 @@ namespace PLC_Message_Library
         #region Serialization
         public WriteBlobReply()
         {
-            this.Id = 150;
+            this.Id = 151;
             this.Origin = Origin.Device;
             this.Reply = Reply.Diag_Message_End_Of_Sequence;
             // The header advertises 6 body bytes, while this class itself reads and writes only
