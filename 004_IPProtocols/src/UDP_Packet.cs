@@ -131,11 +131,12 @@ namespace IP_Protocols
                 // Length from the wire sets the payload size; values below 8 make the array
                 // allocation throw, and that is reported as InvalidMessageException.
                 Length = Function.SwapBytes(BitConverter.ToUInt16(dataArray, offset)); offset += 2;
-                CRC = Function.SwapBytes(BitConverter.ToUInt16(dataArray, offset)); offset += 2;
+                ushort crc = Function.SwapBytes(BitConverter.ToUInt16(dataArray, offset)); offset += 2;
 
                 // Assigning Data recomputes Length from the new array, so it stays equal to the
-                // wire value.
+                // wire value, and clears CRC, so the checksum read is set after it.
                 Data = new byte[Length - 8];
+                CRC = crc;
                 if (Data.Length > 0)
                 {
                     Buffer.BlockCopy(dataArray, offset, (byte[])Data, 0, Data.Length);
@@ -191,9 +192,10 @@ namespace IP_Protocols
 
             //Write Port Numbers
             buf.Write(BitConverter.GetBytes(SourcePort).Reverse().ToArray(), 0, 2);
-            // Ports are written high byte first. Length and checksum words are not added here,
-            // since the pseudo-header already carries the length.
+            // Ports and the UDP length are written high byte first; the checksum word counts as
+            // zero, so it is left out.
             buf.Write(BitConverter.GetBytes(DestinationPort).Reverse().ToArray(), 0, 2);
+            buf.Write(BitConverter.GetBytes(Length).Reverse().ToArray(), 0, 2);
 
             buf.Write(Data, 0, Data.Length);
 
@@ -217,7 +219,10 @@ namespace IP_Protocols
             }
 
             // Adds the carries above 16 bits back into the low word for the one's-complement sum.
-            sum += (ushort)(sum >> 16);
+            while ((sum >> 16) != 0)
+            {
+                sum = (sum & 0xFFFF) + (sum >> 16);
+            }
             buf.Dispose();
             buf = null;
 

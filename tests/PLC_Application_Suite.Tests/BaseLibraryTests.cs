@@ -1,12 +1,45 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using ApplicationSuiteLibrary;
+using IP_Protocols;
+using PLC_Message_Library;
 using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace PLC_Application_Suite.Tests
 {
     public class BaseLibraryTests
     {
+        [Fact]
+        public void MessageSplitAcrossPacketsIsFramedAndDecodedThroughTheFactory()
+        {
+            System_GUI.Program.RegisterMessages();
+            Link_Quality_Control sent = new Link_Quality_Control();
+            sent.ControlMask = LinkQualityControlMask.Enable_Link_Quality_Report;
+            sent.ReportInterval = 7;
+            MemoryStream ms = new MemoryStream();
+            sent.MakeMessage(ms);
+            byte[] frame = sent.MakeSerialMessage(ms);
+
+            MessageQueue receiveQueue = new MessageQueue(new PLC_MessageHeader());
+            Link_Quality_Control received = null;
+            Thread sender = new Thread(() =>
+            {
+                Thread.Sleep(100);
+                receiveQueue.QueueMessage(new byte[] { frame[0], frame[1], frame[2] });
+                receiveQueue.QueueMessage(frame.Skip(3).ToArray());
+            });
+            sender.Start();
+            received = receiveQueue.WaitForMessage(sent.Id, typeof(Link_Quality_Control), 3000) as Link_Quality_Control;
+
+            Assert.Equal(7, received.ReportInterval);
+            Assert.Equal(LinkQualityControlMask.Enable_Link_Quality_Report, received.ControlMask);
+            Assert.Throws<MessageTimeOutException>(() => receiveQueue.WaitForMessage(sent.Id, null, 100));
+        }
+
         [Fact]
         public void WordArrayParsesHexWordsAndWritesThemLittleEndian()
         {
@@ -18,6 +51,74 @@ namespace PLC_Application_Suite.Tests
             WordArray read = new WordArray(3);
             Assert.Equal(6, read.ReadMessasge(ms.ToArray(), 0));
             Assert.Equal(new ushort[] { 0xFE80, 0, 0x7755 }, (ushort[])read);
+        }
+
+        [Fact]
+        public void UdpChecksumFollowsTheIPv6PseudoHeaderRule()
+        {
+            UDP_Packet udp = new UDP_Packet();
+            udp.SourcePort = 0x1234;
+            udp.DestinationPort = 0xF0BF;
+            udp.Data = new byte[] { (byte)'h', (byte)'i', (byte)'!' };
+
+            Assert.Equal(0x7676, udp.CalculateCRC(new IPv6Address("FE80:0:0:0:0:0:0:1"), new IPv6Address("FE80:0:0:0:0:0:0:2")));
+
+            UDP_Packet read = new UDP_Packet();
+            read.Read_UDP_Header(udp.GetBytes(), 0);
+            Assert.Equal(new byte[] { (byte)'h', (byte)'i', (byte)'!' }, (byte[])read.Data);
+            Assert.Equal(0x7676, read.CRC);
+        }
+
+        [Fact]
+        public void ToneMaskIsSizedByFamilyAndFirmwareAndConvertsToAndFromText()
+        {
+            BaseMessage.PLC_Type = DeviceType.G3;
+            BaseMessage.FirmwareVersion = 0x05000000;
+            Assert.Equal(14, new ToneMask().Length);
+            BaseMessage.FirmwareVersion = 0x02000000;
+            Assert.Equal(12, new ToneMask().Length);
+
+            ToneMaskConverter converter = new ToneMaskConverter();
+            ToneMask mask = (ToneMask)converter.ConvertFrom("FF 0F 00 01");
+            ToneMask back = (ToneMask)converter.ConvertFrom(converter.ConvertTo(mask, typeof(string)));
+            Assert.Equal(new byte[] { 0xFF, 0x0F, 0x00, 0x01 }, (byte[])back.ToneMaskArray);
+        }
+
+        [Fact]
+        public void LogControlWritesWhatItLogsToItsFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "Logfile.log");
+            LogControl log = new LogControl();
+            log.CreateControl();
+            log.LogToScreen = false;
+            log.LogToFile = true;
+            log.LogFilename = file;
+            log.Log("modem reset");
+            for (int i = 0; i < 100 && !File.Exists(file); i++)
+            {
+                Thread.Sleep(20);
+            }
+            Assert.Contains("modem reset", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void CommandLineArgumentsReadKeyValuePairsAndFlags()
+        {
+            CommandLineArguments args = new CommandLineArguments(new string[] { "BaudRate=115200", "rtsdisable" });
+            Assert.Equal(115200, args.GetInt("baudrate", 57600));
+            Assert.Equal(8, args.GetInt("databits", 8));
+            Assert.Equal(0, args.GetInt("rtsdisable", 0));
+            Assert.True(args.Exists("rtsdisable"));
+        }
+
+        [Fact]
+        public void ParseStringReadsDecimalAndHex()
+        {
+            ApplicationForm form = new ApplicationForm();
+            Assert.Equal(12u, form.ParseString("12"));
+            Assert.Equal(0x1Au, form.ParseString("0x1A"));
+            Assert.Equal(0x1Au, form.ParseString("1A"));
+            Assert.Equal(0u, form.ParseString(""));
         }
     }
 }
