@@ -134,8 +134,7 @@ namespace PLC_Host_Message_Library
         public override int MakeMessage(System.IO.MemoryStream headerStream, System.IO.MemoryStream messageStream)
         {
             messageStream.Write(BitConverter.GetBytes((UInt16)Status), 0, 2);
-            // DestinationAddress is not written, so the body produced here has a different layout
-            // from the one ReadMessage expects.
+            messageStream.Write(BitConverter.GetBytes(DestinationAddress), 0, 2);
             messageStream.Write(BitConverter.GetBytes(NumberOfDevices), 0, 2);
             if (NumberOfDevices > 0)
                 DeviceAddress.MakeMessage(messageStream);

@@ -120,9 +120,10 @@ namespace PLC_Message_Library
         P19012 = P1901_2,
         LITE = FLEX_Lite,
         None = Invalid_Type,
+        // The G3 modem whose PHY TX parameters Set_Information decodes
+        PL360 = G3,
         // Device models some messages tell apart
         ATPL230 = 0x20,
-        PL360 = 0x21,
         FLEX_190 = 0x22,
         PLT2010US = 0x23,
         PLT2020EU = 0x24,
