@@ -16,7 +16,6 @@ namespace PLC_Host_Message_Library
     [MessageAttribute("PLC", "Host")]
     public class Load_System_Config : HostBaseMessage, iMessageFactory
     {
-        [MessageData]
         public List<iLoad_System_Config> ConfigurationList { get; set; }
 
         public Load_System_Config()
