@@ -506,9 +506,10 @@ namespace ApplicationSuiteLibrary
             {
                 if( LogToScreen == true )
                 {
-                    // The RichTextBox breaks lines on "\r". For example "a\r\nb\n" becomes "a\rb",
-                    // then "a\r\tb\r".
-                    string writeString = text.TrimEnd('\r', '\n' ).Replace("\n", "" ).Replace( "\r", "\r\t") + "\r";
+                    // Lines break on "\n", which the RichTextBox of every runtime takes (Mono's
+                    // does not break on a lone "\r"). For example "a\r\nb\n" becomes "a\rb",
+                    // then "a\n\tb\n".
+                    string writeString = text.TrimEnd('\r', '\n' ).Replace("\n", "" ).Replace( "\r", "\n\t") + "\n";
 
                     // if the display is paused, store the log entry for later display and return
                     if( DisplayPaused == true )

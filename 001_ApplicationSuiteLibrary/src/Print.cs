@@ -169,6 +169,13 @@ namespace ApplicationSuiteLibrary
             return Print.FormatCamelCase(value.ToString());
         }
         /// <summary>
+        /// The same text as Enum(object), written as value.Enum().
+        /// </summary>
+        public static string Enum(this System.Enum value)
+        {
+            return Print.FormatCamelCase(value.ToString());
+        }
+        /// <summary>
         /// Pairs bytes in array order, so { 0x12, 0x34 } prints "0x1234"; an odd length throws on
         /// the final i + 1.
         /// </summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Ports;
 using System.Text;
+using System.Threading;
 
 namespace ApplicationSuiteLibrary {
     public class SerialCommunicationsChannel : CommunicationChannel {
@@ -90,6 +91,18 @@ namespace ApplicationSuiteLibrary {
                 // The base stream is kept from finalizing on its own; disposal is left to
                 // SerialPort.Close.
                 GC.SuppressFinalize(SerialPort.BaseStream);
+                // Mono never raises DataReceived, so there a reader thread polls the port and calls the
+                // same handler; it ends when the port closes.
+                if (Type.GetType("Mono.Runtime") != null) {
+                    SerialPort sp= SerialPort;
+                    new Thread(() => {
+                        try {
+                            while (sp.IsOpen) {
+                                if (sp.BytesToRead > 0) SerialPort_DataReceived(sp, null); else Thread.Sleep(5);
+                            }
+                        } catch (Exception) {}
+                    }) { IsBackground= true, Name= "Serial Read Thread: " + comPort }.Start();
+                }
 
                 // set up parameters
                 SerialPort.BaudRate= baudRate;

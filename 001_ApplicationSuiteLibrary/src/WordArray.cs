@@ -59,6 +59,12 @@ namespace ApplicationSuiteLibrary
 			set { _wordArray = value; }
 		}
 
+		public ushort this[int index]
+		{
+			get { return _wordArray[index]; }
+			set { _wordArray[index] = value; }
+		}
+
 		public static implicit operator ushort[](WordArray array)
 		{
 			return array._wordArray;

@@ -299,9 +299,8 @@ namespace Dynamic_Forms
                             if (checkState == CheckState.Checked)
                             {
                                 DynamicComboBoxItem lbItem = (DynamicComboBoxItem)Items[(int)index2];
-                                // The unbox to uint requires items built by the value-list
-                                // constructor; int tags from the enum constructor throw here.
-                                var value = Enum.ToObject(genericArguments[0], (uint)lbItem.Tag);
+                                // Items of either constructor (int or uint tags) convert here.
+                                var value = Enum.ToObject(genericArguments[0], Convert.ToUInt32(lbItem.Tag));
                                 ib.Add(value);
                             }
                         }

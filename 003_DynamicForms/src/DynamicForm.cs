@@ -191,7 +191,8 @@ namespace Dynamic_Forms
             MaskedTextBox maskedTextBox = control as MaskedTextBox;
             if (control is TextBoxBase)
             {
-                ValidateNumericTextBox((TextBoxBase)maskedTextBox, true);
+                // Only number fields are checked; a tone mask holds spaces.
+                ValidateNumericTextBox(control as DynamicTextBox, true);
             }
             else
             {

@@ -116,14 +116,14 @@ namespace Dynamic_Forms
 
             set
             {
+                int deltaY = value.Y - Location.Y;
                 Location = value;
                 int newX = value.X;
 
                 foreach (iDynamicControl control in _ControlList)
                 {
-                    // Children move to the new position all at the same y, so their vertical
-                    // spacing is lost.
-                    control.Dynamic_Location = new Point(newX, value.Y);
+                    // Children move by the same amount, keeping their vertical spacing.
+                    control.Dynamic_Location = new Point(newX, control.Dynamic_Location.Y + deltaY);
                 }
             }
         }

@@ -122,6 +122,9 @@ namespace PLC_Message_Library
         None = Invalid_Type,
         // The G3 modem whose PHY TX parameters Set_Information decodes
         PL360 = G3,
+        // Device names the message editor reads as the PRIME and P1901.2 families
+        CENELEC_A = PRIME_LLC_Convergence, FCC = PRIME_IP_Convergence, DTRU = PRIME_LLC_Convergence, M61G = PRIME_IP_Convergence,
+        ITU_T = P1901_2, TARU = P1901_2,
         // Device models some messages tell apart
         ATPL230 = 0x20,
         FLEX_190 = 0x22,

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Basic;
+using static System_GUI.Basic;
 using Dynamic_Forms;
 using ApplicationSuiteLibrary;
 using PLC_Host_Message_Library;

@@ -11,7 +11,7 @@ using ApplicationSuiteLibrary;
 using PLC_Message_Library;
 using PLC_Host_Message_Library;
 using PLC_Attributes;
-using Basic;
+using static System_GUI.Basic;
 
 namespace System_GUI
 {

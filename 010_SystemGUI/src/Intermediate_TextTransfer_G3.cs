@@ -3,7 +3,7 @@ using System.Threading;
 using User_Messages;
 using PLC_Host_Message_Library;
 using PLC_Message_Library;
-using Basic;
+using static System_GUI.Basic;
 
 namespace System_GUI
 {

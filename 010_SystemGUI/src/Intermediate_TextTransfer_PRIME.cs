@@ -5,7 +5,7 @@ using System.Threading;
 using User_Messages;
 using PLC_Host_Message_Library;
 using PLC_Message_Library;
-using Basic;
+using static System_GUI.Basic;
 using ApplicationSuiteLibrary;
 
 namespace System_GUI

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using PLC_Message_Library;
-using Basic;
+using static System_GUI.Basic;
 using Dynamic_Forms;
 using ApplicationSuiteLibrary;
 

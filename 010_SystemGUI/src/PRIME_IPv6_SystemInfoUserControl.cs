@@ -1,7 +1,6 @@
 using System.Text;
 using Dynamic_Forms;
 using ApplicationSuiteLibrary;
-using SendMessages;
 using PLC_Host_Message_Library;
 using PLC_Attributes;
 

@@ -3,7 +3,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Drawing;
 using PLC_Message_Library;
-using Basic;
+using static System_GUI.Basic;
 using Dynamic_Forms;
 using ApplicationSuiteLibrary;
 

@@ -115,9 +115,7 @@ namespace System_GUI
         public PRIME_IPv4_SystemInfoUserControl()
             : base()
         {
-            // Row start and spacing are set before any CreatePanelControl call, since each call
-            // places its line at the current row.
-            _row = 24;
+            // The lines follow the base panel's lines, at the same spacing.
             _deltaRow = 18;
             PRIME_PHY_Mode = CreatePanelControl("PRIME PHY Mode", "Unknown");
             PRM_Mode = CreatePanelControl("PRM Mode", "Unknown");

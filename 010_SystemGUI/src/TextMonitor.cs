@@ -4,7 +4,7 @@ namespace System_GUI
 
     using ApplicationSuiteLibrary;
 
-    using Basic;
+    using static System_GUI.Basic;
 
     using PLC_Host_Message_Library;
 

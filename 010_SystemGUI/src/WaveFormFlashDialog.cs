@@ -10,7 +10,7 @@ using System.Linq;
 using ApplicationSuiteLibrary;
 using PLC_Message_Library;
 using PLC_Host_Message_Library;
-using Basic;
+using static System_GUI.Basic;
 
 namespace System_GUI
 {

@@ -2,7 +2,7 @@ using System;
 
 using IP_Protocols;
 using Application_Suite_Library;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 
 using PLC_Host_Message_Library;
 using Scripts;

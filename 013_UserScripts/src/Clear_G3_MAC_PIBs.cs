@@ -18,7 +18,7 @@ namespace User_Scripts
     using System.Xml.XPath;
     using X3ApplicationTester;
     using System_GUI;
-    using System_GUI.Basic;
+    using static System_GUI.Basic;
 
     /// <summary>
     /// Clears every clearable MAC PIB on the modem, then reads each one back so the cleared values

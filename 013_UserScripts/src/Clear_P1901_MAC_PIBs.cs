@@ -1,7 +1,7 @@
 using System;
 
 using ApplicationSuiteLibrary;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 using System.Windows.Forms;
 using Scripts;
 using System_GUI;

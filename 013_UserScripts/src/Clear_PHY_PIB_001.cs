@@ -5,7 +5,7 @@ using System.IO.Ports;
 using ApplicationSuiteLibrary;
 using ApplicationSuiteLibrary.IP_Messages;
 using PLC_Message_Library;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 using Scripts;
 
 /*

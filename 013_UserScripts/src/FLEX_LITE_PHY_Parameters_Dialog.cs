@@ -8,7 +8,7 @@ namespace User_Scripts
 	using System.Collections.Generic;
 	using System.Threading;
 
-	using System_GUI.Basic;
+	using static System_GUI.Basic;
 
 	using PLC_Attributes;
 	using PLC_Message_Library;

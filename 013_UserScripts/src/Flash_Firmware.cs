@@ -5,12 +5,11 @@ using ApplicationSuiteLibrary;
 using PLC_Host_Message_Library;
 using System_Forms;
 using Scripts;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 using Obrenia.ConfigParser;
 using PLC_Message_Library;
 using System_GUI;
 using User_Scripts.UserScriptDialogs;
-using System_GUI.Basic.Windows;
 
 [assembly: CLSCompliant(true)]
 namespace User_Scripts

@@ -8,7 +8,7 @@ using System.Threading;
 using System.Media;
 
 using System_GUI;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 
 using ApplicationSuiteLibrary;
 

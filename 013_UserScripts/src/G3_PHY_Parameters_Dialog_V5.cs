@@ -6,7 +6,8 @@ using System.Threading;
 using ApplicationSuiteLibrary;
 using Script_Manager_Message_Library;
 using PLC_Attribute;
-using System_GUI.Basic;
+using static System_GUI.Basic;
+using static System_GUI.Basic.BasicForm;
 using PLC_Message_Library;
 using PLC_Host_Message_Library;
 

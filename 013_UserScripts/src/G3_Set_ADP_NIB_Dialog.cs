@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using PLC_Message_Library;
 using PLC_Host_Message_Library;
 using ApplicationSuiteLibrary;
-using System_GUI.Basic;
+using static System_GUI.Basic.BasicForm;
 
 namespace User_Scripts
 {

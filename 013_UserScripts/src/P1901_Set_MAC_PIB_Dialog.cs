@@ -6,7 +6,7 @@ using System.Threading;
 using PLC_Message_Library;
 
 using PLC_Host_Message_Library;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 
 namespace User_Scripts
 {

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using ApplicationSuiteLibrary;
 using PLC_Host_Message_Library;
 using PLC_Message_Library;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 
 namespace User_Scripts
 {

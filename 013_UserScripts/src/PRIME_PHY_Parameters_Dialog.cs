@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using ApplicationSuiteLibrary;
 using PLC_Attributes;
 using PLC_Message_Library;
-using System_GUI.Basic;
+using static System_GUI.Basic.BasicForm;
 using PLC_Host_Message_Library;
 
 namespace User_Scripts

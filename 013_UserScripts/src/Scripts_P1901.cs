@@ -3,7 +3,7 @@ using PLC_Message_Library;
 using System;
 using System_GUI;
 using Scripts;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 using PLC_Host_Message_Library;
 using System.Windows.Forms;
 

@@ -1,7 +1,7 @@
 using ApplicationSuiteLibrary;
 using PLC_Message_Library;
 using System;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 using Scripts;
 using System_GUI;
 using System.Windows.Forms;

@@ -4,7 +4,7 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 
 namespace User_Scripts
 {

@@ -1,7 +1,7 @@
 using System;
 using Scripts;
 using System.Windows.Forms;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 using PLC_Message_Library;
 using User_Scripts.UserScriptDialogs;
 using System.Threading;

@@ -2,7 +2,7 @@ using PLC_Message_Library;
 using System;
 using System.Windows.Forms;
 using ApplicationSuiteLibrary;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 
 namespace User_Scripts
 {

@@ -5,7 +5,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
-using System_GUI.Basic;
+using static System_GUI.Basic;
 using ApplicationSuiteLibrary;
 using PLC_Message_Library;
 using PLC_Host_Message_Library;

@@ -6,7 +6,7 @@ using System.IO;
 using System.Threading;
 using ApplicationSuiteLibrary;
 using System_GUI;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 using PLC_Host_Message_Library;
 
 namespace User_Scripts

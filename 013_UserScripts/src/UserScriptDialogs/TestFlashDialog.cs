@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using System.Windows.Forms;
-using System_GUI.Basic;
+using static System_GUI.Basic;
 using PLC_Host_Message_Library;
 using ApplicationSuiteLibrary;
 
