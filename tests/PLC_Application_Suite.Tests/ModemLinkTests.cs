@@ -16,7 +16,10 @@ namespace PLC_Application_Suite.Tests
     /// information of the family with the EUI given, configuration read back, reset, and a frame
     /// with a bad CRC refused. Mono's SerialPort opens the pty only with the shim
     /// (LD_PRELOAD=stubs/ptyshim/ptyshim.so, which .ci/run sets for the test host).
+    /// Every test that starts the stand-in modems is in the "Stand-in modem" collection, so that
+    /// they don't run at once.
     /// </summary>
+    [Collection("Stand-in modem")]
     public class ModemLinkTests
     {
         static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
