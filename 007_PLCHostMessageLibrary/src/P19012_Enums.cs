@@ -95,7 +95,10 @@ namespace PLC_Host_Message_Library
     {
         DataTransferRequest = 1,
         DataTransferConfirm = 2,
-        DataTransferIndication = 3
+        DataTransferIndication = 3,
+        // What the host sends, and how the modem hands it to the peer's host
+        Push = DataTransferRequest,
+        Messaging = DataTransferIndication, Transfer = DataTransferIndication
     }
 
     /// <summary>

@@ -120,6 +120,8 @@ namespace PLC_Message_Library
         P19012 = P1901_2,
         LITE = FLEX_Lite,
         None = Invalid_Type,
+        // The device with the IP convergence layer
+        PLC_IP_Device = PRIME_IP_Convergence,
         // The G3 modem whose PHY TX parameters Set_Information decodes
         PL360 = G3,
         // Device models some messages tell apart
