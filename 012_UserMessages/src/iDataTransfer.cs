@@ -33,10 +33,11 @@ namespace User_Messages
 	}
 
 	/// <summary>
-	/// Kind of user message (u16 on the wire). The file sender calls a file transfer Data_Transfer,
-	/// the receiver FileTransfer.
+	/// Kind of user message (u16 on the wire; int-based, as G3_File_Indication checks an int read
+	/// off the wire with Enum.IsDefined). The file sender calls a file transfer Data_Transfer, the
+	/// receiver FileTransfer.
 	/// </summary>
-	public enum MessageType : ushort
+	public enum MessageType
 	{
 		Invalid_Type = 0,
 		Text = 1,
