@@ -14,7 +14,7 @@ namespace Dynamic_Forms
             this.Name = name;
             this.Text = text;
             TabIndex = tabIndex;
-            Size = GetPreferredSize(Size.Empty);
+            Size = new Size(TextRenderer.MeasureText(text, Font).Width + 24, 23);
             form.Controls.Add(this);
         }
     }

@@ -124,9 +124,6 @@ namespace PLC_Message_Library
         PLC_IP_Device = PRIME_IP_Convergence,
         // The G3 modem whose PHY TX parameters Set_Information decodes
         PL360 = G3,
-        // Device names the message editor reads as the PRIME and P1901.2 families
-        CENELEC_A = PRIME_LLC_Convergence, FCC = PRIME_IP_Convergence, DTRU = PRIME_LLC_Convergence, M61G = PRIME_IP_Convergence,
-        ITU_T = P1901_2, TARU = P1901_2,
         // Device models some messages tell apart
         ATPL230 = 0x20,
         FLEX_190 = 0x22,
@@ -134,6 +131,13 @@ namespace PLC_Message_Library
         PLT2020EU = 0x24,
         PLT2020US = 0x25,
         S5500 = 0x26,
+        // Device models the message editor takes as PRIME (the first four) or P1901.2
+        CENELEC_A = 0x27,
+        FCC = 0x28,
+        DTRU = 0x29,
+        M61G = 0x2A,
+        ITU_T = 0x2B,
+        TARU = 0x2C,
     }
     #endregion
 }

@@ -90,21 +90,6 @@ namespace PLC_Application_Suite.Tests
             {
                 Assert.True(_channel.OpenSerialPort(port), "open " + port + " (is LD_PRELOAD the pty shim?)");
                 _channel.ReadMessageQueue.MessageEventHandler += (sender, message) => _received.Add(message);
-                // Mono never raises SerialPort.DataReceived, so the port is read here
-                new Thread(() =>
-                {
-                    byte[] buffer = new byte[512];
-                    try
-                    {
-                        for (int count; (count = _channel.SerialPort.Read(buffer, 0, buffer.Length)) > 0; )
-                        {
-                            _channel.ReadMessageQueue.QueueMessage(buffer.Take(count).ToArray());
-                        }
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }) { IsBackground = true }.Start();
             }
 
             public T Request<T>(object request)
