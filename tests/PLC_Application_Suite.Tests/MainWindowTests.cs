@@ -183,5 +183,27 @@ namespace PLC_Application_Suite.Tests
                 Modems("stop");
             }
         }
+
+        [Fact]
+        public void TheMessageEditorWritesNumbersAndArrayElementsIntoTheMessage()
+        {
+            Network_EUI48_Registration registration = new Network_EUI48_Registration();
+            OnWindow(() =>
+            {
+                DynamicForm editor = new DynamicForm(registration, new MessageQueue(new PLC_MessageHeader()), "editor test");
+                editor.Show();
+                // Data length, then one box per word of the EUI48 (hex or decimal); an empty box
+                // keeps the message's value
+                editor.Controls["Control_1"].Text = "0x10";
+                editor.Controls["Control_2"].Text = "0x0080";
+                editor.Controls["Control_3"].Text = "";
+                editor.Controls["Control_4"].Text = "513";
+                editor.Controls.OfType<DynamicButton>().First(b => b.Name == "button_send").PerformClick();
+                editor.Close();
+                return 0;
+            });
+            Assert.Equal(0x10, registration.DataLength);
+            Assert.Equal(new ushort[] { 0x80, 0, 513 }, registration.EUI48.Data);
+        }
     }
 }
