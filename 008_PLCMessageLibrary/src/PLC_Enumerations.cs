@@ -188,9 +188,9 @@ namespace PLC_Message_Library
     public enum Origin {Host = 0x01, Device = 0x00, Either = 0x63,
                         // Other names of the two directions (only bit 0x80 goes on the wire)
                         HostSystem_DTE = Host, External_Host = Host, host = Host, ADP = Host, BPL = Host,
-                        PLC = Device, PLC_device = Device, device = Device, MASTER = Device, PC = Device,
+                        PLC = Device, PLC_device = Device, device = Device, MASTER = Device, PC = Device, BUE = Device,
                         // Any origin, as message waits take it
-                        ANY = Either, NotSet = Either, BUE = Device};            
+                        ANY = Either, NotSet = Either};            
 
 
     // The Message reply types
