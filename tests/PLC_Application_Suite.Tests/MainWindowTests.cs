@@ -205,5 +205,20 @@ namespace PLC_Application_Suite.Tests
             Assert.Equal(0x10, registration.DataLength);
             Assert.Equal(new ushort[] { 0x80, 0, 513 }, registration.EUI48.Data);
         }
+
+        [Fact]
+        public void TheWindowsMenuOpensEveryMainForm()
+        {
+            foreach (Type type in typeof(Basic).Assembly.GetTypes().Where(t => t.IsDefined(typeof(MainFormAttribute), false)))
+            {
+                Form opened = OnWindow(() =>
+                {
+                    MenuItem("Windows", type.Name).PerformClick();
+                    return Application.OpenForms.Cast<Form>().Last();
+                });
+                Assert.IsType(type, opened);
+                OnWindow(() => { opened.Close(); return 0; });
+            }
+        }
     }
 }
