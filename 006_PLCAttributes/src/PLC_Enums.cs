@@ -99,10 +99,11 @@ namespace PLC_Attributes
         PLC_LITE = 2,
         LITE = PLC_LITE,
         // A PIB whose attribute names no family is a plain MAC PIB.
-        MAC = Invalid,
         MAC_PIB = Invalid,
         Config = 3,
-        HOST = 4
+        // The PRIME host's MAC PIBs (the attribute's default) and the FLEX LITE's configuration ones
+        HOST = PRIME,
+        MAC = Config
     };
 
     public static class Base

@@ -12,13 +12,17 @@ namespace PLC_Host_Message_Library
     public enum PRM
     {
         On = 1,
-        None = 0
+        None = 0,
+        PRM_OFF = None
     }
     
     public enum ROBO
     {
         On = 1,
-        Prime_Mode = 0
+        Prime_Mode = 0,
+        ROBO_OFF = Prime_Mode,
+        // Chosen by the receiver
+        Auto_Auto = 2
     }
 
     public enum Security
@@ -56,7 +60,8 @@ namespace PLC_Host_Message_Library
         [PRIME_Modulation_Data(ROBO_Only = true, Description = "DBPSK 1/4 Rep")]
             DBPSK_Quarter_Repetition = 0x03,
         [PRIME_Modulation_Data(ROBO_Only = true, Description = "DBPSK 1/8 Rep")]
-            DBPSK_Eighth_Repetition = 0x04
+            DBPSK_Eighth_Repetition = 0x04,
+        TX_DBPSK = DBPSK, TX_DQPSK = DQPSK, TX_D8PSK = D8PSK
 
     }
 
@@ -88,7 +93,10 @@ namespace PLC_Host_Message_Library
     public enum ResetType
     {
         Soft_Reset = 0x00,
-        Soft_Shutdown = 0x01
+        Soft_Shutdown = 0x01,
+        SOFTWARE_RESET = Soft_Reset,
+        // A reset that clears what the modem keeps
+        ResetNVM = 0x02, CLEAR = ResetNVM
     }
 
     public enum PRIME_PushMode  // used for data field in DL Push Data, etc

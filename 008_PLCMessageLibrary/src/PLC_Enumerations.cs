@@ -68,6 +68,7 @@ namespace PLC_Message_Library
        PHYParameters = 138,
        Set_TX_PHY_Parameters = 139,
        Set_RX_PHY_Parameters = 140,
+       PHY_TX_PARAMS = Set_TX_PHY_Parameters, PHY_RX_PARAMS = Set_RX_PHY_Parameters,
        Set_PHY_TX_Test_Mode = 141,
        Set_PHY_RX_Test_Mode = 142,
        MAC_Command = 147,
@@ -139,7 +140,8 @@ namespace PLC_Message_Library
        [PLC_Attributes.MessageData("G3")]
        G3_QPSK = 2, 
        [PLC_Attributes.MessageData("G3")]
-       G3_8PSK = 3};
+       G3_8PSK = 3,
+       DBPSK_1_4_REPETITION = DBPSK_Quarter_Repetition, DBPSK_1_8_REPETITION = DBPSK_Eighth_Repetition};
     
      // The PRIME Bit Flags available by RevisionID
      public enum PHY_Flags {FEC_ON = 0x0001, 
@@ -156,7 +158,11 @@ namespace PLC_Message_Library
                             RX_TONE_MASK_ENABLED = 0x0800,
                             COHERENT_MODULATION_ENABLED =0x1000,
                             ZERO_CROSSING_ENABLED = 0x2000,
-                            CENELEC_FCC_BAND_ENABLED = 0x4000
+                            CENELEC_FCC_BAND_ENABLED = 0x4000,
+                            // The PHY tests' names; the ones with no bit in the 16-bit word
+                            // here take the next free bit
+                            REPEAT_MESSAGE = CONTINUOUS,
+                            CLIPPING = 0x8000, MODIFY_PA = 0x10000, NN = 0x20000, RootDecodeLevel = 0x40000
 	                       };
                            
      /// <summary>
@@ -169,7 +175,12 @@ namespace PLC_Message_Library
                                 TX_TONE_MASK_ENABLED = 0x0400,
                                 COHERENT_MODULATION_ENABLED =0x1000,
                                 ZERO_CROSSING_ENABLED = 0x2000,
-                                CENELEC_FCC_BAND_ENABLED = 0x4000
+                                CENELEC_FCC_BAND_ENABLED = 0x4000,
+                                // The panels' names; those with no other name take free bits
+                                PHY_TX_FLAG_FEC_ENABLED = FEC_ON, PHY_TX_FLAG_ROBO_MODE = TX_ROBO_Mode,
+                                PHY_TX_FLAG_PRM_MODE = PRM_OR_TMR, TX_FEC_ENABLED = FEC_ON, TX_PRM_ENABLED = PRM_OR_TMR,
+                                RootDecode = 0x0002, TxEnable = 0x0004, TxScrambling = 0x0008,
+                                HIGH_CARRIERS_NOTCHED = 0x0010, DO_NOT_CACHE = 0x0020
 	                           };
                                
      public enum PHY_RX_Flags {AGC_ON = 0x0002,
@@ -181,7 +192,11 @@ namespace PLC_Message_Library
                                RX_ROBO_MODE = 0x0100,
                                RX_TONE_MASK_ENABLED = 0x0800,
                                COHERENT_MODULATION_ENABLED =0x1000,
-	                           CENELEC_FCC_BAND_ENABLED = 0x4000
+	                           CENELEC_FCC_BAND_ENABLED = 0x4000,
+                               // The panels' names; those with no other name take free bits
+                               PHY_RX_FLAG_ROBO_MODE = RX_ROBO_MODE, PHY_RX_FLAG_AGC = AGC_ON,
+                               RX_PHY_ROBO = RX_ROBO_MODE, RX_PHY_AGC_ON = AGC_ON, RX_Enable = RX_TEST_MODE_ON,
+                               NN = 0x0001, RootDecodeLevel = 0x0004, CHECK_DATA = 0x0010, CHECK_CRC = 0x0020
                                };
 
     // The Message origination sequences available in protocol header fields
@@ -190,7 +205,9 @@ namespace PLC_Message_Library
                         HostSystem_DTE = Host, External_Host = Host, host = Host, ADP = Host, BPL = Host,
                         PLC = Device, PLC_device = Device, device = Device, MASTER = Device, PC = Device, BUE = Device,
                         // Any origin, as message waits take it
-                        ANY = Either, NotSet = Either};            
+                        ANY = Either, NotSet = Either,
+                        // The panels' names for the device's replies
+                        PLC_Device = Device, HOST = Either, Host_Originated = Either, SM = Either};            
 
 
     // The Message reply types
@@ -239,6 +256,7 @@ namespace PLC_Message_Library
       Success = 0x0000,
       SUCCESS = Success,
       GENERAL_SUCCESS = Success,
+      OK = Success, STATUS_SUCCESS = Success, STATUS_OK = Success,
       Invalid_Parameter = 0x0002,
       Feature_Unsupported = 0x0003,
       Payload_CRC_Error = 0x0004,

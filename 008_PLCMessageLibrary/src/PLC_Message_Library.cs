@@ -138,6 +138,18 @@ namespace PLC_Message_Library
         M61G = 0x2A,
         ITU_T = 0x2B,
         TARU = 0x2C,
+        // The names the main window's panels test for the families
+        CLEAR_TYPE = G3, CLEAR_RT_TYPE = G3, G3_PLC = G3, G3_Bootloader = G3, TS1_G3 = G3, STA_G3 = G3, CCO_G3 = G3,
+        G3_Collector = G3, G3_SmartGrid = G3,
+        CLEAR_LITE_TYPE = FLEX_Lite, LITE_PLC = FLEX_Lite, FLEX_LITE = FLEX_Lite, STA_PRIME_LITE = FLEX_Lite,
+        P1901_PHY = P1901_2,
+        YODA_PRIME_IP = PRIME_IP_Convergence, YODA_PRIME_Serial = PRIME_LLC_Convergence,
+        // Device models the panels tell apart, of no family here
+        SM100 = 0x2D,
+        SM200 = 0x2E,
+        HYBRID = 0x2F,
+        PRIME_PHY = 0x30,
+        PRIME_PHY_1 = 0x31,
     }
     #endregion
 }

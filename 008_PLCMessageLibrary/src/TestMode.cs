@@ -7,7 +7,9 @@ namespace PLC_Message_Library
     /// Each step is 3 dB, so the gain is value * 3 dB, for example 0x05 gives 15 dB, with 0x07 (21
     /// dB) as the highest value.
     /// </summary>
-    public enum RX_GAIN {m0dB = 0x00, _0_dB = 0x00, _3_dB = 0x01 ,_6_dB = 0x02, _9_dB = 0x03, _12_dB = 0x04, _15_dB = 0x05, _18_dB = 0x06, _21_dB = 0x07};
+    public enum RX_GAIN {m0dB = 0x00, _0_dB = 0x00, _3_dB = 0x01 ,_6_dB = 0x02, _9_dB = 0x03, _12_dB = 0x04, _15_dB = 0x05, _18_dB = 0x06, _21_dB = 0x07,
+                         // No fixed gain: the AGC sets it
+                         Gain_Auto = m0dB};
     
     // The transmitter output dB range, depending on the product 
     public enum TransmitLevelDB 
@@ -104,13 +106,15 @@ namespace PLC_Message_Library
         /// Index 32 is the highest G3 level; no value above 0x20 is defined.
         /// </summary>
         [PLC_Attributes.MessageData("G3")]
-        _32 = 0x20
+        _32 = 0x20,
+        // The panels' names: full level, and the raw levels the PHY tests use
+        TransmitLevel_100 = _0_dB, TX_LEVEL_RESERVED_0 = _0_dB, dbMin2 = 0x02, dbMin8 = 0x08
     };
 // The Signal to Noise Ratio available for different involved error correcting code types 
 public enum SNR {_0_dB = 0x00,_3_dB = 0x01,_6_dB = 0x02,_9_dB = 0x03,_12_dB = 0x04,_15_dB = 0x05,_18_dB = 0x06,_21_dB = 0x07};
 
 // The flags available to set subbands indicator for signal strength to RSSI 
-public enum SubbandIndicator {On = 0x01, Off = 0x00};
+public enum SubbandIndicator {On = 0x01, Off = 0x00, Enabled = On, Disabled = Off};
 /// <summary>
 /// Each step adds 2 dBuV from 70, for example 0x0F = 70 + 15 * 2 = 100 dBuV.
 /// </summary>
@@ -125,5 +129,6 @@ public enum PHYMode {Prime = 0x00, ROBO = 0x01, HighRate = ROBO,
 // If the device can lett the PHY go idle to conserve power....  
 public enum PHY_SuspendMode {Normal = 0x00, Suspended = 0x01};
 
-public enum TestMode {Disabled = 0x00, Enabled = 0x01, Inactive = Disabled, Default = Disabled, Active = Enabled, CORE_STATIC = Enabled, PHY_TX = Enabled};
+public enum TestMode {Disabled = 0x00, Enabled = 0x01, Inactive = Disabled, Default = Disabled, Active = Enabled, CORE_STATIC = Enabled, PHY_TX = Enabled,
+                      TX_Enabled = Enabled, RX_Enabled = Enabled};
 }

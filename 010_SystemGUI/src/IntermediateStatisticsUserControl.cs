@@ -12,8 +12,6 @@ namespace System_GUI
 
     using PLC_Message_Library;
 
-    using ZedGraph;
-
     #endregion
 
     public class IntermediateStatisticsUserControl : DynamicUserControl

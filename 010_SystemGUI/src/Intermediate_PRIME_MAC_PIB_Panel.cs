@@ -258,7 +258,7 @@ namespace System_GUI
             int entries;
 
             // Table 0x52 : 3 byte entries
-            if ( tlv.PIB == MAC_PIB.MAC_PIB_MULTICAST_TABLE )
+            if ( tlv.PIB == MAC_PIB.Mcast_Entries_Count )
             {
                 // Example: Length 9 gives 3 entries, each read as one LCID byte followed by a
                 // two-byte member count at offsets 1–2, 4–5 and 7–8.
@@ -291,7 +291,7 @@ namespace System_GUI
             }
 
             // Table 0x53 : 2 byte entries
-            else if ( tlv.PIB == MAC_PIB.MAC_PIB_SWITCH_TABLE )
+            else if ( tlv.PIB == MAC_PIB.Switch_Table )
             {
                 entries = length / 2;
                 String txt = String.Format( "0x{0:X2} - {1} = {2}", (int)mp, ApplicationSuiteLibrary.Print.Enum( mp ), entries );
@@ -316,7 +316,7 @@ namespace System_GUI
             }
 
             // Table 0x55 : 16 byte entries
-            else if ( tlv.PIB == MAC_PIB.MAC_PIB_DIRECT_TABLE )
+            else if ( tlv.PIB == MAC_PIB.Direct_Switch_Table )
             {
                 entries = length / 16;
                 String txt = String.Format( "0x{0:X2} - {1} = {2}", (int)mp, ApplicationSuiteLibrary.Print.Enum( mp ), entries );
@@ -365,7 +365,7 @@ namespace System_GUI
             }
 
             // Table 0x56 : 11 byte entries
-            else if ( tlv.PIB == MAC_PIB.MAC_PIB_SWITCH_NODE_TABLE )
+            else if ( tlv.PIB == MAC_PIB.Available_Switch_Table )
             {
                 entries = length / 11;
                 String txt = String.Format( "0x{0:X2} - {1} = {2}", (int)mp, ApplicationSuiteLibrary.Print.Enum( mp ), entries );
@@ -403,7 +403,7 @@ namespace System_GUI
             }
 
             // Table 0x57 : 14 byte entries
-            else if ( tlv.PIB == MAC_PIB.MAC_PIB_PHY_COMM_PARAMS_TABLE )
+            else if ( tlv.PIB == MAC_PIB.PHY_Comm )
             {
                 entries = length / 14;
                 String txt = String.Format( "0x{0:X2} - {1} = {2}", (int)mp, ApplicationSuiteLibrary.Print.Enum( mp ), entries );
@@ -488,11 +488,11 @@ namespace System_GUI
         {
             StringBuilder sb = new StringBuilder();
 
-            if ( tlv.PIB == MAC_PIB.MAC_PIB_DEVICE_TYPE )
+            if ( tlv.PIB == MAC_PIB.State )
             {
                 sb.Append( Display0x24( tlv ) );
             }
-            else if ( tlv.PIB == MAC_PIB.MAC_PIB_CAPABILITIES )
+            else if ( tlv.PIB == MAC_PIB.Capabilities )
             {
                 sb.Append( Display0x2c( tlv ) );
             }

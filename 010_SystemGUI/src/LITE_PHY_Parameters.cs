@@ -362,7 +362,7 @@ namespace System_GUI
                 radioButton_DBPSK_4.Checked = true;
             }
 
-            if ((pttm.Flags & PHY_TX_Flags.PHY_TX_FLAG_PRM_MODE) != 0)
+            if (((PHY_TX_Flags)pttm.Flags & PHY_TX_Flags.PHY_TX_FLAG_PRM_MODE) != 0)
             {
                 SetText(_PRMLabel, _PRMValue, "ON");
             }
@@ -371,7 +371,7 @@ namespace System_GUI
                 SetText(_PRMLabel, _PRMValue, "OFF");
             }
 
-            if ((pttm.Flags & PHY_TX_Flags.PHY_TX_FLAG_FEC_ENABLED) != 0)
+            if (((PHY_TX_Flags)pttm.Flags & PHY_TX_Flags.PHY_TX_FLAG_FEC_ENABLED) != 0)
             {
                 SetText(_FecLabel, _FecValue, "ON");
             }
@@ -380,7 +380,7 @@ namespace System_GUI
                 SetText(_FecLabel, _FecValue, "OFF");
             }
 
-            if ((pttm.Flags & PHY_TX_Flags.PHY_TX_FLAG_ROBO_MODE) != 0)
+            if (((PHY_TX_Flags)pttm.Flags & PHY_TX_Flags.PHY_TX_FLAG_ROBO_MODE) != 0)
             {
                 SetText(_TxRoboLabel, _TxRoboValue, "ON");
             }

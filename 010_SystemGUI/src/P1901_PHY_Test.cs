@@ -7,6 +7,7 @@ using PLC_Host_Message_Library;
 using PLC_Message_Library;
 using ApplicationSuiteLibrary;
 using Dynamic_Forms;
+using AutomatedTestMiddleware.Messages;
 
 namespace System_GUI
 {

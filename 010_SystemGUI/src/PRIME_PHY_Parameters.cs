@@ -3,6 +3,8 @@ using ApplicationSuiteLibrary;
 using PLC_Host_Message_Library;
 using PLC_Message_Library;
 using Dynamic_Forms;
+using TX_PHY_FLAGS = PLC_Message_Library.PHY_TX_Flags;
+using RX_PHY_FLAGS = PLC_Message_Library.PHY_RX_Flags;
 
 namespace System_GUI
 {
@@ -317,7 +319,7 @@ namespace System_GUI
             }
 
             // Flags is a bitmask; each setting is shown On if its bit is set.
-            if ((ptp.Flags & (int)TX_PHY_FLAGS.TX_PRM_ENABLED) != 0)
+            if (((int)ptp.Flags & (int)TX_PHY_FLAGS.TX_PRM_ENABLED) != 0)
             {
                 SetText(_PRMLabel, _PRMValue, "On");
             }
@@ -326,7 +328,7 @@ namespace System_GUI
                 SetText(_PRMLabel, _PRMValue, "Off");
             }
             // TX ROBO is read from bit 128 (0x80) of Flags.
-            if ((ptp.Flags & 128) != 0)
+            if (((int)ptp.Flags & 128) != 0)
             {
                 SetText(_TxRoboLabel, _TxRoboValue, "On");
             }
@@ -334,7 +336,7 @@ namespace System_GUI
             {
                 SetText(_TxRoboLabel, _TxRoboValue, "Off");
             }
-            if ((ptp.Flags & (int)TX_PHY_FLAGS.TX_FEC_ENABLED) != 0)
+            if (((int)ptp.Flags & (int)TX_PHY_FLAGS.TX_FEC_ENABLED) != 0)
             {
                 SetText(_FecLabel, _FecValue, "On");
             }
@@ -374,7 +376,7 @@ namespace System_GUI
 
             // Comparing against the mask itself needs every bit of the mask set; for a single-bit
             // flag this is the same as testing for non-zero.
-            if ((ptp.Flags & (int)TX_PHY_FLAGS.TX_PRM_ENABLED) == (int)TX_PHY_FLAGS.TX_PRM_ENABLED)
+            if (((int)ptp.Flags & (int)TX_PHY_FLAGS.TX_PRM_ENABLED) == (int)TX_PHY_FLAGS.TX_PRM_ENABLED)
             {
                 SetText(_PRMLabel, _PRMValue, "On");
             }
@@ -383,7 +385,7 @@ namespace System_GUI
                 SetText(_PRMLabel, _PRMValue, "Off");
             }
             // Here TX ROBO is read from bit 256 (0x100) of Flags.
-            if ((ptp.Flags & 256) == 256)
+            if (((int)ptp.Flags & 256) == 256)
             {
                 SetText(_TxRoboLabel, _TxRoboValue, "On");
             }
@@ -391,7 +393,7 @@ namespace System_GUI
             {
                 SetText(_TxRoboLabel, _TxRoboValue, "Off");
             }
-            if ((ptp.Flags & (int)TX_PHY_FLAGS.TX_FEC_ENABLED) == (int)TX_PHY_FLAGS.TX_FEC_ENABLED)
+            if (((int)ptp.Flags & (int)TX_PHY_FLAGS.TX_FEC_ENABLED) == (int)TX_PHY_FLAGS.TX_FEC_ENABLED)
             {
                 SetText(_FecLabel, _FecValue, "On");
             }
@@ -417,7 +419,7 @@ namespace System_GUI
 
         private void SetValue(Set_PHY_RX_Parameters prp)
         {
-            if ((prp.Flags & (int)RX_PHY_FLAGS.RX_PHY_ROBO) != 0)
+            if (((int)prp.Flags & (int)RX_PHY_FLAGS.RX_PHY_ROBO) != 0)
             {
                 SetText(_RxRoboLabel, _RxRoboValue, "On");
             }
@@ -425,7 +427,7 @@ namespace System_GUI
             {
                 SetText(_RxRoboLabel, _RxRoboValue, "Off");
             }
-            if ((prp.Flags & (int)RX_PHY_FLAGS.RX_PHY_AGC_ON) != 0)
+            if (((int)prp.Flags & (int)RX_PHY_FLAGS.RX_PHY_AGC_ON) != 0)
             {
                 SetText(_AGCLabel, _AGCValue, "On");
             }
@@ -448,7 +450,7 @@ namespace System_GUI
 
         private void SetValue(Set_PHY_RX_Test_Mode prp)
         {
-            if ((prp.Flags & (int)RX_PHY_FLAGS.RX_PHY_ROBO) == (int)RX_PHY_FLAGS.RX_PHY_ROBO)
+            if (((int)prp.Flags & (int)RX_PHY_FLAGS.RX_PHY_ROBO) == (int)RX_PHY_FLAGS.RX_PHY_ROBO)
             {
                 SetText(_RxRoboLabel, _RxRoboValue, "On");
             }
@@ -456,7 +458,7 @@ namespace System_GUI
             {
                 SetText(_RxRoboLabel, _RxRoboValue, "Off");
             }
-            if ((prp.Flags & (int)RX_PHY_FLAGS.RX_PHY_AGC_ON) == (int)RX_PHY_FLAGS.RX_PHY_AGC_ON)
+            if (((int)prp.Flags & (int)RX_PHY_FLAGS.RX_PHY_AGC_ON) == (int)RX_PHY_FLAGS.RX_PHY_AGC_ON)
             {
                 SetText(_AGCLabel, _AGCValue, "On");
             }

@@ -14,6 +14,7 @@ namespace AutomatedTestMiddleware.Messages
         G3_IOT_TC4 = 6,
         G3_IOT_TC5 = 7, 
         PLC_LITE_TONE = 8,
-        PLC_LITE_NOISE = 9
+        PLC_LITE_NOISE = 9,
+        Preset_Symbol_Repeated = Static_Data_Pattern
     }
 }
