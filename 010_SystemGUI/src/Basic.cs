@@ -10,6 +10,7 @@ using Dynamic_Forms;
 using PLC_Host_Message_Library;
 using PLC_Message_Library;
 using PLC_Application_Suite.Properties;
+using User_Messages;
 
 namespace System_GUI
 {
@@ -114,6 +115,7 @@ namespace System_GUI
             FillPortMenu();
             FillMessageMenu();
             FillWindowMenu();
+            InitializePanels();
         }
 
         #region Menus
@@ -351,6 +353,7 @@ namespace System_GUI
                 BaseMessage.HardwareVersion = si.HardwareRevision;
                 BeginInvoke(new Action<System_Information>(ShowSystemInformation), si);
             }
+            RoutePanelMessage(msg);
         }
 
         /// <summary>
@@ -378,10 +381,12 @@ namespace System_GUI
             _systemInfoPanel = (SystemInfoUserControl)Activator.CreateInstance(systemInfoPanelType);
             tabPageSystemInformation.Controls.Add(_systemInfoPanel);
             _systemInfoPanel.Visible = true;
+            AddFamilyPanels();
         }
 
         private void RemoveFamilyPanels()
         {
+            RemovePanelPages();
             if (_systemInfoPanel != null)
             {
                 tabPageSystemInformation.Controls.Remove(_systemInfoPanel);
@@ -447,12 +452,29 @@ namespace System_GUI
         }
 
         /// <summary>
-        /// Waits for the other modem's answer to a data transfer: a data-transfer indication from
-        /// the PLC (id 0), skipping the local confirms.
+        /// Waits for the other end's acknowledgement of a file-transfer message: a data-transfer
+        /// indication from the PLC (id 0) carrying a file-transfer ACK, skipping the local confirms
+        /// and other traffic. Throws MessageCanceledException when the other end cancels and
+        /// InvalidMessageException on another file-transfer step.
         /// </summary>
         public void WaitForACK()
         {
-            WaitForDataTransfer(false);
+            while (true)
+            {
+                iDataTransfer dt = FileTransferMessage(WaitForDataTransfer(false));
+                if (dt != null && dt.MessageType == User_Messages.MessageType.File_Transfer)
+                {
+                    if (dt.MessageSubtype == MessageSubtype.ACK)
+                    {
+                        return;
+                    }
+                    if (dt.MessageSubtype == MessageSubtype.CANCEL)
+                    {
+                        throw new MessageCanceledException("File transfer canceled by the other end", null);
+                    }
+                    throw new InvalidMessageException("File transfer ACK expected, received " + Print.Enum(dt.MessageSubtype));
+                }
+            }
         }
 
         /// <summary>

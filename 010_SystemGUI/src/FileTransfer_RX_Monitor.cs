@@ -165,7 +165,7 @@ namespace System_GUI
                 }
                 else if (dt.MessageSubtype == MessageSubtype.Ack)
                 {
-                    if (_streamModeSet = false)
+                    if (_streamModeSet == false)
                     {
                         _streamModeSet = true;
                         StreamMode("OFF");
@@ -272,19 +272,9 @@ namespace System_GUI
             }
         }
 
-        private static bool once = false;
-
         private void ReturnMissingPages(iDataTransfer dt)
         {
             int missingPages = 0;
-
-            if (once == false && _ReceivedPageArray.Length > 12) 
-            {
-                once = true;
-                _ReceivedPageArray[10] = false;	// Clear page
-                _ReceivedPageArray[11] = false;	// Clear page
-                _ReceivedPageArray[12] = false;	// Clear page
-            } 
 
             foreach (bool receivedPage in _ReceivedPageArray)
 			{
@@ -307,8 +297,8 @@ namespace System_GUI
                 if (TransferCompleted != null)
                 {
                     Basic.BasicForm.FileTransferActive = false;
-                    TransferCompleted("File Transfer Completed");
                     Basic.RX_Stats.NumberOfTransfersCompleted++;
+                    TransferCompleted("File Transfer Completed");
                     Basic.BasicForm.StopLinkQualityReport();
                 }
                 return;
@@ -499,16 +489,17 @@ namespace System_GUI
                 }));
             lqThread.Start();
             
-            StringBuilder filepath = new StringBuilder();
-            string portName = Basic.BasicForm._currentSerialPort.PortName.ToLower().Replace("com", "");
+            // c:\Temp on Windows, the temporary folder (/tmp) elsewhere; the port's own name
+            StringBuilder filepath = new StringBuilder((Path.DirectorySeparatorChar == '\\') ? "c:\\Temp\\" : Path.GetTempPath());
+            string portName = Path.GetFileName(Basic.BasicForm._currentSerialPort.PortName).ToLower().Replace("com", "");
 
             if (portName.Length == 1)
             {
-                filepath.AppendFormat("c:\\Temp\\ComPort-0{0}\\", portName);
+                filepath.AppendFormat("ComPort-0{0}{1}", portName, Path.DirectorySeparatorChar);
             }
             else
             {
-                filepath.AppendFormat("c:\\Temp\\ComPort-{0}\\", portName);
+                filepath.AppendFormat("ComPort-{0}{1}", portName, Path.DirectorySeparatorChar);
             }
 
             //Check if path exists.. if not create it..

@@ -340,9 +340,9 @@ namespace System_GUI
                 {
                     try
                     {
-                        // A timeout of 0 is passed; a MessageTimeOutException ends collection
-                        // below.
-                        ApplicationSuiteLibrary.iBaseMessage response = Basic.BasicForm.WaitForResponse(0);//receive query response from the device
+                        // Waits the default time for a data-transfer message (id 0); a
+                        // MessageTimeOutException ends collection below.
+                        ApplicationSuiteLibrary.iBaseMessage response = Basic.BasicForm.WaitForResponse(0u);//receive query response from the device
                         iDataTransfer query = null;
 
                         if (response is PLC_Host_Message_Library.Data_Transfer_Indication_G3)

@@ -211,7 +211,10 @@ namespace System_GUI
                     // headings.
                     TreeNode[] nodes = treeView.Nodes.Find(name, true);
 
-                    SetNodeData(nodes[0], pib.MAC_PIB_TLV, pib.Status);
+                    if (nodes.Length > 0)
+                    {
+                        SetNodeData(nodes[0], pib.MAC_PIB_TLV, pib.Status);
+                    }
 
                     treeView.EndUpdate();
                 }

@@ -52,12 +52,12 @@ namespace System_GUI
             this.treeView_PIB.Size = new System.Drawing.Size(602, 461);
             this.treeView_PIB.TabIndex = 0;
             // 
-            // Intermediate_PRIME_MAC_PIB_Panel
+            // Intermediate_LITE_MAC_PIB_Panel
             // 
             this.AutoScroll = true;
             this.AutoSize = true;
             this.Controls.Add(this.treeView_PIB);
-            this.Name = "Intermediate_PRIME_MAC_PIB_Panel";
+            this.Name = "Intermediate_LITE_MAC_PIB_Panel";
             this.Size = new System.Drawing.Size(602, 461);
             this.ResumeLayout(false);
 

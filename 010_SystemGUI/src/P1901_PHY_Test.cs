@@ -143,6 +143,7 @@ namespace System_GUI
                 iBaseMessage bm = Basic.BasicForm.WaitForResponse(pHY_Request.Id, typeof(Get_P19012_PHY_TX_Parameters), Origin.Host_Originated);
                 // This only reads the current modulation so the Set message keeps it unchanged.
                 Get_P19012_PHY_TX_Parameters pHY_TX_Parameters = bm as Get_P19012_PHY_TX_Parameters;
+                modulation = (ModulationType)pHY_TX_Parameters.Modulation;
 
                 Set_P19012_PHY_TX_Parameters set_PHY_TX_Parameters = new Set_P19012_PHY_TX_Parameters();
 
@@ -168,9 +169,7 @@ namespace System_GUI
 
                 srtp.TestMode = TestMode.Disabled;
                 Basic.BasicForm._sendQueue.QueueMessage(srtp);
-                // This waits on the TX parameters message Id, not the Id of srtp; the same pattern
-                // repeats below.
-                bm = Basic.BasicForm.WaitForResponse(set_PHY_TX_Parameters.Id, typeof(Status_Reply),
+                bm = Basic.BasicForm.WaitForResponse(srtp.Id, typeof(Status_Reply),
                     Origin.Host_Originated);
                 statusReply = bm as Status_Reply;
                 if (statusReply.Status != StatusCode.STATUS_SUCCESS)
@@ -195,7 +194,7 @@ namespace System_GUI
 
                 tx_test_parameters.ToneMap = 0x3f;
                 Basic.BasicForm._sendQueue.QueueMessage(tx_test_parameters);
-                bm = Basic.BasicForm.WaitForResponse(set_PHY_TX_Parameters.Id, typeof(Status_Reply),
+                bm = Basic.BasicForm.WaitForResponse(tx_test_parameters.Id, typeof(Status_Reply),
                     Origin.Host_Originated);
                 statusReply = bm as Status_Reply;
                 if (statusReply.Status != StatusCode.STATUS_SUCCESS)
@@ -265,7 +264,7 @@ namespace System_GUI
             {
                 PLC_Host_Message_Library.Request_Shut_Down request_Shutdown = new Request_Shut_Down();
                 // The reset type is ResetNVM, and the device is then reinitialized with the
-                // modulation field, which this class never assigns, so it keeps its default value.
+                // modulation read when the transmit test started.
                 request_Shutdown.ResetType = ResetType.ResetNVM;   // reset on error
                 Basic.BasicForm._sendQueue.QueueMessage(request_Shutdown);
                 // Pause before reinitializing so the device can restart; the receive path has no
@@ -360,8 +359,7 @@ namespace System_GUI
                 set_RX_Test_Parameters.DataPattern = (byte)DataPattern.Preset_Symbol_Repeated;
                 set_RX_Test_Parameters.StaticPattern = 0;
                 Basic.BasicForm._sendQueue.QueueMessage(set_RX_Test_Parameters);
-                // This waits on the RX parameters Id rather than the Id of set_RX_Test_Parameters.
-                bm = Basic.BasicForm.WaitForResponse(set_PHY_RX_Parameters.Id, typeof(Status_Reply),
+                bm = Basic.BasicForm.WaitForResponse(set_RX_Test_Parameters.Id, typeof(Status_Reply),
                     Origin.Host_Originated);
                 statusReply = bm as Status_Reply;
                 if (statusReply.Status != StatusCode.STATUS_SUCCESS)
@@ -418,8 +416,7 @@ namespace System_GUI
         private void button_RX_Control_Click_EndTest(System.Object sender, System.EventArgs e)
         {
             Basic.RX_PHY_TestEnabled = false;
-            // PHY_TestActive stays true here, unlike the transmit end handler.
-            Basic.PHY_TestActive = true;
+            Basic.PHY_TestActive = false;
             button_RX_Control.Enabled = false;
             Thread phy_end_transmit = new Thread(() => EndReceiveTest());
             phy_end_transmit.Start();

@@ -518,7 +518,7 @@ namespace System_GUI
                     prp.AGC = AGC.AGC_ON;
                     prp.Gain = RX_GAIN.Gain_Auto;
                     Basic.BasicForm._sendQueue.QueueMessage(prp);
-                    response = Basic.BasicForm.WaitForResponse(HostMessageId.PRIME_PHY_TX_PARAMETERS, typeof(Status_Reply), Origin.SM) as BaseMessage;
+                    response = Basic.BasicForm.WaitForResponse(prp.Id, typeof(Status_Reply), Origin.SM) as BaseMessage;
                     reply = response as Status_Reply;
                     if (reply == null || reply.Status != StatusCode.STATUS_OK)
                     {

@@ -286,7 +286,7 @@ namespace System_GUI
 			{
 				if (this.PHY_TestCompleted != null)
 				{
-					this.PHY_TestCompleted("FLEX LITE PHY receive test completed");
+					this.PHY_TestCompleted("PRIME PHY receive test completed");
 				}
 				this.button_TX_Control.Visible = true;
 				this.button_RX_Control.Text = "Start PRIME PHY Receive Test";

@@ -144,10 +144,7 @@ namespace System_GUI
             {
                 if ( this._sendButton.InvokeRequired )
                 {
-                    // Whatever value was requested, the marshalled call always passes true, so a
-                    // disable requested from a worker thread turns into an enable on the UI
-                    // thread.
-                    this._sendButton.BeginInvoke(new EnableDelegate(Enable), true); // always enable in thread
+                    this._sendButton.BeginInvoke(new EnableDelegate(Enable), enable);
                     return;
                 }
                 this._sendButton.Enabled = enable;

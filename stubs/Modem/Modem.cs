@@ -237,11 +237,14 @@ namespace PLC_Modem
             {
                 DeviceType deviceType = BaseMessage.PLC_Type;
                 uint firmwareVersion = BaseMessage.FirmwareVersion;
+                DataTransferMode dataTransferMode = Data_Transfer.DataTransferMode;
                 try
                 {
                     if (Information != null)
                     {
                         BaseMessage.PLC_Type = Information.Type;
+                        // Data transfers (id 0) decode as the family's push mode
+                        Data_Transfer.DataTransferMode = (Information.Type == DeviceType.G3) ? DataTransferMode.G3 : DataTransferMode.PRIME;
                     }
                     BaseMessage.FirmwareVersion = FirmwareVersion;
                     work();
@@ -254,6 +257,7 @@ namespace PLC_Modem
                 {
                     BaseMessage.PLC_Type = deviceType;
                     BaseMessage.FirmwareVersion = firmwareVersion;
+                    Data_Transfer.DataTransferMode = dataTransferMode;
                 }
             }
         }
