@@ -25,7 +25,7 @@ namespace PLC_Application_Suite.Tests
     public class MainWindowTests
     {
         static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
-        static readonly Lazy<Basic> Window = new Lazy<Basic>(() =>
+        internal static readonly Lazy<Basic> Window = new Lazy<Basic>(() =>
         {
             Program.RegisterMessages();
             Basic window = null;
@@ -42,19 +42,19 @@ namespace PLC_Application_Suite.Tests
             return window;
         });
 
-        static void Modems(string arguments)
+        internal static void Modems(string arguments)
         {
             Process script = Process.Start(new ProcessStartInfo("bash", Path.Combine(Root, "stubs/start-modems.sh") + " " + arguments) { UseShellExecute = false });
             script.WaitForExit();
             Assert.Equal(0, script.ExitCode);
         }
 
-        static T OnWindow<T>(Func<T> function)
+        internal static T OnWindow<T>(Func<T> function)
         {
             return (T)Window.Value.Invoke(function);
         }
 
-        static void WaitUntil(Func<bool> condition, string what)
+        internal static void WaitUntil(Func<bool> condition, string what)
         {
             DateTime end = DateTime.Now.AddSeconds(10);
             while (!OnWindow(condition) && DateTime.Now < end)
@@ -64,7 +64,7 @@ namespace PLC_Application_Suite.Tests
             Assert.True(OnWindow(condition), what);
         }
 
-        static ToolStripMenuItem MenuItem(string menu, string item)
+        internal static ToolStripMenuItem MenuItem(string menu, string item)
         {
             ToolStripMenuItem parent = (ToolStripMenuItem)Window.Value.MainMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == menu);
             parent.ShowDropDown();
@@ -76,13 +76,13 @@ namespace PLC_Application_Suite.Tests
         /// <summary>
         /// Chooses the port in the menu and waits for the modem's initialisation.
         /// </summary>
-        static void ChoosePort(string port)
+        internal static void ChoosePort(string port)
         {
             OnWindow(() => { MenuItem("Serial Port", port).PerformClick(); return 0; });
             WaitUntil(() => Window.Value.InitializedComplete, "PLC initialized on " + port);
         }
 
-        static string Text(string controlName)
+        internal static string Text(string controlName)
         {
             Control[] found = Window.Value.Controls.Find(controlName, true);
             return found.Length == 0 ? "" : found[0].Text;
@@ -91,7 +91,7 @@ namespace PLC_Application_Suite.Tests
         /// <summary>
         /// Starts the wait, then sends, as a reply may come at once.
         /// </summary>
-        static iBaseMessage SendAndWait(iBaseMessage request, Func<iBaseMessage> wait)
+        internal static iBaseMessage SendAndWait(iBaseMessage request, Func<iBaseMessage> wait)
         {
             Task<iBaseMessage> reply = Task.Run(wait);
             Thread.Sleep(200);
