@@ -238,12 +238,12 @@ namespace System_GUI
             start.Click += (sender, e) =>
             {
                 _fileSender = new FileTransfer_TX(TX_Stats) { FileName = file.FileName };
-                _fileSender.TransferStarted += text => ShowTransferStatus(sendStatus, text);
-                _fileSender.TransferMessageSent += text => ShowTransferStatus(sendStatus, "Sending " + TX_Stats.FileName + ": " + TX_Stats.Bytes + " bytes");
-                _fileSender.ReceivedMissingPages += text => ShowTransferStatus(sendStatus, text);
-                _fileSender.TransferCompleted += text => ShowTransferStatus(sendStatus, text + ": " + TX_Stats.FileName);
-                _fileSender.TransferFailed += text => ShowTransferStatus(sendStatus, text);
-                _fileSender.TransferCanceled += text => ShowTransferStatus(sendStatus, text);
+                _fileSender.TransferStarted += text => ShowTransferStatus(sendStatus, TX_Stats, text);
+                _fileSender.TransferMessageSent += text => ShowTransferStatus(sendStatus, TX_Stats, "Sending " + TX_Stats.FileName + ": " + TX_Stats.Bytes + " bytes");
+                _fileSender.ReceivedMissingPages += text => ShowTransferStatus(sendStatus, TX_Stats, text);
+                _fileSender.TransferCompleted += text => ShowTransferStatus(sendStatus, TX_Stats, text + ": " + TX_Stats.FileName);
+                _fileSender.TransferFailed += text => ShowTransferStatus(sendStatus, TX_Stats, text);
+                _fileSender.TransferCanceled += text => ShowTransferStatus(sendStatus, TX_Stats, text);
                 _fileSender.StartTransfer();
             };
             cancel.Click += (sender, e) =>
@@ -253,23 +253,23 @@ namespace System_GUI
                     _fileSender.Cancel();
                 }
             };
-            _fileReceiver.TransferStarted += text => ShowTransferStatus(receiveStatus, "Receiving " + text);
-            _fileReceiver.StreamMode += text => ShowTransferStatus(receiveStatus, "Stream mode " + text + ": " + _fileReceiver.FileName);
-            _fileReceiver.TransferMessageReceived += text => ShowTransferStatus(receiveStatus, text);
-            _fileReceiver.TransferCompleted += text => ShowTransferStatus(receiveStatus, text + " Received " + _fileReceiver.FileName);
-            _fileReceiver.TransferCanceled += text => ShowTransferStatus(receiveStatus, text);
+            _fileReceiver.TransferStarted += text => ShowTransferStatus(receiveStatus, RX_Stats, "Receiving " + text);
+            _fileReceiver.StreamMode += text => ShowTransferStatus(receiveStatus, RX_Stats, "Stream mode " + text + ": " + _fileReceiver.FileName);
+            _fileReceiver.TransferMessageReceived += text => ShowTransferStatus(receiveStatus, RX_Stats, text);
+            _fileReceiver.TransferCompleted += text => ShowTransferStatus(receiveStatus, RX_Stats, text + " Received " + _fileReceiver.FileName);
+            _fileReceiver.TransferCanceled += text => ShowTransferStatus(receiveStatus, RX_Stats, text);
             _fileTransferPanel.Controls.AddRange(new Control[] { new Label() { Text = "File to send:", AutoSize = true, Location = new Point(6, 8) },
                 file, start, cancel, sendStatus, receiveStatus });
         }
 
         /// <summary>
-        /// Shows the transfer's step and updates the totals; the transfers report on their own
-        /// threads.
+        /// Shows the transfer's step and has its statistics update the panels; the transfers report
+        /// on their own threads.
         /// </summary>
-        private void ShowTransferStatus(Label status, string text)
+        private void ShowTransferStatus(Label status, TransferStatistics statistics, string text)
         {
             BeginInvoke(new Action(() => status.Text = text));
-            UpdateTransferStatistics();
+            statistics.SendUpdate();
         }
 
         /// <summary>

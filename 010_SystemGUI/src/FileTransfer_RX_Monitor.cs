@@ -426,11 +426,11 @@ namespace System_GUI
                         FileTransferPageSize = (uint)dt.MessageData.Length;
                 }
 
-                if (!(dt.Page == _LastPage + 1))
+                // Pages skipped count as missing; a page sent again is no gap
+                if (dt.Page > _LastPage + 1)
                     Basic.RX_Stats.MissingPackets += (int)dt.Page - _LastPage - 1;
 
                 _LastPage = (int)dt.Page;
-                Basic.RX_Stats.Packets++;
 
                 uint offset = 0;
                 using (FileStream fsWrite = new FileStream(FileName, FileMode.OpenOrCreate, FileAccess.Write))

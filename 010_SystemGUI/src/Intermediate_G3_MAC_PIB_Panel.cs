@@ -217,6 +217,8 @@ namespace System_GUI
                     }
 
                     treeView.EndUpdate();
+                    // Mono's tree does not repaint after EndUpdate by itself
+                    treeView.Invalidate();
                 }
             }
         }

@@ -113,10 +113,13 @@ namespace PLC_Modem
         }
 
         /// <summary>
-        /// The G3 descriptor of the id in the modem's firmware, or null.
+        /// The G3 descriptor of the id in the modem's firmware (the table the host chooses for
+        /// this device type and firmware), or null.
         /// </summary>
-        static PIB G3Descriptor(uint id)
+        PIB G3Descriptor(uint id)
         {
+            System_Information.DeviceType = Information.Type;
+            G3_MAC_PIB.FirmwareVersionChanged(FirmwareVersion);
             PIB pib = G3_MAC_PIB.Get_PIB(id);
             return (pib != null && pib.ID == id) ? pib : null;
         }

@@ -203,6 +203,7 @@ namespace PLC_Application_Suite.Tests
                     Assert.Equal(0u, done.NumberOfPages);
                     peer.Send(done.MakeAck());
                     WaitUntil(() => Text("label_ReceiveStatus").Contains("Completed") && Text("_totalFilesReceived") == "1", "received and counted");
+                    Assert.Equal(new[] { 4, 1 }, new[] { Basic.RX_Stats.Packets, Basic.RX_Stats.MissingPackets });
                     Assert.Equal(content, File.ReadAllBytes(Path.Combine(Path.GetTempPath(), "ComPort-" + Path.GetFileName(Port(1)).ToLower(), "received.bin")));
                 }
             }
