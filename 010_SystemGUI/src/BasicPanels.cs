@@ -25,6 +25,10 @@ namespace System_GUI
         /// </summary>
         private Dictionary<Type, Control> _panels = new Dictionary<Type, Control>();
         private List<TabPage> _panelPages = new List<TabPage>();
+        /// <summary>
+        /// The family the pages are for; G3 and P1901.2 share a system-information panel.
+        /// </summary>
+        private DeviceType _panelFamily;
         private StringQueue _textQueue = new StringQueue("Text Queue");
         private TextMonitor _textMonitor;
         private FileTransfer_RX_Monitor _fileReceiver;
@@ -72,7 +76,7 @@ namespace System_GUI
         /// <summary>
         /// The panel of the type, built on first use.
         /// </summary>
-        private T Panel<T>(Action<T> setUp = null) where T : Control, new()
+        private T PanelOf<T>(Action<T> setUp = null) where T : Control, new()
         {
             lock (_panels)
             {
@@ -110,38 +114,38 @@ namespace System_GUI
         /// </summary>
         private void AddFamilyPanels()
         {
-            DeviceType family = BaseMessage.PLC_Type;
+            DeviceType family = _panelFamily = BaseMessage.PLC_Type;
             bool g3 = (family == DeviceType.G3 || family == DeviceType.P1901_2 || family == DeviceType.FLEX_OFDM);
             bool lite = (family == DeviceType.FLEX_Lite);
             bool prime = !g3 && !lite;
             if (DisplayMode == GUI_DisplayModes.Basic)
             {
-                AddPanelPage("Statistics", Panel<StatisticsUserControl>());
+                AddPanelPage("Statistics", PanelOf<StatisticsUserControl>());
             }
             else if (DisplayMode == GUI_DisplayModes.Intermediate)
             {
-                AddPanelPage("Link Statistics", Panel<IntermediateStatisticsUserControl>());
-                AddPanelPage("Transfer Statistics", Panel<IntermediateTransferStatisticsPanel>(panel =>
+                AddPanelPage("Link Statistics", PanelOf<IntermediateStatisticsUserControl>());
+                AddPanelPage("Transfer Statistics", PanelOf<IntermediateTransferStatisticsPanel>(panel =>
                 {
                     panel.TX_TransferStats = TX_Stats;
                     panel.RX_TransferStats = RX_Stats;
                     panel.ResetStats();
                 }));
-                AddPanelPage("MAC PIB", g3 ? Panel<Intermediate_G3_MAC_PIB_Panel>() : lite ? (Control)Panel<Intermediate_LITE_MAC_PIB_Panel>() : Panel<Intermediate_PRIME_MAC_PIB_Panel>());
+                AddPanelPage("MAC PIB", g3 ? PanelOf<Intermediate_G3_MAC_PIB_Panel>() : lite ? (Control)PanelOf<Intermediate_LITE_MAC_PIB_Panel>() : PanelOf<Intermediate_PRIME_MAC_PIB_Panel>());
                 if (prime)
                 {
-                    AddPanelPage("PHY PIB", Panel<Intermediate_PHY_PIB_UserControl>());
+                    AddPanelPage("PHY PIB", PanelOf<Intermediate_PHY_PIB_UserControl>());
                 }
             }
             else
             {
                 if (family == DeviceType.P1901_2 || lite || prime)
                 {
-                    AddPanelPage("PHY Test", (family == DeviceType.P1901_2) ? Panel<P1901_PHY_Test>() : lite ? (Control)Panel<LITE_PHY_Test>() : Panel<PRIME_PHY_Test>());
+                    AddPanelPage("PHY Test", (family == DeviceType.P1901_2) ? PanelOf<P1901_PHY_Test>() : lite ? (Control)PanelOf<LITE_PHY_Test>() : PanelOf<PRIME_PHY_Test>());
                 }
                 if (lite || prime)
                 {
-                    AddPanelPage("PHY Parameters", _noPhyParameters, lite ? (Control)Panel<LITE_PHY_Parameters>() : Panel<PRIME_PHY_Parameters>());
+                    AddPanelPage("PHY Parameters", _noPhyParameters, lite ? (Control)PanelOf<LITE_PHY_Parameters>() : PanelOf<PRIME_PHY_Parameters>());
                 }
             }
             AddPanelPage("Text", _textPanel);
@@ -298,12 +302,24 @@ namespace System_GUI
         #region Messages for the Panels
 
         /// <summary>
-        /// Runs on the receive queue's thread: the PIB replies go to the PIB panels, an
-        /// intermediate text received to the text window.
+        /// Runs on the receive queue's thread: another family's system information changes the
+        /// pages, the PIB replies go to the PIB panels, an intermediate text received to the text
+        /// window.
         /// </summary>
         private void RoutePanelMessage(iBaseMessage msg)
         {
-            if (msg is G3_MAC_PIB_Reply && BuiltPanel<Intermediate_G3_MAC_PIB_Panel>() != null)
+            if (msg is System_Information && ((System_Information)msg).Type != _panelFamily)
+            {
+                BeginInvoke(new Action(() =>
+                {
+                    if (_panelPages.Count > 0 && BaseMessage.PLC_Type != _panelFamily)
+                    {
+                        RemovePanelPages();
+                        AddFamilyPanels();
+                    }
+                }));
+            }
+            else if (msg is G3_MAC_PIB_Reply && BuiltPanel<Intermediate_G3_MAC_PIB_Panel>() != null)
             {
                 BuiltPanel<Intermediate_G3_MAC_PIB_Panel>().UpdateData(msg);
             }
