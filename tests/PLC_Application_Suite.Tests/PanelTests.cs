@@ -241,7 +241,12 @@ namespace PLC_Application_Suite.Tests
                     G3_File_Transfer file = new G3_File_Transfer { MessageType = MessageType.Data_Transfer, MessageSubtype = MessageSubtype.CONTROL,
                         Text = "canceled.bin", Length = 600, NumberOfPages = 3 };
                     peer.Send(file);
-                    peer.NextFile(MessageSubtype.ACK);
+                    // (the sender's stream loop may cancel once more)
+                    while ((cancel = peer.Next(m => new G3_File_Indication(m))).MessageSubtype == MessageSubtype.TransferCanceled)
+                    {
+                        peer.Send(cancel.MakeAck());
+                    }
+                    Assert.Equal(MessageSubtype.ACK, cancel.MessageSubtype);
                     file.MessageSubtype = MessageSubtype.CANCEL;
                     peer.Send(file);
                     WaitUntil(() => Text("label_ReceiveStatus") == "File transfer canceled." && Basic.RX_Stats.Aborts > 0, "receiver canceled");
