@@ -201,7 +201,8 @@ namespace PLC_Message_Library
                        // Other names: 0 (no 0x40 bit) where a reply is asked for, 1 where none is
                        Request = 0x00, RESPONSE_EXPECTED = 0x00, Is_Message = 0x00, Host = 0x00, Reply = 0x00,
                        NA = 0x01, None = 0x01, No = 0x01, No_Response = 0x01, IsNotReply = 0x01, MessageOnly = 0x01,
-                       UnSolicited = 0x01, Confirm = 0x01, CONFIRM = 0x01, NACK = 0x01 }; 
+                       UnSolicited = 0x01, Confirm = 0x01, CONFIRM = 0x01, NACK = 0x01,
+                       NoReplyNeeded = 0x00 }; 
 
     // How System Information contents affect network registration
     public enum NetworkRegistrationType { Automatic = 0x00, Register_To_SNA = 0x01, Register_To_EUI48 = 0x02 };
@@ -212,7 +213,9 @@ namespace PLC_Message_Library
     // Flash Commands and Responses
     public enum Port {SCI_A = 0x00, SCI_B = 0x01,
                       // A port flag set in the system information
-                      Enable = SCI_B, PLC = SCI_B, UDP = SCI_B};
+                      Enable = SCI_B, PLC = SCI_B, UDP = SCI_B,
+                      // The port the host's messages go on (the DefaultSCIPort setting)
+                      Message_Port = SCI_B};
     /// <summary>
     /// Index counts run from Min to Max (1 to 0xFFFD); 0x0000, 0xFFFE and 0xFFFF are reserved as
     /// terminators, so a page index must never reach them.
@@ -239,7 +242,9 @@ namespace PLC_Message_Library
       Success = 0x0000,
       SUCCESS = Success,
       GENERAL_SUCCESS = Success,
+      Status_OK = Success,
       Invalid_Parameter = 0x0002,
+      Message_Field_Error = Invalid_Parameter,
       Feature_Unsupported = 0x0003,
       Payload_CRC_Error = 0x0004,
       NO_EEPROM = 0x0005,

@@ -55,7 +55,13 @@ namespace PLC_Message_Library
 		///     Sniffer mode is required to be enabled in order to receive PHY Rx Indications.
 		///     No functionality at the MAC or PHY layer is affected.
 		///     Waveform metrics can only be enabled if an analyzer mode is enabled.</summary>
-		[MessageData(new string[] { "Analyzer" })] Analyzer_TX_Waveform = 11
+		[MessageData(new string[] { "Analyzer" })] Analyzer_TX_Waveform = 11,
+
+        /// <summary>The channel analyzer's modes: it sends a chirp for a receiver test, it captures the
+        ///     line's samples, or it sends the custom waveform flashed to it.</summary>
+        [MessageData(new string[] { "Analyzer" })] RX_Performace_Test = 12,
+        [MessageData(new string[] { "Analyzer" })] Channel_Analyzer = 13,
+        [MessageData(new string[] { "Analyzer" })] Channel_Analyzer_Custom_Waveform = 14
         #endregion
 
     }

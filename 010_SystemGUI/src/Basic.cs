@@ -378,6 +378,10 @@ namespace System_GUI
             _systemInfoPanel = (SystemInfoUserControl)Activator.CreateInstance(systemInfoPanelType);
             tabPageSystemInformation.Controls.Add(_systemInfoPanel);
             _systemInfoPanel.Visible = true;
+            if (BaseMessage.PLC_Type == DeviceType.CHANNEL_ANALYZER && !Application.OpenForms.OfType<ChannelAnalyzer>().Any())
+            {
+                new ChannelAnalyzer(this).Show();
+            }
         }
 
         private void RemoveFamilyPanels()

@@ -108,7 +108,7 @@ namespace System_GUI
                     {
                         StringBuilder sb = new StringBuilder(256);
                         sb.AppendFormat("Load System Configuration Failed.\r\n");
-                        sb.AppendFormat("Return status = {0}\r\nHardware Version = {1}", ApplicationSuiteLibrary.Print.Enum(sr), BaseMessage.HardwareVersion);
+                        sb.AppendFormat("Return status = {0}\r\nHardware Version = {1}", ApplicationSuiteLibrary.Print.Enum(sr.Status), BaseMessage.HardwareVersion);
                         _BasicForm.DisplayStatus(_BasicForm._logStatus, sb.ToString());
                         _BasicForm.BasicMessageBox(sb.ToString());
                     }
@@ -696,6 +696,26 @@ namespace System_GUI
             }
         }
 
+
+        /// <summary>
+        /// Writes the graph's points one a line in raw counts, the form displayGraphData reads.
+        /// Points of a capture are in volts (counted by _time); points loaded from a file are
+        /// counts already and are written as they are.
+        /// </summary>
+        private void saveGraphDataToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (saveFileDialog_Text.ShowDialog(this) == DialogResult.OK)
+            {
+                double scale = (_time == 0) ? 1.0 : 4096.0 / 3.0;
+                using (StreamWriter sw = new StreamWriter(saveFileDialog_Text.FileName))
+                {
+                    foreach (PointPair point in _Data_List)
+                    {
+                        sw.WriteLine((Int16)Math.Round(point.Y * scale));
+                    }
+                }
+            }
+        }
 
         private void ChannelAnalyzer_FormClosed(object sender, FormClosedEventArgs e)
         {

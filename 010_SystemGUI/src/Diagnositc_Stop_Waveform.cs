@@ -97,8 +97,7 @@ namespace System_GUI
         // Required by Interface iMessageFactory
         public iBaseMessage CreateMessage(byte[] serialData, int offset)
         {
-            // Returns a Diagnositc_Data_Upload built from the received bytes.
-            return new Diagnositc_Data_Upload(serialData, offset);
+            return new Diagnositc_Stop_Waveform(serialData, offset);
         }
         // Required by Interface iMessageFactory
         public KeyValuePair<UInt64, iMessageFactory>[] RegisterMessage()

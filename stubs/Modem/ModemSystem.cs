@@ -18,7 +18,7 @@ namespace PLC_Modem
     /// The families the stand-in plays; a PRIME modem's convergence layer chooses its system
     /// information.
     /// </summary>
-    public enum ModemFamily { G3, PRIME_LLC, PRIME_IPv4, PRIME_IPv6, FLEX_LITE, P1901_2, PRIME = PRIME_LLC }
+    public enum ModemFamily { G3, PRIME_LLC, PRIME_IPv4, PRIME_IPv6, FLEX_LITE, P1901_2, CHANNEL_ANALYZER, PRIME = PRIME_LLC }
 
     public partial class Modem
     {
@@ -68,6 +68,12 @@ namespace PLC_Modem
                         LongAddress = new ByteArray(EUI[0], EUI[1], EUI[2], 0xFF, 0xFE, EUI[3], EUI[4], EUI[5])
                     };
                     break;
+            }
+            if (Family == ModemFamily.CHANNEL_ANALYZER)
+            {
+                // The G3 system information (its settings are P1901.2 set information TLVs); ModemAnalyzer.cs
+                Information.Type = DeviceType.CHANNEL_ANALYZER;
+                Information.Mode = DeviceMode.Channel_Analyzer;
             }
             Information.Firmware_Version = BitConverter.GetBytes(FirmwareVersion);
             string serialNumber = BitConverter.ToString(EUI).Replace("-", "");

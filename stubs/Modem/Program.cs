@@ -6,7 +6,7 @@
  *
  *   mono Modem.exe [--family F] [--eui 00:80:E1:00:00:01] [--firmware 1.4.0.0] PORT [[--family F] ... PORT]
  *
- * F is G3, PRIME (= PRIME_LLC), PRIME_IPv4, PRIME_IPv6, FLEX_LITE or P1901_2. Options apply to the
+ * F is G3, PRIME (= PRIME_LLC), PRIME_IPv4, PRIME_IPv6, FLEX_LITE, P1901_2 or CHANNEL_ANALYZER. Options apply to the
  * ports after them; a port without its own --eui gets 00:80:E1:00:00:0n (n = its place). The modems
  * of one run share one line (Line.cs). Each frame in and out is logged on stdout, one line each.
  */
@@ -58,7 +58,7 @@ namespace PLC_Modem
             }
             if (line.Modems.Count == 0)
             {
-                Console.Error.WriteLine("usage: Modem.exe [--family G3|PRIME|PRIME_IPv4|PRIME_IPv6|FLEX_LITE|P1901_2] [--eui 00:80:E1:00:00:01] [--firmware 1.4.0.0] PORT ...");
+                Console.Error.WriteLine("usage: Modem.exe [--family G3|PRIME|PRIME_IPv4|PRIME_IPv6|FLEX_LITE|P1901_2|CHANNEL_ANALYZER] [--eui 00:80:E1:00:00:01] [--firmware 1.4.0.0] PORT ...");
                 return 2;
             }
             foreach (Modem modem in line.Modems)
