@@ -36,8 +36,9 @@ namespace System_GUI
         public Configure_RX_Parameters()
         {
             Text = "Signal Capture Parameters";
-            comboBox_AGC.Items.AddRange(new object[] { AGC.Off, AGC.On });
-            comboBox_AGC.SelectedItem = _Sent.AGC;
+            // By index, as AGC's values have several names
+            comboBox_AGC.Items.AddRange(new object[] { "Off", "On" });
+            comboBox_AGC.SelectedIndex = (int)_Sent.AGC;
             numericUpDown_Gain.Value = _Sent.GainValue;
             comboBox_CaptureMode.Items.AddRange(new object[] { Analzer_Capture_Mode.Once, Analzer_Capture_Mode.Continuous });
             comboBox_CaptureMode.SelectedItem = _Sent.CaptureMode;
@@ -90,7 +91,7 @@ namespace System_GUI
         private void button_Send_Click(object sender, EventArgs e)
         {
             _Sent = new Set_Analyzer_RX_Parameters();
-            _Sent.AGC = (AGC)comboBox_AGC.SelectedItem;
+            _Sent.AGC = (AGC)comboBox_AGC.SelectedIndex;
             _Sent.GainValue = (byte)numericUpDown_Gain.Value;
             _Sent.CaptureMode = (Analzer_Capture_Mode)comboBox_CaptureMode.SelectedItem;
             Basic.BasicForm._sendQueue.QueueMessage(_Sent);
