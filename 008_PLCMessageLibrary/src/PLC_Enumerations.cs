@@ -202,7 +202,7 @@ namespace PLC_Message_Library
                        Request = 0x00, RESPONSE_EXPECTED = 0x00, Is_Message = 0x00, Host = 0x00, Reply = 0x00,
                        NA = 0x01, None = 0x01, No = 0x01, No_Response = 0x01, IsNotReply = 0x01, MessageOnly = 0x01,
                        UnSolicited = 0x01, Confirm = 0x01, CONFIRM = 0x01, NACK = 0x01,
-                       NoReplyNeeded = 0x00 }; 
+                       NoReplyNeeded = 0x01 }; 
 
     // How System Information contents affect network registration
     public enum NetworkRegistrationType { Automatic = 0x00, Register_To_SNA = 0x01, Register_To_EUI48 = 0x02 };

@@ -4,11 +4,13 @@
  * - Its generator sends the chirp of the last Set_Analyzer_TX_Parameters (kept by the system area
  *   in Settings): the tone rises from the start tone to the end tone over the chirp length (tone k
  *   is k cycles per chirp length; equal tones give a pure tone), its amplitude TX level x 64 ADC
- *   counts. Between Start and Stop Waveform it sends the waveform flashed to it instead.
+ *   counts (before any is set: 512, tones 86 to 182, level 16, what the window sets for a receiver
+ *   test). Between Start and Stop Waveform it sends the waveform flashed to it instead.
  * - A waveform .bin comes in Firmware_Flash packets: packet 0 gives the file size, each data packet
  *   [byte address u32][word count u16][words, high byte first], 0xFFFE ends the flash (all bytes
  *   must have come) and 0xFFFF aborts it. The file's little-endian 16-bit words are the samples;
- *   once flashed, the analyzer is in its custom waveform mode.
+ *   once flashed, the analyzer is in its custom waveform mode. (A modem of another family takes
+ *   a flash the same way.)
  * - A Data Upload captures 10 symbols of 512 samples of the line through the receiver of the last
  *   Set_Analyzer_RX_Parameters (gain in dB, or with AGC the gain that brings the peak to half the
  *   range of the 12-bit ADC) and sends them as Data_Transfer_Indication_Channel_Analyzer frames.
@@ -67,7 +69,10 @@ namespace PLC_Modem
                 else
                 {
                     _waveform = Enumerable.Range(0, _flashData.Length / 2).Select(i => BitConverter.ToInt16(_flashData, 2 * i)).ToArray();
-                    Information.Mode = DeviceMode.Channel_Analyzer_Custom_Waveform;
+                    if (Family == ModemFamily.CHANNEL_ANALYZER)
+                    {
+                        Information.Mode = DeviceMode.Channel_Analyzer_Custom_Waveform;
+                    }
                 }
                 _flashData = null;
             }
