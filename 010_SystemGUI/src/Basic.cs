@@ -365,6 +365,10 @@ namespace System_GUI
                 CreateFamilyPanels(panelType);
             }
             _systemInfoPanel.SetInformationPanel(si);
+            if (si.Type == DeviceType.CHANNEL_ANALYZER && !Application.OpenForms.OfType<ChannelAnalyzer>().Any())
+            {
+                new ChannelAnalyzer(this).Show();
+            }
         }
 
         /// <summary>
@@ -378,10 +382,6 @@ namespace System_GUI
             _systemInfoPanel = (SystemInfoUserControl)Activator.CreateInstance(systemInfoPanelType);
             tabPageSystemInformation.Controls.Add(_systemInfoPanel);
             _systemInfoPanel.Visible = true;
-            if (BaseMessage.PLC_Type == DeviceType.CHANNEL_ANALYZER && !Application.OpenForms.OfType<ChannelAnalyzer>().Any())
-            {
-                new ChannelAnalyzer(this).Show();
-            }
         }
 
         private void RemoveFamilyPanels()

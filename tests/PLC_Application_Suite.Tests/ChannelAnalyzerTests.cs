@@ -34,12 +34,8 @@ namespace PLC_Application_Suite.Tests
             public Analyzer()
             {
                 Modems("CHANNEL_ANALYZER");
-                Program.RegisterMessages();
-                Basic main = null;
-                Thread ui = new Thread(() => { main = new Basic(); Application.Run(main); }) { IsBackground = true };
-                ui.SetApartmentState(ApartmentState.STA);
-                ui.Start();
-                Until(() => main != null && main.IsHandleCreated);
+                // The main window of MainWindowTests: Mono's X11 driver hangs with two UI threads
+                Basic main = MainWindowTests.Window.Value;
                 main.Invoke(new Action(() => main.OpenPort("/dev/ttyUSB" + (Environment.GetEnvironmentVariable("PLC_MODEM_PORT_BASE") ?? "1") + "0")));
                 Main = main;
                 Until(() => (Window = (ChannelAnalyzer)main.Invoke(new Func<ChannelAnalyzer>(() => Application.OpenForms.OfType<ChannelAnalyzer>().FirstOrDefault()))) != null && Window.InitializedComplete);

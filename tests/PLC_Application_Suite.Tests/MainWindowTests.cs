@@ -25,7 +25,7 @@ namespace PLC_Application_Suite.Tests
     public class MainWindowTests
     {
         static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
-        static readonly Lazy<Basic> Window = new Lazy<Basic>(() =>
+        internal static readonly Lazy<Basic> Window = new Lazy<Basic>(() =>
         {
             Program.RegisterMessages();
             Basic window = null;
