@@ -22,7 +22,7 @@ namespace PLC_Application_Suite.Tests
     /// the pty shim (LD_PRELOAD), as ModemLinkTests.
     /// </summary>
     [Collection("Stand-in modem")]
-    public class ChannelAnalyzerTests : IClassFixture<ChannelAnalyzerTests.Analyzer>
+    public class ChannelAnalyzerTests : IClassFixture<ChannelAnalyzerTests.Analyzer>, IDisposable
     {
         public class Analyzer : IDisposable
         {
@@ -35,10 +35,9 @@ namespace PLC_Application_Suite.Tests
             {
                 Modems("CHANNEL_ANALYZER");
                 // The main window of MainWindowTests: Mono's X11 driver hangs with two UI threads
-                Basic main = MainWindowTests.Window.Value;
-                main.Invoke(new Action(() => main.OpenPort("/dev/ttyUSB" + (Environment.GetEnvironmentVariable("PLC_MODEM_PORT_BASE") ?? "1") + "0")));
-                Main = main;
-                Until(() => (Window = (ChannelAnalyzer)main.Invoke(new Func<ChannelAnalyzer>(() => Application.OpenForms.OfType<ChannelAnalyzer>().FirstOrDefault()))) != null && Window.InitializedComplete);
+                Main = MainWindowTests.Window.Value;
+                Main.Invoke(new Action(() => Main.OpenPort("/dev/ttyUSB" + (Environment.GetEnvironmentVariable("PLC_MODEM_PORT_BASE") ?? "1") + "0")));
+                Until(() => (Window = (ChannelAnalyzer)Main.Invoke(new Func<ChannelAnalyzer>(() => Application.OpenForms.OfType<ChannelAnalyzer>().FirstOrDefault()))) != null && Window.InitializedComplete);
             }
 
             static void Modems(string arguments)
@@ -62,6 +61,11 @@ namespace PLC_Application_Suite.Tests
             _main = analyzer.Main;
             _window = analyzer.Window;
             Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
         }
 
         static void Until(Func<bool> condition)
