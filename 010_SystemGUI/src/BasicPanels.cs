@@ -110,11 +110,16 @@ namespace System_GUI
         /// The panels of the family (BaseMessage.PLC_Type) for the display mode, after the system
         /// information: Basic the statistics, Intermediate the link and transfer statistics and the
         /// MAC (and PRIME PHY) PIBs, Zero Configuration the PHY test and PHY parameters; every mode
-        /// the text messages and the file transfer.
+        /// the text messages and the file transfer. The channel analyzer has none.
         /// </summary>
         private void AddFamilyPanels()
         {
             DeviceType family = _panelFamily = BaseMessage.PLC_Type;
+            if (family == DeviceType.CHANNEL_ANALYZER)
+            {
+                // The analyzer has its own window
+                return;
+            }
             bool g3 = (family == DeviceType.G3 || family == DeviceType.P1901_2 || family == DeviceType.FLEX_OFDM);
             bool lite = (family == DeviceType.FLEX_Lite);
             bool prime = !g3 && !lite;
