@@ -68,7 +68,7 @@ namespace PLC_Application_Suite.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.DefaultSettingValueAttribute("True")]
         public bool EnableScripts {
             get {
                 return ((bool)(this["EnableScripts"]));

@@ -87,7 +87,7 @@ namespace PLC_Host_Message_Library
         PHY_TX_TEST_PARAMETERS = G3_PHY_TX_Test,
         PHY_RX_TEST_PARAMETERS = G3_PHY_RX_Test,
         G3_PHY_TX_Parameters = G3_PHY_TX,
-        G3_PHY_Parameters = G3_PHY_TX,
+        G3_PHY_Parameters = G3_PHY_RX,
         PHY_Parameters = G3_PHY_TX,
         P19012_TX_PHY_Parameters = G3_PHY_TX,
         P19012_PHYTX_GET = G3_PHY_TX,
@@ -98,7 +98,8 @@ namespace PLC_Host_Message_Library
         G3_PHY_RX_TEST_GET = G3_PHY_RX_Test,
         G3_PHY_Test_RX_Parameters = G3_PHY_RX_Test,
         Vendor_Product_TLV = Vendor_Product_Id,
-        G3_Provisioning_Data = 11
+        // The V5 PHY dialog reads the TX parameters under this name and the RX ones as G3_PHY_Parameters
+        G3_Provisioning_Data = G3_PHY_TX
     }
 
     /// <summary>

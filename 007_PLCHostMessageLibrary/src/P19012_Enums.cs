@@ -18,7 +18,9 @@ namespace PLC_Host_Message_Library
     public enum ROBO
     {
         On = 1,
-        Prime_Mode = 0
+        Prime_Mode = 0,
+        // Other names (the 013 PHY dialogs)
+        ROBO_MODES = On, Block0_and_1_copy = On
     }
 
     public enum Security
@@ -88,7 +90,10 @@ namespace PLC_Host_Message_Library
     public enum ResetType
     {
         Soft_Reset = 0x00,
-        Soft_Shutdown = 0x01
+        Soft_Shutdown = 0x01,
+        // Other names (the 013 scripts and dialogs), and the resets the PHY tests ask for
+        Soft = Soft_Reset, PLC_RESET = Soft_Reset,
+        HardReset = 0x02, LOAD_DEFAULT_SETTINGS = 0x03
     }
 
     public enum PRIME_PushMode  // used for data field in DL Push Data, etc

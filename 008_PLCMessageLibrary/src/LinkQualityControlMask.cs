@@ -20,6 +20,11 @@ namespace PLC_Message_Library
                                   [PLC_Attributes.MessageData("PRIME", "G3", "Flex")]
                                   Enable_Link_Quality_Report_and_Mac_Statistics = 0x06,
                                   [PLC_Attributes.MessageData("PRIME", "G3", "Flex")]
-                                  Enable_All = 0x07 // Enable any and all PHY/MAC statistics
+                                  Enable_All = 0x07, // Enable any and all PHY/MAC statistics
+                                  // Other names (013 UserScripts); reports with their statistics memory
+                                  NONE = Disable_All, REPORTING_ENABLED = Enable_Link_Quality_Report,
+                                  MEMORY_ALLOCATION_REQUIRED = Enable_MAC_Statistics_Report,
+                                  // The G3 PHY test's report choices
+                                  Rx_Rep_Disable = 0x08, Tx_Rep_Disable = 0x10, Tone_Map_Enable = 0x20
     };
 }

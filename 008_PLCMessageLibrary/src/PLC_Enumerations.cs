@@ -156,7 +156,10 @@ namespace PLC_Message_Library
                             RX_TONE_MASK_ENABLED = 0x0800,
                             COHERENT_MODULATION_ENABLED =0x1000,
                             ZERO_CROSSING_ENABLED = 0x2000,
-                            CENELEC_FCC_BAND_ENABLED = 0x4000
+                            CENELEC_FCC_BAND_ENABLED = 0x4000,
+                            // Other names (the 013 PHY dialogs and test controls)
+                            TEST_ENABLED = TX_TEST_MODE_ON, SWEEP_PPDU = SWEEP_PPDU_LENGTH, CONTINUOUS_TX = CONTINUOUS,
+                            ZERO_CROSSING = ZERO_CROSSING_ENABLED, TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED
 	                       };
                            
      /// <summary>
@@ -169,7 +172,8 @@ namespace PLC_Message_Library
                                 TX_TONE_MASK_ENABLED = 0x0400,
                                 COHERENT_MODULATION_ENABLED =0x1000,
                                 ZERO_CROSSING_ENABLED = 0x2000,
-                                CENELEC_FCC_BAND_ENABLED = 0x4000
+                                CENELEC_FCC_BAND_ENABLED = 0x4000,
+                                TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED
 	                           };
                                
      public enum PHY_RX_Flags {AGC_ON = 0x0002,
@@ -181,7 +185,11 @@ namespace PLC_Message_Library
                                RX_ROBO_MODE = 0x0100,
                                RX_TONE_MASK_ENABLED = 0x0800,
                                COHERENT_MODULATION_ENABLED =0x1000,
-	                           CENELEC_FCC_BAND_ENABLED = 0x4000
+	                           CENELEC_FCC_BAND_ENABLED = 0x4000,
+                               // The FEC bit of PHY_Flags, and the other names of the 013 PHY dialogs;
+                               // swap has no bit of its own
+                               FEC_On = 0x0001, Swap_On = 0x0000,
+                               AGCOn = AGC_ON, TestMode = RX_TEST_MODE_ON, CoherentModulation = COHERENT_MODULATION_ENABLED
                                };
 
     // The Message origination sequences available in protocol header fields
@@ -190,7 +198,8 @@ namespace PLC_Message_Library
                         HostSystem_DTE = Host, External_Host = Host, host = Host, ADP = Host, BPL = Host,
                         PLC = Device, PLC_device = Device, device = Device, MASTER = Device, PC = Device, BUE = Device,
                         // Any origin, as message waits take it
-                        ANY = Either, NotSet = Either};            
+                        ANY = Either, NotSet = Either,
+                        _PLC = Device, PLC_Device = Device, BOTH = Either, PlcHost = Either};            
 
 
     // The Message reply types
@@ -212,7 +221,8 @@ namespace PLC_Message_Library
     // Flash Commands and Responses
     public enum Port {SCI_A = 0x00, SCI_B = 0x01,
                       // A port flag set in the system information
-                      Enable = SCI_B, PLC = SCI_B, UDP = SCI_B};
+                      Enable = SCI_B, PLC = SCI_B, UDP = SCI_B,
+                      DEFAULT = SCI_A, SERIAL_PORT = SCI_A};
     /// <summary>
     /// Index counts run from Min to Max (1 to 0xFFFD); 0x0000, 0xFFFE and 0xFFFF are reserved as
     /// terminators, so a page index must never reach them.
@@ -284,6 +294,9 @@ namespace PLC_Message_Library
       Image_Failed_CRC_Check = 0x5004,
       Bad_Image = 0x5005,
       Host_Not_Prepared_For_Firmware_Upgrade = 0x5006,
-      Invalid_Page_Length = 0x5007
+      Invalid_Page_Length = 0x5007,
+      // Other names (the 013 dialogs and scripts); a configuration the device already holds
+      STATUS_SUCCESS = Success, OK = Success, STATUS_OK = Success,
+      No_Change = 0x0001
     };
 }

@@ -55,7 +55,15 @@ namespace PLC_Message_Library
 		///     Sniffer mode is required to be enabled in order to receive PHY Rx Indications.
 		///     No functionality at the MAC or PHY layer is affected.
 		///     Waveform metrics can only be enabled if an analyzer mode is enabled.</summary>
-		[MessageData(new string[] { "Analyzer" })] Analyzer_TX_Waveform = 11
+		[MessageData(new string[] { "Analyzer" })] Analyzer_TX_Waveform = 11,
+
+        // Other names of these modes (the 013 configuration dialogs and PHY tests)
+        Magnet_Control = Normal, Service_Node = Normal, DEBUG = MAC, Sniffer = SNIFFER,
+        Is_Root = Point_To_Point, NETWORK_MODE_POINT_TO_POINT = Point_To_Point,
+        Is_Coordinator = MAC_No_AppEmu, Base_Node = MAC_No_AppEmu, G3_COORDINATOR = MAC_No_AppEmu,
+        Is_Coordinator_Host = G3_Embedded_App_EMU,
+        // Network modes the PHY tests check for, with no other number in this list
+        Repeater = 12, DeviceRepeater = Repeater, DeviceProxy = 13, NETWORK_MODE_STAR = 14
         #endregion
 
     }
@@ -70,7 +78,9 @@ namespace PLC_Message_Library
         Automatic = 1,
         Auto = Automatic,
         On = Automatic,
-        FullyAutomatic = Automatic
+        FullyAutomatic = Automatic,
+        // Other names (the 013 dialogs)
+        Auto_Off = Manual, Standard = Manual, AutoModeWithConfig = Automatic, COORD_START_G3 = Automatic
     }
 
     /// <summary>This is an enumeration of the different variations of the blob message defined for the G3 protocol.</summary>
@@ -138,6 +148,10 @@ namespace PLC_Message_Library
         M61G = 0x2A,
         ITU_T = 0x2B,
         TARU = 0x2C,
+        // Other names of the G3 and FLEX OFDM modems (the 013 dialogs and 010 file transfer)
+        DEVICE_G3_CBX = G3, Jupiter = G3, CLEAR_TYPE = G3, CLEAR_LITE_TYPE = FLEX_Lite,
+        FXM = FLEX_OFDM, PLC_G3_FLEX_OFDM = FLEX_OFDM, PLC_Device_FlexOFDM = FLEX_OFDM, DEVICE_OFDM_PLC = FLEX_OFDM,
+        CLEAR_RT_TYPE = FLEX_OFDM,
     }
     #endregion
 }

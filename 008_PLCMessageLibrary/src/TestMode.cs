@@ -125,5 +125,9 @@ public enum PHYMode {Prime = 0x00, ROBO = 0x01, HighRate = ROBO,
 // If the device can lett the PHY go idle to conserve power....  
 public enum PHY_SuspendMode {Normal = 0x00, Suspended = 0x01};
 
-public enum TestMode {Disabled = 0x00, Enabled = 0x01, Inactive = Disabled, Default = Disabled, Active = Enabled, CORE_STATIC = Enabled, PHY_TX = Enabled};
+public enum TestMode {Disabled = 0x00, Enabled = 0x01, Inactive = Disabled, Default = Disabled, Active = Enabled, CORE_STATIC = Enabled, PHY_TX = Enabled,
+                      G3_TX_TEST_MODE_DISABLED = Disabled, G3_TX_TEST_MODE_ENABLED = Enabled};
+
+// The PHY test's data patterns (as the G3 PHY dialogs number them): the user gives the byte of the static one
+public enum DataPatternType {USER = 0x01};
 }

@@ -722,10 +722,20 @@ namespace Scripts
         public void ExecuteScript(System.Reflection.MethodInfo mi)
         {
             Thread t;
-            // mi must be parameterless and callable on this instance. Exceptions thrown by the
-            // script come out wrapped in TargetInvocationException on the new thread, where
-            // nothing catches them.
-            t = new Thread(() => mi.Invoke(this, null));
+            // mi must be parameterless and callable on this instance. An exception the script
+            // lets escape comes out wrapped in TargetInvocationException and is logged, so it does
+            // not end the process.
+            t = new Thread(() =>
+            {
+                try
+                {
+                    mi.Invoke(this, null);
+                }
+                catch (TargetInvocationException ex)
+                {
+                    Log("Script {0} failed: {1}", mi.Name, ex.InnerException.Message);
+                }
+            });
             // STA is set before Start, as it must be, so scripts can use Windows Forms dialogs and
             // COM objects that need a single-threaded apartment.
             t.SetApartmentState(ApartmentState.STA);

@@ -99,7 +99,7 @@ namespace System_GUI
             _sendQueue = _channel.WriteMessageQueue;
             _receiveQueue = _channel.ReadMessageQueue;
             _logQueue.MessageEventHandler += (sender, text) => logControl.Log(text);
-            _sendQueue.MessageEventHandler += (sender, msg) => _logQueue.QueueMessage("Sent: " + msg.ToString());
+            _sendQueue.MessageEventHandler += (sender, msg) => LogMessage("Sent: ", msg);
             _receiveQueue.MessageEventHandler += _receiveQueue_MessageEventHandler;
             // The statistics wait on the receive queue from their constructors, so they come after
             // the queues.
@@ -114,6 +114,7 @@ namespace System_GUI
             FillPortMenu();
             FillMessageMenu();
             FillWindowMenu();
+            FillScriptMenu();
         }
 
         #region Menus
@@ -220,6 +221,10 @@ namespace System_GUI
         public void OpenPort(string portName)
         {
             CommandLineArguments arguments = new CommandLineArguments();
+            if (_currentSerialPort != null)
+            {
+                RunScriptHooks(ScriptType.Disconnect, true);
+            }
             _channel.Close();
             _currentSerialPort = null;
             _initializedComplete = false;
@@ -272,6 +277,7 @@ namespace System_GUI
                         return;
                     }
                     _initializedComplete = true;
+                    RunScriptHooks(ScriptType.Connect);
                     DisplayStatus(_logStatus, Print.Enum(si.Type) + " PLC initialized on " + SerialPortName);
                     return;
                 }
@@ -341,7 +347,7 @@ namespace System_GUI
         /// </summary>
         private void _receiveQueue_MessageEventHandler(object sender, iBaseMessage msg)
         {
-            _logQueue.QueueMessage("Received: " + msg.ToString());
+            LogMessage("Received: ", msg);
             System_Information si = msg as System_Information;
             if (si != null)
             {
@@ -349,6 +355,10 @@ namespace System_GUI
                 BaseMessage.PLC_Type = si.Type;
                 BaseMessage.FirmwareVersion = BitConverter.ToUInt32(si.Firmware_Version, 0);
                 BaseMessage.HardwareVersion = si.HardwareRevision;
+                if (_initializedComplete)
+                {
+                    RunScriptHooks(ScriptType.Ping);
+                }
                 BeginInvoke(new Action<System_Information>(ShowSystemInformation), si);
             }
         }
@@ -550,6 +560,11 @@ namespace System_GUI
         /// </summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
+            if (_currentSerialPort != null)
+            {
+                RunScriptHooks(ScriptType.Disconnect, true);
+            }
+            StopScripts();
             _shutdownEvent.Set();
             _channel.Close();
             MessageQueue.KillQueues();

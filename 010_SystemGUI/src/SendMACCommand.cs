@@ -11,6 +11,14 @@ namespace System_GUI
         string _messageToSend = null;
         MessageQueue _sendQueue = null;
 
+        /// <summary>
+        /// The command text sent, null until Send Command is pressed.
+        /// </summary>
+        public string CmdText
+        {
+            get { return _messageToSend; }
+        }
+
         public SendMacCommand(MessageQueue mq)
         {
             InitializeComponent();

@@ -16,7 +16,6 @@ namespace User_Scripts
     using System.Windows.Forms;
     using System.Xml.Serialization;
     using System.Xml.XPath;
-    using X3ApplicationTester;
     using System_GUI;
     using static System_GUI.Basic;
 
@@ -81,13 +80,13 @@ namespace User_Scripts
                             }
                             else
                             {
-                                StatusCode status  = StatusCode.None;
+                                StatusCode status  = StatusCode.Success;
                                 ushort idx = 0;
                                 // Table rows are requested from index 0 upward. The loop runs
-                                // while the modem replies with StatusCode.None and stops on the
+                                // while the modem replies with StatusCode.Success and stops on the
                                 // first other status. For example, a table with 3 rows is read at
                                 // 0, 1 and 2, and the request at 3 ends the loop.
-                                while(status == StatusCode.None)
+                                while(status == StatusCode.Success)
                                 {
                                     hReq.PIB_ID = mp.ID;
                                     hReq.Index  = idx;

@@ -3,7 +3,6 @@ using System_GUI;
 using System.Threading;
 using System.IO.Ports;
 using ApplicationSuiteLibrary;
-using ApplicationSuiteLibrary.IP_Messages;
 using PLC_Message_Library;
 using static System_GUI.Basic;
 using Scripts;

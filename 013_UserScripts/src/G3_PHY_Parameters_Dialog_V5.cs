@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Threading;
 
 using ApplicationSuiteLibrary;
-using Script_Manager_Message_Library;
-using PLC_Attribute;
 using static System_GUI.Basic;
 using static System_GUI.Basic.BasicForm;
 using PLC_Message_Library;

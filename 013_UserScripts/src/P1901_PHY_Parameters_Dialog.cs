@@ -1019,26 +1019,26 @@ namespace User_Scripts
                 Get_Info_Request getInfo = new Get_Info_Request();
                 getInfo.TLV_Id = Get_Info_TLV_Id.P19012_PHYTX_GET;
                 BasicForm._sendQueue.QueueMessage(getInfo);
-                iBaseMessage res = BasicForm.WaitForResponse(getInfo.Id, typeof(Get_P19012_PHY_TX_Parameters), PLC_Message_Library.Origin.Host);
+                iBaseMessage res = BasicForm.WaitForResponse(getInfo.Id, typeof(Get_P19012_PHY_TX_Parameters), PLC_Message_Library.Origin.Device);
                 UpdateData(res);
 
                 Get_P19012_PHY_TX_Parameters tx = res as Get_P19012_PHY_TX_Parameters;
 
                 getInfo.TLV_Id = Get_Info_TLV_Id.G3_PHY_TX_TEST_GET;
                 BasicForm._sendQueue.QueueMessage(getInfo);
-                res = BasicForm.WaitForResponse(getInfo.Id, typeof(Get_G3_PHY_TX_Test_Parameters), PLC_Message_Library.Origin.Host);
+                res = BasicForm.WaitForResponse(getInfo.Id, typeof(Get_G3_PHY_TX_Test_Parameters), PLC_Message_Library.Origin.Device);
                 UpdateData(res);
 
                 getInfo.TLV_Id = Get_Info_TLV_Id.G3_PHY_RX_GET;
                 BasicForm._sendQueue.QueueMessage(getInfo);
-                res = BasicForm.WaitForResponse(getInfo.Id, typeof(Get_G3_PHY_RX_Parameters), PLC_Message_Library.Origin.Host);
+                res = BasicForm.WaitForResponse(getInfo.Id, typeof(Get_G3_PHY_RX_Parameters), PLC_Message_Library.Origin.Device);
                 UpdateData(res);
 
                 Get_G3_PHY_RX_Parameters rx = res as Get_G3_PHY_RX_Parameters;
 
                 getInfo.TLV_Id = Get_Info_TLV_Id.G3_PHY_RX_TEST_GET;
                 BasicForm._sendQueue.QueueMessage(getInfo);
-                res = BasicForm.WaitForResponse(getInfo.Id, typeof(Get_G3_PHY_RX_Test_Parameters), PLC_Message_Library.Origin.Host);
+                res = BasicForm.WaitForResponse(getInfo.Id, typeof(Get_G3_PHY_RX_Test_Parameters), PLC_Message_Library.Origin.Device);
                 UpdateData(res);
             }
             catch (MessageTimeOutException)
@@ -1435,7 +1435,7 @@ namespace User_Scripts
 
                     BasicForm._sendQueue.QueueMessage(param);
 
-                    iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Host, 10000);
+                    iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Device, 10000);
                     Status_Reply success = msg as Status_Reply;
                     if (success.Status != StatusCode.OK)
                     {
@@ -1475,7 +1475,7 @@ namespace User_Scripts
 
                     BasicForm._sendQueue.QueueMessage(param);
 
-                    iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Host, 10000);
+                    iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Device, 10000);
                     Status_Reply success = msg as Status_Reply;
                     if (success.Status != StatusCode.OK)
                     {
@@ -1490,7 +1490,7 @@ namespace User_Scripts
 
                     BasicForm._sendQueue.QueueMessage(param);
 
-                    iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Host, 10000);
+                    iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Device, 10000);
                     Status_Reply success = msg as Status_Reply;
                     if (success.Status != StatusCode.OK)
                     {
@@ -1507,7 +1507,7 @@ namespace User_Scripts
 
                     BasicForm._sendQueue.QueueMessage(param);
 
-                    iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Host, 10000);
+                    iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Device, 10000);
                     Status_Reply success = msg as Status_Reply;
                     if (success.Status != StatusCode.OK)
                     {

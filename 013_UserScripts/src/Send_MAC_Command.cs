@@ -17,7 +17,8 @@ namespace User_Scripts
         {
 
 
-            MAC_Command dlg = new MAC_Command();
+            // The main window's MAC command dialog, with no queue: it only returns the text.
+            System_GUI.SendMacCommand dlg = new System_GUI.SendMacCommand(null);
             dlg.ShowDialog();
 
             // If the dialog is cancelled or left empty, nothing is sent.

@@ -14,7 +14,6 @@ namespace User_Scripts
     using System.Windows.Forms;
     using System.Xml.Serialization;
     using System.Xml.XPath;
-    using X3ApplicationTester;
     using System_GUI;
 
     /// <summary>

@@ -17,6 +17,13 @@ namespace User_Scripts
 
         #region Methods
         #region Public Methods
+        /// <summary>
+        /// The key PIB the dialog sets.
+        /// </summary>
+        protected virtual PIB KeyPIB
+        {
+            get { return G3_MAC_PIB.ADP_PSK; }
+        }
         #endregion
 
         #region Constructor
@@ -32,10 +39,10 @@ namespace User_Scripts
         private void button_Send_PSK_Click(object sender, EventArgs e)
         {
             G3_MAC_PIB_TLV pib = new PLC_Host_Message_Library.G3_MAC_PIB_TLV();
-            pib.PIB = G3_MAC_PIB.ADP_PSK.ID;
+            pib.PIB = KeyPIB.ID;
             pib.Index = 0;
-            // This is the length of the ADP_PSK PIB
-            pib.Length = (UInt16)G3_MAC_PIB.ADP_PSK.ArraySize;
+            // This is the length of the key PIB
+            pib.Length = (UInt16)KeyPIB.ArraySize;
 
             bool Validated = true;
             // The text is lowercased before the prefix test, so "0X" is accepted as well as "0x".

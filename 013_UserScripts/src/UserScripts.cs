@@ -52,7 +52,7 @@ namespace User_Scripts
         {
           // The reply's diagnostic port and data port fill the two port variables; if no valid
           // reply arrives, both fall back to Port.DEFAULT so the dialog can still open.
-          boardInformation = WaitForResponse(MessageType.System_Information, typeof(System_Information), Origin.PLC) as System_Information;
+          boardInformation = WaitForResponse(requestBoardInformation.Id, typeof(System_Information), Origin.PLC) as System_Information;
           currentPort = boardInformation.DiagPort;
           newPort = boardInformation.DataPort;
         }
@@ -75,7 +75,7 @@ namespace User_Scripts
           loadSystemConfig.ConfigurationList.Add(loadPortConfiguration);
           SendMessage(loadSystemConfig);
 
-          statusReply = WaitForResponse(MessageType.Status_Reply, typeof(Status_Reply), Origin.PLC) as Status_Reply;
+          statusReply = WaitForResponse(loadSystemConfig.Id, typeof(Status_Reply), Origin.PLC) as Status_Reply;
           if (statusReply.Status != StatusCode.STATUS_SUCCESS)
           {
             Basic.BasicForm.BasicMessageBox("Unable to set the data or diag ports", "Unable to set ports", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -104,7 +104,7 @@ namespace User_Scripts
       try
       {
         //wait for a response message to arrive
-        Status_Reply statusReply = (WaitForResponse(5u, typeof(Status_Reply), Origin.PLC)) as Status_Reply;
+        Status_Reply statusReply = (WaitForResponse(requestShutDown.Id, typeof(Status_Reply), Origin.PLC)) as Status_Reply;
       }
       catch (InvalidMessageException e)
       {
@@ -146,7 +146,7 @@ namespace User_Scripts
       {
         // The reply is only awaited so it is consumed and shown in the message log; nothing here
         // reads its contents.
-        System_Information boardInformation = WaitForResponse(MessageType.System_Information, typeof(System_Information), Origin.PLC) as System_Information;
+        System_Information boardInformation = WaitForResponse(requestBoardInformation.Id, typeof(System_Information), Origin.PLC) as System_Information;
       }
       catch (InvalidMessageException e)
       {
@@ -186,7 +186,7 @@ namespace User_Scripts
 
       try
       {
-        information = WaitForResponse(MessageType.System_Information, typeof(System_Information), Origin.PLC) as System_Information;
+        information = WaitForResponse(requestInformation.Id, typeof(System_Information), Origin.PLC) as System_Information;
         Log("Received System Information");
 
         // config port
@@ -195,7 +195,7 @@ namespace User_Scripts
         loadPortConfiguration.DiagPort = Port.SERIAL_PORT;
         SendMessage(loadPortConfiguration);
 
-        statusReply = WaitForResponse(MessageType.Status_Reply, typeof(Status_Reply), Origin.PLC) as Status_Reply;
+        statusReply = WaitForResponse(loadPortConfiguration.Id, typeof(Status_Reply), Origin.PLC) as Status_Reply;
         if (statusReply.Status != StatusCode.STATUS_SUCCESS)
           throw new ScriptException("Invalid Status returned from Load Config.Set Ports: " + Print.Enum(statusReply.Status));
 
@@ -218,7 +218,7 @@ namespace User_Scripts
         SendMessage(loadConfiguration);
 
         // wait for the response
-        statusReply = WaitForResponse(MessageType.Status_Reply, typeof(Status_Reply), Origin.PLC) as Status_Reply;
+        statusReply = WaitForResponse(loadConfiguration.Id, typeof(Status_Reply), Origin.PLC) as Status_Reply;
         if (statusReply.Status != StatusCode.STATUS_SUCCESS)
           throw new ScriptException("Invalid Status returned from Load Config: " + Print.Enum(statusReply.Status));
 
@@ -227,7 +227,7 @@ namespace User_Scripts
         requestShutDown.ResetType = ResetType.PLC_RESET;
         SendMessage(requestShutDown);
 
-        statusReply = WaitForResponse(MessageType.Status_Reply, typeof(Status_Reply), Origin.PLC) as Status_Reply;
+        statusReply = WaitForResponse(requestShutDown.Id, typeof(Status_Reply), Origin.PLC) as Status_Reply;
         if (statusReply.Status != StatusCode.STATUS_SUCCESS)
           throw new ScriptException("The reset was unsuccessful: " + Print.Enum(statusReply.Status));
 
@@ -238,7 +238,7 @@ namespace User_Scripts
         setupAlarmRequest.RequestAllAlarms(AlarmState.ON);
         SendMessage(setupAlarmRequest);
 
-        statusReply = WaitForResponse(MessageType.Status_Reply, typeof(Status_Reply), Origin.PLC) as Status_Reply;
+        statusReply = WaitForResponse(setupAlarmRequest.Id, typeof(Status_Reply), Origin.PLC) as Status_Reply;
         if (statusReply.Status != StatusCode.STATUS_SUCCESS)
           throw new ScriptException("Invalid Status returned from Set Alarm: " + Print.Enum(statusReply.Status));
 
@@ -252,7 +252,7 @@ namespace User_Scripts
 
         // Starting the network can take longer than other commands, so this wait uses the
         // library's maximum timeout rather than the default.
-        statusReply = WaitForResponse(MessageType.Status_Reply, typeof(Status_Reply), Origin.PLC, global::PLC_Attributes.Base.MAX_TIME_OUT) as Status_Reply;
+        statusReply = WaitForResponse(networkStartRequest.Id, typeof(Status_Reply), Origin.PLC, global::PLC_Attributes.Base.MAX_TIME_OUT) as Status_Reply;
         if (statusReply.Status != StatusCode.STATUS_SUCCESS)
           throw new ScriptException("Network failed to start: " + Print.Enum(statusReply.Status));
 
@@ -262,7 +262,7 @@ namespace User_Scripts
         // indication, so the flag is only checked between indications.
         while (!ExitScript)
         {
-          attachIndication = WaitForResponse(MessageType.G3_Attach_Indication, typeof(G3_Attach_Indication), Origin.PLC) as G3_Attach_Indication;
+          attachIndication = WaitForResponse((uint)HostMessageId.Attach, typeof(G3_Attach_Indication), Origin.PLC) as G3_Attach_Indication;
 
           stringBuilder = new StringBuilder(256);
 
@@ -297,7 +297,7 @@ namespace User_Scripts
       // started with, not the sender of that message.
       while (!ExitScript)
       {
-        Data_Transfer_Indication_G3 dataIndication = WaitForResponse(MessageType.Data_Transfer_Indication_G3, typeof(Data_Transfer_Indication_G3), Origin.PLC) as Data_Transfer_Indication_G3;
+        Data_Transfer_Indication_G3 dataIndication = WaitForResponse((uint)HostMessageId.Data_Transfer, typeof(Data_Transfer_Indication_G3), Origin.PLC) as Data_Transfer_Indication_G3;
 
         Log("Received Message from {0}", Print.WordArray(attachIndication.ExtendedAddress));
       }
