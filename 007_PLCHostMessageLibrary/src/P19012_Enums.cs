@@ -12,13 +12,17 @@ namespace PLC_Host_Message_Library
     public enum PRM
     {
         On = 1,
-        None = 0
+        None = 0,
+        PRM_OFF = None
     }
     
     public enum ROBO
     {
         On = 1,
         Prime_Mode = 0,
+        ROBO_OFF = Prime_Mode,
+        // Chosen by the receiver
+        Auto_Auto = 2,
         // Other names (the 013 PHY dialogs)
         ROBO_MODES = On, Block0_and_1_copy = On
     }
@@ -58,7 +62,8 @@ namespace PLC_Host_Message_Library
         [PRIME_Modulation_Data(ROBO_Only = true, Description = "DBPSK 1/4 Rep")]
             DBPSK_Quarter_Repetition = 0x03,
         [PRIME_Modulation_Data(ROBO_Only = true, Description = "DBPSK 1/8 Rep")]
-            DBPSK_Eighth_Repetition = 0x04
+            DBPSK_Eighth_Repetition = 0x04,
+        TX_DBPSK = DBPSK, TX_DQPSK = DQPSK, TX_D8PSK = D8PSK
 
     }
 
@@ -91,9 +96,11 @@ namespace PLC_Host_Message_Library
     {
         Soft_Reset = 0x00,
         Soft_Shutdown = 0x01,
-        // Other names (the 013 scripts and dialogs), and the resets the PHY tests ask for
-        Soft = Soft_Reset, PLC_RESET = Soft_Reset,
-        HardReset = 0x02, LOAD_DEFAULT_SETTINGS = 0x03
+        SOFTWARE_RESET = Soft_Reset,
+        // A reset that clears what the modem keeps
+        ResetNVM = 0x02, CLEAR = ResetNVM,
+        // Other names (the 013 scripts and dialogs): a restart, and the defaults back
+        Soft = Soft_Reset, PLC_RESET = Soft_Reset, HardReset = Soft_Reset, LOAD_DEFAULT_SETTINGS = ResetNVM
     }
 
     public enum PRIME_PushMode  // used for data field in DL Push Data, etc

@@ -68,6 +68,7 @@ namespace PLC_Message_Library
        PHYParameters = 138,
        Set_TX_PHY_Parameters = 139,
        Set_RX_PHY_Parameters = 140,
+       PHY_TX_PARAMS = Set_TX_PHY_Parameters, PHY_RX_PARAMS = Set_RX_PHY_Parameters,
        Set_PHY_TX_Test_Mode = 141,
        Set_PHY_RX_Test_Mode = 142,
        MAC_Command = 147,
@@ -139,7 +140,8 @@ namespace PLC_Message_Library
        [PLC_Attributes.MessageData("G3")]
        G3_QPSK = 2, 
        [PLC_Attributes.MessageData("G3")]
-       G3_8PSK = 3};
+       G3_8PSK = 3,
+       DBPSK_1_4_REPETITION = DBPSK_Quarter_Repetition, DBPSK_1_8_REPETITION = DBPSK_Eighth_Repetition};
     
      // The PRIME Bit Flags available by RevisionID
      public enum PHY_Flags {FEC_ON = 0x0001, 
@@ -157,6 +159,10 @@ namespace PLC_Message_Library
                             COHERENT_MODULATION_ENABLED =0x1000,
                             ZERO_CROSSING_ENABLED = 0x2000,
                             CENELEC_FCC_BAND_ENABLED = 0x4000,
+                            // The PHY tests' names; the ones with no bit in the 16-bit word
+                            // here take the next free bit
+                            REPEAT_MESSAGE = CONTINUOUS,
+                            CLIPPING = 0x8000, MODIFY_PA = 0x10000, NN = 0x20000, RootDecodeLevel = 0x40000,
                             // Other names (the 013 PHY dialogs and test controls)
                             TEST_ENABLED = TX_TEST_MODE_ON, SWEEP_PPDU = SWEEP_PPDU_LENGTH, CONTINUOUS_TX = CONTINUOUS,
                             ZERO_CROSSING = ZERO_CROSSING_ENABLED, TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED
@@ -173,6 +179,11 @@ namespace PLC_Message_Library
                                 COHERENT_MODULATION_ENABLED =0x1000,
                                 ZERO_CROSSING_ENABLED = 0x2000,
                                 CENELEC_FCC_BAND_ENABLED = 0x4000,
+                                // The panels' names; those with no other name take free bits
+                                PHY_TX_FLAG_FEC_ENABLED = FEC_ON, PHY_TX_FLAG_ROBO_MODE = TX_ROBO_Mode,
+                                PHY_TX_FLAG_PRM_MODE = PRM_OR_TMR, TX_FEC_ENABLED = FEC_ON, TX_PRM_ENABLED = PRM_OR_TMR,
+                                RootDecode = 0x0002, TxEnable = 0x0004, TxScrambling = 0x0008,
+                                HIGH_CARRIERS_NOTCHED = 0x0010, DO_NOT_CACHE = 0x0020,
                                 TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED
 	                           };
                                
@@ -186,6 +197,10 @@ namespace PLC_Message_Library
                                RX_TONE_MASK_ENABLED = 0x0800,
                                COHERENT_MODULATION_ENABLED =0x1000,
 	                           CENELEC_FCC_BAND_ENABLED = 0x4000,
+                               // The panels' names; those with no other name take free bits
+                               PHY_RX_FLAG_ROBO_MODE = RX_ROBO_MODE, PHY_RX_FLAG_AGC = AGC_ON,
+                               RX_PHY_ROBO = RX_ROBO_MODE, RX_PHY_AGC_ON = AGC_ON, RX_Enable = RX_TEST_MODE_ON,
+                               NN = 0x0001, RootDecodeLevel = 0x0004, CHECK_DATA = 0x0010, CHECK_CRC = 0x0020,
                                // The FEC bit of PHY_Flags, and the other names of the 013 PHY dialogs;
                                // swap has no bit of its own
                                FEC_On = 0x0001, Swap_On = 0x0000,
@@ -199,7 +214,9 @@ namespace PLC_Message_Library
                         PLC = Device, PLC_device = Device, device = Device, MASTER = Device, PC = Device, BUE = Device,
                         // Any origin, as message waits take it
                         ANY = Either, NotSet = Either,
-                        _PLC = Device, PLC_Device = Device, BOTH = Either, PlcHost = Either};            
+                        // The panels' names for the device's replies
+                        PLC_Device = Device, HOST = Either, Host_Originated = Either, SM = Either,
+                        _PLC = Device, BOTH = Either, PlcHost = Either};
 
 
     // The Message reply types
@@ -249,6 +266,7 @@ namespace PLC_Message_Library
       Success = 0x0000,
       SUCCESS = Success,
       GENERAL_SUCCESS = Success,
+      OK = Success, STATUS_SUCCESS = Success, STATUS_OK = Success,
       Invalid_Parameter = 0x0002,
       Feature_Unsupported = 0x0003,
       Payload_CRC_Error = 0x0004,
@@ -295,8 +313,7 @@ namespace PLC_Message_Library
       Bad_Image = 0x5005,
       Host_Not_Prepared_For_Firmware_Upgrade = 0x5006,
       Invalid_Page_Length = 0x5007,
-      // Other names (the 013 dialogs and scripts); a configuration the device already holds
-      STATUS_SUCCESS = Success, OK = Success, STATUS_OK = Success,
+      // A configuration the device already holds (the 013 dialogs)
       No_Change = 0x0001
     };
 }
