@@ -717,25 +717,21 @@ namespace Scripts
 
         /// <summary>
         /// Runs a parameterless instance method of this script on a new background thread. It
-        /// returns at once and does not wait for the script to finish.
+        /// returns at once and does not wait for the script to finish. Under Mono, windows shown
+        /// from a second thread hang the drawing of the first, so a script started on a window's
+        /// thread runs there instead, once the current message is handled.
         /// </summary>
         public void ExecuteScript(System.Reflection.MethodInfo mi)
         {
-            Thread t;
-            // mi must be parameterless and callable on this instance. An exception the script
-            // lets escape comes out wrapped in TargetInvocationException and is logged, so it does
-            // not end the process.
-            t = new Thread(() =>
+            if (Type.GetType("Mono.Runtime") != null && SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext)
             {
-                try
-                {
-                    mi.Invoke(this, null);
-                }
-                catch (TargetInvocationException ex)
-                {
-                    Log("Script {0} failed: {1}", mi.Name, ex.InnerException.Message);
-                }
-            });
+                SynchronizationContext.Current.Post(state => MethodHander(mi), null);
+                return;
+            }
+
+            Thread t;
+            // mi must be parameterless and callable on this instance.
+            t = new Thread(() => MethodHander(mi));
             // STA is set before Start, as it must be, so scripts can use Windows Forms dialogs and
             // COM objects that need a single-threaded apartment.
             t.SetApartmentState(ApartmentState.STA);
@@ -745,9 +741,20 @@ namespace Scripts
             t.Start();
         }
 
+        /// <summary>
+        /// An exception the script lets escape comes out wrapped in TargetInvocationException and
+        /// is logged, so it does not end the process.
+        /// </summary>
         private void MethodHander(MethodInfo mi)
         {
-            mi.Invoke(this, null);
+            try
+            {
+                mi.Invoke(this, null);
+            }
+            catch (TargetInvocationException ex)
+            {
+                Log("Script {0} failed: {1}", mi.Name, ex.InnerException.Message);
+            }
         }
 
         public void EnableLogToDisplay()

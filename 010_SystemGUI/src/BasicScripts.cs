@@ -76,9 +76,9 @@ namespace System_GUI
         }
 
         /// <summary>
-        /// Runs the script method on its own thread with the window's queues, port and log; an
-        /// exception it lets escape is logged (see PLC_Script.ExecuteScript). With wait, it runs on
-        /// the caller's thread and has ended on return.
+        /// Runs the script method (PLC_Script.ExecuteScript) with the window's queues, port and log;
+        /// an exception it lets escape is logged. With wait, it runs on the caller's thread and has
+        /// ended on return.
         /// </summary>
         public PLC_Script RunScript(Type type, MethodInfo method, bool wait = false)
         {
@@ -103,7 +103,8 @@ namespace System_GUI
             _logQueue.QueueMessage("Script: " + type.Name + "." + method.Name);
             if (!wait)
             {
-                script.ExecuteScript(method);
+                // Started from the window's thread, as the menu starts it
+                BeginInvoke(new Action(() => script.ExecuteScript(method)));
                 return script;
             }
             try

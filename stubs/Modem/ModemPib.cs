@@ -115,8 +115,11 @@ namespace PLC_Modem
         /// <summary>
         /// The G3 descriptor of the id in the modem's firmware, or null.
         /// </summary>
-        static PIB G3Descriptor(uint id)
+        PIB G3Descriptor(uint id)
         {
+            // The descriptors depend on the device type and firmware, which the host learns
+            System_Information.DeviceType = Information.Type;
+            G3_MAC_PIB.FirmwareVersionChanged(FirmwareVersion);
             PIB pib = G3_MAC_PIB.Get_PIB(id);
             return (pib != null && pib.ID == id) ? pib : null;
         }

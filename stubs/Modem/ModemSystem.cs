@@ -170,7 +170,18 @@ namespace PLC_Modem
         [Handles(typeof(Request_Shut_Down))]
         iBaseMessage[] ShutDown(Request_Shut_Down request)
         {
+            // The configuration loaded is kept over a reset, as a modem stores it, unless the
+            // reset clears what the modem keeps
+            Dictionary<Type, iLoad_System_Config> configuration = Configuration;
             Reset();
+            if (request.ResetType != ResetType.ResetNVM)
+            {
+                foreach (iLoad_System_Config block in configuration.Values)
+                {
+                    Configuration[block.GetType()] = block;
+                    Load(block);
+                }
+            }
             return request.Response();
         }
     }
