@@ -1,13 +1,15 @@
 /*
  * Stand-in PLC modem (not part of the program), information area: Get_Info requests answered with
  * the TLV of that type as the host last set it with Set_Information (ModemSystem.cs keeps them), or
- * as a fresh set message of its class holds it (its defaults); the get and set TLVs share a layout.
+ * as a fresh set message of its class holds it (its defaults, with the Cenelec A tone mask); the get
+ * and set TLVs share a layout.
  * The vendor/product id, the G3 and P1901.2 PHY TX/RX and test parameters and the TX attenuation/gain
  * are read back this way.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using ApplicationSuiteLibrary;
 using PLC_Host_Message_Library;
 using PLC_Message_Library;
@@ -42,6 +44,12 @@ namespace PLC_Modem
                 }
                 set = (Information.Type == DeviceType.P1901_2 && request.TLV_Id == Get_Info_TLV_Id.G3_PHY_TX) ?
                     new Set_P19012_PHY_TX_Parameters() : (Set_Information)Activator.CreateInstance(type);
+                PropertyInfo toneMask = set.GetType().GetProperty("ToneMask");
+                if (toneMask != null)
+                {
+                    // At power-up the PHY uses the Cenelec A band: 36 tones from tone 23
+                    new byte[] { 0x17, 0x24, 0xFF, 0xFF, 0xFF, 0xFF, 0x0F }.CopyTo(((ToneMask)toneMask.GetValue(set, null)).ToneMaskArray.Data, 0);
+                }
             }
             MemoryStream tlv = new MemoryStream();
             set.MakeMessage(new MemoryStream(), tlv);
