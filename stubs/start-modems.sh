@@ -2,7 +2,7 @@
 # Stand-in start (not part of the program): for each family given, a socat pty pair /dev/ttyUSB<n>0
 # (the program's end) and /dev/ttyUSB<n>1 (the modem's end); builds the pty shim and the stand-in
 # modem (stubs/Modem) and starts it in the background on the modem ends, all on one line.
-#   stubs/start-modems.sh [G3|PRIME|PRIME_IPv4|PRIME_IPv6|FLEX_LITE|P1901_2 ...]   (default G3)
+#   stubs/start-modems.sh [G3|PRIME|PRIME_IPv4|PRIME_IPv6|FLEX_LITE|P1901_2[:FIRMWARE] ...]   (default G3)
 #   stubs/start-modems.sh stop
 # The modem logs every frame to $PLC_MODEM_RUN/modem.log (default /tmp/plc-modems). Runs side by
 # side take their own PLC_MODEM_RUN and PLC_MODEM_PORT_BASE (the first n, default 1).
@@ -32,7 +32,8 @@ for family in "$@"; do
     rm -f "/dev/ttyUSB${n}0" "/dev/ttyUSB${n}1"
     socat "pty,raw,echo=0,link=/dev/ttyUSB${n}0" "pty,raw,echo=0,link=/dev/ttyUSB${n}1" </dev/null >>"$RUN/socat.log" 2>&1 &
     echo $! >"$RUN/socat$n.pid"
-    args+=(--family "$family" "/dev/ttyUSB${n}1")
+    firmware=1.4.0.0; [[ $family == *:* ]] && firmware=${family#*:}
+    args+=(--family "${family%%:*}" --firmware "$firmware" "/dev/ttyUSB${n}1")
     n=$((n + 1))
 done
 for ((i = FIRST; i < n; i++)); do
