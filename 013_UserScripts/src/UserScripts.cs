@@ -290,7 +290,8 @@ namespace User_Scripts
     #region Message Handler
     private void MessageHandler(object para)
     {
-      G3_Attach_Indication attachIndication = para as G3_Attach_Indication;
+      // CreateThread hands over its parameters as one object[]
+      G3_Attach_Indication attachIndication = ((object[])para)[0] as G3_Attach_Indication;
 
       // Every handler thread waits on the same message type, so with several devices attached any
       // thread may take a given data indication, and the logged address is the one the thread was
