@@ -57,13 +57,19 @@ namespace PLC_Message_Library
 		///     Waveform metrics can only be enabled if an analyzer mode is enabled.</summary>
 		[MessageData(new string[] { "Analyzer" })] Analyzer_TX_Waveform = 11,
 
+        /// <summary>The channel analyzer's modes: it sends a chirp for a receiver test, it captures the
+        ///     line's samples, or it sends the custom waveform flashed to it.</summary>
+        [MessageData(new string[] { "Analyzer" })] RX_Performace_Test = 12,
+        [MessageData(new string[] { "Analyzer" })] Channel_Analyzer = 13,
+        [MessageData(new string[] { "Analyzer" })] Channel_Analyzer_Custom_Waveform = 14,
+
         // Other names of these modes (the 013 configuration dialogs and PHY tests)
         Magnet_Control = Normal, Service_Node = Normal, DEBUG = MAC, Sniffer = SNIFFER,
         Is_Root = Point_To_Point, NETWORK_MODE_POINT_TO_POINT = Point_To_Point,
         Is_Coordinator = MAC_No_AppEmu, Base_Node = MAC_No_AppEmu, G3_COORDINATOR = MAC_No_AppEmu,
         Is_Coordinator_Host = G3_Embedded_App_EMU,
         // Network modes the PHY tests check for, with no other number in this list
-        Repeater = 12, DeviceRepeater = Repeater, DeviceProxy = 13, NETWORK_MODE_STAR = 14
+        Repeater = 15, DeviceRepeater = Repeater, DeviceProxy = 16, NETWORK_MODE_STAR = 17
         #endregion
 
     }
