@@ -62,7 +62,10 @@ namespace PLC_Application_Suite.Tests
                     Assert.Equal(StatusCode.Header_CRC_Error, g3.Request<Status_Reply>(frame).Status);
                     Assert.Equal(Port.SCI_B, g3.Request<System_Information_G3>(new Request_System_Information()).DataPort);
 
+                    // A reset keeps the configuration loaded; one that clears what the modem keeps does not
                     Assert.Equal(StatusCode.Success, g3.Request<Status_Reply>(new Request_Shut_Down()).Status);
+                    Assert.Equal(Port.SCI_B, g3.Request<System_Information_G3>(new Request_System_Information()).DataPort);
+                    Assert.Equal(StatusCode.Success, g3.Request<Status_Reply>(new Request_Shut_Down { ResetType = ResetType.ResetNVM }).Status);
                     Assert.Equal(Port.SCI_A, g3.Request<System_Information_G3>(new Request_System_Information()).DataPort);
                 }
                 using (Link prime = new Link("/dev/ttyUSB20"))
