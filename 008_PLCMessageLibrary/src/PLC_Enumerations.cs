@@ -162,7 +162,10 @@ namespace PLC_Message_Library
                             // The PHY tests' names; the ones with no bit in the 16-bit word
                             // here take the next free bit
                             REPEAT_MESSAGE = CONTINUOUS,
-                            CLIPPING = 0x8000, MODIFY_PA = 0x10000, NN = 0x20000, RootDecodeLevel = 0x40000
+                            CLIPPING = 0x8000, MODIFY_PA = 0x10000, NN = 0x20000, RootDecodeLevel = 0x40000,
+                            // Other names (the 013 PHY dialogs and test controls)
+                            TEST_ENABLED = TX_TEST_MODE_ON, SWEEP_PPDU = SWEEP_PPDU_LENGTH, CONTINUOUS_TX = CONTINUOUS,
+                            ZERO_CROSSING = ZERO_CROSSING_ENABLED, TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED
 	                       };
                            
      /// <summary>
@@ -180,7 +183,8 @@ namespace PLC_Message_Library
                                 PHY_TX_FLAG_FEC_ENABLED = FEC_ON, PHY_TX_FLAG_ROBO_MODE = TX_ROBO_Mode,
                                 PHY_TX_FLAG_PRM_MODE = PRM_OR_TMR, TX_FEC_ENABLED = FEC_ON, TX_PRM_ENABLED = PRM_OR_TMR,
                                 RootDecode = 0x0002, TxEnable = 0x0004, TxScrambling = 0x0008,
-                                HIGH_CARRIERS_NOTCHED = 0x0010, DO_NOT_CACHE = 0x0020
+                                HIGH_CARRIERS_NOTCHED = 0x0010, DO_NOT_CACHE = 0x0020,
+                                TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED
 	                           };
                                
      public enum PHY_RX_Flags {AGC_ON = 0x0002,
@@ -196,7 +200,11 @@ namespace PLC_Message_Library
                                // The panels' names; those with no other name take free bits
                                PHY_RX_FLAG_ROBO_MODE = RX_ROBO_MODE, PHY_RX_FLAG_AGC = AGC_ON,
                                RX_PHY_ROBO = RX_ROBO_MODE, RX_PHY_AGC_ON = AGC_ON, RX_Enable = RX_TEST_MODE_ON,
-                               NN = 0x0001, RootDecodeLevel = 0x0004, CHECK_DATA = 0x0010, CHECK_CRC = 0x0020
+                               NN = 0x0001, RootDecodeLevel = 0x0004, CHECK_DATA = 0x0010, CHECK_CRC = 0x0020,
+                               // The FEC bit of PHY_Flags, and the other names of the 013 PHY dialogs;
+                               // swap has no bit of its own
+                               FEC_On = 0x0001, Swap_On = 0x0000,
+                               AGCOn = AGC_ON, TestMode = RX_TEST_MODE_ON, CoherentModulation = COHERENT_MODULATION_ENABLED
                                };
 
     // The Message origination sequences available in protocol header fields
@@ -207,7 +215,8 @@ namespace PLC_Message_Library
                         // Any origin, as message waits take it
                         ANY = Either, NotSet = Either,
                         // The panels' names for the device's replies
-                        PLC_Device = Device, HOST = Either, Host_Originated = Either, SM = Either};            
+                        PLC_Device = Device, HOST = Either, Host_Originated = Either, SM = Either,
+                        _PLC = Device, BOTH = Either, PlcHost = Either};
 
 
     // The Message reply types
@@ -232,7 +241,8 @@ namespace PLC_Message_Library
                       // A port flag set in the system information
                       Enable = SCI_B, PLC = SCI_B, UDP = SCI_B,
                       // The port the host's messages go on (the DefaultSCIPort setting)
-                      Message_Port = SCI_B};
+                      Message_Port = SCI_B,
+                      DEFAULT = SCI_A, SERIAL_PORT = SCI_A};
     /// <summary>
     /// Index counts run from Min to Max (1 to 0xFFFD); 0x0000, 0xFFFE and 0xFFFF are reserved as
     /// terminators, so a page index must never reach them.
@@ -307,6 +317,8 @@ namespace PLC_Message_Library
       Image_Failed_CRC_Check = 0x5004,
       Bad_Image = 0x5005,
       Host_Not_Prepared_For_Firmware_Upgrade = 0x5006,
-      Invalid_Page_Length = 0x5007
+      Invalid_Page_Length = 0x5007,
+      // A configuration the device already holds (the 013 dialogs)
+      No_Change = 0x0001
     };
 }
