@@ -97,9 +97,10 @@ namespace PLC_Attributes
         Invalid = 0,
         PRIME = 1,
         PLC_LITE = 2,
-        LITE = PLC_LITE,
-        // A PIB whose attribute names no family is a plain MAC PIB.
-        MAC_PIB = Invalid,
+        // The FLEX LITE's PIBs are its configuration ones (MAC); a PIB whose attribute names no
+        // family takes the attribute's default, PRIME: a plain MAC PIB.
+        LITE = Config,
+        MAC_PIB = PRIME,
         Config = 3,
         // The PRIME host's MAC PIBs (the attribute's default) and the FLEX LITE's configuration ones
         HOST = PRIME,

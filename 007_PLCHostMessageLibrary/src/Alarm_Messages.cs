@@ -81,15 +81,17 @@ namespace PLC_Host_Message_Library
     }
 
     /// <summary>
-    /// Alarm.Indication (id 7) of a PRIME device: the alarms raised, as Alarm_TLVs.
+    /// Alarm (id 7) of a PRIME device, as Alarm_TLVs: the alarms it raises, and the host's reply
+    /// to them (Test_Alarm_Reply), which the device acknowledges with a Status_Reply. One the host
+    /// builds is its reply.
     /// </summary>
-    [MessageAttribute("PLC", "Device", "PRIME")]
+    [MessageAttribute("PLC", "Host", "PRIME")]
     public class PRIME_Alarm_Reply : Setup_Alarm_Request
     {
         public PRIME_Alarm_Reply()
         {
             Id = (uint)HostMessageId.Alarm;
-            Origin = Origin.Device;
+            Origin = Origin.Host;
         }
 
         public PRIME_Alarm_Reply(byte[] serialData, int offset) : this()

@@ -13,7 +13,7 @@ namespace PLC_Host_Message_Library
     {
         On = 1,
         None = 0,
-        PRM_OFF = None
+        PRM_OFF = None, PRM_00 = None
     }
     
     public enum ROBO
@@ -24,7 +24,9 @@ namespace PLC_Host_Message_Library
         // Chosen by the receiver
         Auto_Auto = 2,
         // Other names (the 013 PHY dialogs)
-        ROBO_MODES = On, Block0_and_1_copy = On
+        ROBO_MODES = On, Block0_and_1_copy = On,
+        // The bad-message dialog's name of the plain (not robust) mode
+        BPSK = Prime_Mode
     }
 
     public enum Security
@@ -100,7 +102,8 @@ namespace PLC_Host_Message_Library
         // A reset that clears what the modem keeps
         ResetNVM = 0x02, CLEAR = ResetNVM,
         // Other names (the 013 scripts and dialogs): a restart, and the defaults back
-        Soft = Soft_Reset, PLC_RESET = Soft_Reset, HardReset = Soft_Reset, LOAD_DEFAULT_SETTINGS = ResetNVM
+        Soft = Soft_Reset, PLC_RESET = Soft_Reset, HardReset = Soft_Reset, LOAD_DEFAULT_SETTINGS = ResetNVM,
+        Hard = Soft_Reset, Software_device_reset = Soft_Reset
     }
 
     public enum PRIME_PushMode  // used for data field in DL Push Data, etc

@@ -165,7 +165,11 @@ namespace PLC_Message_Library
                             CLIPPING = 0x8000, MODIFY_PA = 0x10000, NN = 0x20000, RootDecodeLevel = 0x40000,
                             // Other names (the 013 PHY dialogs and test controls)
                             TEST_ENABLED = TX_TEST_MODE_ON, SWEEP_PPDU = SWEEP_PPDU_LENGTH, CONTINUOUS_TX = CONTINUOUS,
-                            ZERO_CROSSING = ZERO_CROSSING_ENABLED, TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED
+                            ZERO_CROSSING = ZERO_CROSSING_ENABLED, TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED,
+                            // The PRIME and FLEX LITE PHY dialogs' names; the LITE's test-mode update
+                            // has no bit of its own here
+                            ROBO = TX_ROBO_Mode, PRM = PRM_OR_TMR, FEC_ENABLE = FEC_ON, Enable_FEC = FEC_ON, Enable_ROBO = TX_ROBO_Mode,
+                            Enable_AGC = AGC_ON, Enable_Tones = TX_TONE_MASK_ENABLED, Update_Test_Mode = 0x80000
 	                       };
                            
      /// <summary>
@@ -184,7 +188,9 @@ namespace PLC_Message_Library
                                 PHY_TX_FLAG_PRM_MODE = PRM_OR_TMR, TX_FEC_ENABLED = FEC_ON, TX_PRM_ENABLED = PRM_OR_TMR,
                                 RootDecode = 0x0002, TxEnable = 0x0004, TxScrambling = 0x0008,
                                 HIGH_CARRIERS_NOTCHED = 0x0010, DO_NOT_CACHE = 0x0020,
-                                TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED
+                                TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED,
+                                FEC_ENABLE = FEC_ON, ROBO = TX_ROBO_Mode, PRM = PRM_OR_TMR, Enable_FEC = FEC_ON, Enable_ROBO = TX_ROBO_Mode,
+                                Update_Test_Mode = 0x80000
 	                           };
                                
      public enum PHY_RX_Flags {AGC_ON = 0x0002,
@@ -204,7 +210,8 @@ namespace PLC_Message_Library
                                // The FEC bit of PHY_Flags, and the other names of the 013 PHY dialogs;
                                // swap has no bit of its own
                                FEC_On = 0x0001, Swap_On = 0x0000,
-                               AGCOn = AGC_ON, TestMode = RX_TEST_MODE_ON, CoherentModulation = COHERENT_MODULATION_ENABLED
+                               AGCOn = AGC_ON, TestMode = RX_TEST_MODE_ON, CoherentModulation = COHERENT_MODULATION_ENABLED,
+                               USE_AGC = AGC_ON, ROBO = RX_ROBO_MODE, Enable_AGC = AGC_ON, Enable_ROBO = RX_ROBO_MODE
                                };
 
     // The Message origination sequences available in protocol header fields
@@ -216,7 +223,8 @@ namespace PLC_Message_Library
                         ANY = Either, NotSet = Either,
                         // The panels' names for the device's replies
                         PLC_Device = Device, HOST = Either, Host_Originated = Either, SM = Either,
-                        _PLC = Device, BOTH = Either, PlcHost = Either};
+                        _PLC = Device, BOTH = Either, PlcHost = Either,
+                        MSG_ORIGIN_DEVICE = Device, FromPLC = Device, Plc = Device};
 
 
     // The Message reply types
@@ -242,7 +250,7 @@ namespace PLC_Message_Library
                       Enable = SCI_B, PLC = SCI_B, UDP = SCI_B,
                       // The port the host's messages go on (the DefaultSCIPort setting)
                       Message_Port = SCI_B,
-                      DEFAULT = SCI_A, SERIAL_PORT = SCI_A};
+                      DEFAULT = SCI_A, SERIAL_PORT = SCI_A, SCIA = SCI_A, SCIB = SCI_B};
     /// <summary>
     /// Index counts run from Min to Max (1 to 0xFFFD); 0x0000, 0xFFFE and 0xFFFF are reserved as
     /// terminators, so a page index must never reach them.
@@ -256,12 +264,15 @@ namespace PLC_Message_Library
     public enum PayloadType { SREC, Binary, Raw, RFD_FPGA_CODE, WAVEFORM, FIRMWARE_FLASH_DATA = SREC, FIRMWARE_FLASH_BIN_DATA = Binary };
 
     // Statistics Mask Options
-    public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, ARQ_On = Enabled};
+    public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, ARQ_On = Enabled, False = Disabled, True = Enabled};
     /// <summary>
     /// These two masks use the same 0 and 1 encoding but are separate types, so they cannot be
     /// mixed without a cast.
     /// </summary>
-    public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, PAC_On = Enabled};
+    public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, PAC_On = Enabled, False = Disabled, True = Enabled};
+
+    // An on/off field of the system information as a number (the PRIME configuration dialog)
+    public enum DefaultEnum { False = 0x00, True = 0x01 };
 
     // Diagnostic Status Codes
 	public enum StatusCode

@@ -1,7 +1,6 @@
 using System;
 
 using IP_Protocols;
-using Application_Suite_Library;
 using static System_GUI.Basic;
 
 using PLC_Host_Message_Library;

@@ -4,6 +4,7 @@ using System.Threading;
 using System_GUI;
 using ApplicationSuiteLibrary;
 using PLC_Host_Message_Library;
+using PLC_Message_Library;
 using PLC_Attributes;
 using System.Reflection;
 
@@ -18,7 +19,7 @@ namespace User_Scripts
 
             // Create a temporary type of MAC_PIB to read off
             // the custom attributes
-            Type t = MAC_PIB.phyState.GetType();          
+            Type t = MAC_PIB.State.GetType();          
             FieldInfo[] pi = t.GetFields();
             // Get all of the custom attributes for the MAC_PIB
             foreach (FieldInfo p in pi)
@@ -48,7 +49,7 @@ namespace User_Scripts
 
                     // Reads the PIBs back only after the clear is acknowledged; a timeout skips
                     // the readback.
-                    WaitForResponse(cmp.Id, typeof(Status_Reply), Origin.Host);
+                    WaitForResponse(cmp.Id, typeof(Status_Reply), Origin.Device);
                     Request_MAC_PIB rmp = new Request_MAC_PIB();
                     // Shares the same list instance, so both messages request identical attribute
                     // ids.

@@ -1,12 +1,9 @@
 using System;
 using System.Windows.Forms;
-using User_Scripts.BasicPLCDemoDialog;
 using ApplicationSuiteLibrary;
 using PLC_Host_Message_Library;
-using System_Forms;
 using Scripts;
 using static System_GUI.Basic;
-using Obrenia.ConfigParser;
 using PLC_Message_Library;
 using System_GUI;
 using User_Scripts.UserScriptDialogs;

@@ -973,6 +973,14 @@ namespace User_Scripts
             }
         }
 
+        /// <summary>
+        /// The title names the port of the modem, as the other configuration dialogs do.
+        /// </summary>
+        private void SetFormText()
+        {
+            Text += string.Format(" - {0}", BasicForm._currentSerialPort.PortName);
+        }
+
         private void PRIME_Load_Config_Dialog_VisibleChanged(object sender, EventArgs e)
         {
             Form form = sender as Form;

@@ -9,6 +9,7 @@ using PLC_Attributes;
 using PLC_Message_Library;
 using static System_GUI.Basic.BasicForm;
 using PLC_Host_Message_Library;
+using DataPatternTypes = AutomatedTestMiddleware.Messages.DataPattern;
 
 namespace User_Scripts
 {

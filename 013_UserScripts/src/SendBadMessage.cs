@@ -65,7 +65,7 @@ namespace User_Scripts
 		private void button_SendSetInfoBadCRC_Click(object sender, EventArgs e)
 		{
 			PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters s = new PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters();
-			s.Modulation = PLC_Host_Message_Library.TX_Modulation_Type.PRIME_1_0;
+			s.Modulation = PLC_Host_Message_Library.TX_Modulation_Type.DBPSK;
 			s.FEC = PLC_Host_Message_Library.FEC.NO_FEC;
 			s.ROBO = PLC_Host_Message_Library.ROBO.BPSK;
 			s.TransmitLevel = PLC_Message_Library.TransmitLevelDB.MINUS_6_DB;
@@ -85,7 +85,7 @@ namespace User_Scripts
 		private void button_SendSetInfoShortBytes_Click(object sender, EventArgs e)
 		{
 			PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters s = new PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters();
-			s.Modulation = PLC_Host_Message_Library.TX_Modulation_Type.PRIME_1_0;
+			s.Modulation = PLC_Host_Message_Library.TX_Modulation_Type.DBPSK;
 			s.FEC = PLC_Host_Message_Library.FEC.NO_FEC;
 			s.ROBO = PLC_Host_Message_Library.ROBO.BPSK;
 			s.TransmitLevel = PLC_Message_Library.TransmitLevelDB.MINUS_6_DB;
@@ -101,7 +101,7 @@ namespace User_Scripts
 		private void button_SendInfoTooManyBytes_Click(object sender, EventArgs e)
 		{
 			PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters s = new PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters();
-			s.Modulation = PLC_Host_Message_Library.TX_Modulation_Type.PRIME_1_0;
+			s.Modulation = PLC_Host_Message_Library.TX_Modulation_Type.DBPSK;
 			s.FEC = PLC_Host_Message_Library.FEC.NO_FEC;
 			s.ROBO = PLC_Host_Message_Library.ROBO.BPSK;
 			s.TransmitLevel = PLC_Message_Library.TransmitLevelDB.MINUS_6_DB;

@@ -61,7 +61,7 @@ namespace User_Scripts
         private void Get_PIB_Values()
         {
             Request_MAC_PIB info = new Request_MAC_PIB();
-            info.AttributeIds.Add(MAC_PIB.macSARSegmentSize);
+            info.AttributeIds.Add(MAC_PIB.SAR_Size);
             try
             {
                 BasicForm._sendQueue.QueueMessage(info);
@@ -75,14 +75,14 @@ namespace User_Scripts
             }
             catch (MessageTimeOutException)
             {
-                MessageBox.Show(String.Format("Message timed out: {0}", Print.Enum(MAC_PIB.macSARSegmentSize)), "Message Time Out", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(String.Format("Message timed out: {0}", Print.Enum(MAC_PIB.SAR_Size)), "Message Time Out", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             // The same request is reused for the second read; clearing it first keeps it to a
             // single attribute.
             info.AttributeIds.Clear();
 
-            info.AttributeIds.Add(MAC_PIB.macControlPacketPriority);
+            info.AttributeIds.Add(MAC_PIB.Control_Packet_Priority);
             try
             {
                 BasicForm._sendQueue.QueueMessage(info);
@@ -94,7 +94,7 @@ namespace User_Scripts
             }
             catch (MessageTimeOutException)
             {
-                MessageBox.Show(String.Format("Message timed out: {0}", Print.Enum(MAC_PIB.macControlPacketPriority)), "Message Time Out", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(String.Format("Message timed out: {0}", Print.Enum(MAC_PIB.Control_Packet_Priority)), "Message Time Out", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -103,7 +103,7 @@ namespace User_Scripts
             Set_MAC_PIB SetPibMessage = new Set_MAC_PIB();
             
             MAC_PIB_TLV tlv = new MAC_PIB_TLV();
-            tlv.PIB = MAC_PIB.macSARSegmentSize;
+            tlv.PIB = MAC_PIB.SAR_Size;
             // Both values are sent as two bytes; the casts to UInt16 keep only the low 16 bits of
             // larger input.
             tlv.Length = 2;
@@ -117,7 +117,7 @@ namespace User_Scripts
 
             // The TLV is modified in place, so the second queued message carries the priority
             // instead of the segment size.
-            tlv.PIB = MAC_PIB.macControlPacketPriority;
+            tlv.PIB = MAC_PIB.Control_Packet_Priority;
             tlv.Value = BitConverter.GetBytes((UInt16)ParseTextBox(textBox2));
 
             BasicForm._sendQueue.QueueMessage(SetPibMessage);

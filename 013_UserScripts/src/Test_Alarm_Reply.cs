@@ -39,7 +39,7 @@ namespace User_Scripts
                     try
                     {
                         // Check to see what the status was of the Message
-                        WaitForResponse(p.Id, typeof(Status_Reply), Origin.Host);
+                        WaitForResponse(p.Id, typeof(Status_Reply), Origin.Device);
                         }
                     catch (MessageTimeOutException)
                     {

@@ -15,6 +15,8 @@ namespace AutomatedTestMiddleware.Messages
         G3_IOT_TC5 = 7, 
         PLC_LITE_TONE = 8,
         PLC_LITE_NOISE = 9,
-        Preset_Symbol_Repeated = Static_Data_Pattern
+        Preset_Symbol_Repeated = Static_Data_Pattern,
+        // The PRIME PHY dialog's names
+        STATIC_DATA = Static_Data_Pattern, RAMP_DATA = Ramp_Data, PRIME_CERT_DATA = PRIME_Cert_Data
     }
 }

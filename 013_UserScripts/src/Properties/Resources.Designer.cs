@@ -1,0 +1,43 @@
+namespace User_Scripts.Properties
+{
+    /// <summary>
+    /// Strongly-typed access to the user scripts' resources (Resources.resx): blank placeholder
+    /// button images.
+    /// </summary>
+    internal class Resources
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (resourceMan == null)
+                {
+                    resourceMan = new global::System.Resources.ResourceManager("User_Scripts.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+
+        internal static global::System.Drawing.Bitmap Browse
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("Browse"); }
+        }
+
+        internal static global::System.Drawing.Bitmap Cancel
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("Cancel"); }
+        }
+
+        internal static global::System.Drawing.Bitmap Close
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("Close"); }
+        }
+
+        internal static global::System.Drawing.Bitmap plc
+        {
+            get { return (global::System.Drawing.Bitmap)ResourceManager.GetObject("plc"); }
+        }
+    }
+}
