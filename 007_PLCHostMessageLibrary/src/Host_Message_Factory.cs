@@ -32,6 +32,9 @@ namespace PLC_Host_Message_Library
                 case HostMessageId.Setup_Alarm:
                     return fromHost ? (iBaseMessage)new Setup_Alarm_Request(serialData, offset) : new Status_Reply(serialData, offset);
                 case HostMessageId.Alarm:
+                    // The device acknowledges the host's alarm reply with a status (2 bytes, no TLV)
+                    if (!fromHost && header.MessageBodyLength == 4 + 2)
+                        return new Status_Reply(serialData, offset);
                     return new PRIME_Alarm_Reply(serialData, offset);
                 case HostMessageId.Network_Start:
                     return fromHost ? (iBaseMessage)new Network_Start_Request(serialData, offset) : new Status_Reply(serialData, offset);

@@ -24,9 +24,7 @@ namespace PLC_Host_Message_Library
         // Chosen by the receiver
         Auto_Auto = 2,
         // Other names (the 013 PHY dialogs)
-        ROBO_MODES = On, Block0_and_1_copy = On,
-        // The bad-message dialog's name of the plain (not robust) mode
-        BPSK = Prime_Mode
+        ROBO_MODES = On, Block0_and_1_copy = On
     }
 
     public enum Security

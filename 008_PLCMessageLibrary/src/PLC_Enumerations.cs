@@ -264,12 +264,12 @@ namespace PLC_Message_Library
     public enum PayloadType { SREC, Binary, Raw, RFD_FPGA_CODE, WAVEFORM, FIRMWARE_FLASH_DATA = SREC, FIRMWARE_FLASH_BIN_DATA = Binary };
 
     // Statistics Mask Options
-    public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, ARQ_On = Enabled, False = Disabled, True = Enabled};
+    public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, ARQ_On = Enabled};
     /// <summary>
     /// These two masks use the same 0 and 1 encoding but are separate types, so they cannot be
     /// mixed without a cast.
     /// </summary>
-    public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, PAC_On = Enabled, False = Disabled, True = Enabled};
+    public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, PAC_On = Enabled};
 
     // An on/off field of the system information as a number (the PRIME configuration dialog)
     public enum DefaultEnum { False = 0x00, True = 0x01 };

@@ -86,8 +86,7 @@ namespace PLC_Message_Library
         On = Automatic,
         FullyAutomatic = Automatic,
         // Other names (the 013 dialogs)
-        Auto_Off = Manual, Standard = Manual, AutoModeWithConfig = Automatic, COORD_START_G3 = Automatic,
-        False = Manual, True = Automatic
+        Auto_Off = Manual, Standard = Manual, AutoModeWithConfig = Automatic, COORD_START_G3 = Automatic
     }
 
     /// <summary>This is an enumeration of the different variations of the blob message defined for the G3 protocol.</summary>

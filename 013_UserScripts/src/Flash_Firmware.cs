@@ -36,5 +36,14 @@ namespace User_Scripts
             }
         }
 
+        /// <summary>
+        /// Reads the PLC's firmware back into a file (UploadFirmwareDialog).
+        /// </summary>
+        [System_GUI.ScriptAttribute(Type = System_GUI.ScriptType.Modem, ShortName = "Upload PLC Firmware")]
+        public void Upload_PLC_Firmware()
+        {
+            new UploadFirmwareDialog().ShowDialog();
+        }
+
     }
 }

@@ -854,13 +854,13 @@ namespace User_Scripts
                     {
                         DeviceMode = (DeviceMode)comboBox_DeviceMode.SelectedIndex,
                         AppyReply = false,
-                        AutoMode = AutoMode.True
+                        AutoMode = AutoMode.Automatic
                     };
 
                     // AutoMode defaults to True, and only an unchecked box sends False.
                     if(checkBox_AutomaticValue.Checked == false)
                     {
-                        load_config.AutoMode = AutoMode.False;
+                        load_config.AutoMode = AutoMode.Manual;
                     }
                     // The length field is also passed as both size arguments of the serial number
                     // parse, so the bytes sent always match the length sent.
@@ -904,14 +904,14 @@ namespace User_Scripts
                     //** Load PRIME PHY Configuration Message */
                     Load_PRIME_PHY_Configuration phyMessage = new Load_PRIME_PHY_Configuration()
                     {
-                        PHY_Mode = PHYMode.False
+                        PHY_Mode = PHYMode.Prime
                     };
 
                     if (checkBox_Robo.Checked)
-                        phyMessage.PHY_Mode = PHYMode.True;
+                        phyMessage.PHY_Mode = PHYMode.ROBO;
 
                     if (checkBox_PRM.Checked)
-                        phyMessage.PRM = PRM_Mode.True;
+                        phyMessage.PRM = PRM_Mode.On;
 
                     config.ConfigurationList.Add(phyMessage);
                 }
@@ -921,14 +921,14 @@ namespace User_Scripts
                 {
                     Load_PRIME_MAC_Configuration macMessage = new Load_PRIME_MAC_Configuration()
                     {
-                        Default_ARQ = MAC_Default_ARQ.False
+                        Default_ARQ = MAC_Default_ARQ.Disabled
                     };
                     if (checkBox_ARQ.Checked)
-                        macMessage.Default_ARQ = MAC_Default_ARQ.True;
+                        macMessage.Default_ARQ = MAC_Default_ARQ.Enabled;
 
-                    macMessage.Default_PAC = MAC_Default_PAC.False;
+                    macMessage.Default_PAC = MAC_Default_PAC.Disabled;
                     if (checkBox_Default_PAC.Checked)
-                        macMessage.Default_PAC = MAC_Default_PAC.True;
+                        macMessage.Default_PAC = MAC_Default_PAC.Enabled;
 
                     // The security profile is not editable here. The value from the last read is
                     // sent back unchanged so the MAC message does not alter it.

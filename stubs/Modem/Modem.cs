@@ -86,7 +86,7 @@ namespace PLC_Modem
                     _resets.Add(method);
                 }
             }
-            _received = new MessageQueue(new PLC_MessageHeader(), portName);
+            _received = new FrameQueue(new PLC_MessageHeader(), portName);
             _received.RawMessageEventHandler += Received;
             Run(Reset);
         }
@@ -111,6 +111,7 @@ namespace PLC_Modem
                 byte[] chunk = new byte[count];
                 Buffer.BlockCopy(buffer, 0, chunk, 0, count);
                 _received.QueueMessage(chunk);
+                FrameReceived();
             }
         }
 

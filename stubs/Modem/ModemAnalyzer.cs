@@ -9,8 +9,8 @@
  * - A waveform .bin comes in Firmware_Flash packets: packet 0 gives the file size, each data packet
  *   [byte address u32][word count u16][words, high byte first], 0xFFFE ends the flash (all bytes
  *   must have come) and 0xFFFF aborts it. The file's little-endian 16-bit words are the samples;
- *   once flashed, the analyzer is in its custom waveform mode. (A modem of another family takes
- *   a flash the same way.)
+ *   once flashed, the analyzer is in its custom waveform mode. Data packets of another payload
+ *   type carry a firmware image (ModemFirmware.cs), of any family.
  * - A Data Upload captures 10 symbols of 512 samples of the line through the receiver of the last
  *   Set_Analyzer_RX_Parameters (gain in dB, or with AGC the gain that brings the peak to half the
  *   range of the 12-bit ADC) and sends them as Data_Transfer_Indication_Channel_Analyzer frames.
@@ -36,6 +36,7 @@ namespace PLC_Modem
         byte[] _flashData;
         int _flashReceived;
         ushort _flashNextPacket;
+        PayloadType _flashType;
         bool _waveformOn;
 
         [Reset]
@@ -49,9 +50,14 @@ namespace PLC_Modem
         iBaseMessage[] FlashWaveform(Firmware_Flash request)
         {
             Firmware_Flash_Reply reply = new Firmware_Flash_Reply() { PacketNumber = request.PacketNumber, Status = Firmware_Flash_Reply.FirmwareStatus.OK };
-            if (request.PacketNumber == 0)
+            if (request.PacketNumber == 0 && request.FileSize == 0)
+            {
+                // No file: the host reads the firmware back (ModemFirmware.cs)
+            }
+            else if (request.PacketNumber == 0)
             {
                 _flashData = new byte[request.FileSize];
+                StartFirmware();
                 _flashReceived = 0;
                 _flashNextPacket = 1;
             }
@@ -62,9 +68,15 @@ namespace PLC_Modem
             }
             else if (request.PacketNumber == 0xFFFE)
             {
-                if (_flashReceived < _flashData.Length)
+                // A file of bytes (waveform, .bin) must have come whole; any image must have lost
+                // no packet
+                if ((_flashReceived < _flashData.Length && _flashType != PayloadType.FIRMWARE_FLASH_DATA) || _firmwareLost)
                 {
                     reply.Status = Firmware_Flash_Reply.FirmwareStatus.Missing_Packet;
+                }
+                else if (_flashType != PayloadType.WAVEFORM)
+                {
+                    EndFirmware();
                 }
                 else
                 {
@@ -84,6 +96,14 @@ namespace PLC_Modem
             {
                 uint address = BitConverter.ToUInt32(request.Payload, 0);
                 int words = BitConverter.ToUInt16(request.Payload, 4);
+                _flashType = request.PayloadType;
+                if (_flashType != PayloadType.WAVEFORM && 6 + 2 * words <= request.Payload.Length)
+                {
+                    FlashFirmware(request.PacketNumber, address, request.Payload);
+                    _flashReceived += 2 * words;
+                    _flashNextPacket++;
+                    return new iBaseMessage[] { reply };
+                }
                 if (address + 2 * words > _flashData.Length || 6 + 2 * words > request.Payload.Length)
                 {
                     reply.Status = Firmware_Flash_Reply.FirmwareStatus.Abort;
