@@ -91,7 +91,7 @@ namespace CalraVan.Messages
         {
             get
             {
-                return (MessageFlag.DC_Standard == ApplicationSuiteLibrary.DC_Standard.G3);
+                return (MessageFlag.DC_Standard == DC_Standard.G3);
             }
         }
         /// <summary>
@@ -101,7 +101,7 @@ namespace CalraVan.Messages
         {
             get
             {
-                return (MessageFlag.DC_Standard == ApplicationSuiteLibrary.DC_Standard.PRIME);
+                return (MessageFlag.DC_Standard == DC_Standard.PRIME);
             }
         }
         #endregion

@@ -22,7 +22,7 @@ namespace CalraVan.Messages
 
         public G3_DC_DetachRequest()
         {
-            this.Id = (ulong)MessageId.G3_DC_Detach_Request;
+            this.Id = (uint)MessageId.G3_DC_Detach_Request;
             this.MessageFlag.MessageDirection = MessageDirection.Client_To_DC;
             this.MessageFlag.MessageSolication = MessageSolication.Unsolicited;
             this.MessageFlag.DC_Standard = DC_Standard.G3;

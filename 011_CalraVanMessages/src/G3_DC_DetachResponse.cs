@@ -19,7 +19,7 @@ namespace CalraVan.Messages
         public G3_DC_DetachResponse()
             : base()
         {
-            this.Id = MessageId.G3_DC_Detach;
+            this.Id = (uint)MessageId.G3_DC_Detach;
             this.MessageFlag.MessageDirection = MessageDirection.DC_To_Client;
         }
 

@@ -30,7 +30,7 @@ namespace CalraVan.Messages
 			this.MessageFlag.MessageDirection = MessageDirection.Client_To_DC;
 			this.MessageFlag.MessageSolication = MessageSolication.Unsolicited;
 			this.MessageFlag.DC_Standard = DC_Standard.G3;
-            this.MessageFlag.LengthFlag = Common.LengthFlag.Short;
+            this.MessageFlag.LengthFlag = LengthFlag.Short;
 			
 			// Six bytes is one short-form TLV holding a ushort, matching what MakeBody writes.
 			this.MessageBodyLength = 6;

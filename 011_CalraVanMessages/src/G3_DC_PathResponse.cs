@@ -29,7 +29,7 @@ namespace CalraVan.Messages
 		{
 			this.Id = 115;
 			this.MessageFlag.MessageDirection = MessageDirection.DC_To_Client;
-            this.MessageFlag.LengthFlag = Common.LengthFlag.Short;
+            this.MessageFlag.LengthFlag = LengthFlag.Short;
 		}
 
 		public G3_DC_PathResponse(byte[] data, int offset)
@@ -50,17 +50,17 @@ namespace CalraVan.Messages
 			ShortAddress = 0;
 
 			// Outer TLV
-			Common.TLV tlv = new Common.TLV(serialData, ref offset, Common.LengthFlag.Short);
+			Common.TLV tlv = new Common.TLV(serialData, ref offset, LengthFlag.Short);
 			// Inner TLVs are read from the outer TLV's value, so their offset starts at zero,
 			// apart from the frame offset.
 			int tlvOffset = 0;
 
 			// First inner TLV
-			Common.TLV ptlv = new Common.TLV(tlv.Value, ref tlvOffset, Common.LengthFlag.Short);
+			Common.TLV ptlv = new Common.TLV(tlv.Value, ref tlvOffset, LengthFlag.Short);
 			Get_TLV_Value(ptlv);
 
 			// Second inner TLV
-			ptlv = new Common.TLV(tlv.Value, ref tlvOffset, Common.LengthFlag.Short);
+			ptlv = new Common.TLV(tlv.Value, ref tlvOffset, LengthFlag.Short);
 			Get_TLV_Value(ptlv);
 
 			// Returns the offset after the outer TLV, so the caller resumes past the whole body.

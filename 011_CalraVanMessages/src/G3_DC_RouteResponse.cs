@@ -22,7 +22,7 @@ namespace CalraVan.Messages
         /// </summary>
         public G3_DC_RouteResponse()
         {
-            this.Id = (ulong)MessageId.G3_DC_Route_Request;
+            this.Id = (uint)MessageId.G3_DC_Route_Request;
             this.MessageFlag.MessageDirection = MessageDirection.DC_To_Client;
             this.MessageFlag.LengthFlag = LengthFlag.Short;
         }

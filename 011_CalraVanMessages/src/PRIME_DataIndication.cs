@@ -7,7 +7,7 @@ namespace CalraVan.Messages
 {    
     [Message("DC", "Device", "PRIME")]
     [MiddleWare((MiddlewareDevices)1001, MessageType.Notification, 8461)]
-    public class PRIME_DataIndication : CalraVan.Common.BaseMessage
+    public class PRIME_DataIndication : Common.BaseMessage
     {
         #region Attributes
         private Common.TLV _ParametersTLV { get; set; }

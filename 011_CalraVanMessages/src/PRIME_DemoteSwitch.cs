@@ -15,7 +15,7 @@ namespace CalraVan.Messages
         public PRIME_DemoteSwitch()
             : base()
         {
-            this.Id = MessageId.DemoteSwitch;
+            this.Id = (uint)MessageId.DemoteSwitch;
         }
         // Chains to base() of the parent, so its Id is taken from the parsed header.
         public PRIME_DemoteSwitch(byte[] serialData, int offset)

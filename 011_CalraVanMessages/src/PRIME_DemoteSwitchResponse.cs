@@ -14,7 +14,7 @@ namespace CalraVan.Messages
         public PRIME_DemoteSwitchResponse()
             : base()
         {
-            this.Id = MessageId.DemoteSwitch;
+            this.Id = (uint)MessageId.DemoteSwitch;
             this.MessageFlag.DC_Standard = DC_Standard.PRIME;
             this.MessageFlag.MessageDirection = MessageDirection.DC_To_Client;
             this.MessageFlag.MessageSolication = MessageSolication.Solicited;

@@ -18,7 +18,7 @@ namespace CalraVan.Messages
         #region Construction
         public PRIME_DisableEvent()
         {
-            this.Id = MessageId.PRIME_DisableEvent;
+            this.Id = (uint)MessageId.PRIME_DisableEvent;
             base.MessageFlag.DC_Standard = DC_Standard.PRIME;
             base.MessageFlag.LengthFlag = LengthFlag.Short;
             base.MessageFlag.MessageDirection = MessageDirection.Client_To_DC;

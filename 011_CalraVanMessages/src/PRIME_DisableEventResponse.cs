@@ -18,7 +18,7 @@ namespace CalraVan.Messages
         public PRIME_DisableEventResponse()
             : base()
         {
-            this.Id = MessageId.PRIME_DisableEvent;
+            this.Id = (uint)MessageId.PRIME_DisableEvent;
             this.MessageFlag.MessageDirection = MessageDirection.DC_To_Client;
             this.MessageFlag.MessageSolication = MessageSolication.Solicited;
             this.MessageFlag.DC_Standard = DC_Standard.PRIME;

@@ -43,9 +43,9 @@ namespace CalraVan.Messages
         public PRIME_DisableKeepAliveAutoAdjustResponse()
             : base(DC_Standard.PRIME, MessageId.PRIME_Disable_Keep_Alive_AutoAdjust)
         {
-            this.MessageFlag.MessageDirection = ApplicationSuiteLibrary.MessageDirection.DC_To_Client;
-            this.MessageFlag.MessageSolication = ApplicationSuiteLibrary.MessageSolication.Solicited;
-            this.MessageFlag.DC_Standard = ApplicationSuiteLibrary.DC_Standard.PRIME;
+            this.MessageFlag.MessageDirection = MessageDirection.DC_To_Client;
+            this.MessageFlag.MessageSolication = MessageSolication.Solicited;
+            this.MessageFlag.DC_Standard = DC_Standard.PRIME;
         }
         public PRIME_DisableKeepAliveAutoAdjustResponse(byte[] serialData,
                                   int offset)

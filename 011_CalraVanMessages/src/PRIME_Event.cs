@@ -21,7 +21,7 @@ namespace CalraVan.Messages
         // Undefined until a body is read.
         public PRIME_Event() 
         {
-            this.Id = MessageId.PRIME_Event;
+            this.Id = (uint)MessageId.PRIME_Event;
             base.MessageFlag.DC_Standard = DC_Standard.PRIME;
             base.MessageFlag.LengthFlag = LengthFlag.Short;
             base.MessageFlag.MessageDirection = MessageDirection.DC_To_Client;

@@ -85,7 +85,7 @@ namespace CalraVan.Messages
             // An empty body leaves a fresh empty list instead of trying to read a TLV.
             if (MessageBodyLength > 0)
             {
-                Common.TLV tlv = new CalraVan.Common.TLV(serialData, ref offset, LengthFlag.Short);
+                Common.TLV tlv = new Common.TLV(serialData, ref offset, LengthFlag.Short);
 
                 //Build node list
                 int nodeOffset = 0;

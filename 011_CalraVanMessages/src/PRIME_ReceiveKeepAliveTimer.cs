@@ -19,7 +19,7 @@ namespace CalraVan.Messages
         public PRIME_ReceiveKeepAliveTimer()
             : base()
         {
-             this.Id = MessageId.KeepAliveTimerChanged;
+             this.Id = (uint)MessageId.KeepAliveTimerChanged;
              this.KeepAliveTimer_TLV = new TLV((UInt16)TLV_Id.KeepAliveTmerein, LengthFlag.Short);
                 this.KeepAliveTimer_TLV.Length = 2;
                 this.KeepAliveTimer_TLV.Value = new byte[2];

@@ -12,6 +12,8 @@ namespace CalraVan.Messages {
 	[MessageAttribute("DC", "Device", new string[] { "PRIME" })]
 	[MiddleWareAttribute(MiddlewareDevices.Serial, MessageType.Response, 0x2106)]
 	public class PRIME_ReceiveSwitchList : PRIME_RequestSwitchList {
+		private Common.TLV _ActiveSwitchList;
+
 
 		public static event MessageHanderEvent MessageReadEventHandler;
 		#region Properties
@@ -44,7 +46,7 @@ namespace CalraVan.Messages {
             this.MessageFlag.MessageDirection = MessageDirection.DC_To_Client;
 			this.MessageFlag.MessageSolication = MessageSolication.Solicited;
 
-			_ActiveSwitchList = new Common.TLV((ushort)0x0421, Common.LengthFlag.Short);
+			_ActiveSwitchList = new Common.TLV((ushort)0x0421, LengthFlag.Short);
 			_NodeList = new List<PRIME_SwitchInfo>();
 		}
 
@@ -93,7 +95,7 @@ namespace CalraVan.Messages {
             // A zero-length body means no switches; the list stays empty.
             if (MessageBodyLength > 0)
             {
-                _ActiveSwitchList = new Common.TLV(serialData, ref offset, Common.LengthFlag.Short);
+                _ActiveSwitchList = new Common.TLV(serialData, ref offset, LengthFlag.Short);
 			
 			    int tlvOffset = 0;
 			    // Each PRIME_SwitchInfo advances tlvOffset; the loop ends when the container value
@@ -113,7 +115,7 @@ namespace CalraVan.Messages {
             else // Make an empty switch list TLV
             {
                 // An empty body still leaves a valid, empty TLV in place of a null one.
-                _ActiveSwitchList = new Common.TLV((ushort)0x0400, Common.LengthFlag.Short);
+                _ActiveSwitchList = new Common.TLV((ushort)0x0400, LengthFlag.Short);
             }
 			return offset;
 		}

@@ -12,6 +12,8 @@ namespace CalraVan.Messages
     [PLC_Attributes.MiddleWare(PLC_Attributes.MiddlewareDevices.Prime, PLC_Attributes.MessageType.Response, 0x2107)]
     public class PRIME_ReceiveSwitchTerminalList : SimpleMessage
     {
+        private Common.TLV _ActiveTerminalList;
+
         [PLC_Attributes.MessageData()]
         public List<PRIME_TerminalInfo> _TerminalList { get; set; }
         

@@ -10,6 +10,8 @@ namespace CalraVan.Messages
     [MiddleWare((MiddlewareDevices)1001, MessageType.Notification, 8462)]
     public class PRIME_ReceiveUnicastConnections : SimpleMessage
     {
+        private Common.TLV _ConnectionList;
+
         #region Attributes
         [MessageData]
         public List<PRIME_UnicastConnectionInfo> _ConnectionInfoList { get; set; }

@@ -35,7 +35,7 @@ namespace CalraVan.Messages
 
         public PRIME_ReceiveUnicastFirmwareStatus()
         {
-            Id = (ulong)MessageId.PRIME_UnicastUpgradeStatus;
+            Id = (uint)MessageId.PRIME_UnicastUpgradeStatus;
             // TLVs built without a size are variable length; the string setters and MakeBody set
             // their lengths.
             _FirmwareStatus_TLV = new TLV(TLV_Id.FirmwareUnicastUpgradeStatus, LengthFlag.Short);

@@ -19,7 +19,7 @@ namespace CalraVan.Messages
         public PRIME_RemoveFromBlackList()
             : base()
         {
-            this.Id = (ulong)MessageId.PRIME_RemoveFrmBlckLst;
+            this.Id = (uint)MessageId.PRIME_RemoveFrmBlckLst;
         }
 
         public PRIME_RemoveFromBlackList(byte[] serialData, int offset)

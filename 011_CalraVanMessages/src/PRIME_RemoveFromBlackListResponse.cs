@@ -20,7 +20,7 @@ namespace CalraVan.Messages
         /// </summary>
         public PRIME_RemoveFromBlackListResponse()
         {
-            this.Id = (ulong)MessageId.PRIME_RemoveFrmBlckLst;
+            this.Id = (uint)MessageId.PRIME_RemoveFrmBlckLst;
             this.MessageFlag.MessageDirection = MessageDirection.DC_To_Client;
             this.MessageFlag.MessageSolication = MessageSolication.Solicited;
             this.MessageFlag.DC_Standard = DC_Standard.PRIME;

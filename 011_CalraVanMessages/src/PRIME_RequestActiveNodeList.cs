@@ -15,7 +15,7 @@ namespace CalraVan.Messages
         public PRIME_RequestActiveNodeList()
             : base()
         {
-            this.Id = MessageId.RequestActiveList;
+            this.Id = (uint)MessageId.RequestActiveList;
             this.MessageFlag.DC_Standard = DC_Standard.PRIME;
         }
 

@@ -10,15 +10,17 @@ namespace CalraVan.Messages
     /// </summary>
     [MessageAttribute("DC", "Host", "PRIME")]
     [MiddleWareAttribute(MiddlewareDevices.LinkPro, MessageType.Request, 0x1107)]
-    public class PRIME_RequestSwitchTerminalList : CalraVan.Common.BaseMessage
+    public class PRIME_RequestSwitchTerminalList : Common.BaseMessage
     {
+        private Common.TLV LSID_TLV;
+
         public PRIME_RequestSwitchTerminalList()
         {
             Id = (UInt16)DC_MessageId.PRIME_RequestSwitchTerminalList;
             this.MessageFlag.MessageDirection = MessageDirection.Client_To_DC;
             this.MessageFlag.MessageSolication = MessageSolication.Unsolicited;
 
-            LSID_TLV = new CalraVan.Common.TLV();
+            LSID_TLV = new Common.TLV();
             LSID_TLV.ID = (UInt16)TLV_ID.LSID;
             LSID_TLV.Length = 2;
             LSID_TLV.UINT16 = 0x0000;
@@ -49,7 +51,7 @@ namespace CalraVan.Messages
         {
             // Reads one short-length TLV and advances offset past it; no check is made that its id
             // is LSID.
-            LSID_TLV = new CalraVan.Common.TLV(serialData, ref offset, LengthFlag.Short);
+            LSID_TLV = new Common.TLV(serialData, ref offset, LengthFlag.Short);
             return offset;
         }
 

@@ -10,7 +10,7 @@ namespace CalraVan.Messages
     /// </summary>
     [MessageAttribute("DC", "Host", "PRIME")]
     [MiddleWareAttribute(MiddlewareDevices.LinkPro, MessageType.Request, 0x1118)]
-    public class PRIME_SetPIB : CalraVan.Common.BaseMessage
+    public class PRIME_SetPIB : Common.BaseMessage
     {
         [MessageDataAttribute]
         public ByteArray EUI { get; set; }
@@ -56,7 +56,7 @@ namespace CalraVan.Messages
             // EUI is sent only when exactly six bytes long; the default empty array leaves it out.
             if (EUI.Length == 6)
             {
-                tlv = new CalraVan.Common.TLV(TLV_Id.EUI, 6, LengthFlag.Short);
+                tlv = new Common.TLV(TLV_Id.EUI, 6, LengthFlag.Short);
                 tlv.Value = EUI.Data;
                 tlv.MakeTLV(buff);
             }
@@ -74,7 +74,7 @@ namespace CalraVan.Messages
 
         public override int ReadBody(byte[] serialData, int offset)
         {
-            Common.TLV setPib = new CalraVan.Common.TLV(serialData, ref offset, LengthFlag.Short);
+            Common.TLV setPib = new Common.TLV(serialData, ref offset, LengthFlag.Short);
             
             // Inner TLVs are looked up by id, so their order on the wire does not matter.
             Read_TLV(setPib.Value, 0);

@@ -31,9 +31,9 @@ namespace CalraVan.Messages
         public PRIME_SetPIBResponse()
         {
             this.Id = 90;
-            this.MessageFlag.MessageDirection = ApplicationSuiteLibrary.MessageDirection.DC_To_Client;
-            this.MessageFlag.MessageSolication = ApplicationSuiteLibrary.MessageSolication.Solicited;
-            this.MessageFlag.DC_Standard = ApplicationSuiteLibrary.DC_Standard.PRIME;
+            this.MessageFlag.MessageDirection = MessageDirection.DC_To_Client;
+            this.MessageFlag.MessageSolication = MessageSolication.Solicited;
+            this.MessageFlag.DC_Standard = DC_Standard.PRIME;
         }
         // Parsing constructor; the base class reads the header and then calls ReadBody for the
         // Status TLV.

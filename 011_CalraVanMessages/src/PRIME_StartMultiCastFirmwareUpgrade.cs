@@ -16,6 +16,11 @@ namespace CalraVan.Messages
     [PLC_Attributes.MiddleWare(MiddlewareDevices.Prime, MessageType.Request, 0x1102)]    
     public class PRIME_StartMultiCastFirmwareUpgrade : BaseMessage
     {        
+        private Common.TLV _Upgrade_TLV;
+        private Common.TLV _PageSize_TLV;
+        private Common.TLV _FileName_TLV;
+        private Common.TLV _NodeListFileName_TLV;
+
         //Serialized Members
         [MessageData()]
         public ushort PageSize { get; set; }

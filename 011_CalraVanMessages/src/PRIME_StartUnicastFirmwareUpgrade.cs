@@ -12,8 +12,13 @@ namespace CalraVan.Messages
     /// </summary>
     [MessageAttribute("DC", "HOST", "PRIME")]
     [MiddleWareAttribute(MiddlewareDevices.LinkPro, MessageType.Request, 0x1101)]
-    public class PRIME_StartUnicastFirmwareUpgrade : CalraVan.Common.BaseMessage
+    public class PRIME_StartUnicastFirmwareUpgrade : Common.BaseMessage
     {
+        private Common.TLV _Upgrade_TLV;
+        private Common.TLV _EUI_TLV;
+        private Common.TLV _PageSize_TLV;
+        private Common.TLV _FileName_TLV;
+
         [MessageDataAttribute]
         public ByteArray EUI { get; set; }
 
@@ -96,7 +101,7 @@ namespace CalraVan.Messages
             // subOffset unchanged would spin forever.
             while (subOffset < _Upgrade_TLV.Length)
             {
-                Common.TLV subTLV = new CalraVan.Common.TLV(_Upgrade_TLV.Value, ref subOffset, LengthFlag.Short);
+                Common.TLV subTLV = new Common.TLV(_Upgrade_TLV.Value, ref subOffset, LengthFlag.Short);
                 if (subTLV.ID == (UInt16)TLV_ID.PAGESIZE)
                 {
                     _PageSize_TLV = subTLV;

@@ -15,12 +15,14 @@ namespace CalraVan.Messages
     [MiddleWareAttribute(MiddlewareDevices.Generic_Device, MessageType.Command, 0x1103)]
     public class PRIME_UnregisterNode : BaseMessage
     {
+        private TLV _NID_TLV;
+
         #region Construction
         // Body length 8 is the sum of the NID TLV header and its 4-byte value.
         public PRIME_UnregisterNode()
             : base()
         {
-            this.Id = MessageId.UnregisterNode;
+            this.Id = (uint)MessageId.UnregisterNode;
             this.MessageFlag.MessageDirection = MessageDirection.Client_To_DC;
             this.MessageFlag.MessageSolication = MessageSolication.Unsolicited;
             this.MessageFlag.DC_Standard = DC_Standard.PRIME;

@@ -295,6 +295,8 @@ namespace CalraVan
 
         private delegate void SetTreeControlDelegate(TreeListControl old, TreeListControl newControl);
 
+        private delegate void MessageReadDelegate(BaseMessage message);
+
         /// <summary>
         /// Handles switch-list replies from any thread. Off the UI thread it re-posts itself with
         /// BeginInvoke so the tree control is only created, swapped and updated on the UI thread.
@@ -510,7 +512,7 @@ namespace CalraVan
             logControl.Log(msg);
         }
 
-        private void _ClientSocket_ReadFailureEvent(SocketThreadParameters arg)
+        private void _ClientSocket_ReadFailureEvent(SocketThreadParameters arg, Exception e)
         {
             string msg = string.Format("Socket Read Failure {0}:{1}", arg.GetBasicSocket.HostName, arg.GetBasicSocket.Port);
             Debug.Print(msg);
@@ -553,6 +555,7 @@ namespace CalraVan
 
                 SetTitle(string.Format("CalteZa DC Manager {2} - IP Address={0}  Port={1}", _DC_IP_Address.ToString(), _DC_PortAddress, _Version));
                 _ClientSocket = new BasicSocket();
+                _ClientSocket._MessageHeader = new MessageHeader();
                 _ClientSocket.ReadThreadEvent += _ClientSocket_ReadThreadEvent;
                 _ClientSocket.ReadFailureEvent += _ClientSocket_ReadFailureEvent;
                 _ClientSocket.ConnectEvent += _ClientSocket_ConnectEvent;

@@ -30,6 +30,10 @@ namespace CalraVan
 
         private System.ComponentModel.IContainer components = null;
 
+        private PRIME_Receive_DC_SNA _DC_SNA_Message;
+        private PRIME_ReceiveSwitchTerminalList _BaseNodeTerminaListMessage;
+        private PRIME_ReceiveSwitchList _SwitchListMessage;
+
         /// <summary>
         /// The menu items are created after InitializeComponent and start hidden.
         /// FocusedNodeChanged shows the ones that fit the selected node, and their Name values are
@@ -308,7 +312,7 @@ namespace CalraVan
 
             if (success)
             {
-                PRIME_ReceiveSwitchList switchListRequest = new PRIME_ReceiveSwitchList();
+                PRIME_RequestSwitchList switchListRequest = new PRIME_RequestSwitchList();
 
                 _WaitForSwitchListEvent.Reset();
                 CalraVan_Form._SendQueue.QueueMessage(switchListRequest);
@@ -445,7 +449,7 @@ namespace CalraVan
             else
             {
                 PRIME_ReceiveSwitchList switchList = message as PRIME_ReceiveSwitchList;
-                List<PRIME_NodeInfo> nodeList = switchList.GetNodeList();
+                List<PRIME_SwitchInfo> nodeList = switchList.GetNodeList();
                 this.DisplayNodeList(nodeList);
             }
         }

@@ -31,6 +31,7 @@ namespace CalraVan
 
         private delegate void FocusNodeChangedDelegate(object sender, FocusedNodeChangedEventArgs e);
         protected delegate void UpdateTreeWithListDelegate(List<Messages.NodeInformation> message);
+        protected delegate void UpdateTreeDelegate(Common.BaseMessage message);
         #endregion
         #region Constructor
         /// <summary>

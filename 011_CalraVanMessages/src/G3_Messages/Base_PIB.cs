@@ -14,6 +14,8 @@ namespace CalraVan.Messages.G3_Messages
     /// </summary>
     public class Base_PIB : SimpleMessage
     {
+        protected UInt32 _PIB_Id;
+
         #region Construction
         /// <summary>
         /// Direction is set from the message id: Set requests go to the DC, Get messages come from

@@ -23,7 +23,7 @@ namespace CalraVan.Messages.G3_Messages
         {
             // Cleared first so a repeated MakeBody does not hit a duplicate-key error on Add.
             _TLV_Dictionary.Clear();
-            Common.TLV tlv = new CalraVan.Common.TLV(TLV_Id.PIB_Id, 2, LengthFlag.Short);
+            Common.TLV tlv = new Common.TLV(TLV_Id.PIB_Id, 2, LengthFlag.Short);
             tlv.UINT16 = 9;
             _TLV_Dictionary.Add(tlv.ID, tlv);
 

@@ -50,17 +50,17 @@ namespace CalraVan.Messages.G3_Messages
             offset = base.ReadBody(serialData, offset);
 
             // read mac pib
-            Common.TLV pibResponse = GetTLV(G3_Messages.TLV_Id.MAC_IB_Response);
+            Common.TLV pibResponse = GetTLV(TLV_Id.MAC_IB_Response);
             // The nested response must be unpacked first, or the Status lookup below has nothing
             // to find.
             Read_TLV(pibResponse.Value, 0);
 
-            Status = GetTLV(G3_Messages.TLV_Id.Status).UINT16;
+            Status = GetTLV(TLV_Id.Status).UINT16;
 
             // Bad_CRC_Count is only assigned on status zero, so failures keep the earlier count.
             if (Status == 0x00)
             {
-                Bad_CRC_Count = (UInt32)this.GetTLV(G3_Messages.TLV_Id.PIB_Value).UINT32;
+                Bad_CRC_Count = (UInt32)this.GetTLV(TLV_Id.PIB_Value).UINT32;
             }
 
             return offset;

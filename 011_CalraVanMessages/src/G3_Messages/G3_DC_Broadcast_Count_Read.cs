@@ -50,17 +50,17 @@ namespace CalraVan.Messages.G3_Messages
             offset = base.ReadBody(serialData, offset);
 
             // read mac pib
-            Common.TLV pibResponse = GetTLV(G3_Messages.TLV_Id.MAC_IB_Response);
+            Common.TLV pibResponse = GetTLV(TLV_Id.MAC_IB_Response);
             // Parses the nested MAC response TLV into this message's table before Status is looked
             // up.
             Read_TLV(pibResponse.Value, 0);
 
-            Status = GetTLV(G3_Messages.TLV_Id.Status).UINT16;
+            Status = GetTLV(TLV_Id.Status).UINT16;
 
             // Frame_Count is left unchanged unless the device reports status zero.
             if (Status == 0x00)
             {
-                Frame_Count = (UInt32)this.GetTLV(G3_Messages.TLV_Id.PIB_Value).UINT32;
+                Frame_Count = (UInt32)this.GetTLV(TLV_Id.PIB_Value).UINT32;
             }
 
             return offset;

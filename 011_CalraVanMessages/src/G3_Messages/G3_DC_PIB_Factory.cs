@@ -125,7 +125,7 @@ namespace CalraVan.Messages.G3_Messages
             standard.MessageDirection = md;
             // Only the flag bits in mask 0xAF take part, so flag bits outside it do not change the
             // key.
-            uint lsb = (standard.Flag & 0xAF) << 24;
+            uint lsb = (standard.Flag & 0xAFu) << 24;
             // Uint arithmetic is unchecked by default, so this part may carry into the flag bits
             // without raising an error.
             lsb += (uint)(int.MinValue + length);
@@ -144,7 +144,7 @@ namespace CalraVan.Messages.G3_Messages
             MessageFlag standard = new MessageFlag();
             standard.DC_Standard = DC_Standard.G3;
             standard.MessageDirection = md;
-            uint lsb = (standard.Flag & 0xAF) << 24;
+            uint lsb = (standard.Flag & 0xAFu) << 24;
             lsb += (uint)(int.MinValue + length);
 
             // Ids above 0xFFFFFFFF cannot occur, so the shifted id always fits in a ulong.

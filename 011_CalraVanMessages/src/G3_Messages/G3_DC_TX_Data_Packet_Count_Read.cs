@@ -51,17 +51,17 @@ namespace CalraVan.Messages.G3_Messages
             offset = base.ReadBody(serialData, offset);
 
             // read mac pib
-            Common.TLV pibResponse = GetTLV(G3_Messages.TLV_Id.MAC_IB_Response);
+            Common.TLV pibResponse = GetTLV(TLV_Id.MAC_IB_Response);
             // Unpacks the nested MAC response so Status and PIB_Value become available through
             // GetTLV.
             Read_TLV(pibResponse.Value, 0);
 
-            Status = GetTLV(G3_Messages.TLV_Id.Status).UINT16;
+            Status = GetTLV(TLV_Id.Status).UINT16;
 
             // Packet_Count is only refreshed on status zero; otherwise it keeps any prior value.
             if (Status == 0x00)
             {
-                Packet_Count = (UInt32)this.GetTLV(G3_Messages.TLV_Id.PIB_Value).UINT32;
+                Packet_Count = (UInt32)this.GetTLV(TLV_Id.PIB_Value).UINT32;
             }
 
             return offset;

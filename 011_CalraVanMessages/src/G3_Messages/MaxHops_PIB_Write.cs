@@ -34,13 +34,13 @@ namespace CalraVan.Messages.G3_Messages
 			_TLV_Dictionary.Clear();
 			
             // PIB ID
-			Common.TLV tlv = new Common.TLV(TLV_Id.PIB_Id, sizeof(ushort), Common.LengthFlag.Short);
+			Common.TLV tlv = new Common.TLV(TLV_Id.PIB_Id, sizeof(ushort), LengthFlag.Short);
 			// Must match the id given to the base constructor, 16.
 			tlv.UINT16 = 16;
 			_TLV_Dictionary.Add(tlv.ID, tlv);
 
             // PIB Value
-            tlv = new Common.TLV(TLV_Id.PIB_Value, sizeof(byte), Common.LengthFlag.Short);			
+            tlv = new Common.TLV(TLV_Id.PIB_Value, sizeof(byte), LengthFlag.Short);			
             tlv.UINT16 = MaxHops;
             _TLV_Dictionary.Add(tlv.ID, tlv);
 

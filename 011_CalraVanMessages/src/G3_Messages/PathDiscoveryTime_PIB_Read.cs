@@ -52,18 +52,18 @@ namespace CalraVan.Messages.G3_Messages
             offset = base.ReadBody(serialData, offset);
 
             // read adp pib
-            Common.TLV pibResponse = GetTLV(G3_Messages.TLV_Id.ADP_IB_Response);
+            Common.TLV pibResponse = GetTLV(TLV_Id.ADP_IB_Response);
             // The nested response TLV is parsed into this message's TLV table so Status and
             // PIB_Value can be looked up below.
             Read_TLV(pibResponse.Value, 0);
 
-            Status = GetTLV(G3_Messages.TLV_Id.Status).UINT16;
+            Status = GetTLV(TLV_Id.Status).UINT16;
 
             // A non-zero status leaves Discovery_Time at its previous value, zero on a fresh
             // instance.
             if (Status == 0x00)
             {
-                Discovery_Time = (UInt16)this.GetTLV(G3_Messages.TLV_Id.PIB_Value).UINT16;
+                Discovery_Time = (UInt16)this.GetTLV(TLV_Id.PIB_Value).UINT16;
             }
 
             return offset;

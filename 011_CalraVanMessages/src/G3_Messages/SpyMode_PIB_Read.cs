@@ -53,14 +53,14 @@ namespace CalraVan.Messages.G3_Messages
             offset = base.ReadBody(serialData, offset);
 
             // read adp pib
-            Common.TLV pibResponse = GetTLV(G3_Messages.TLV_Id.ADP_IB_Response);
+            Common.TLV pibResponse = GetTLV(TLV_Id.ADP_IB_Response);
             Read_TLV(pibResponse.Value, 0);
 
-            Status = GetTLV(G3_Messages.TLV_Id.Status).UINT16;
+            Status = GetTLV(TLV_Id.Status).UINT16;
 
             if (Status == 0x00)
             {
-                SpyMode = (UInt16)this.GetTLV(G3_Messages.TLV_Id.PIB_Value).UINT16;
+                SpyMode = (UInt16)this.GetTLV(TLV_Id.PIB_Value).UINT16;
             }
 
             return offset;

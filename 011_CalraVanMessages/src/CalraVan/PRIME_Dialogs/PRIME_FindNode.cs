@@ -33,6 +33,11 @@ namespace CalraVan.PRIME_Dialogs
         private bool _Found;
 
         /// <summary>
+        /// Terminal list of the switch where the node was found
+        /// </summary>
+        private PRIME_ReceiveSwitchTerminalList _ReceivedSwitchNodeList;
+
+        /// <summary>
         /// Delegate for message returned in the wrong thread domain to be called to symbolize a response
         /// </summary>
         /// <param name="message"></param>

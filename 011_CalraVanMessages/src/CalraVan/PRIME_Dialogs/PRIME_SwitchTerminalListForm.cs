@@ -27,7 +27,7 @@ namespace CalraVan.PRIME_Dialogs
 
         private void InitializeComponent()
         {
-            this._TreeList = new CalraVan.PRIME_Dialogs.PRIME_SwitchTerminalTreeList();
+            this._TreeList = new CalraVan.PRIME_SwitchTerminalTreeList();
             this.SuspendLayout();
             // 
             // _TreeList
