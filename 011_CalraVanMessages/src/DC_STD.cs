@@ -58,10 +58,10 @@ namespace CalraVan.Messages
         {
             get
             {
-                // The Id sits in the upper 32 bits with the lower half zero; Id 64 gives 64 << 32
-                // = 0x40_0000_0000.
+                // The Id sits from bit 36 up with the lower half zero, the key the decoder falls
+                // back to for a G3 or a PRIME reply: Id 64 gives 64 << 36 = 0x400_0000_0000.
                 ulong retVal = Id;
-                retVal = (retVal << 32);
+                retVal = (retVal << 36);
                 return retVal;
             }
         }

@@ -206,7 +206,7 @@ namespace CalraVan.Messages
             StringBuilder xmlString = new StringBuilder();
             // Produces pan_id, then a list holding a count and one row per node, with each row
             // filled in by the node's own ToXML.
-            string tagFormatString = "<{0}>{1}</{0}\r\n>";
+            string tagFormatString = "<{0}>{1}</{0}>\r\n";
 
             xmlString.AppendFormat(tagFormatString, "pan_id", PanId);
             xmlString.Append("<list>\r\n");

@@ -115,14 +115,15 @@ namespace CalraVan.Messages
 
         private Common.TLV GetTLV(Dictionary<ushort, Common.TLV> dictionary, Common.TLV tlv)
         {
-            // TryGetValue overwrites tlv; on a miss it is set to default, so the template passed
-            // in only supplies the ID for the lookup.
-            if (!dictionary.TryGetValue(tlv.ID, out tlv))
+            // On a miss the template passed in comes back with an empty value.
+            Common.TLV found;
+            if (!dictionary.TryGetValue(tlv.ID, out found))
             {
                 tlv.Length = 0;
                 tlv.Value = new byte[0];
+                return tlv;
             }
-            return tlv;
+            return found;
         }
         #region iMessageFactory Members
 

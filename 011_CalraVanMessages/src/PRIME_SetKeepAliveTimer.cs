@@ -75,12 +75,11 @@ namespace CalraVan.Messages
             return new KeyValuePair<UInt64, iMessageFactory>[] { new KeyValuePair<UInt64, iMessageFactory>(this.ExtendedId, this) };
         }
         /// <summary>
-        /// Decoding goes to PRIME_ReceiveKeepAliveTimer, not to this class.
+        /// Decodes a set request.
         /// </summary>
         public override iBaseMessage CreateMessage(byte[] serialData, int offset)
         {
-            PRIME_ReceiveKeepAliveTimer kat = new PRIME_ReceiveKeepAliveTimer(serialData, offset);
-            return kat;
+            return new PRIME_SetKeepAliveTimer(serialData, offset);
         }
     }
     #endregion

@@ -11,7 +11,7 @@ namespace CalraVan
         {
             Label label = new Label();
             label.Location = new System.Drawing.Point(12, 12);
-            label.Size = new System.Drawing.Size(220, 30);
+            label.AutoSize = true;
             label.Text = string.Format("DC Manager\r\nVersion {0}", version);
             Button button_OK = new Button();
             button_OK.DialogResult = DialogResult.OK;

@@ -392,6 +392,14 @@ namespace CalraVan
 
         private void _ReadQueue_MessageEventHandler(object sender, iBaseMessage msg)
         {
+            // The tree control is made on the form's thread: under Mono a control made on another
+            // thread never paints its menus.
+            if (msg is DC_STD && InvokeRequired)
+            {
+                BeginInvoke(new MessageQueue.MessageHanderEvent(_ReadQueue_MessageEventHandler), new object[] { sender, msg });
+                return;
+            }
+
             // Only the first DC_STD reply after connecting decides which variant the concentrator
             // speaks; it picks the node-list request, the title and which tree control is shown.
             if (msg is DC_STD && _RequestActiveNodeListThread == null)
@@ -411,9 +419,8 @@ namespace CalraVan
                     }
                     else if (_TreeListControl is PRIME_SwitchTreeList)
                     {
-                        // The new G3 tree is handed to the tab page but _TreeListControl keeps
-                        // pointing at the previous control.
-                        SetTreeControl(_TreeListControl, new G3_TreeList());
+                        // The new G3 tree replaces the previous control on the tab page.
+                        SetTreeControl(_TreeListControl, _TreeListControl = new G3_TreeList());
                     }
                 }
                 else
@@ -435,11 +442,13 @@ namespace CalraVan
                         {
                             TreeListControl terminalNode = new PRIME_SwitchTreeList();
                             SetTreeControl(_TreeListControl, terminalNode);
+                            _TreeListControl = terminalNode;
                         }
                         else if (_TreeListControl is PRIME_SwitchTerminalTreeList)
                         {
                             TreeListControl terminalNode = new PRIME_SwitchTreeList();
                             SetTreeControl(_TreeListControl, terminalNode);
+                            _TreeListControl = terminalNode;
                         }
                     }
                 }

@@ -38,13 +38,13 @@ namespace CalraVan
             this.button_Cancel = new Button();
             this.SuspendLayout();
             this.label_IP.Location = new System.Drawing.Point(12, 15);
-            this.label_IP.Size = new System.Drawing.Size(70, 13);
+            this.label_IP.AutoSize = true;
             this.label_IP.Text = "IP Address:";
             this.textBox_IP.Location = new System.Drawing.Point(85, 12);
             this.textBox_IP.Name = "textBox_IP";
             this.textBox_IP.Size = new System.Drawing.Size(120, 20);
             this.label_Port.Location = new System.Drawing.Point(12, 41);
-            this.label_Port.Size = new System.Drawing.Size(70, 13);
+            this.label_Port.AutoSize = true;
             this.label_Port.Text = "Port:";
             this.textBox_Port.Location = new System.Drawing.Point(85, 38);
             this.textBox_Port.Name = "textBox_Port";

@@ -19,7 +19,7 @@ namespace CalraVan
         {
             Label label = new Label();
             label.Location = new System.Drawing.Point(12, 15);
-            label.Size = new System.Drawing.Size(120, 13);
+            label.AutoSize = true;
             label.Text = "Refresh rate (seconds):";
             this.numericUpDown_Rate = new NumericUpDown();
             this.numericUpDown_Rate.Location = new System.Drawing.Point(135, 12);

@@ -557,7 +557,7 @@ namespace CalraVan
 			ushort sid = info.Get_UInt16(TLV_Id.SID);
 
 			message.LNID = lnid;
-			message.SID = lnid;
+			message.SID = sid;
 			
 			CalraVan_Form._SendQueue.QueueMessage(message);
 		}

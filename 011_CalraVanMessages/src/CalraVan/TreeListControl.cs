@@ -592,7 +592,7 @@ namespace CalraVan
             else
             {
                 Messages.G3_DC_ReceiveActiveNodeList nodeList = message as Messages.G3_DC_ReceiveActiveNodeList;
-                if (message != null)
+                if (nodeList != null)
                 {
                     TreeListNodes.BeginUnboundLoad();
 

@@ -128,12 +128,13 @@ namespace CalraVan.Messages.G3_Messages
         }
 
         /// <summary>
-        /// Parses into this same instance and returns it, so no new object is created per message.
+        /// Parses the frame, header and body, into a new message of this type.
         /// </summary>
         public override iBaseMessage CreateMessage(byte[] serialData, int offset)
         {
-            this.ReadBody(serialData, offset);
-            return this;
+            Base_PIB message = (Base_PIB)Activator.CreateInstance(GetType());
+            message.ReadMessage(serialData, offset);
+            return message;
         }
         #endregion
     }

@@ -15,7 +15,7 @@ namespace CalraVan.Messages.G3_Messages
         public UInt16 Exp_Prec_GMK_Time { get; set; }
 
         public Exp_Prec_GMK_Time_PIB_Write()
-            :base( 0x24, DC_Standard.G3, MessageId.G3_Get_ADP_IB)
+            :base( 0x24, DC_Standard.G3, MessageId.G3_Set_ADP_IB)
         {
         }
 

@@ -31,7 +31,7 @@ namespace CalraVan.Messages.G3_Messages
         {
             offset = base.ReadBody(serialData, offset);
             // MAC MIB Response
-            TLV respone = GetTLV(TLV_Id.MAC_IB_Request);
+            TLV respone = GetTLV(TLV_Id.MAC_IB_Response);
             Read_TLV(respone.Value, 0);
             Status = GetTLV(TLV_Id.Status).UINT16;
             // PAN_Id is assigned only when Status is zero.

@@ -30,7 +30,7 @@ namespace CalraVan.Messages.G3_Messages
 		#region Constructor
 
 		public G3_DC_RX_Cmd_Packet_Count_Read()
-			: base(2000202, DC_Standard.G3, MessageId.G3_Get_MAC_IB)
+			: base(0x2000202, DC_Standard.G3, MessageId.G3_Get_MAC_IB)
 		{
 		}
 

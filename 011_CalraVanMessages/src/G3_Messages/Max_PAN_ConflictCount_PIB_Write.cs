@@ -27,7 +27,7 @@ namespace CalraVan.Messages.G3_Messages
 
         #region Constructors
         public Max_PAN_ConflictCount_PIB_Write()
-            : base(9, DC_Standard.G3, MessageId.G3_Get_ADP_IB)
+            : base(9, DC_Standard.G3, MessageId.G3_Set_ADP_IB)
         { }
         #endregion
 

@@ -17,7 +17,7 @@ namespace CalraVan.Messages.G3_Messages
 
         #region Constructor and decleration
         public Path_Discovery_Time_PIB_Write()
-            : base(34, DC_Standard.G3, MessageId.G3_Get_ADP_IB)
+            : base(34, DC_Standard.G3, MessageId.G3_Set_ADP_IB)
         {
         }
         #endregion

@@ -17,7 +17,7 @@ namespace CalraVan.Messages.G3_Messages
         [MessageDataAttribute] public UInt16 New_GMK_Time { get; set; }
         #endregion
 
-        public Use_New_GMK_Time_PIB_Write() : base(35, DC_Standard.G3, MessageId.G3_Get_ADP_IB) { }
+        public Use_New_GMK_Time_PIB_Write() : base(35, DC_Standard.G3, MessageId.G3_Set_ADP_IB) { }
 
         /// <summary>
         /// The dictionary is cleared before use so that MakeBody can be called more than once

@@ -43,7 +43,7 @@ namespace CalraVan.PRIME_Dialogs
         {
             Label label = new Label();
             label.Location = new System.Drawing.Point(12, top + 3);
-            label.Size = new System.Drawing.Size(90, 13);
+            label.AutoSize = true;
             label.Text = caption;
             TextBox textBox = new TextBox();
             textBox.Location = new System.Drawing.Point(105, top);

@@ -15,7 +15,7 @@ namespace CalraVan.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("203.0.113.10")]
+        [global::System.Configuration.DefaultSettingValueAttribute("127.0.0.1")]
         public string Default_IP {
             get {
                 return ((string)(this["Default_IP"]));
@@ -39,7 +39,7 @@ namespace CalraVan.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("5000")]
+        [global::System.Configuration.DefaultSettingValueAttribute("5")]
         public int RefreshRate_Sec {
             get {
                 return ((int)(this["RefreshRate_Sec"]));
