@@ -31,7 +31,7 @@ namespace DataConcentrator
     /// </summary>
     public class Upgrade
     {
-        public static readonly TimeSpan PageTime = TimeSpan.FromMilliseconds(200);
+        public static readonly TimeSpan PageTime = TimeSpan.FromSeconds(1);
 
         public string FileName, NodeListFile;
         public ushort PageSize;

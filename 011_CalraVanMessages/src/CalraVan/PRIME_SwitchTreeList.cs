@@ -485,6 +485,13 @@ namespace CalraVan
                     _BaseNode.TreeList.ClearNodes();
                 }
 
+                // The same node objects may have been drawn before (a switch list reply is drawn
+                // by the form as well), so every node starts as not yet displayed.
+                foreach (PRIME_NodeInfo item in nodes)
+                {
+                    item.NodeDisplayed = false;
+                }
+
                 bool baseNodeFound = false;
                 foreach (PRIME_NodeInfo item in nodes)
                 {
@@ -662,6 +669,13 @@ namespace CalraVan
                 if (_BaseNode is TreeListNode)
                 {
                     _BaseNode.TreeList.ClearNodes();
+                }
+
+                // The same node objects may have been drawn before (a switch list reply is drawn
+                // by the form as well), so every node starts as not yet displayed.
+                foreach (PRIME_NodeInfo item in nodes)
+                {
+                    item.NodeDisplayed = false;
                 }
 
                 bool baseNodeFound = false;

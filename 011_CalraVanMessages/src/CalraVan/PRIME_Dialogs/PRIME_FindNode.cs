@@ -185,11 +185,11 @@ namespace CalraVan.PRIME_Dialogs
                     {
                         if (_ReceivedSwitchNodeList != null)
                         {
-                            PRIME_SwitchTerminalListForm form = new PRIME_SwitchTerminalListForm(si);
-                            // The form is built here but shown through BeginInvoke, so that Show
-                            // and the tree updates run on the UI thread. The search goes on, so
-                            // every switch with a match opens a form.
-                            BeginInvoke(new ShowSwitchTerminalFormDelegate(ShowSwitchTerminalForm), new object[] { form, si });
+                            // The form is built and shown through BeginInvoke, so that it belongs
+                            // to the UI thread (under Mono a form built on another thread never
+                            // paints its menus). The search goes on, so every switch with a match
+                            // opens a form.
+                            BeginInvoke(new ShowSwitchTerminalFormDelegate(ShowSwitchTerminalForm), new object[] { null, si });
                         }
                     }
                 }
@@ -203,6 +203,7 @@ namespace CalraVan.PRIME_Dialogs
         /// <param name="ni"></param>
         private void ShowSwitchTerminalForm(PRIME_SwitchTerminalListForm form, PRIME_NodeInfo ni)
         {
+            form = form ?? new PRIME_SwitchTerminalListForm((PRIME_SwitchInfo)ni);
             form.Show(_SwitchTreeList);
             form.UpdateTree(_ReceivedSwitchNodeList);
             form.SelectNode(_EUI_Address);
