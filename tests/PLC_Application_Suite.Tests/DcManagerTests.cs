@@ -16,36 +16,54 @@ using Xunit;
 namespace PLC_Application_Suite.Tests
 {
     /// <summary>
-    /// The DC manager window, run on its own UI thread, driven through its menus against the DC
-    /// stand-in (a fresh network on a free port for each test).
+    /// The DC manager window on its own UI thread, for the tests of one class; closing it at the
+    /// end drops its connection and its hold on the message types' static events.
     /// </summary>
-    public class DcManagerTests : IDisposable
+    public sealed class DcManagerWindow : IDisposable
     {
-        static CalraVan_Form Main;
-        DcServer Dc;
+        public CalraVan_Form Form;
 
-        static DcManagerTests()
+        public DcManagerWindow()
         {
             System_GUI.Program.RegisterMessages();
             ManualResetEvent ready = new ManualResetEvent(false);
-            CalraVan_Form form = null;
             Thread ui = new Thread(() =>
             {
-                form = new CalraVan_Form();
-                form.Show();
+                Form = new CalraVan_Form();
+                Form.Show();
                 ready.Set();
-                Application.Run(form);
+                Application.Run(Form);
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
             ui.Start();
             ready.WaitOne();
-            Main = form;
         }
 
         public void Dispose()
         {
-            Do(() => Application.OpenForms.Cast<Form>().Where(f => f != Main).ToList().ForEach(f => f.Close()));
+            Form.Invoke(new Action(Form.Close));
+        }
+    }
+
+    /// <summary>
+    /// The DC manager window driven through its menus against the DC stand-in (a fresh network on
+    /// a free port for each test).
+    /// </summary>
+    public class DcManagerTests : IClassFixture<DcManagerWindow>, IDisposable
+    {
+        static CalraVan_Form Main;
+        DcServer Dc;
+
+        public DcManagerTests(DcManagerWindow window)
+        {
+            Main = window.Form;
+        }
+
+        public void Dispose()
+        {
+            Application.OpenForms.Cast<Form>().Where(f => f is G3_PathDisplay || f is PRIME_SwitchTerminalListForm || f is PRIME_FindNode)
+                .ToList().ForEach(f => f.Invoke(new Action(f.Close)));
             Dc.Stop();
         }
 
@@ -67,6 +85,15 @@ namespace PLC_Application_Suite.Tests
                 };
                 timer.Start();
             });
+        }
+
+        /// <summary>
+        /// Clicks a button as a user does, the focus moving to it first.
+        /// </summary>
+        static void Press(Control button)
+        {
+            button.Focus();
+            ((Button)button).PerformClick();
         }
 
         static bool Until(Func<bool> condition)
@@ -140,7 +167,7 @@ namespace PLC_Application_Suite.Tests
             {
                 f.Controls["textBox_IP"].Text = "127.0.0.1";
                 f.Controls["textBox_Port"].Text = Dc.Port.ToString();
-                ((Button)f.Controls["button_OK"]).PerformClick();
+                Press(f.Controls["button_OK"]);
             });
             Do(() => MenuItem("iPAddressToolStripMenuItem", "connectToolStripMenuItem").PerformClick());
             TreeListControl tree = null;
@@ -197,7 +224,6 @@ namespace PLC_Application_Suite.Tests
             TreeListControl path = null;
             Assert.True(Until(() => (path = All<G3_TreeList>(display).FirstOrDefault()) != null && Rows(path).Count == 4));
             Assert.Equal(new[] { "0:0004", "1:0001", "1:0003", "1:0004" }, Rows(path).Select(r => r.Substring(0, 6)));
-            display.Invoke(new Action(display.Close));
         }
 
         [Fact]
@@ -235,11 +261,11 @@ namespace PLC_Application_Suite.Tests
             Do(() => MenuItem("findNodeToolStripMenuItem").PerformClick());
             PRIME_FindNode find = Do(() => Application.OpenForms.OfType<PRIME_FindNode>().First());
             string refused = null;
-            Answer(f => f != Main && f != find, f => { refused = f.Text; f.Close(); });
-            Do(() => { find.Controls["textBox_EUI"].Text = "00:11:22:00"; ((Button)find.Controls["button_Locate"]).PerformClick(); });
+            Answer(f => f.Text == "_EUI Address error", f => { refused = f.Text; f.Close(); });
+            Do(() => { find.Controls["textBox_EUI"].Text = "00:11:22:00"; Press(find.Controls["button_Locate"]); });
             Assert.Equal("_EUI Address error", refused);
 
-            Do(() => { find.Controls["textBox_EUI"].Text = "00:11:22:00:00:04"; ((Button)find.Controls["button_Locate"]).PerformClick(); });
+            Do(() => { find.Controls["textBox_EUI"].Text = "00:11:22:00:00:04"; Press(find.Controls["button_Locate"]); });
             PRIME_SwitchTerminalListForm list = null;
             Assert.True(Until(() => (list = Do(() => Application.OpenForms.OfType<PRIME_SwitchTerminalListForm>().FirstOrDefault())) != null));
             Assert.True(Until(() => Do(() => All<TreeListControl>(list).First().TreeListNodes.Selection.Count == 1)));
@@ -270,7 +296,7 @@ namespace PLC_Application_Suite.Tests
                 TextBox[] fields = All<TextBox>(f).ToArray();
                 fields[0].Text = image;
                 fields[1].Text = "100";
-                ((Button)f.AcceptButton).PerformClick();
+                Press((Button)f.AcceptButton);
             });
             Click(tree, "00:00:02", "FirmwareUpgrade", "startUpgrade");
             PRIME_ReceiveUnicastFirmwareStatus status = (PRIME_ReceiveUnicastFirmwareStatus)Ask(new PRIME_RequestUnicastFirmwareUpgradeStatus(), 82);
@@ -292,13 +318,13 @@ namespace PLC_Application_Suite.Tests
                 TextBox[] fields = All<TextBox>(f).ToArray();
                 fields[0].Text = image;
                 fields[2].Text = nodes;
-                ((Button)f.AcceptButton).PerformClick();
+                Press((Button)f.AcceptButton);
             });
             Do(() => MenuItem("multicastFirmwareUpgradeToolStripMenuItem", "startUpgradeToolStripMenuItem").PerformClick());
             PRIME_ReceiveMulticastFirmwareUpgradeStatus status = (PRIME_ReceiveMulticastFirmwareUpgradeStatus)Ask(new PRIME_RequestMulticastFirmwareUpgradeStatus(), 84);
             Assert.Equal(new object[] { "Upgrading", nodes, (ushort)128, 8u }, new object[] { status.MulticastState, status.NodeListFilename, status.PageSize, status.ImagePageCount });
             Assert.Equal(new[] { "Upgrading", "Not registered" }, status._NodeList.Select(n => n.GetString(TLV_Id.Multicast_Node_State_String)));
-            Answer(f => f != Main, f => f.DialogResult = DialogResult.Yes);
+            Answer(f => f.Text == "Confirm Firmware upgrade request", f => f.DialogResult = DialogResult.Yes);
             Do(() => MenuItem("multicastFirmwareUpgradeToolStripMenuItem", "cancelUpgradeToolStripMenuItem").PerformClick());
             Assert.Equal("Cancelled", ((PRIME_ReceiveMulticastFirmwareUpgradeStatus)Ask(new PRIME_RequestMulticastFirmwareUpgradeStatus(), 84)).MulticastState);
         }

@@ -635,6 +635,18 @@ namespace CalraVan
             }
         }
 
+        /// <summary>
+        /// The main window opens a new DC manager each time, so a closed one lets go of its
+        /// connection and of the static events of the message types.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            disconnectToolStripMenuItem_Click(null, null);
+            PRIME_ReceiveSwitchList.MessageReadEventHandler -= PRIME_ReceiveSwitchList_MessageReadEventHandler;
+            G3_DC_ReceiveActiveNodeList.MessageReadEventHandler -= G3_ReceiveActiveNodeList_MessageReadEventHandler;
+            base.OnFormClosed(e);
+        }
+
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
             About form = new About(_Version);
