@@ -498,6 +498,12 @@ namespace ApplicationSuiteLibrary
         {
             if( InvokeRequired )
             {
+                // A closed window's log has no handle left to post to; the entry is only in the
+                // log file then.
+                if( !IsHandleCreated )
+                {
+                    return;
+                }
                 // BeginInvoke returns at once and the call runs again on the UI thread, where the
                 // else branch does the work.
                 BeginInvoke( new DisplayDelegate( Display ), new object[] { color, text } );
