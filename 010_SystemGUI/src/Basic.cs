@@ -365,6 +365,10 @@ namespace System_GUI
                 CreateFamilyPanels(panelType);
             }
             _systemInfoPanel.SetInformationPanel(si);
+            if (si.Type == DeviceType.CHANNEL_ANALYZER && !Application.OpenForms.OfType<ChannelAnalyzer>().Any())
+            {
+                new ChannelAnalyzer(this).Show();
+            }
         }
 
         /// <summary>

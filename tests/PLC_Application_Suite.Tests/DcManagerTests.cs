@@ -16,8 +16,9 @@ using Xunit;
 namespace PLC_Application_Suite.Tests
 {
     /// <summary>
-    /// The DC manager window on its own UI thread, for the tests of one class; closing it at the
-    /// end drops its connection and its hold on the message types' static events.
+    /// The DC manager window, opened from the Windows menu of MainWindowTests' main window (Mono's
+    /// X11 driver hangs with two UI threads), for the tests of one class; closing it at the end
+    /// drops its connection and its hold on the message types' static events.
     /// </summary>
     public sealed class DcManagerWindow : IDisposable
     {
@@ -25,19 +26,13 @@ namespace PLC_Application_Suite.Tests
 
         public DcManagerWindow()
         {
-            System_GUI.Program.RegisterMessages();
-            ManualResetEvent ready = new ManualResetEvent(false);
-            Thread ui = new Thread(() =>
+            System_GUI.Basic main = MainWindowTests.Window.Value;
+            Form = (CalraVan_Form)main.Invoke(new Func<Form>(() =>
             {
-                Form = new CalraVan_Form();
-                Form.Show();
-                ready.Set();
-                Application.Run(Form);
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
-            ready.WaitOne();
+                ToolStripMenuItem windows = (ToolStripMenuItem)main.MainMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == "Windows");
+                windows.DropDownItems[typeof(CalraVan_Form).Name].PerformClick();
+                return Application.OpenForms.OfType<CalraVan_Form>().Last();
+            }));
         }
 
         public void Dispose()
@@ -50,6 +45,7 @@ namespace PLC_Application_Suite.Tests
     /// The DC manager window driven through its menus against the DC stand-in (a fresh network on
     /// a free port for each test).
     /// </summary>
+    [Collection("Stand-in modem")]
     public class DcManagerTests : IClassFixture<DcManagerWindow>, IDisposable
     {
         static CalraVan_Form Main;
@@ -98,8 +94,12 @@ namespace PLC_Application_Suite.Tests
 
         static bool Until(Func<bool> condition)
         {
-            for (int i = 0; i < 100 && !condition(); i++) Thread.Sleep(100);
-            return condition();
+            for (int i = 0; i < 100; i++)
+            {
+                if (condition()) return true;
+                Thread.Sleep(100);
+            }
+            return false;
         }
 
         static IEnumerable<T> All<T>(Control c) where T : Control
@@ -113,6 +113,14 @@ namespace PLC_Application_Suite.Tests
             ToolStripMenuItem item = (ToolStripMenuItem)items[path[0]];
             foreach (string name in path.Skip(1)) item = (ToolStripMenuItem)item.DropDownItems[name];
             return item;
+        }
+
+        /// <summary>
+        /// The tree list the DC manager shows now.
+        /// </summary>
+        static TreeListControl Tree
+        {
+            get { return Do(() => All<TreeListControl>(Main).FirstOrDefault()); }
         }
 
         /// <summary>
@@ -138,21 +146,25 @@ namespace PLC_Application_Suite.Tests
         }
 
         /// <summary>
-        /// Selects the row whose second column is given and clicks a context menu item of the tree.
+        /// Selects the row whose second column holds the text and clicks a context menu item of
+        /// the tree, once the row is there (a PRIME switch list is drawn alone for a moment).
         /// </summary>
-        static void Click(TreeListControl tree, string row, params string[] menu)
+        static void Click(string row, params string[] menu)
         {
-            Do(() =>
+            Assert.True(Until(() => Do(() =>
             {
+                TreeListControl tree = Tree;
                 List<TreeListNode> all = new List<TreeListNode>();
                 Action<IEnumerable<TreeListNode>> add = null;
                 add = nodes => { foreach (TreeListNode n in nodes) { all.Add(n); add(n.Nodes); } };
                 add(tree.TreeListNodes.Nodes);
+                if (!all.Any(n => n.GetValue(1).ToString().Contains(row))) return false;
                 foreach (TreeListNode n in all) n.Selected = n.GetValue(1).ToString().Contains(row);
                 ToolStripMenuItem item = (ToolStripMenuItem)tree.TreeListNodes.ContextMenuStrip.Items[menu[0]];
                 if (menu.Length > 1) item = (ToolStripMenuItem)item.DropDownItems[menu[1]];
                 item.PerformClick();
-            });
+                return true;
+            })));
         }
 
         /// <summary>
@@ -170,9 +182,8 @@ namespace PLC_Application_Suite.Tests
                 Press(f.Controls["button_OK"]);
             });
             Do(() => MenuItem("iPAddressToolStripMenuItem", "connectToolStripMenuItem").PerformClick());
-            TreeListControl tree = null;
-            Assert.True(Until(() => (tree = Do(() => All<TreeListControl>(Main).FirstOrDefault())) != null && Rows(tree).Count > 1));
-            return tree;
+            Assert.True(Until(() => Tree != null && Rows(Tree).Count > 1));
+            return Tree;
         }
 
         iBaseMessage Ask(Common.BaseMessage request, uint replyId)
@@ -207,18 +218,18 @@ namespace PLC_Application_Suite.Tests
         [Fact]
         public void G3RouteRequestReachesTheNodeOverItsHops()
         {
-            TreeListControl tree = Connect("G3");
-            Click(tree, "0003", "requestRouteToolStripMenuItem");
-            Assert.True(Until(() => Rows(tree).Any(r => r.StartsWith("1:0003|") && r.EndsWith("|1|1"))));
-            Assert.Contains(Rows(tree), r => r.StartsWith("1:0001|") && r.EndsWith("|1|1"));
-            Assert.Contains(Rows(tree), r => r.StartsWith("1:0002|") && r.EndsWith("|0|0"));
+            Connect("G3");
+            Click("0003", "requestRouteToolStripMenuItem");
+            Assert.True(Until(() => Rows(Tree).Any(r => r.StartsWith("1:0003|") && r.EndsWith("|1|1"))));
+            Assert.Contains(Rows(Tree), r => r.StartsWith("1:0001|") && r.EndsWith("|1|1"));
+            Assert.Contains(Rows(Tree), r => r.StartsWith("1:0002|") && r.EndsWith("|0|0"));
         }
 
         [Fact]
         public void G3PathRequestShowsThePathDiscovered()
         {
-            TreeListControl tree = Connect("G3");
-            Click(tree, "0004", "pathRequestToolStripMenuItem");
+            Connect("G3");
+            Click("0004", "pathRequestToolStripMenuItem");
             G3_PathDisplay display = null;
             Assert.True(Until(() => (display = Application.OpenForms.OfType<G3_PathDisplay>().FirstOrDefault()) != null));
             TreeListControl path = null;
@@ -229,9 +240,9 @@ namespace PLC_Application_Suite.Tests
         [Fact]
         public void G3DetachRemovesTheNodeAndItsRelayGoesToItsNextHop()
         {
-            TreeListControl tree = Connect("G3");
-            Click(tree, "0001", "detachNodeToolStripMenuItem");
-            Assert.True(Until(() => Rows(tree).Count == 4 && !Rows(tree).Any(r => r.StartsWith("1:0001"))));
+            Connect("G3");
+            Click("0001", "detachNodeToolStripMenuItem");
+            Assert.True(Until(() => Rows(Tree).Count == 4 && !Rows(Tree).Any(r => r.StartsWith("1:0001"))));
             Assert.Equal(new ushort[] { 3 }, Dc.Network.PathTo(3).Select(n => n.ShortAddress));
         }
 
@@ -246,7 +257,8 @@ namespace PLC_Application_Suite.Tests
         [Fact]
         public void PrimeDisplayTerminalsListsTheTerminalsOfTheSwitch()
         {
-            Click(Connect("PRIME"), "00:00:02", "DisplayTerminals");
+            Connect("PRIME");
+            Click("00:00:02", "DisplayTerminals");
             PRIME_SwitchTerminalListForm list = null;
             Assert.True(Until(() => (list = Do(() => Application.OpenForms.OfType<PRIME_SwitchTerminalListForm>().FirstOrDefault())) != null
                 && Rows(Do(() => All<TreeListControl>(list).First())).Count == 3));
@@ -275,20 +287,20 @@ namespace PLC_Application_Suite.Tests
         [Fact]
         public void PrimePromoteDemoteAndUnregisterChangeTheNextList()
         {
-            TreeListControl tree = Connect("PRIME");
-            Click(tree, "00:00:03", "PromoteNode");
-            Assert.True(Until(() => Rows(tree).Any(r => r.StartsWith("1:00:11:22:00:00:03|0x0003|0x0000|0x0003|0|3|1|"))));
-            Click(tree, "00:00:02", "DemoteNode");
-            Assert.True(Until(() => !Rows(tree).Any(r => r.Contains("00:00:02"))));
-            Click(tree, "00:00:01", "Unregister");
-            Assert.True(Until(() => Rows(tree).Count == 2));
-            Assert.Equal(new[] { "00:00:00", "00:00:03" }, Rows(tree).Select(r => r.Substring(11, 8)));
+            Connect("PRIME");
+            Click("00:00:03", "PromoteNode");
+            Assert.True(Until(() => Rows(Tree).Any(r => r.StartsWith("1:00:11:22:00:00:03|0x0003|0x0000|0x0003|0|3|1|"))));
+            Click("00:00:02", "DemoteNode");
+            Assert.True(Until(() => !Rows(Tree).Any(r => r.Contains("00:00:02"))));
+            Click("00:00:01", "Unregister");
+            Assert.True(Until(() => Rows(Tree).Count == 2));
+            Assert.Equal(new[] { "00:00:00", "00:00:03" }, Rows(Tree).Select(r => r.Substring(11, 8)));
         }
 
         [Fact]
         public void PrimeUnicastFirmwareUpgradeStartsOnTheNodeAndIsCancelled()
         {
-            TreeListControl tree = Connect("PRIME");
+            Connect("PRIME");
             string image = Path.GetTempFileName();
             File.WriteAllBytes(image, new byte[1000]);
             Answer(f => f is PRIME_FirmwareFlash, f =>
@@ -298,11 +310,11 @@ namespace PLC_Application_Suite.Tests
                 fields[1].Text = "100";
                 Press((Button)f.AcceptButton);
             });
-            Click(tree, "00:00:02", "FirmwareUpgrade", "startUpgrade");
+            Click("00:00:02", "FirmwareUpgrade", "startUpgrade");
             PRIME_ReceiveUnicastFirmwareStatus status = (PRIME_ReceiveUnicastFirmwareStatus)Ask(new PRIME_RequestUnicastFirmwareUpgradeStatus(), 82);
             Assert.Equal(new object[] { "Upgrading", image, (ushort)100, 10u, "0x00 11 22 00 00 02 " },
                 new object[] { status.State, status.Filename, status.PageSize, status.ImagePageCount, status.EUI.ToString() });
-            Click(tree, "00:00:02", "FirmwareUpgrade", "cancelUpgrade");
+            Click("00:00:02", "FirmwareUpgrade", "cancelUpgrade");
             Assert.True(Until(() => ((PRIME_ReceiveUnicastFirmwareStatus)Ask(new PRIME_RequestUnicastFirmwareUpgradeStatus(), 82)).State == "Cancelled"));
         }
 
