@@ -211,9 +211,14 @@ namespace System_GUI
                     // headings.
                     TreeNode[] nodes = treeView.Nodes.Find(name, true);
 
-                    SetNodeData(nodes[0], pib.MAC_PIB_TLV, pib.Status);
+                    if (nodes.Length > 0)
+                    {
+                        SetNodeData(nodes[0], pib.MAC_PIB_TLV, pib.Status);
+                    }
 
                     treeView.EndUpdate();
+                    // Mono's tree does not repaint after EndUpdate by itself
+                    treeView.Invalidate();
                 }
             }
         }
