@@ -22,7 +22,9 @@ namespace PLC_Host_Message_Library
         Prime_Mode = 0,
         ROBO_OFF = Prime_Mode,
         // Chosen by the receiver
-        Auto_Auto = 2
+        Auto_Auto = 2,
+        // Other names (the 013 PHY dialogs)
+        ROBO_MODES = On, Block0_and_1_copy = On
     }
 
     public enum Security
@@ -96,7 +98,9 @@ namespace PLC_Host_Message_Library
         Soft_Shutdown = 0x01,
         SOFTWARE_RESET = Soft_Reset,
         // A reset that clears what the modem keeps
-        ResetNVM = 0x02, CLEAR = ResetNVM
+        ResetNVM = 0x02, CLEAR = ResetNVM,
+        // Other names (the 013 scripts and dialogs): a restart, and the defaults back
+        Soft = Soft_Reset, PLC_RESET = Soft_Reset, HardReset = Soft_Reset, LOAD_DEFAULT_SETTINGS = ResetNVM
     }
 
     public enum PRIME_PushMode  // used for data field in DL Push Data, etc

@@ -61,7 +61,15 @@ namespace PLC_Message_Library
         ///     line's samples, or it sends the custom waveform flashed to it.</summary>
         [MessageData(new string[] { "Analyzer" })] RX_Performace_Test = 12,
         [MessageData(new string[] { "Analyzer" })] Channel_Analyzer = 13,
-        [MessageData(new string[] { "Analyzer" })] Channel_Analyzer_Custom_Waveform = 14
+        [MessageData(new string[] { "Analyzer" })] Channel_Analyzer_Custom_Waveform = 14,
+
+        // Other names of these modes (the 013 configuration dialogs and PHY tests)
+        Magnet_Control = Normal, Service_Node = Normal, DEBUG = MAC, Sniffer = SNIFFER,
+        Is_Root = Point_To_Point, NETWORK_MODE_POINT_TO_POINT = Point_To_Point,
+        Is_Coordinator = MAC_No_AppEmu, Base_Node = MAC_No_AppEmu, G3_COORDINATOR = MAC_No_AppEmu,
+        Is_Coordinator_Host = G3_Embedded_App_EMU,
+        // Network modes the PHY tests check for, with no other number in this list
+        Repeater = 15, DeviceRepeater = Repeater, DeviceProxy = 16, NETWORK_MODE_STAR = 17
         #endregion
 
     }
@@ -76,7 +84,9 @@ namespace PLC_Message_Library
         Automatic = 1,
         Auto = Automatic,
         On = Automatic,
-        FullyAutomatic = Automatic
+        FullyAutomatic = Automatic,
+        // Other names (the 013 dialogs)
+        Auto_Off = Manual, Standard = Manual, AutoModeWithConfig = Automatic, COORD_START_G3 = Automatic
     }
 
     /// <summary>This is an enumeration of the different variations of the blob message defined for the G3 protocol.</summary>
@@ -156,6 +166,9 @@ namespace PLC_Message_Library
         HYBRID = 0x2F,
         PRIME_PHY = 0x30,
         PRIME_PHY_1 = 0x31,
+        // Other names of the G3 and FLEX OFDM modems (the 013 dialogs)
+        DEVICE_G3_CBX = G3, Jupiter = G3,
+        FXM = FLEX_OFDM, PLC_G3_FLEX_OFDM = FLEX_OFDM, PLC_Device_FlexOFDM = FLEX_OFDM, DEVICE_OFDM_PLC = FLEX_OFDM,
     }
     #endregion
 }

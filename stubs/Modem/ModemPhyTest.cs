@@ -1,6 +1,6 @@
 /*
  * Stand-in PLC modem (not part of the program), PHY area: the PHY parameters the modem keeps (what
- * the host sets is what Request_PHY_Parameters and the G3/P1901.2 PHY TX Get_Info read back) and
+ * the host sets is what Request_PHY_Parameters reads back; Get_Info in ModemInfo.cs) and
  * the PHY test modes. In TX test mode the modem puts a test PPDU on the line every 100 ms (as many
  * as asked, or until reset), which the other modems count as received; the test flags show in the
  * PHY parameters. A reset (Request_Shut_Down) ends the test.
@@ -112,32 +112,6 @@ namespace PLC_Modem
         {
             Phy.Flags = (request.TestMode == TestMode.Enabled) ? Phy.Flags | PHY_Flags.RX_TEST_MODE_ON : Phy.Flags & ~PHY_Flags.RX_TEST_MODE_ON;
             return SetInformation(request);
-        }
-
-        /// <summary>
-        /// The G3 and P1901.2 PHY TX parameters as last set (or as at power-up).
-        /// </summary>
-        [Handles(typeof(Get_Info_Request))]
-        iBaseMessage[] GetInfo(Get_Info_Request request)
-        {
-            if (request.TLV_Id != Get_Info_TLV_Id.G3_PHY_TX)
-            {
-                return new iBaseMessage[0];
-            }
-            Get_G3_PHY_TX_Parameters reply = (Information.Type == DeviceType.P1901_2) ? new Get_P19012_PHY_TX_Parameters() : new Get_G3_PHY_TX_Parameters();
-            Set_Information set;
-            if (Settings.TryGetValue(Set_Info_TLV_Id.G3_PHY_TX, out set))
-            {
-                // The G3 and the P1901.2 classes hold the same fields
-                Func<string, object> parameter = name => set.GetType().GetProperty(name).GetValue(set, null);
-                reply.TMR = (ToneMapRequestMode)parameter("TMR");
-                reply.COH = (CoherentModulation)parameter("COH");
-                reply.BandSelection = (BandSelection)parameter("BandSelection");
-                reply.Modulation = (G3_Modulation)Convert.ToInt32(parameter("Modulation"));
-                reply.TransmitLevel = Convert.ToUInt16(parameter("TransmitLevel"));
-                reply.ToneMask = (ToneMask)parameter("ToneMask");
-            }
-            return new iBaseMessage[] { reply };
         }
 
         void StartTxTest(int length, int count)
