@@ -88,8 +88,10 @@ namespace PLC_Application_Suite.Tests
         public void LogControlWritesWhatItLogsToItsFile()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "Logfile.log");
-            LogControl log = new LogControl();
-            log.CreateControl();
+            // Controls are made on the shared window's thread: under Mono, the first control made
+            // in the process fixes the thread WindowsFormsSynchronizationContext posts to (scripts)
+            LogControl log = MainWindowTests.OnWindow(() => new LogControl());
+            MainWindowTests.OnWindow(() => { log.CreateControl(); return 0; });
             log.LogToScreen = false;
             log.LogToFile = true;
             log.LogFilename = file;
@@ -114,7 +116,7 @@ namespace PLC_Application_Suite.Tests
         [Fact]
         public void ParseStringReadsDecimalAndHex()
         {
-            ApplicationForm form = new ApplicationForm();
+            ApplicationForm form = MainWindowTests.OnWindow(() => new ApplicationForm());
             Assert.Equal(12u, form.ParseString("12"));
             Assert.Equal(0x1Au, form.ParseString("0x1A"));
             Assert.Equal(0x1Au, form.ParseString("1A"));
