@@ -295,6 +295,8 @@ namespace CalraVan
 
         private delegate void SetTreeControlDelegate(TreeListControl old, TreeListControl newControl);
 
+        private delegate void MessageReadDelegate(BaseMessage message);
+
         /// <summary>
         /// Handles switch-list replies from any thread. Off the UI thread it re-posts itself with
         /// BeginInvoke so the tree control is only created, swapped and updated on the UI thread.
@@ -390,6 +392,14 @@ namespace CalraVan
 
         private void _ReadQueue_MessageEventHandler(object sender, iBaseMessage msg)
         {
+            // The tree control is made on the form's thread: under Mono a control made on another
+            // thread never paints its menus.
+            if (msg is DC_STD && InvokeRequired)
+            {
+                BeginInvoke(new MessageQueue.MessageHanderEvent(_ReadQueue_MessageEventHandler), new object[] { sender, msg });
+                return;
+            }
+
             // Only the first DC_STD reply after connecting decides which variant the concentrator
             // speaks; it picks the node-list request, the title and which tree control is shown.
             if (msg is DC_STD && _RequestActiveNodeListThread == null)
@@ -409,9 +419,8 @@ namespace CalraVan
                     }
                     else if (_TreeListControl is PRIME_SwitchTreeList)
                     {
-                        // The new G3 tree is handed to the tab page but _TreeListControl keeps
-                        // pointing at the previous control.
-                        SetTreeControl(_TreeListControl, new G3_TreeList());
+                        // The new G3 tree replaces the previous control on the tab page.
+                        SetTreeControl(_TreeListControl, _TreeListControl = new G3_TreeList());
                     }
                 }
                 else
@@ -433,11 +442,13 @@ namespace CalraVan
                         {
                             TreeListControl terminalNode = new PRIME_SwitchTreeList();
                             SetTreeControl(_TreeListControl, terminalNode);
+                            _TreeListControl = terminalNode;
                         }
                         else if (_TreeListControl is PRIME_SwitchTerminalTreeList)
                         {
                             TreeListControl terminalNode = new PRIME_SwitchTreeList();
                             SetTreeControl(_TreeListControl, terminalNode);
+                            _TreeListControl = terminalNode;
                         }
                     }
                 }
@@ -510,7 +521,7 @@ namespace CalraVan
             logControl.Log(msg);
         }
 
-        private void _ClientSocket_ReadFailureEvent(SocketThreadParameters arg)
+        private void _ClientSocket_ReadFailureEvent(SocketThreadParameters arg, Exception e)
         {
             string msg = string.Format("Socket Read Failure {0}:{1}", arg.GetBasicSocket.HostName, arg.GetBasicSocket.Port);
             Debug.Print(msg);
@@ -553,6 +564,7 @@ namespace CalraVan
 
                 SetTitle(string.Format("CalteZa DC Manager {2} - IP Address={0}  Port={1}", _DC_IP_Address.ToString(), _DC_PortAddress, _Version));
                 _ClientSocket = new BasicSocket();
+                _ClientSocket._MessageHeader = new MessageHeader();
                 _ClientSocket.ReadThreadEvent += _ClientSocket_ReadThreadEvent;
                 _ClientSocket.ReadFailureEvent += _ClientSocket_ReadFailureEvent;
                 _ClientSocket.ConnectEvent += _ClientSocket_ConnectEvent;
@@ -621,6 +633,18 @@ namespace CalraVan
                     _RequestActiveNodeListThread = null;
                 }
             }
+        }
+
+        /// <summary>
+        /// The main window opens a new DC manager each time, so a closed one lets go of its
+        /// connection and of the static events of the message types.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            disconnectToolStripMenuItem_Click(null, null);
+            PRIME_ReceiveSwitchList.MessageReadEventHandler -= PRIME_ReceiveSwitchList_MessageReadEventHandler;
+            G3_DC_ReceiveActiveNodeList.MessageReadEventHandler -= G3_ReceiveActiveNodeList_MessageReadEventHandler;
+            base.OnFormClosed(e);
         }
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)

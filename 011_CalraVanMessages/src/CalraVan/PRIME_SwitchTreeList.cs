@@ -30,6 +30,10 @@ namespace CalraVan
 
         private System.ComponentModel.IContainer components = null;
 
+        private PRIME_Receive_DC_SNA _DC_SNA_Message;
+        private PRIME_ReceiveSwitchTerminalList _BaseNodeTerminaListMessage;
+        private PRIME_ReceiveSwitchList _SwitchListMessage;
+
         /// <summary>
         /// The menu items are created after InitializeComponent and start hidden.
         /// FocusedNodeChanged shows the ones that fit the selected node, and their Name values are
@@ -308,7 +312,7 @@ namespace CalraVan
 
             if (success)
             {
-                PRIME_ReceiveSwitchList switchListRequest = new PRIME_ReceiveSwitchList();
+                PRIME_RequestSwitchList switchListRequest = new PRIME_RequestSwitchList();
 
                 _WaitForSwitchListEvent.Reset();
                 CalraVan_Form._SendQueue.QueueMessage(switchListRequest);
@@ -445,7 +449,7 @@ namespace CalraVan
             else
             {
                 PRIME_ReceiveSwitchList switchList = message as PRIME_ReceiveSwitchList;
-                List<PRIME_NodeInfo> nodeList = switchList.GetNodeList();
+                List<PRIME_SwitchInfo> nodeList = switchList.GetNodeList();
                 this.DisplayNodeList(nodeList);
             }
         }
@@ -479,6 +483,13 @@ namespace CalraVan
                 if (_BaseNode is TreeListNode)
                 {
                     _BaseNode.TreeList.ClearNodes();
+                }
+
+                // The same node objects may have been drawn before (a switch list reply is drawn
+                // by the form as well), so every node starts as not yet displayed.
+                foreach (PRIME_NodeInfo item in nodes)
+                {
+                    item.NodeDisplayed = false;
                 }
 
                 bool baseNodeFound = false;
@@ -658,6 +669,13 @@ namespace CalraVan
                 if (_BaseNode is TreeListNode)
                 {
                     _BaseNode.TreeList.ClearNodes();
+                }
+
+                // The same node objects may have been drawn before (a switch list reply is drawn
+                // by the form as well), so every node starts as not yet displayed.
+                foreach (PRIME_NodeInfo item in nodes)
+                {
+                    item.NodeDisplayed = false;
                 }
 
                 bool baseNodeFound = false;

@@ -14,6 +14,8 @@ namespace CalraVan.Messages.G3_Messages
     /// </summary>
     public class Base_PIB : SimpleMessage
     {
+        protected UInt32 _PIB_Id;
+
         #region Construction
         /// <summary>
         /// Direction is set from the message id: Set requests go to the DC, Get messages come from
@@ -126,12 +128,13 @@ namespace CalraVan.Messages.G3_Messages
         }
 
         /// <summary>
-        /// Parses into this same instance and returns it, so no new object is created per message.
+        /// Parses the frame, header and body, into a new message of this type.
         /// </summary>
         public override iBaseMessage CreateMessage(byte[] serialData, int offset)
         {
-            this.ReadBody(serialData, offset);
-            return this;
+            Base_PIB message = (Base_PIB)Activator.CreateInstance(GetType());
+            message.ReadMessage(serialData, offset);
+            return message;
         }
         #endregion
     }
