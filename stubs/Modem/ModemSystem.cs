@@ -58,7 +58,8 @@ namespace PLC_Modem
                     Information = new System_Information_PRIME_IPv6 { Type = DeviceType.PRIME_IP_Convergence, IP_Flag = IPFlag.IPv6 };
                     break;
                 case ModemFamily.FLEX_LITE:
-                    Information = new System_Information_LITE { Type = DeviceType.FLEX_Lite };
+                    // Addresses of one byte, as the host's address mask has by default
+                    Information = new System_Information_LITE { Type = DeviceType.FLEX_Lite, AddressSize = 1 };
                     break;
                 default:
                     // The G3 long address is the EUI-64 made from the EUI-48

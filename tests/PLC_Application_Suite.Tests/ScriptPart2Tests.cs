@@ -25,6 +25,7 @@ namespace PLC_Application_Suite.Tests
 
         static void Start(string modem)
         {
+            CloseDialogs();
             Modems(modem);
             ChoosePort(ModemPort);
         }
@@ -36,6 +37,17 @@ namespace PLC_Application_Suite.Tests
             WaitUntil(() => Application.OpenForms.Count > before, script + " opens its dialog");
             Thread.Sleep(1500);
             return OnWindow(() => Application.OpenForms[Application.OpenForms.Count - 1]);
+        }
+
+        /// <summary>
+        /// Closes what a failed test left open (dialogs, message boxes), the last opened first.
+        /// </summary>
+        static void CloseDialogs()
+        {
+            for (int i = 0; i < 5 && OnWindow(() => Application.OpenForms.Count) > 1; i++)
+            {
+                Close(OnWindow(() => Application.OpenForms[Application.OpenForms.Count - 1]));
+            }
         }
 
         static string Value(Form form, string name)
@@ -114,6 +126,7 @@ namespace PLC_Application_Suite.Tests
             }
             finally
             {
+                CloseDialogs();
                 Modems("stop");
             }
         }
@@ -136,6 +149,7 @@ namespace PLC_Application_Suite.Tests
             }
             finally
             {
+                CloseDialogs();
                 Modems("stop");
             }
         }
@@ -153,32 +167,52 @@ namespace PLC_Application_Suite.Tests
             }
             finally
             {
+                CloseDialogs();
                 Modems("stop");
             }
         }
 
         /// <summary>
-        /// A bad CRC and a short frame are refused with their status; junk and the bytes after a
-        /// frame are dropped, and the modem answers the next request.
+        /// The frames received after the action, as the receive queue hands them on.
+        /// </summary>
+        static byte[][] Frames(Action action)
+        {
+            System.Collections.Concurrent.ConcurrentQueue<byte[]> frames = new System.Collections.Concurrent.ConcurrentQueue<byte[]>();
+            MessageQueue.RawMessageHanderEvent raw = (sender, frame) => frames.Enqueue(frame);
+            Window.Value._receiveQueue.RawMessageEventHandler += raw;
+            action();
+            Thread.Sleep(500);
+            Window.Value._receiveQueue.RawMessageEventHandler -= raw;
+            return frames.ToArray();
+        }
+
+        /// <summary>
+        /// A bad CRC and a short frame are refused with a status frame of their id (the FLEX LITE's
+        /// for id 1 is one the program does not decode: it is logged raw); junk and the bytes
+        /// after a frame are dropped, and the modem answers the next request.
         /// </summary>
         [Theory]
-        [InlineData("PRIME", "Send bad PRIME Message", (uint)HostMessageId.Set_Information)]
-        [InlineData("FLEX_LITE", "Send bad FLEX LITE Message", 1u)]
-        public void TheBadMessagesAreRefusedAndTheModemAnswersAfter(string modem, string script, uint id)
+        [InlineData("PRIME", "Send bad PRIME Message", (byte)HostMessageId.Set_Information)]
+        [InlineData("FLEX_LITE", "Send bad FLEX LITE Message", (byte)1)]
+        public void TheBadMessagesAreRefusedAndTheModemAnswersAfter(string modem, string script, byte id)
         {
             Start(modem);
             try
             {
                 Form dialog = Open(script);
-                Assert.Equal(StatusCode.Header_CRC_Error, ((Status_Reply)After(() => Click(dialog, "button_SendSetInfoBadCRC"), id)).Status);
-                Assert.Equal(StatusCode.Invalid_Message_Length, ((Status_Reply)After(() => Click(dialog, "button_SendSetInfoShortBytes"), id)).Status);
-                Assert.Null(After(() => Click(dialog, "button_SendJunk"), 1u));
-                Assert.NotNull(After(() => Click(dialog, "button_SendInfoTooManyBytes"), id));
+                byte[][] refusal = Frames(() => Click(dialog, "button_SendSetInfoBadCRC"));
+                Assert.Equal(new[] { id }, refusal.Select(frame => frame[0]));
+                Assert.Equal(StatusCode.Header_CRC_Error, (StatusCode)BitConverter.ToUInt16(refusal[0], 8));
+                refusal = Frames(() => Click(dialog, "button_SendSetInfoShortBytes"));
+                Assert.Equal(StatusCode.Invalid_Message_Length, (StatusCode)BitConverter.ToUInt16(refusal.Single(frame => frame[0] == id), 8));
+                Assert.Empty(Frames(() => Click(dialog, "button_SendJunk")));
+                Assert.NotEmpty(Frames(() => Click(dialog, "button_SendInfoTooManyBytes")));
                 Assert.IsAssignableFrom<System_Information>(After(() => Click(dialog, "button_RequestSysInfo"), 1u));
                 Close(dialog);
             }
             finally
             {
+                CloseDialogs();
                 Modems("stop");
             }
         }
@@ -282,6 +316,7 @@ namespace PLC_Application_Suite.Tests
             finally
             {
                 Window.Value._receiveQueue.MessageEventHandler -= watch;
+                CloseDialogs();
                 Modems("stop");
             }
         }
@@ -306,6 +341,7 @@ namespace PLC_Application_Suite.Tests
             finally
             {
                 Window.Value._receiveQueue.MessageEventHandler -= count;
+                CloseDialogs();
                 Modems("stop");
             }
         }
