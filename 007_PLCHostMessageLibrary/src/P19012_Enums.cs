@@ -24,7 +24,9 @@ namespace PLC_Host_Message_Library
         // Chosen by the receiver
         Auto_Auto = 2,
         // Other names (the 013 PHY dialogs)
-        ROBO_MODES = On, Block0_and_1_copy = On
+        ROBO_MODES = On, Block0_and_1_copy = On,
+        // The subband test windows' names of the RX ROBO processing
+        None = Prime_Mode, ROBO_PROCESSING_ON = On
     }
 
     public enum Security

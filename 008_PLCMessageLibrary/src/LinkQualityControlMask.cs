@@ -25,6 +25,8 @@ namespace PLC_Message_Library
                                   NONE = Disable_All, REPORTING_ENABLED = Enable_Link_Quality_Report,
                                   MEMORY_ALLOCATION_REQUIRED = Enable_MAC_Statistics_Report,
                                   // The G3 PHY test's report choices
-                                  Rx_Rep_Disable = 0x08, Tx_Rep_Disable = 0x10, Tone_Map_Enable = 0x20
+                                  Rx_Rep_Disable = 0x08, Tx_Rep_Disable = 0x10, Tone_Map_Enable = 0x20,
+                                  // The subband test windows' names; the counters start from zero
+                                  OFF = Disable_All, DISABLE = Disable_All, ENABLE_REPORTS = Enable_Link_Quality_Report, RESET_COUNTERS = 0x40
     };
 }

@@ -216,7 +216,9 @@ namespace PLC_Message_Library
                         ANY = Either, NotSet = Either,
                         // The panels' names for the device's replies
                         PLC_Device = Device, HOST = Either, Host_Originated = Either, SM = Either,
-                        _PLC = Device, BOTH = Either, PlcHost = Either};
+                        _PLC = Device, BOTH = Either, PlcHost = Either,
+                        // From the host up to the modem (TunTap script)
+                        Up = Host};
 
 
     // The Message reply types
@@ -242,7 +244,9 @@ namespace PLC_Message_Library
                       Enable = SCI_B, PLC = SCI_B, UDP = SCI_B,
                       // The port the host's messages go on (the DefaultSCIPort setting)
                       Message_Port = SCI_B,
-                      DEFAULT = SCI_A, SERIAL_PORT = SCI_A};
+                      DEFAULT = SCI_A, SERIAL_PORT = SCI_A,
+                      // The subband test windows' names
+                      SCIA = SCI_A, SCIB = SCI_B};
     /// <summary>
     /// Index counts run from Min to Max (1 to 0xFFFD); 0x0000, 0xFFFE and 0xFFFF are reserved as
     /// terminators, so a page index must never reach them.
@@ -319,6 +323,8 @@ namespace PLC_Message_Library
       Host_Not_Prepared_For_Firmware_Upgrade = 0x5006,
       Invalid_Page_Length = 0x5007,
       // A configuration the device already holds (the 013 dialogs)
-      No_Change = 0x0001
+      No_Change = 0x0001,
+      // The same code in the subband test windows (the device keeps the setting, or resets to take it)
+      STATUS_NO_CHANGE = No_Change, EVM_Reset = No_Change
     };
 }

@@ -65,7 +65,7 @@ namespace PLC_Message_Library
 
         // Other names of these modes (the 013 configuration dialogs and PHY tests)
         Magnet_Control = Normal, Service_Node = Normal, DEBUG = MAC, Sniffer = SNIFFER,
-        Is_Root = Point_To_Point, NETWORK_MODE_POINT_TO_POINT = Point_To_Point,
+        Is_Root = Point_To_Point, NETWORK_MODE_POINT_TO_POINT = Point_To_Point, POINT_TO_POINT = Point_To_Point,
         Is_Coordinator = MAC_No_AppEmu, Base_Node = MAC_No_AppEmu, G3_COORDINATOR = MAC_No_AppEmu,
         Is_Coordinator_Host = G3_Embedded_App_EMU,
         // Network modes the PHY tests check for, with no other number in this list
@@ -169,6 +169,8 @@ namespace PLC_Message_Library
         // Other names of the G3 and FLEX OFDM modems (the 013 dialogs)
         DEVICE_G3_CBX = G3, Jupiter = G3,
         FXM = FLEX_OFDM, PLC_G3_FLEX_OFDM = FLEX_OFDM, PLC_Device_FlexOFDM = FLEX_OFDM, DEVICE_OFDM_PLC = FLEX_OFDM,
+        // The subband test windows' names of the G3 modem and of the hybrid (PLC and RF) one
+        _G3 = G3, CARRIER_G3 = G3, _G3_Hybrid = HYBRID, CARRIER_RF = HYBRID,
     }
     #endregion
 }

@@ -131,7 +131,9 @@ public enum PHY_SuspendMode {Normal = 0x00, Suspended = 0x01};
 
 public enum TestMode {Disabled = 0x00, Enabled = 0x01, Inactive = Disabled, Default = Disabled, Active = Enabled, CORE_STATIC = Enabled, PHY_TX = Enabled,
                       TX_Enabled = Enabled, RX_Enabled = Enabled,
-                      G3_TX_TEST_MODE_DISABLED = Disabled, G3_TX_TEST_MODE_ENABLED = Enabled};
+                      G3_TX_TEST_MODE_DISABLED = Disabled, G3_TX_TEST_MODE_ENABLED = Enabled,
+                      // The subband test windows' names: intermittent test PPDUs sent, received PPDUs counted
+                      Intermittent_G3 = Enabled, ATTENUATION_TEST = Enabled, NON_ATTENUATION_TEST = Disabled};
 
 // The PHY test's data patterns (as the G3 PHY dialogs number them): the user gives the byte of the static one
 public enum DataPatternType {USER = 0x01};

@@ -368,10 +368,10 @@ namespace User_Scripts
                     sb.AppendFormat("{0}, ", _LQR.PhyActualDataRxRate * 1000 / _LQR.ReportPeriod);
                     // Scales the raw RSSI field into the logged unit as raw * 2 + 70, so a raw
                     // value of 10 is logged as 90.
-                    sb.AppendFormat("{0}, ", _LQR.RSSI * 2 + 70);
+                    sb.AppendFormat("{0}, ", (int)_LQR.RSSI * 2 + 70);
                     // Scales the raw SNR field by 3, so a raw value of 4 is logged as 12. The same
                     // factor is used for every subband SNR column below.
-                    sb.AppendFormat("{0}, ", _LQR.SNR * 3);
+                    sb.AppendFormat("{0}, ", (int)_LQR.SNR * 3);
                     sb.AppendFormat("{0}, ", _CSS.NumberOfPPDUCrcErrors);
 
                     sb.AppendFormat("{0}, ", _LQR.TotalNumberBits[0]);
@@ -414,10 +414,10 @@ namespace User_Scripts
                     // empty array would throw on the final index.
                     for (int i = 0; i < _LQR.SubbandSNR.Length - 1; i++)
                     {
-                        sb.AppendFormat("{0},", _LQR.SubbandSNR[i] * 3);
+                        sb.AppendFormat("{0},", (int)_LQR.SubbandSNR[i] * 3);
                     }
 
-                    sb.AppendFormat("{0},", _LQR.SubbandSNR[_LQR.SubbandSNR.Length - 1] * 3);
+                    sb.AppendFormat("{0},", (int)_LQR.SubbandSNR[_LQR.SubbandSNR.Length - 1] * 3);
 
 
 
@@ -542,27 +542,27 @@ namespace User_Scripts
             serialPortConnectionsToolStripMenuItem.DropDownItems.Clear();
             string[] portNames = SerialPort.GetPortNames();
 
-            // Ports are keyed by their numeric suffix so the menu lists COM2 before COM10. Names
-            // without a numeric suffix after the first three characters, and duplicate numbers,
-            // are dropped by the empty catch.
-            SortedDictionary<int, string> sortedList = new SortedDictionary<int, string>();
+            // Ports are keyed by the name before their number and the number, so the menu lists
+            // COM2 before COM10 (and /dev/ttyS0 before /dev/ttyUSB10 here). Names without a
+            // numeric suffix are dropped by the empty catch.
+            SortedDictionary<string, string> sortedList = new SortedDictionary<string, string>();
             foreach (string s in portNames)
             {
                 string text = s;
                 try
                 {
-                    //strip off the 'COM' and convert to int for sorting
-                    string number = text.Substring(3);
+                    //strip off the name and convert the number to int for sorting
+                    string name = text.TrimEnd("0123456789".ToCharArray());
                     int port = 0;
-                    port = Convert.ToInt32(number);
-                    sortedList.Add(port, text);
+                    port = Convert.ToInt32(text.Substring(name.Length));
+                    sortedList.Add(name + port.ToString("D9"), text);
                 }
                 catch (Exception)
                 {
                 }
             }
 
-            foreach (KeyValuePair<int, string> pair in sortedList)
+            foreach (KeyValuePair<string, string> pair in sortedList)
             {
                 string text = pair.Value;
                 ToolStripMenuItem menuItem = new ToolStripMenuItem(text);
@@ -652,6 +652,7 @@ namespace User_Scripts
                     sb.AppendFormat("          : RTS Enable= {0}\r\n", _SerialPort.RtsEnable);
 
                     _SerialPort.DataReceived += SerialPort_DataReceived;
+                    ReadOnMono();
 
                     this.Text = string.Format("Subband Receiver - Version: {0} - Port: {1} ", _Version, _SerialPort.PortName);
                     logControl.Log(sb.ToString());
@@ -740,6 +741,30 @@ namespace User_Scripts
             }
 
             _ReceiveQueue.QueueMessage(data);
+        }
+
+        /// <summary>
+        /// Mono never raises DataReceived, so there a reader thread polls the port and calls the
+        /// same handler; it ends when this opening of the port closes.
+        /// </summary>
+        private void ReadOnMono()
+        {
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                SerialPort sp = _SerialPort;
+                Stream stream = sp.BaseStream;
+                new Thread(() =>
+                {
+                    try
+                    {
+                        while (sp.IsOpen && sp.BaseStream == stream)
+                        {
+                            if (sp.BytesToRead > 0) SerialPort_DataReceived(sp, null); else Thread.Sleep(5);
+                        }
+                    }
+                    catch (Exception) { }
+                }) { IsBackground = true, Name = "Serial Read Thread: " + sp.PortName }.Start();
+            }
         }
 
         void ReceiveQueue_RawMessageEventHandler(object sender, byte[] message)
@@ -1268,6 +1293,7 @@ namespace User_Scripts
                 sb.AppendFormat("          : RTS Enable= {0}\r\n", _SerialPort.RtsEnable);
 
                 _SerialPort.DataReceived += SerialPort_DataReceived;
+                ReadOnMono();
 
                 logControl.Log(string.Format("Com Port reset: {0} - Queue Size= {1}", _SerialPort.PortName, _ReceiveQueue.Count));
                 _ReceiveQueue.FlushQueue();

@@ -1021,18 +1021,19 @@ namespace User_Scripts
             serialPortConnectionsToolStripMenuItem.DropDownItems.Clear();
             // Get a list of serial port names.
             string[] ports = SerialPort.GetPortNames();
-            SortedDictionary<int, string> sortedList = new SortedDictionary<int, string>();
+            SortedDictionary<string, string> sortedList = new SortedDictionary<string, string>();
             foreach (string port in ports)
             {
                 string s = port;
                 try
                 {
-                    // Port names are sorted by their number after the first three characters.
-                    // Names whose remainder is not a number are left out of the menu.
-                    string str = s.Substring(3);
+                    // Port names are sorted by the name before their number, then by the number
+                    // (COM2 before COM10; /dev/ttyS0 before /dev/ttyUSB10 here). Names that do not
+                    // end in a number are left out of the menu.
+                    string str = s.TrimEnd("0123456789".ToCharArray());
                     int num = 0;
-                    num = Convert.ToInt32(str);
-                    sortedList.Add(num, s);
+                    num = Convert.ToInt32(s.Substring(str.Length));
+                    sortedList.Add(str + num.ToString("D9"), s);
 
                 }
                 catch (Exception)
@@ -1040,7 +1041,7 @@ namespace User_Scripts
                 }
             }
 
-            foreach (KeyValuePair<int, string> kvp in sortedList)
+            foreach (KeyValuePair<string, string> kvp in sortedList)
             {
                 string s = kvp.Value;
                 // Create a new item for the menu item.
@@ -1127,6 +1128,7 @@ namespace User_Scripts
                         sb1.AppendFormat("          : RTS Enable= {0}\r\n", _SerialPort.RtsEnable);
                         //Register data reception event
                         _SerialPort.DataReceived += SerialPort_DataReceived;
+                        ReadOnMono();
                         Text = string.Format("Subband Transmitter - Version: {0} - Port: {1} ", _Version, _SerialPort.PortName);
                         logControl.Log(sb1.ToString());
 
@@ -1165,6 +1167,30 @@ namespace User_Scripts
                 throw new ApplicationClosingException();
             }
             _ReceiveQueue.QueueMessage(buf);
+        }
+
+        /// <summary>
+        /// Mono never raises DataReceived, so there a reader thread polls the port and calls the
+        /// same handler; it ends when this opening of the port closes.
+        /// </summary>
+        private void ReadOnMono()
+        {
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                SerialPort sp = _SerialPort;
+                Stream stream = sp.BaseStream;
+                new Thread(() =>
+                {
+                    try
+                    {
+                        while (sp.IsOpen && sp.BaseStream == stream)
+                        {
+                            if (sp.BytesToRead > 0) SerialPort_DataReceived(sp, null); else Thread.Sleep(5);
+                        }
+                    }
+                    catch (Exception) { }
+                }) { IsBackground = true, Name = "Serial Read Thread: " + sp.PortName }.Start();
+            }
         }
 
         /// <summary>
@@ -1265,6 +1291,11 @@ namespace User_Scripts
             Array names = Enum.GetNames(type);
             for (int i = 0; i < items.Length; i++)
             {
+                // A value with several names is listed once, under its first name
+                if (i > 0 && items.GetValue(i).Equals(items.GetValue(i - 1)))
+                {
+                    continue;
+                }
                 ItemWithTag t = new ItemWithTag(Print.FormatCamelCase(names.GetValue(i).ToString()), items.GetValue(i));
                 cb.Items.Add(t);
                 // The first enum value is checked by default, so at least one modulation starts
@@ -1379,13 +1410,15 @@ namespace User_Scripts
             {
                 DisplayMessageBox("Invalid Tonemask xml was found: " + ex.Message, "Invalid Tonemask XML",
                     MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                // On invalid XML ltMasks stays null, and the list below is still cleared and
-                // filled from it.
+                // On invalid XML ltMasks stays null, and the list below is left empty.
                 Application.Exit();
             }
 
             checkedListBox_ToneMasks.Items.Clear();
-            checkedListBox_ToneMasks.Items.AddRange(ltMasks);
+            if (ltMasks != null)
+            {
+                checkedListBox_ToneMasks.Items.AddRange(ltMasks);
+            }
             for (int i = 0; i < checkedListBox_ToneMasks.Items.Count; i++)
             {
                 checkedListBox_ToneMasks.SetItemChecked(i, true);

@@ -98,7 +98,7 @@ namespace PLC_Modem
         {
             if (request.TestMode == TestMode.Enabled)
             {
-                StartTxTest(request.PPDU_Length, request.Number_PPDU);
+                StartG3TxTest(request);
             }
             else
             {

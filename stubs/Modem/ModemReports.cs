@@ -80,6 +80,7 @@ namespace PLC_Modem
             report.ReportPeriod = (uint)period;
             report.PhyActualDataRxRate = (uint)_bytesSinceReport * 8;
             report.PhyOntimeDataRate = (uint)((long)_bytesSinceReport * 8 * 1000 / period);
+            TestCountsByModulation(report);
             _packetsSinceReport = _bytesSinceReport = 0;
 
             Channel_Synchronization_Status status = new Channel_Synchronization_Status();
