@@ -31,6 +31,7 @@ namespace CalraVan
 
         private delegate void FocusNodeChangedDelegate(object sender, FocusedNodeChangedEventArgs e);
         protected delegate void UpdateTreeWithListDelegate(List<Messages.NodeInformation> message);
+        protected delegate void UpdateTreeDelegate(Common.BaseMessage message);
         #endregion
         #region Constructor
         /// <summary>
@@ -393,16 +394,13 @@ namespace CalraVan
                 UInt16 hopCount = presult.HopCount;
                 UInt16 hop1 = presult.PathArray[0];
 
-                CalraVan.G3_Dialogs.G3_PathDisplay pathDisplay = 
-                    new CalraVan.G3_Dialogs.G3_PathDisplay(this, presult);
-
-                // The dialog gets its own background thread so this worker can return and clear
-                // the flag while the dialog stays open.
-                Thread t = new Thread
-                    (new ThreadStart(
-                        delegate { pathDisplay.ShowDialog(); }));
-                t.IsBackground = true;
-                t.Start();
+                // The dialog is made and shown on the tree's own thread (under Mono, windows
+                // drawn from several threads crash X11), without waiting, so this worker can
+                // return and clear the flag while the dialog stays open.
+                BeginInvoke(new MethodInvoker(delegate
+                {
+                    new CalraVan.G3_Dialogs.G3_PathDisplay(this, presult).Show(this);
+                }));
             }
             catch (ApplicationSuiteLibrary.MessageTimeOutException e)
             {
@@ -591,7 +589,7 @@ namespace CalraVan
             else
             {
                 Messages.G3_DC_ReceiveActiveNodeList nodeList = message as Messages.G3_DC_ReceiveActiveNodeList;
-                if (message != null)
+                if (nodeList != null)
                 {
                     TreeListNodes.BeginUnboundLoad();
 
