@@ -61,7 +61,9 @@ namespace PLC_Application_Suite.Tests
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AvailableToneMask.xml"), masks);
             }
             uint firmwareVersion = BaseMessage.FirmwareVersion;
-            FormClosingEventHandler stay = (sender, e) => e.Cancel = e.CloseReason == CloseReason.ApplicationExitCall;
+            // Each script calls Application.Exit once its window has closed
+            int exits = 0;
+            FormClosingEventHandler stay = (sender, e) => exits += (e.Cancel = e.CloseReason == CloseReason.ApplicationExitCall) ? 1 : 0;
             Window.Value.FormClosing += stay;
             Modems("G3:5.0.0.0 G3:5.0.0.0");
             try
@@ -107,7 +109,13 @@ namespace PLC_Application_Suite.Tests
             }
             finally
             {
-                OnWindow(() => { Application.OpenForms.Cast<Form>().Where(f => f is Receiver || f is Transmitter).Reverse().ToList().ForEach(f => f.Close()); return 0; });
+                int windows = OnWindow(() =>
+                {
+                    Form[] forms = Application.OpenForms.Cast<Form>().Where(f => f is Receiver || f is Transmitter).Reverse().ToArray();
+                    Array.ForEach(forms, f => f.Close());
+                    return forms.Length;
+                });
+                WaitUntil(() => exits >= windows, "the scripts end");
                 Window.Value.FormClosing -= stay;
                 if (copied)
                 {
