@@ -539,15 +539,16 @@ namespace AutomatedTestMiddleware
                 {
                     VComControl vcc = _VccList[ii];
 
-                    // One lgc object is shared by all threads, and this loop changes its
-                    // LongAddress for each device while earlier threads may still be sending it.
+                    // Each device gets its own copy carrying its LongAddress, as the threads send
+                    // them at the same time.
+                    Load_G3_Configuration deviceLgc = null;
                     if(lgc != null)
-                        lgc.LongAddress  = vcc.Address;
+                        deviceLgc = new Load_G3_Configuration() { COH = lgc.COH, TMR = lgc.TMR, LongAddress = vcc.Address };
 
                     // Copies the loop index so each lambda keeps its own device index instead of
                     // sharing ii.
                     int temp = ii;
-                    (new Thread((ThreadStart)(() => this.SetParameterThread(temp, lc, lpc, lgc)))
+                    (new Thread((ThreadStart)(() => this.SetParameterThread(temp, lc, lpc, deviceLgc)))
                     {
                         // Background threads do not keep the process alive if the application
                         // exits mid-configuration.

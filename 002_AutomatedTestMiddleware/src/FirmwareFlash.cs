@@ -321,22 +321,22 @@ namespace AutomatedTestMiddleware
                     {
                         sizeToSend = (sectionSize - sizeSent);
                     }
-                    UInt16 wordsToSend = (UInt16)(sizeToSend >> 1);
+                    UInt16 wordsToSend = (UInt16)((sizeToSend + 1) >> 1);
                     MemoryStream ms = new MemoryStream(256);
                     ms.Write(BitConverter.GetBytes(targetAddress), 0, sizeof(UInt32));
                     ms.Write(BitConverter.GetBytes(wordsToSend), 0, sizeof(UInt16));
                     // Each byte pair is swapped, so the payload holds 16-bit words in the opposite
                     // byte order from the file.
-                    for (int idx = offset; idx < offset + sizeToSend; idx += 2)
+                    for (int idx = offset; idx + 1 < offset + sizeToSend; idx += 2)
                     {
                         ms.WriteByte(binFile[idx + 1]);
                         ms.WriteByte(binFile[idx + 0]);
                     }
                     // if the length is odd, fill in the last byte
-                    if ((ms.Length & 0x1) == 0x1)
+                    if ((sizeToSend & 0x1) == 0x1)
                     {
                         ms.WriteByte(0x00);
-                        ms.WriteByte(binFile[sizeToSend - 1]);
+                        ms.WriteByte(binFile[offset + sizeToSend - 1]);
                     }
                     ff = new Firmware_Flash();
                     ff.PacketNumber = packetCount++;
@@ -441,7 +441,7 @@ namespace AutomatedTestMiddleware
                 // words, with the last byte padded.
                 int len = tsr2.data.Length + (tsr2.data.Length & 0x1);
                 ms.Write(BitConverter.GetBytes((ushort)(len >> 1)), 0, 2);
-                for (int i = 0; i < tsr2.data.Length; i += 2)
+                for (int i = 0; i + 1 < tsr2.data.Length; i += 2)
                 {
                     ms.WriteByte(tsr2.data[i + 1]);
                     ms.WriteByte(tsr2.data[i + 0]);

@@ -30,8 +30,9 @@ namespace AutomatedTestMiddleware
             public string ToneMap { get { return _ToneMap; } set { _ToneMap = value; } }
 
             /// <summary>
-            /// Builds a mask from exactly 14 bytes, x00 to x13, filling ToneMaskArray in order.
-            /// This form is used for the built-in fallback list.
+            /// Builds a mask from 14 bytes, x00 to x13, filling ToneMaskArray in order; a 10 or
+            /// 12-byte mask (the device's size) takes the first ones. This form is used for the
+            /// built-in fallback list.
             /// </summary>
             public LocalToneMask(string name, byte x00, byte x01, byte x02, byte x03, byte x04, byte x05, byte x06, byte x07, byte x08, byte x09, byte x10, byte x11, byte x12, byte x13, string toneMap)
             {
@@ -49,10 +50,16 @@ namespace AutomatedTestMiddleware
                 Mask.ToneMaskArray.Data[7] = x07;
                 Mask.ToneMaskArray.Data[8] = x08;
                 Mask.ToneMaskArray.Data[9] = x09;
-                Mask.ToneMaskArray.Data[10] = x10;
-                Mask.ToneMaskArray.Data[11] = x11;
-                Mask.ToneMaskArray.Data[12] = x12;
-                Mask.ToneMaskArray.Data[13] = x13;
+                if (Mask.Length > 10)
+                {
+                    Mask.ToneMaskArray.Data[10] = x10;
+                    Mask.ToneMaskArray.Data[11] = x11;
+                }
+                if (Mask.Length > 12)
+                {
+                    Mask.ToneMaskArray.Data[12] = x12;
+                    Mask.ToneMaskArray.Data[13] = x13;
+                }
             }
 
             /// <summary>

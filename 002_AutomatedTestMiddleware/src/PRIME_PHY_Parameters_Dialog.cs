@@ -179,8 +179,8 @@ namespace AutomatedTestMiddleware
                         if (checkBox_PRM.Checked) tx_test_phy_parameters.Flags |= PHY_Flags.TX_PRM;
                         if (checkBox_FEC.Checked) tx_test_phy_parameters.Flags |= PHY_Flags.FEC;
 
-                        tx_phy_parameters.Modulation = (ModulationType)comboBox_Modulation.SelectedIndex;
-                        tx_phy_parameters.TransmitLevel = (TransmitLevelDB)comboBox_Level.SelectedIndex;
+                        tx_test_phy_parameters.Modulation = (ModulationType)comboBox_Modulation.SelectedIndex;
+                        tx_test_phy_parameters.TransmitLevel = (TransmitLevelDB)comboBox_Level.SelectedIndex;
                     
                         TX_TestControl.EnableTest();
                     }
@@ -195,8 +195,8 @@ namespace AutomatedTestMiddleware
                     if (checkBox_PRM.Checked) tx_test_phy_parameters.Flags |= PHY_Flags.TX_PRM;
                     if (checkBox_FEC.Checked) tx_test_phy_parameters.Flags |= PHY_Flags.FEC;
 
-                    tx_phy_parameters.Modulation = (ModulationType)comboBox_Modulation.SelectedIndex;
-                    tx_phy_parameters.TransmitLevel = (TransmitLevelDB)comboBox_Level.SelectedIndex;
+                    tx_test_phy_parameters.Modulation = (ModulationType)comboBox_Modulation.SelectedIndex;
+                    tx_test_phy_parameters.TransmitLevel = (TransmitLevelDB)comboBox_Level.SelectedIndex;
                     TX_TestControl.EnableTest();
                 }
 

@@ -42,6 +42,7 @@ namespace AutomatedTestMiddleware
 
         public VComForm()
         {
+            _LogControl = new LogControl();
             InitializeComponent();
             _OriginalSize = Size;
             FindAllActiveChannels();
@@ -156,7 +157,7 @@ namespace AutomatedTestMiddleware
 
                 // Only channels whose name contains "com" (case-insensitive) are probed, so
                 // "vcom..." names match as well.
-                if (cc.Name.ToLower().Contains("com"))
+                if (cc.Name != null && cc.Name.ToLower().Contains("com"))
                 {
                     cc.ReadMessageHandler += new ChannelMessageHanderEvent(ReadMessageHandler);
                     // Init_ReadMessageHandler is attached only for the discovery window; it is
@@ -172,10 +173,7 @@ namespace AutomatedTestMiddleware
             foreach (iCommunicationChannel ic in CommunicationChannel.ChannelList)
             {
                 iCommunicationChannel cc = ic as iCommunicationChannel;
-                if (cc is SocketClientCommunicationChannel)
-                    cc.ReadMessageHandler -= new ChannelMessageHanderEvent(Init_ReadMessageHandler);
-                else  if (cc is SerialCommunicationsChannel)
-                    cc.ReadMessageHandler -= new ChannelMessageHanderEvent(Init_ReadMessageHandler);
+                cc.ReadMessageHandler -= new ChannelMessageHanderEvent(Init_ReadMessageHandler);
             }
         }
 
@@ -204,7 +202,7 @@ namespace AutomatedTestMiddleware
                         System_Information_G3 g3info = info as System_Information_G3;
                         vcc.Address = new ByteArray(g3info.LongAddress);
                     }
-                    vcc.Text = string.Format("{0} - Ver {1}.{2}.{3}.{4} - {5}", Print.Enum(System_Information.StealthDeviceType), info.Major,
+                    vcc.Text = string.Format("{0} - Ver {1}.{2}.{3}.{4} - {5}", Print.Enum(info.Type), info.Major,
                             info.Minor, info.Revision, info.Build, Print.Enum(info.Mode));
                 }
             }
@@ -539,11 +537,11 @@ namespace AutomatedTestMiddleware
                 vcc.CommunicationChannel.Write(lpc);
                 iBaseMessage m = vcc.CommunicationChannel.WaitForMessage(lpc.Id, 3000);
                 Status_Reply reply = m as Status_Reply;
-                // InvalidConfiguration is counted as accepted along with Success. A failure status
-                // only sets errorReason, so the row turns red only when an exception is thrown.
+                // InvalidConfiguration is counted as accepted along with Success.
                 if (reply.Status != StatusCode.Success && reply.Status != StatusCode.InvalidConfiguration)
                 {
                     errorReason = string.Format("Port config failed: {0}", Print.Enum(reply.Status));
+                    vcc.Fill(Color.Red, errorReason);
                 }
             }
             catch
@@ -586,6 +584,7 @@ namespace AutomatedTestMiddleware
                 if (reply.Status != StatusCode.Success && reply.Status != StatusCode.InvalidConfiguration)
                 {
                     errorReason = string.Format("Port config failed: {0}", Print.Enum(reply.Status));
+                    vcc.Fill(Color.Red, errorReason);
                 }
             }
             catch

@@ -116,7 +116,7 @@ namespace AutomatedTestMiddleware
 
             MemoryStream ms = new MemoryStream();
 
-            WriteFrameHeader(msg.Length, ms);
+            WriteFrameHeader(msg.Length + 14, ms);
             WriteEthernetHeader(ms);
             ms.Write(msg, 0, msg.Length); 
 
@@ -126,7 +126,8 @@ namespace AutomatedTestMiddleware
 
         /// <summary>
         /// The body is built in a second stream first, because the record header needs its length
-        /// before it can be written. That length includes the 14-byte Ethernet header.
+        /// before it can be written. That length includes the 14-byte Ethernet header; the body
+        /// length does not.
         /// </summary>
         public byte[] FormatData(iBaseMessage bm)
         {
@@ -138,9 +139,7 @@ namespace AutomatedTestMiddleware
             //Make the message body
             WriteEthernetHeader(ms2);
             bm.MakeMessage(ms2);
-            // This includes the Ethernet header, unlike the raw-byte overload, which stores only
-            // msg.Length.
-            _MessageLength = (int)ms2.Length;
+            _MessageLength = (int)ms2.Length - 14;
 
             WriteFrameHeader((int)ms2.Length, ms);
             ms.Write(ms2.ToArray(), 0, (int)ms2.Length);      //Write the message
@@ -185,9 +184,8 @@ namespace AutomatedTestMiddleware
 
         public int HeaderLength
         {
-            // Only the 16-byte record header is counted; the 14-byte Ethernet header is not
-            // included.
-            get { return 16; }
+            // The 16-byte record header and the 14-byte Ethernet header.
+            get { return 30; }
         }
 
         public int MessageBodyLength
@@ -210,7 +208,7 @@ namespace AutomatedTestMiddleware
 
         public int MakeHeader(MemoryStream ms)
         {
-            WriteFrameHeader(_MessageLength, ms);
+            WriteFrameHeader(_MessageLength + 14, ms);
             WriteEthernetHeader(ms);
             return (int )ms.Length;
         }
@@ -242,9 +240,8 @@ namespace AutomatedTestMiddleware
             _Id = BitConverter.ToUInt16(serialData, offset);
             offset += 2;
 
-            // incl_len counts the Ethernet header when the record came from
-            // FormatData(iBaseMessage).
-            _MessageLength = (int)incl_len;
+            // incl_len counts the Ethernet header.
+            _MessageLength = (int)incl_len - 14;
             return offset;
         }
 

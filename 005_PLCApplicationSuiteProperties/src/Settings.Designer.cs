@@ -101,5 +101,31 @@ namespace PLC_Application_Suite.Properties {
                 return ((string)(this["DefaultSCIPort"]));
             }
         }
+        
+        /// <summary>
+        /// The modem ports the automated test middleware opens (comma separated; the command line's
+        /// comports= replaces them): the stand-in modems' ports here.
+        /// </summary>
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("/dev/ttyUSB10,/dev/ttyUSB20")]
+        public string MiddlewareComPorts {
+            get {
+                return ((string)(this["MiddlewareComPorts"]));
+            }
+        }
+        
+        /// <summary>
+        /// The 127.0.0.1 port on which the middleware listens for the test system (the command line's
+        /// middlewareport= replaces it).
+        /// </summary>
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("45930")]
+        public int MiddlewarePort {
+            get {
+                return ((int)(this["MiddlewarePort"]));
+            }
+        }
     }
 }

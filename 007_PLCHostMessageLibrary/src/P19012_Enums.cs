@@ -24,7 +24,9 @@ namespace PLC_Host_Message_Library
         // Chosen by the receiver
         Auto_Auto = 2,
         // Other names (the 013 PHY dialogs)
-        ROBO_MODES = On, Block0_and_1_copy = On
+        ROBO_MODES = On, Block0_and_1_copy = On,
+        // The middleware's (002) names
+        ON = On, Enable = On
     }
 
     public enum Security
@@ -100,7 +102,9 @@ namespace PLC_Host_Message_Library
         // A reset that clears what the modem keeps
         ResetNVM = 0x02, CLEAR = ResetNVM,
         // Other names (the 013 scripts and dialogs): a restart, and the defaults back
-        Soft = Soft_Reset, PLC_RESET = Soft_Reset, HardReset = Soft_Reset, LOAD_DEFAULT_SETTINGS = ResetNVM
+        Soft = Soft_Reset, PLC_RESET = Soft_Reset, HardReset = Soft_Reset, LOAD_DEFAULT_SETTINGS = ResetNVM,
+        // The middleware's (002) names
+        WARM_RESET = Soft_Reset, Hard = Soft_Reset
     }
 
     public enum PRIME_PushMode  // used for data field in DL Push Data, etc

@@ -165,7 +165,9 @@ namespace PLC_Message_Library
                             CLIPPING = 0x8000, MODIFY_PA = 0x10000, NN = 0x20000, RootDecodeLevel = 0x40000,
                             // Other names (the 013 PHY dialogs and test controls)
                             TEST_ENABLED = TX_TEST_MODE_ON, SWEEP_PPDU = SWEEP_PPDU_LENGTH, CONTINUOUS_TX = CONTINUOUS,
-                            ZERO_CROSSING = ZERO_CROSSING_ENABLED, TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED
+                            ZERO_CROSSING = ZERO_CROSSING_ENABLED, TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED,
+                            // The middleware's (002) names
+                            FEC = FEC_ON, ROBO = TX_ROBO_Mode, TX_PRM = PRM_OR_TMR
 	                       };
                            
      /// <summary>
@@ -184,7 +186,9 @@ namespace PLC_Message_Library
                                 PHY_TX_FLAG_PRM_MODE = PRM_OR_TMR, TX_FEC_ENABLED = FEC_ON, TX_PRM_ENABLED = PRM_OR_TMR,
                                 RootDecode = 0x0002, TxEnable = 0x0004, TxScrambling = 0x0008,
                                 HIGH_CARRIERS_NOTCHED = 0x0010, DO_NOT_CACHE = 0x0020,
-                                TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED
+                                TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED,
+                                // The middleware's (002) names
+                                FEC = FEC_ON, ROBO = TX_ROBO_Mode, TX_PRM = PRM_OR_TMR
 	                           };
                                
      public enum PHY_RX_Flags {AGC_ON = 0x0002,
@@ -204,7 +208,9 @@ namespace PLC_Message_Library
                                // The FEC bit of PHY_Flags, and the other names of the 013 PHY dialogs;
                                // swap has no bit of its own
                                FEC_On = 0x0001, Swap_On = 0x0000,
-                               AGCOn = AGC_ON, TestMode = RX_TEST_MODE_ON, CoherentModulation = COHERENT_MODULATION_ENABLED
+                               AGCOn = AGC_ON, TestMode = RX_TEST_MODE_ON, CoherentModulation = COHERENT_MODULATION_ENABLED,
+                               // The middleware's (002) names
+                               AGC = AGC_ON, ROBO = RX_ROBO_MODE
                                };
 
     // The Message origination sequences available in protocol header fields
@@ -242,7 +248,9 @@ namespace PLC_Message_Library
                       Enable = SCI_B, PLC = SCI_B, UDP = SCI_B,
                       // The port the host's messages go on (the DefaultSCIPort setting)
                       Message_Port = SCI_B,
-                      DEFAULT = SCI_A, SERIAL_PORT = SCI_A};
+                      DEFAULT = SCI_A, SERIAL_PORT = SCI_A,
+                      // The middleware's (002) names: the user's (local) port and the backplane, and no port yet
+                      PORT_A = SCI_A, PORT_B = SCI_B, SCIA = SCI_A, SCIB = SCI_B, Local = SCI_A, BackPlane = SCI_B, Invalid = 0xFF};
     /// <summary>
     /// Index counts run from Min to Max (1 to 0xFFFD); 0x0000, 0xFFFE and 0xFFFF are reserved as
     /// terminators, so a page index must never reach them.
@@ -256,12 +264,14 @@ namespace PLC_Message_Library
     public enum PayloadType { SREC, Binary, Raw, RFD_FPGA_CODE, WAVEFORM, FIRMWARE_FLASH_DATA = SREC, FIRMWARE_FLASH_BIN_DATA = Binary };
 
     // Statistics Mask Options
-    public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, ARQ_On = Enabled};
+    public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, ARQ_On = Enabled,
+                                 Default_ARQ_Disabled = Disabled, Default_ARQ_Enabled = Enabled};
     /// <summary>
     /// These two masks use the same 0 and 1 encoding but are separate types, so they cannot be
     /// mixed without a cast.
     /// </summary>
-    public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, PAC_On = Enabled};
+    public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, PAC_On = Enabled,
+                                 Default_PAC_Disabled = Disabled, Default_PAC_Enabled = Enabled};
 
     // Diagnostic Status Codes
 	public enum StatusCode
@@ -319,6 +329,9 @@ namespace PLC_Message_Library
       Host_Not_Prepared_For_Firmware_Upgrade = 0x5006,
       Invalid_Page_Length = 0x5007,
       // A configuration the device already holds (the 013 dialogs)
-      No_Change = 0x0001
+      No_Change = 0x0001,
+      // The middleware's (002) names
+      NORMAL = Success, PROCESSING_TASK = Pending, InvalidConfiguration = No_Change, ERROR = General_Failure,
+      FAILED = General_Failure, Error_Invalid_Generic = General_Failure, STATUS_PLC_CM_COORDINATION_FAIL = General_Failure
     };
 }

@@ -69,7 +69,9 @@ namespace PLC_Message_Library
         Is_Coordinator = MAC_No_AppEmu, Base_Node = MAC_No_AppEmu, G3_COORDINATOR = MAC_No_AppEmu,
         Is_Coordinator_Host = G3_Embedded_App_EMU,
         // Network modes the PHY tests check for, with no other number in this list
-        Repeater = 15, DeviceRepeater = Repeater, DeviceProxy = 16, NETWORK_MODE_STAR = 17
+        Repeater = 15, DeviceRepeater = Repeater, DeviceProxy = 16, NETWORK_MODE_STAR = 17,
+        // The firmware images the middleware (002) switches a G3 modem to
+        PRIME_BOOTLOADER = 18, PRIME_PRODUCTION = 19, P1901_2_PRODUCTION = 20, FLEX_OFDM_PRODUCTION = 21
         #endregion
 
     }
@@ -86,7 +88,9 @@ namespace PLC_Message_Library
         On = Automatic,
         FullyAutomatic = Automatic,
         // Other names (the 013 dialogs)
-        Auto_Off = Manual, Standard = Manual, AutoModeWithConfig = Automatic, COORD_START_G3 = Automatic
+        Auto_Off = Manual, Standard = Manual, AutoModeWithConfig = Automatic, COORD_START_G3 = Automatic,
+        // The middleware's (002) names
+        MODE_1 = Automatic, Non_Auto = Manual
     }
 
     /// <summary>This is an enumeration of the different variations of the blob message defined for the G3 protocol.</summary>
@@ -169,6 +173,8 @@ namespace PLC_Message_Library
         // Other names of the G3 and FLEX OFDM modems (the 013 dialogs)
         DEVICE_G3_CBX = G3, Jupiter = G3,
         FXM = FLEX_OFDM, PLC_G3_FLEX_OFDM = FLEX_OFDM, PLC_Device_FlexOFDM = FLEX_OFDM, DEVICE_OFDM_PLC = FLEX_OFDM,
+        // The middleware's (002) names: the G3 dongle, the PRIME (SPEC) modem addressed by its EUI, and a model of no family here
+        G3Dongle = G3, SPEC = PRIME_LLC_Convergence, PRIME_FLEX_OFDM = FLEX_OFDM, P2 = 0x32,
     }
     #endregion
 }

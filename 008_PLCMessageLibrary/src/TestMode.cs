@@ -2,14 +2,17 @@ namespace PLC_Message_Library
 {
     // The PRIME TX-RX Control Flags
     // Turn TX and RX test mode off and on 
-    public enum PRM_Mode { Off = 0x00,On = 0x01, Disable = Off, Enable = On};
+    public enum PRM_Mode { Off = 0x00,On = 0x01, Disable = Off, Enable = On,
+                           OnDemand_PRM = On};
     /// <summary>
     /// Each step is 3 dB, so the gain is value * 3 dB, for example 0x05 gives 15 dB, with 0x07 (21
     /// dB) as the highest value.
     /// </summary>
     public enum RX_GAIN {m0dB = 0x00, _0_dB = 0x00, _3_dB = 0x01 ,_6_dB = 0x02, _9_dB = 0x03, _12_dB = 0x04, _15_dB = 0x05, _18_dB = 0x06, _21_dB = 0x07,
                          // No fixed gain: the AGC sets it
-                         Gain_Auto = m0dB};
+                         Gain_Auto = m0dB,
+                         // The middleware's (002) name
+                         Normal = m0dB};
     
     // The transmitter output dB range, depending on the product 
     public enum TransmitLevelDB 
@@ -124,7 +127,9 @@ public enum RSSI{ _70_dBuV = 0x00,_72_dbuV = 0x01, _74_dbuV = 0x02, _76_dbuV = 0
 // write "PHY" mode 
 public enum PHYMode {Prime = 0x00, ROBO = 0x01, HighRate = ROBO,
                      // bit 0 of the PRIME PHY configuration
-                     G3 = 0x00, PRIME = 0x01};
+                     G3 = 0x00, PRIME = 0x01,
+                     // The middleware's (002) names
+                     PRIME_8595 = Prime, PRIME_8595_ROBO = ROBO};
 
 // If the device can lett the PHY go idle to conserve power....  
 public enum PHY_SuspendMode {Normal = 0x00, Suspended = 0x01};

@@ -51,9 +51,8 @@ namespace AutomatedTestMiddleware.Messages
 
         public Set_PHY_RX_Test_Parameters()
         {
-            // 0x1024 is 4132 in decimal, while the MiddleWareAttribute says 12298 (0x300A), so the
-            // Id sent and the registered type differ.
-            Id = 0x1024;
+            // The id of the MiddleWareAttribute
+            Id = 12298;
 
             // The 14 passed to ToneMask is left as it stands.
             ToneMask = new PLC_Message_Library.ToneMask(14);

@@ -16,13 +16,9 @@ namespace AutomatedTestMiddleware.Messages
             set { statusDetails = value; }
         }
 
-        /// <summary>
-        /// The constructor sets Id to 12297, while the MiddleWare attribute on the class carries
-        /// 12299, so the two numbers differ here.
-        /// </summary>
         public Set_PHY_RX_Test_Parameters_Status()
         {
-            Id = 12297;
+            Id = 12299;
         }
     }
 }

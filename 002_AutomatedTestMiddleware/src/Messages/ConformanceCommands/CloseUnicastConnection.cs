@@ -12,7 +12,7 @@ namespace AutomatedTestMiddleware.Messages.ConformanceCommands
     [MiddleWareAttribute(
     MiddlewareDevices.FLASH_Test_Bench,
     MessageType.Command,
-    (uint)ConformanceCommandId.Close_Unicast_Connection)]
+    (int)ConformanceCommandId.Close_Unicast_Connection)]
     [MessageAttribute("DC", "Host", "Prime")]
     public class CloseUnicastConnection : ConformanceCommandBaseMessage
     {

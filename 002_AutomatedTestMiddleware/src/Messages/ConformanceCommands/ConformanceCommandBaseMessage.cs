@@ -71,7 +71,7 @@ namespace AutomatedTestMiddleware.Messages.ConformanceCommands
 
         public iBaseMessage CreateMessage(byte[] serialData, int offset)
         {
-            return new ConformanceCommandBaseMessage(serialData, offset);
+            return (iBaseMessage)Activator.CreateInstance(GetType(), serialData, offset);
         }
 
         #endregion

@@ -4,7 +4,7 @@ using System.Text;
 namespace AutomatedTestMiddleware.Messages.ConformanceResponses
 {
     using System;
-    using AutomatedTestMiddleware.Messages.ConformanceCommands;
+    using global::AutomatedTestMiddleware.Messages.ConformanceCommands;
     using ApplicationSuiteLibrary;
     using PLC_Attributes;
     using PLC_Host_Message_Library;

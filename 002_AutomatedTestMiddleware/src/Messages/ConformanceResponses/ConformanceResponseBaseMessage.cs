@@ -209,7 +209,7 @@ namespace AutomatedTestMiddleware.Messages.ConformanceResponses
             // words by position. Tabs are not separators.
             SplitMessageArray = Response_Message.Split(_Seperator, System.StringSplitOptions.RemoveEmptyEntries);
 
-            return offset;
+            return offset + copy.Length;
         }
         #endregion
 
@@ -229,7 +229,7 @@ namespace AutomatedTestMiddleware.Messages.ConformanceResponses
 
         public iBaseMessage CreateMessage(byte[] serialData, int offset)
         {
-            return new ConformanceResponseBaseMessage(serialData, offset);
+            return (iBaseMessage)Activator.CreateInstance(GetType(), serialData, offset);
         }
 
         #endregion

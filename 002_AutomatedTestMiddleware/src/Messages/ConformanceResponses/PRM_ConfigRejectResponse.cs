@@ -5,6 +5,7 @@ using System.Text;
 using ApplicationSuiteLibrary;
 using PLC_Message_Library;
 using AutomatedTestMiddleware.Messages.ConformanceCommands;
+using ConformanceResponseId = AutomatedTestMiddleware.Messages.ConformanceCommands.ConformanceCommandId;
 
 namespace AutomatedTestMiddleware.Messages.ConformanceResponses
 {
