@@ -40,6 +40,8 @@ namespace AutomatedTestMiddleware
         private VComForm _VComForm;
         private SocketServerCommunicationChannel _ServerChannel;
         private SocketClientCommunicationChannel _ConformanceChannel;
+        // Each channel's modem, from its system information
+        private Dictionary<iCommunicationChannel, System_Information> _Modems = new Dictionary<iCommunicationChannel, System_Information>();
 
         // The Wireshark log: the channel sniffed, its pcap file, and whether its frames are written
         private object _SnifferLock = new object();
@@ -77,7 +79,7 @@ namespace AutomatedTestMiddleware
             _ServerChannel.Open();
             Text = string.Format("Automated Test Middleware - Version: {0} - Test System Port 127.0.0.1:{1}", _Version, serverPort);
 
-            Load += AutomatedTestMiddleware_Load;
+            Shown += AutomatedTestMiddleware_Shown;
             FormClosed += AutomatedTestMiddleware_FormClosed;
         }
 
@@ -94,6 +96,8 @@ namespace AutomatedTestMiddleware
                 (System.IO.Ports.Handshake)arguments.GetInt("handshake", 0), !arguments.Exists("rtsdisable")))
             {
                 cc.Name = portName.ToLower().Contains("com") ? portName : "COM " + Path.GetFileName(portName);
+                cc.ReadRawMessageHandler += (channel, data) => ModemContext(channel);
+                cc.WriteRawMessageHandler += (channel, data) => ModemContext(channel);
                 cc.ReadMessageHandler += (channel, m) => ChannelTraffic(channel, m, "Received", Color.Blue);
                 cc.WriteMessageHandler += (channel, m) => ChannelTraffic(channel, m, "Sent", Color.Black);
                 _LogTable.AddChannel(cc, true);
@@ -105,17 +109,30 @@ namespace AutomatedTestMiddleware
 
         #region Window Event Handlers
 
-        private void AutomatedTestMiddleware_Load(object sender, EventArgs e)
+        /// <summary>
+        /// The VCom Control opens once this window has opened (posted), beside it.
+        /// </summary>
+        private void AutomatedTestMiddleware_Shown(object sender, EventArgs e)
         {
-            // The VCom Control gets its own list: its rescan replaces the channels in it
-            _VComForm = new VComForm(new List<iCommunicationChannel>(_Channels), _LogControl);
-            _VComForm.StartPosition = FormStartPosition.Manual;
-            _VComForm.Location = new Point(Right, Top);
-            _VComForm.Show(this);
+            BeginInvoke(new MethodInvoker(() =>
+            {
+                if (!IsDisposed)
+                {
+                    // The VCom Control gets its own list: its rescan replaces the channels in it
+                    _VComForm = new VComForm(new List<iCommunicationChannel>(_Channels), _LogControl);
+                    _VComForm.StartPosition = FormStartPosition.Manual;
+                    _VComForm.Location = new Point(Right, Top);
+                    _VComForm.Show(this);
+                }
+            }));
         }
 
         private void AutomatedTestMiddleware_FormClosed(object sender, FormClosedEventArgs e)
         {
+            if (_VComForm != null)
+            {
+                _VComForm.Close();
+            }
             lock (_SnifferLock)
             {
                 CloseSniffer();
@@ -148,6 +165,14 @@ namespace AutomatedTestMiddleware
         /// </summary>
         private void ChannelTraffic(iCommunicationChannel cc, iBaseMessage m, string direction, Color color)
         {
+            if (m is System_Information && direction == "Received")
+            {
+                lock (_Modems)
+                {
+                    _Modems[cc] = m as System_Information;
+                }
+                ModemContext(cc);
+            }
             if (_LogTable.Display(cc))
             {
                 _LogControl.Log(string.Format("{0} {1}: {2}", cc.Name, direction, m), color);
@@ -159,6 +184,25 @@ namespace AutomatedTestMiddleware
                     byte[] frame = new WireShark().FormatData(m);
                     _SnifferFile.Write(frame, 0, frame.Length);
                     _SnifferFile.Flush();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The program reads and builds the messages that differ by family and firmware (PIBs, PHY
+        /// parameters) by BaseMessage.PLC_Type and FirmwareVersion, which the main window sets from
+        /// its modem's system information. A channel's frames are taken, before they are decoded,
+        /// as its own modem's.
+        /// </summary>
+        private void ModemContext(iCommunicationChannel cc)
+        {
+            System_Information si;
+            lock (_Modems)
+            {
+                if (_Modems.TryGetValue(cc, out si))
+                {
+                    BaseMessage.PLC_Type = si.Type;
+                    BaseMessage.FirmwareVersion = BitConverter.ToUInt32(si.Firmware_Version, 0);
                 }
             }
         }
@@ -274,18 +318,16 @@ namespace AutomatedTestMiddleware
             iCommunicationChannel cc = FindChannel(init.ComPort);
             if (cc != null)
             {
-                reply.Status = (ushort)StatusCode.Error_Timeout;
                 Request_System_Information rsi = new Request_System_Information();
                 cc.Write(rsi);
                 try
                 {
-                    if (cc.WaitForMessage(rsi.Id, 3000) is System_Information_G3)
-                    {
-                        reply.Status = (ushort)StatusCode.Success;
-                    }
+                    bool g3 = cc.WaitForMessage(rsi.Id, 3000) is System_Information_G3;
+                    reply.Status = (ushort)(g3 ? StatusCode.Success : StatusCode.Feature_Unsupported);
                 }
                 catch (MessageTimeOutException)
                 {
+                    reply.Status = (ushort)StatusCode.Error_Timeout;
                 }
             }
             return reply;

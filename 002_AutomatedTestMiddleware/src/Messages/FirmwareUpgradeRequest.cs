@@ -10,7 +10,7 @@ namespace AutomatedTestMiddleware.Messages
     /// Request 12296 flashes the firmware file on every checked modem; each modem's outcome comes
     /// back as a FirmwareUpgradeStatus (12297).
     /// </summary>
-    [MessageAttribute(Type = "FIRMWARE", Source = "Host")]
+    [MessageAttribute(Type = "PLC", Source = "Host")]
     [PLC_Attributes.MiddleWareAttribute(    PLC_Attributes.MessageType.Request,
                                             12296,
                                             new MiddlewareDevices[]

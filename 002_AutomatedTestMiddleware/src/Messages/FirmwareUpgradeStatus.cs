@@ -6,7 +6,7 @@ namespace AutomatedTestMiddleware.Messages
     /// <summary>
     /// Outcome of a firmware upgrade on one modem, sent by FirmwareFlash to the test system.
     /// </summary>
-    [Message("FIRMWARE", "Device", "FIRMWARE")]
+    [Message("PLC", "Device")]
     [MiddleWare(MessageType.Response, 12297, MiddlewareDevices.TestG3, MiddlewareDevices.TestPrime)]
     public class FirmwareUpgradeStatus : Status_Reply
     {
