@@ -16,6 +16,7 @@ namespace ApplicationSuiteLibrary
         private StringQueue m_LogQueue = null;
         private string m_HostName = null;
         private int m_Port = 45930;
+        private Socket m_Listener = null;
 
         public delegate void ListenEventDelegate(SocketThreadParameters arg);
         public delegate void ConnectEventDelegate(SocketThreadParameters arg);
@@ -106,6 +107,17 @@ namespace ApplicationSuiteLibrary
         }
 
         /// <summary>
+        /// Stops listening: the listener thread's accept ends.
+        /// </summary>
+        public void CloseListener()
+        {
+            if (m_Listener != null)
+            {
+                m_Listener.Close();
+            }
+        }
+
+        /// <summary>
         /// Listener Thread
         /// </summary>
         /// <param name="obj"></param>
@@ -145,6 +157,7 @@ namespace ApplicationSuiteLibrary
 
                 sock.Bind(localEndPoint);
                 sock.Listen(10);
+                parent.m_Listener = sock;
                 cont = true;
             }
             catch (SocketException ex)

@@ -122,6 +122,7 @@ namespace ApplicationSuiteLibrary
 		public override bool Close()
 		{
 			BasicSocket.Close(Connection);
+			Socket.CloseListener();
 			base.Close();
 			return true;
 		}
