@@ -2,7 +2,8 @@
 // the DC manager (011) talks to: a TCP server on 127.0.0.1 that answers the DC protocol from the
 // network model in Network.cs. Run it as
 //     mono DataConcentrator.exe G3|PRIME [port] [model file]
-// (port 20000 and G3.txt / PRIME.txt beside the program by default).
+// (port 20000 and G3.txt / PRIME.txt beside the program by default; the conformance port of
+// ConformancePort.cs is the next port).
 // Frames: [Id:1][Flag:1][Length:2, or 4 with flag 0x10][TLVs: Type:2 Length:2 Value], big-endian;
 // flag 0x80 client to DC, 0x40 unsolicited, 0x20 G3. Frames not marked client to DC are ignored.
 using System;
@@ -43,6 +44,9 @@ namespace DataConcentrator
             DcServer server = new DcServer(Network.Load(model));
             server.Start(args.Length > 1 ? int.Parse(args[1]) : 20000);
             Console.WriteLine("{0} data concentrator on 127.0.0.1:{1}", server.Network.Standard, server.Port);
+            // Its conformance test port (ConformancePort.cs), for the automated test middleware
+            new ConformancePort(server.Network).Start(server.Port + 1);
+            Console.WriteLine("conformance port 127.0.0.1:{0}", server.Port + 1);
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }

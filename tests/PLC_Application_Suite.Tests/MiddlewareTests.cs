@@ -9,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using ApplicationSuiteLibrary;
 using AutomatedTestMiddleware;
+using DataConcentrator;
 using PLC_Host_Message_Library;
 using PLC_Message_Library;
 using Xunit;
@@ -267,6 +268,30 @@ namespace PLC_Application_Suite.Tests
             {
                 Close();
                 File.Delete(pcap);
+            }
+        }
+
+        [Fact]
+        public void ThePrimeConformanceCommandsGoToTheDcAndItsResponsesComeBack()
+        {
+            ConformancePort dc = new ConformancePort(Network.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PRIME.txt")));
+            dc.Start(0);
+            Open();
+            try
+            {
+                Assert.Contains("<Status>0</Status>", Exchange("<AutomatedTestDC_Initialization><IPv4_Address>127.0.0.1</IPv4_Address><Conformance_Port>" +
+                    dc.Port + "</Conformance_Port></AutomatedTestDC_Initialization>")[0]);
+                string started = Exchange("<StartDataTest><ServiceNodeCount>9</ServiceNodeCount></StartDataTest>")[0];
+                Assert.Contains("<Status>" + StatusCode.Success + "</Status>", started);
+                Assert.Contains("data test of 6 service nodes", started);
+                Assert.Contains("<Status>" + StatusCode.ERROR + "</Status>", Exchange("<StartDataTest/>")[0]);
+                Exchange("<ConfigureMAC_Frame><CfpLength>40</CfpLength></ConfigureMAC_Frame>");
+                Assert.Contains("<CFP_Offset>236</CFP_Offset>", Exchange("<GetFrameInfo/>")[0]);
+            }
+            finally
+            {
+                Close();
+                dc.Stop();
             }
         }
     }

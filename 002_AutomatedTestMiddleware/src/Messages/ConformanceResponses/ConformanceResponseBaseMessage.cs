@@ -77,7 +77,7 @@ namespace AutomatedTestMiddleware.Messages.ConformanceResponses
         {
             get
             {
-                return _MessageLength;
+                return HeaderLength + MessageBodyLength;
             }
             set
             {
@@ -104,16 +104,16 @@ namespace AutomatedTestMiddleware.Messages.ConformanceResponses
 
 
             _Id = ConformanceCommandMessageHeader.LastSentId;
-            // Clearing must follow the copy above. It lets the next command's MakeHeader set
-            // LastSentId without an exception. With no command pending, the Id becomes 0.
-            ConformanceCommandMessageHeader.LastSentId = 0;
 
             return offset;
         }
 
+        /// <summary>
+        /// The body's length, which a socket reads after the header.
+        /// </summary>
         public int AdjustForOddBytes()
         {
-            return 0;
+            return MessageBodyLength;
         }
 
         public ConformanceResponseHeader()
@@ -196,10 +196,12 @@ namespace AutomatedTestMiddleware.Messages.ConformanceResponses
         public virtual int ReadMessage(byte[] serialData, int offset)
         {
             offset = ReadHeader(serialData, offset);
-            // Copies TotalMessageLength - 1 body bytes after the header. A length of 0 makes the
-            // array size negative and throws, and a buffer shorter than the body makes BlockCopy
-            // throw.
-            byte[] copy = new byte[TotalMessageLength - 1];
+            // The header is read as the frame is framed and decoded, so the command is answered
+            // once the response is built: the next command's MakeHeader may set LastSentId.
+            ConformanceCommandMessageHeader.LastSentId = 0;
+            // Copies the body bytes after the header. A length of 0 makes the array size negative
+            // and throws, and a buffer shorter than the body makes BlockCopy throw.
+            byte[] copy = new byte[MessageBodyLength];
             Buffer.BlockCopy(serialData, offset, copy, 0, copy.Length);
 
             string s = ASCIIEncoding.ASCII.GetString(copy);
