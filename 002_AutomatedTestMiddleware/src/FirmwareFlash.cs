@@ -340,7 +340,7 @@ namespace AutomatedTestMiddleware
                     }
                     ff = new Firmware_Flash();
                     ff.PacketNumber = packetCount++;
-                    ff.PayloadType = PayloadType.Binary;
+                    ff.PayloadType = PayloadType.FIRMWARE_FLASH_DATA;
                     ms.Seek(0, SeekOrigin.Begin);
                     ff.Payload = new byte[ms.Length];
                     ms.Read(ff.Payload, 0, ff.Payload.Length);
@@ -434,7 +434,7 @@ namespace AutomatedTestMiddleware
                 }
                 ff = new Firmware_Flash();
                 ff.PacketNumber = packetCount++;
-                ff.PayloadType = PayloadType.Binary;
+                ff.PayloadType = PayloadType.FIRMWARE_FLASH_DATA;
                 MemoryStream ms = new MemoryStream();
                 ms.Write(BitConverter.GetBytes(tsr2.address), 0, 4);
                 // The word count rounds an odd byte count up. For example, 5 data bytes become 3
