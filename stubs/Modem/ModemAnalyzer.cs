@@ -10,12 +10,14 @@
  *   [byte address u32][word count u16][words, high byte first], 0xFFFE ends the flash (all bytes
  *   must have come) and 0xFFFF aborts it. The file's little-endian 16-bit words are the samples;
  *   once flashed, the analyzer is in its custom waveform mode. (A modem of another family takes
- *   a flash the same way.)
+ *   a flash the same way.) Firmware (.sbin/.srec) comes the same way with the firmware flash data
+ *   payload type and a word address; its words are kept in the flash (any number of them).
  * - A Data Upload captures 10 symbols of 512 samples of the line through the receiver of the last
  *   Set_Analyzer_RX_Parameters (gain in dB, or with AGC the gain that brings the peak to half the
  *   range of the 12-bit ADC) and sends them as Data_Transfer_Indication_Channel_Analyzer frames.
  */
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ApplicationSuiteLibrary;
 using PLC_Host_Message_Library;
@@ -33,6 +35,8 @@ namespace PLC_Modem
         /// The waveform flashed (kept over a reset, as in flash memory), and the one being flashed.
         /// </summary>
         short[] _waveform = new short[0];
+        Dictionary<uint, ushort> _firmwareFlash = new Dictionary<uint, ushort>();
+        bool _flashingFirmware;
         byte[] _flashData;
         int _flashReceived;
         ushort _flashNextPacket;
@@ -54,6 +58,7 @@ namespace PLC_Modem
                 _flashData = new byte[request.FileSize];
                 _flashReceived = 0;
                 _flashNextPacket = 1;
+                _flashingFirmware = false;
             }
             else if (request.PacketNumber == 0xFFFF || _flashData == null)
             {
@@ -62,7 +67,10 @@ namespace PLC_Modem
             }
             else if (request.PacketNumber == 0xFFFE)
             {
-                if (_flashReceived < _flashData.Length)
+                if (_flashingFirmware)
+                {
+                }
+                else if (_flashReceived < _flashData.Length)
                 {
                     reply.Status = Firmware_Flash_Reply.FirmwareStatus.Missing_Packet;
                 }
@@ -79,6 +87,23 @@ namespace PLC_Modem
             else if (request.PacketNumber != _flashNextPacket)
             {
                 reply.Status = Firmware_Flash_Reply.FirmwareStatus.Missing_Packet;
+            }
+            else if (request.PayloadType == PayloadType.FIRMWARE_FLASH_DATA)
+            {
+                uint address = BitConverter.ToUInt32(request.Payload, 0);
+                int words = BitConverter.ToUInt16(request.Payload, 4);
+                if (6 + 2 * words != request.Payload.Length)
+                {
+                    reply.Status = Firmware_Flash_Reply.FirmwareStatus.Abort;
+                    _flashData = null;
+                    return new iBaseMessage[] { reply };
+                }
+                for (int i = 0; i < words; i++)
+                {
+                    _firmwareFlash[address + (uint)i] = (ushort)((request.Payload[6 + 2 * i] << 8) | request.Payload[6 + 2 * i + 1]);
+                }
+                _flashingFirmware = true;
+                _flashNextPacket++;
             }
             else
             {

@@ -294,5 +294,47 @@ namespace PLC_Application_Suite.Tests
                 dc.Stop();
             }
         }
+
+        /// <summary>
+        /// An S-record: its type, address and data, with its count and checksum.
+        /// </summary>
+        static string SRecord(int type, int address, params byte[] data)
+        {
+            int addressBytes = (type == 0) ? 2 : 3;
+            List<byte> bytes = new List<byte> { (byte)(addressBytes + data.Length + 1) };
+            for (int i = addressBytes - 1; i >= 0; i--) bytes.Add((byte)(address >> (8 * i)));
+            bytes.AddRange(data);
+            bytes.Add((byte)~bytes.Sum(b => b));
+            return "S" + type + string.Concat(bytes.Select(b => b.ToString("X2")));
+        }
+
+        [Fact]
+        public void TheFirmwareFlashFlashesTheCheckedModemsAndTellsTheTestSystem()
+        {
+            // Records of an even and of an odd length, and a sectioned binary of an odd length
+            string srec = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".srec"), sbin = Path.ChangeExtension(srec, ".sbin");
+            File.WriteAllLines(srec, new[] { SRecord(0, 0, 0x48), SRecord(2, 0x3E8000, 1, 2, 3, 4), SRecord(2, 0x3E8002, 5, 6, 7), SRecord(8, 0x3E8000) });
+            File.WriteAllBytes(sbin, new byte[] { 1, 0, 1, 0, 0, 0, 0x3F, 0, 5, 0, 0, 0, 0, 0, 0, 0, 1, 2, 3, 4, 5 });
+            Open();
+            try
+            {
+                Check(true, false);
+                BrowseForFirmwareFile browse = Dialog<BrowseForFirmwareFile>(() => Menu(_vcom, "Functions", "Firmware Flash").PerformClick());
+                OnWindow(() => browse.Controls.Find("textBox_FileName", true)[0].Text = srec);
+                Click(Find(browse, "button_OK"));
+                WaitUntil(() => Rows()[0].Text == "Firmware Flash Complete", "the .srec flashed");
+                Assert.Equal("COM ttyUSB" + (Base + 1) + "0 - Disabled", Text(1));
+
+                string status = Exchange("<FirmwareUpgradeRequest><Filename>" + sbin + "</Filename></FirmwareUpgradeRequest>", 1, 30000)[0];
+                Assert.Contains("<StatusDetails>Firmware upgrade completed</StatusDetails>", status);
+                Assert.Contains("Channel=\"COM ttyUSB" + Base + "0\"", status);
+            }
+            finally
+            {
+                Close();
+                File.Delete(srec);
+                File.Delete(sbin);
+            }
+        }
     }
 }
