@@ -321,26 +321,26 @@ namespace AutomatedTestMiddleware
                     {
                         sizeToSend = (sectionSize - sizeSent);
                     }
-                    UInt16 wordsToSend = (UInt16)(sizeToSend >> 1);
+                    UInt16 wordsToSend = (UInt16)((sizeToSend + 1) >> 1);
                     MemoryStream ms = new MemoryStream(256);
                     ms.Write(BitConverter.GetBytes(targetAddress), 0, sizeof(UInt32));
                     ms.Write(BitConverter.GetBytes(wordsToSend), 0, sizeof(UInt16));
                     // Each byte pair is swapped, so the payload holds 16-bit words in the opposite
                     // byte order from the file.
-                    for (int idx = offset; idx < offset + sizeToSend; idx += 2)
+                    for (int idx = offset; idx + 1 < offset + sizeToSend; idx += 2)
                     {
                         ms.WriteByte(binFile[idx + 1]);
                         ms.WriteByte(binFile[idx + 0]);
                     }
                     // if the length is odd, fill in the last byte
-                    if ((ms.Length & 0x1) == 0x1)
+                    if ((sizeToSend & 0x1) == 0x1)
                     {
                         ms.WriteByte(0x00);
-                        ms.WriteByte(binFile[sizeToSend - 1]);
+                        ms.WriteByte(binFile[offset + sizeToSend - 1]);
                     }
                     ff = new Firmware_Flash();
                     ff.PacketNumber = packetCount++;
-                    ff.PayloadType = PayloadType.Binary;
+                    ff.PayloadType = PayloadType.FIRMWARE_FLASH_DATA;
                     ms.Seek(0, SeekOrigin.Begin);
                     ff.Payload = new byte[ms.Length];
                     ms.Read(ff.Payload, 0, ff.Payload.Length);
@@ -434,14 +434,14 @@ namespace AutomatedTestMiddleware
                 }
                 ff = new Firmware_Flash();
                 ff.PacketNumber = packetCount++;
-                ff.PayloadType = PayloadType.Binary;
+                ff.PayloadType = PayloadType.FIRMWARE_FLASH_DATA;
                 MemoryStream ms = new MemoryStream();
                 ms.Write(BitConverter.GetBytes(tsr2.address), 0, 4);
                 // The word count rounds an odd byte count up. For example, 5 data bytes become 3
                 // words, with the last byte padded.
                 int len = tsr2.data.Length + (tsr2.data.Length & 0x1);
                 ms.Write(BitConverter.GetBytes((ushort)(len >> 1)), 0, 2);
-                for (int i = 0; i < tsr2.data.Length; i += 2)
+                for (int i = 0; i + 1 < tsr2.data.Length; i += 2)
                 {
                     ms.WriteByte(tsr2.data[i + 1]);
                     ms.WriteByte(tsr2.data[i + 0]);
