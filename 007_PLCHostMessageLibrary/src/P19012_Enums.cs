@@ -24,7 +24,11 @@ namespace PLC_Host_Message_Library
         // Chosen by the receiver
         Auto_Auto = 2,
         // Other names (the 013 PHY dialogs)
-        ROBO_MODES = On, Block0_and_1_copy = On
+        ROBO_MODES = On, Block0_and_1_copy = On,
+        // The subband test windows' names of the RX ROBO processing
+        None = Prime_Mode, ROBO_PROCESSING_ON = On,
+        // The middleware's (002) names
+        ON = On, Enable = On
     }
 
     public enum Security
@@ -101,7 +105,9 @@ namespace PLC_Host_Message_Library
         ResetNVM = 0x02, CLEAR = ResetNVM,
         // Other names (the 013 scripts and dialogs): a restart, and the defaults back
         Soft = Soft_Reset, PLC_RESET = Soft_Reset, HardReset = Soft_Reset, LOAD_DEFAULT_SETTINGS = ResetNVM,
-        Hard = Soft_Reset, Software_device_reset = Soft_Reset
+        Hard = Soft_Reset, Software_device_reset = Soft_Reset,
+        // The middleware's (002) names
+        WARM_RESET = Soft_Reset
     }
 
     public enum PRIME_PushMode  // used for data field in DL Push Data, etc

@@ -169,7 +169,9 @@ namespace PLC_Message_Library
                             // The PRIME and FLEX LITE PHY dialogs' names; the LITE's test-mode update
                             // has no bit of its own here
                             ROBO = TX_ROBO_Mode, PRM = PRM_OR_TMR, FEC_ENABLE = FEC_ON, Enable_FEC = FEC_ON, Enable_ROBO = TX_ROBO_Mode,
-                            Enable_AGC = AGC_ON, Enable_Tones = TX_TONE_MASK_ENABLED, Update_Test_Mode = 0x80000
+                            Enable_AGC = AGC_ON, Enable_Tones = TX_TONE_MASK_ENABLED, Update_Test_Mode = 0x80000,
+                            // The middleware's (002) names
+                            FEC = FEC_ON, TX_PRM = PRM_OR_TMR
 	                       };
                            
      /// <summary>
@@ -190,7 +192,9 @@ namespace PLC_Message_Library
                                 HIGH_CARRIERS_NOTCHED = 0x0010, DO_NOT_CACHE = 0x0020,
                                 TxTone = PRM_OR_TMR, CoherentModulation = COHERENT_MODULATION_ENABLED,
                                 FEC_ENABLE = FEC_ON, ROBO = TX_ROBO_Mode, PRM = PRM_OR_TMR, Enable_FEC = FEC_ON, Enable_ROBO = TX_ROBO_Mode,
-                                Update_Test_Mode = 0x80000
+                                Update_Test_Mode = 0x80000,
+                                // The middleware's (002) names
+                                FEC = FEC_ON, TX_PRM = PRM_OR_TMR
 	                           };
                                
      public enum PHY_RX_Flags {AGC_ON = 0x0002,
@@ -211,7 +215,9 @@ namespace PLC_Message_Library
                                // swap has no bit of its own
                                FEC_On = 0x0001, Swap_On = 0x0000,
                                AGCOn = AGC_ON, TestMode = RX_TEST_MODE_ON, CoherentModulation = COHERENT_MODULATION_ENABLED,
-                               USE_AGC = AGC_ON, ROBO = RX_ROBO_MODE, Enable_AGC = AGC_ON, Enable_ROBO = RX_ROBO_MODE
+                               USE_AGC = AGC_ON, ROBO = RX_ROBO_MODE, Enable_AGC = AGC_ON, Enable_ROBO = RX_ROBO_MODE,
+                               // The middleware's (002) names
+                               AGC = AGC_ON
                                };
 
     // The Message origination sequences available in protocol header fields
@@ -224,7 +230,9 @@ namespace PLC_Message_Library
                         // The panels' names for the device's replies
                         PLC_Device = Device, HOST = Either, Host_Originated = Either, SM = Either,
                         _PLC = Device, BOTH = Either, PlcHost = Either,
-                        MSG_ORIGIN_DEVICE = Device, FromPLC = Device, Plc = Device};
+                        MSG_ORIGIN_DEVICE = Device, FromPLC = Device, Plc = Device,
+                        // From the host up to the modem (TunTap script)
+                        Up = Host};
 
 
     // The Message reply types
@@ -250,7 +258,11 @@ namespace PLC_Message_Library
                       Enable = SCI_B, PLC = SCI_B, UDP = SCI_B,
                       // The port the host's messages go on (the DefaultSCIPort setting)
                       Message_Port = SCI_B,
-                      DEFAULT = SCI_A, SERIAL_PORT = SCI_A, SCIA = SCI_A, SCIB = SCI_B};
+                      DEFAULT = SCI_A, SERIAL_PORT = SCI_A,
+                      // The subband test windows' names
+                      SCIA = SCI_A, SCIB = SCI_B,
+                      // The middleware's (002) names: the user's (local) port and the backplane, and no port yet
+                      PORT_A = SCI_A, PORT_B = SCI_B, Local = SCI_A, BackPlane = SCI_B, Invalid = 0xFF};
     /// <summary>
     /// Index counts run from Min to Max (1 to 0xFFFD); 0x0000, 0xFFFE and 0xFFFF are reserved as
     /// terminators, so a page index must never reach them.
@@ -264,12 +276,14 @@ namespace PLC_Message_Library
     public enum PayloadType { SREC, Binary, Raw, RFD_FPGA_CODE, WAVEFORM, FIRMWARE_FLASH_DATA = SREC, FIRMWARE_FLASH_BIN_DATA = Binary };
 
     // Statistics Mask Options
-    public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, ARQ_On = Enabled};
+    public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, ARQ_On = Enabled,
+                                 Default_ARQ_Disabled = Disabled, Default_ARQ_Enabled = Enabled};
     /// <summary>
     /// These two masks use the same 0 and 1 encoding but are separate types, so they cannot be
     /// mixed without a cast.
     /// </summary>
-    public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, PAC_On = Enabled};
+    public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, PAC_On = Enabled,
+                                 Default_PAC_Disabled = Disabled, Default_PAC_Enabled = Enabled};
 
     // An on/off field of the system information as a number (the PRIME configuration dialog)
     public enum DefaultEnum { False = 0x00, True = 0x01 };
@@ -330,6 +344,11 @@ namespace PLC_Message_Library
       Host_Not_Prepared_For_Firmware_Upgrade = 0x5006,
       Invalid_Page_Length = 0x5007,
       // A configuration the device already holds (the 013 dialogs)
-      No_Change = 0x0001
+      No_Change = 0x0001,
+      // The same code in the subband test windows (the device keeps the setting, or resets to take it)
+      STATUS_NO_CHANGE = No_Change, EVM_Reset = No_Change,
+      // The middleware's (002) names
+      NORMAL = Success, PROCESSING_TASK = Pending, InvalidConfiguration = No_Change, ERROR = General_Failure,
+      FAILED = General_Failure, Error_Invalid_Generic = General_Failure, STATUS_PLC_CM_COORDINATION_FAIL = General_Failure
     };
 }
