@@ -40,13 +40,15 @@ namespace PLC_Application_Suite.Tests
         }
 
         /// <summary>
-        /// Closes what a failed test left open (dialogs, message boxes), the last opened first.
+        /// Closes the modal dialogs and message boxes a failed test left open, the last opened
+        /// first (other tests' windows stay).
         /// </summary>
         static void CloseDialogs()
         {
-            for (int i = 0; i < 5 && OnWindow(() => Application.OpenForms.Count) > 1; i++)
+            Form dialog;
+            for (int i = 0; i < 5 && (dialog = OnWindow(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal))) != null; i++)
             {
-                Close(OnWindow(() => Application.OpenForms[Application.OpenForms.Count - 1]));
+                Close(dialog);
             }
         }
 
