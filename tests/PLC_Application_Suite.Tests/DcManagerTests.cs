@@ -249,7 +249,9 @@ namespace PLC_Application_Suite.Tests
         [Fact]
         public void PrimeNodeListShowsSwitchesUnderTheirSwitchAndTheBaseNodeTerminals()
         {
-            List<string> rows = Rows(Connect("PRIME"));
+            TreeListControl tree = Connect("PRIME");
+            Assert.True(Until(() => Rows(tree).Count == 4));
+            List<string> rows = Rows(tree);
             Assert.Equal(new[] { "0:00:11:22:00:00:00|0x0000", "1:00:11:22:00:00:01|0x0001", "2:00:11:22:00:00:02|0x0002", "1:00:11:22:00:00:03|0x0003" },
                 rows.Select(r => r.Substring(0, 26)));
         }
