@@ -25,6 +25,8 @@ namespace PLC_Host_Message_Library
         Auto_Auto = 2,
         // Other names (the 013 PHY dialogs)
         ROBO_MODES = On, Block0_and_1_copy = On,
+        // The bad-message dialog's name of the plain (not robust) mode
+        BPSK = Prime_Mode,
         // The subband test windows' names of the RX ROBO processing
         None = Prime_Mode, ROBO_PROCESSING_ON = On,
         // The middleware's (002) names

@@ -277,13 +277,13 @@ namespace PLC_Message_Library
 
     // Statistics Mask Options
     public enum MAC_Default_ARQ { Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, ARQ_On = Enabled,
-                                 Default_ARQ_Disabled = Disabled, Default_ARQ_Enabled = Enabled};
+                                 Default_ARQ_Disabled = Disabled, Default_ARQ_Enabled = Enabled, False = Disabled, True = Enabled};
     /// <summary>
     /// These two masks use the same 0 and 1 encoding but are separate types, so they cannot be
     /// mixed without a cast.
     /// </summary>
     public enum MAC_Default_PAC {Disabled = 0x00, Enabled = 0x01, ON = Enabled, On = Enabled, PAC_On = Enabled,
-                                 Default_PAC_Disabled = Disabled, Default_PAC_Enabled = Enabled};
+                                 Default_PAC_Disabled = Disabled, Default_PAC_Enabled = Enabled, False = Disabled, True = Enabled};
 
     // An on/off field of the system information as a number (the PRIME configuration dialog)
     public enum DefaultEnum { False = 0x00, True = 0x01 };

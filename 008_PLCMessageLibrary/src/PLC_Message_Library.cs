@@ -90,7 +90,9 @@ namespace PLC_Message_Library
         // Other names (the 013 dialogs)
         Auto_Off = Manual, Standard = Manual, AutoModeWithConfig = Automatic, COORD_START_G3 = Automatic,
         // The middleware's (002) names
-        MODE_1 = Automatic, Non_Auto = Manual
+        MODE_1 = Automatic, Non_Auto = Manual,
+        // the PRIME configuration dialog's names
+        False = Manual, True = Automatic
     }
 
     /// <summary>This is an enumeration of the different variations of the blob message defined for the G3 protocol.</summary>

@@ -3,7 +3,7 @@ namespace PLC_Message_Library
     // The PRIME TX-RX Control Flags
     // Turn TX and RX test mode off and on 
     public enum PRM_Mode { Off = 0x00,On = 0x01, Disable = Off, Enable = On,
-                           OnDemand_PRM = On};
+                           OnDemand_PRM = On, False = Off, True = On};
     /// <summary>
     /// Each step is 3 dB, so the gain is value * 3 dB, for example 0x05 gives 15 dB, with 0x07 (21
     /// dB) as the highest value.
@@ -111,7 +111,9 @@ namespace PLC_Message_Library
         [PLC_Attributes.MessageData("G3")]
         _32 = 0x20,
         // The panels' names: full level, and the raw levels the PHY tests use
-        TransmitLevel_100 = _0_dB, TX_LEVEL_RESERVED_0 = _0_dB, dbMin2 = 0x02, dbMin8 = 0x08
+        TransmitLevel_100 = _0_dB, TX_LEVEL_RESERVED_0 = _0_dB, dbMin2 = 0x02, dbMin8 = 0x08,
+        // 6 dB below full level (the bad-message dialog)
+        MINUS_6_DB = _6_dB
     };
 // The Signal to Noise Ratio available for different involved error correcting code types 
 public enum SNR {_0_dB = 0x00,_3_dB = 0x01,_6_dB = 0x02,_9_dB = 0x03,_12_dB = 0x04,_15_dB = 0x05,_18_dB = 0x06,_21_dB = 0x07};
@@ -129,7 +131,9 @@ public enum PHYMode {Prime = 0x00, ROBO = 0x01, HighRate = ROBO,
                      // bit 0 of the PRIME PHY configuration
                      G3 = 0x00, PRIME = 0x01,
                      // The middleware's (002) names
-                     PRIME_8595 = Prime, PRIME_8595_ROBO = ROBO};
+                     PRIME_8595 = Prime, PRIME_8595_ROBO = ROBO,
+                     // the ROBO box of the PRIME configuration dialog
+                     False = Prime, True = ROBO};
 
 // If the device can lett the PHY go idle to conserve power....  
 public enum PHY_SuspendMode {Normal = 0x00, Suspended = 0x01};

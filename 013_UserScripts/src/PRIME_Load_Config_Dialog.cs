@@ -854,13 +854,13 @@ namespace User_Scripts
                     {
                         DeviceMode = (DeviceMode)comboBox_DeviceMode.SelectedIndex,
                         AppyReply = false,
-                        AutoMode = AutoMode.Automatic
+                        AutoMode = AutoMode.True
                     };
 
                     // AutoMode defaults to True, and only an unchecked box sends False.
                     if(checkBox_AutomaticValue.Checked == false)
                     {
-                        load_config.AutoMode = AutoMode.Manual;
+                        load_config.AutoMode = AutoMode.False;
                     }
                     // The length field is also passed as both size arguments of the serial number
                     // parse, so the bytes sent always match the length sent.
@@ -904,14 +904,14 @@ namespace User_Scripts
                     //** Load PRIME PHY Configuration Message */
                     Load_PRIME_PHY_Configuration phyMessage = new Load_PRIME_PHY_Configuration()
                     {
-                        PHY_Mode = PHYMode.Prime
+                        PHY_Mode = PHYMode.False
                     };
 
                     if (checkBox_Robo.Checked)
-                        phyMessage.PHY_Mode = PHYMode.ROBO;
+                        phyMessage.PHY_Mode = PHYMode.True;
 
                     if (checkBox_PRM.Checked)
-                        phyMessage.PRM = PRM_Mode.On;
+                        phyMessage.PRM = PRM_Mode.True;
 
                     config.ConfigurationList.Add(phyMessage);
                 }
@@ -921,14 +921,14 @@ namespace User_Scripts
                 {
                     Load_PRIME_MAC_Configuration macMessage = new Load_PRIME_MAC_Configuration()
                     {
-                        Default_ARQ = MAC_Default_ARQ.Disabled
+                        Default_ARQ = MAC_Default_ARQ.False
                     };
                     if (checkBox_ARQ.Checked)
-                        macMessage.Default_ARQ = MAC_Default_ARQ.Enabled;
+                        macMessage.Default_ARQ = MAC_Default_ARQ.True;
 
-                    macMessage.Default_PAC = MAC_Default_PAC.Disabled;
+                    macMessage.Default_PAC = MAC_Default_PAC.False;
                     if (checkBox_Default_PAC.Checked)
-                        macMessage.Default_PAC = MAC_Default_PAC.Enabled;
+                        macMessage.Default_PAC = MAC_Default_PAC.True;
 
                     // The security profile is not editable here. The value from the last read is
                     // sent back unchanged so the MAC message does not alter it.

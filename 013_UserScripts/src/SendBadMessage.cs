@@ -67,8 +67,8 @@ namespace User_Scripts
 			PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters s = new PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters();
 			s.Modulation = PLC_Host_Message_Library.TX_Modulation_Type.DBPSK;
 			s.FEC = PLC_Host_Message_Library.FEC.NO_FEC;
-			s.ROBO = PLC_Host_Message_Library.ROBO.Prime_Mode;
-			s.TransmitLevel = PLC_Message_Library.TransmitLevelDB._6_dB;
+			s.ROBO = PLC_Host_Message_Library.ROBO.BPSK;
+			s.TransmitLevel = PLC_Message_Library.TransmitLevelDB.MINUS_6_DB;
 			s.PRM = PLC_Host_Message_Library.PRM.PRM_00;
 			MemoryStream stream = new MemoryStream();
 			s.MakeMessage(stream);
@@ -87,8 +87,8 @@ namespace User_Scripts
 			PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters s = new PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters();
 			s.Modulation = PLC_Host_Message_Library.TX_Modulation_Type.DBPSK;
 			s.FEC = PLC_Host_Message_Library.FEC.NO_FEC;
-			s.ROBO = PLC_Host_Message_Library.ROBO.Prime_Mode;
-			s.TransmitLevel = PLC_Message_Library.TransmitLevelDB._6_dB;
+			s.ROBO = PLC_Host_Message_Library.ROBO.BPSK;
+			s.TransmitLevel = PLC_Message_Library.TransmitLevelDB.MINUS_6_DB;
 			s.PRM = PLC_Host_Message_Library.PRM.PRM_00;
 			MemoryStream stream = new MemoryStream();
 			s.MakeMessage(stream);
@@ -103,8 +103,8 @@ namespace User_Scripts
 			PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters s = new PLC_Host_Message_Library.Set_PRIME_PHY_TX_Parameters();
 			s.Modulation = PLC_Host_Message_Library.TX_Modulation_Type.DBPSK;
 			s.FEC = PLC_Host_Message_Library.FEC.NO_FEC;
-			s.ROBO = PLC_Host_Message_Library.ROBO.Prime_Mode;
-			s.TransmitLevel = PLC_Message_Library.TransmitLevelDB._6_dB;
+			s.ROBO = PLC_Host_Message_Library.ROBO.BPSK;
+			s.TransmitLevel = PLC_Message_Library.TransmitLevelDB.MINUS_6_DB;
 			s.PRM = PLC_Host_Message_Library.PRM.PRM_00;
 			MemoryStream stream = new MemoryStream();
 			s.MakeMessage(stream);
