@@ -64,7 +64,7 @@ namespace ApplicationSuiteLibrary
         /// </summary>
         public void CreateListener()
         {
-            ThreadPool.QueueUserWorkItem(new WaitCallback(BasicSocket.Listen), this);
+            new Thread(new ParameterizedThreadStart(BasicSocket.Listen)) { IsBackground = true }.Start(this);
         }
 
         /// <summary>
@@ -204,8 +204,8 @@ namespace ApplicationSuiteLibrary
                     SocketThreadParameters parameter = new SocketThreadParameters(parent, acceptSock);
                     parameter.ThreadName = @"Server ";
                     cont = true;
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(BasicSocket.ReadThread), parameter);
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(BasicSocket.WriteThread), parameter);
+                    new Thread(new ParameterizedThreadStart(BasicSocket.ReadThread)) { IsBackground = true }.Start(parameter);
+                    new Thread(new ParameterizedThreadStart(BasicSocket.WriteThread)) { IsBackground = true }.Start(parameter);
                     if (parent.ListenEvent != null)
                     {
                         parent.ListenEvent(parameter);
@@ -292,8 +292,8 @@ namespace ApplicationSuiteLibrary
                     sock.SendBufferSize = 65536;
                     arg = new SocketThreadParameters(this, sock);
                     arg.ThreadName = @"Client ";
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(BasicSocket.ReadThread), arg);
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(BasicSocket.WriteThread), arg);
+                    new Thread(new ParameterizedThreadStart(BasicSocket.ReadThread)) { IsBackground = true }.Start(arg);
+                    new Thread(new ParameterizedThreadStart(BasicSocket.WriteThread)) { IsBackground = true }.Start(arg);
                 }
             }
             catch (ArgumentNullException ex)
