@@ -210,7 +210,11 @@ namespace PLC_Application_Suite.Tests
         public void G3NodeListShowsServiceNodesUnderTheBaseNodeWithItsTotals()
         {
             List<string> rows = Rows(Connect("G3"));
-            Assert.Equal("0:0000|00:80:E1:FF:FE:00:00:00|4|4|0|0|0|0", rows[0]);
+            Assert.StartsWith("0:0000|00:80:E1:FF:FE:00:00:00|4|4|0|0|", rows[0]);
+            // The base node's counters are the sums of its service nodes' (packets are counted as they come)
+            List<uint[]> counters = rows.Select(r => r.Split('|').Skip(2).Select(uint.Parse).ToArray()).ToList();
+            for (int i = 0; i < counters[0].Length; i++)
+                Assert.Equal(counters.Skip(1).Sum(c => (long)c[i]), counters[0][i]);
             Assert.Equal(new[] { "0001", "0002", "0003", "0004" }, rows.Skip(1).Select(r => r.Substring(2, 4)));
             Assert.All(rows.Skip(1), r => Assert.StartsWith("1:", r));
         }

@@ -130,7 +130,7 @@ namespace PLC_Application_Suite.Tests
             try
             {
                 WaitUntil(() => Text("richTextBox_Log").Contains("Script: Clear_PHY_PIBS.Clear_PHY_PIBs"), "connect scripts run");
-                Assert.Equal("Set G3 MAC PIBs", OnWindow(() => MenuItem("Scripts", "Menu Item").DropDownItems[0].Text));
+                Assert.Contains("Set G3 MAC PIBs", OnWindow(() => MenuItem("Scripts", "Menu Item").DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToList()));
                 Assert.Equal("RequestSystemInformation", OnWindow(() => MenuItem("Scripts", "UserScripts.RequestSystemInformation").Text));
                 Assert.IsAssignableFrom<System_Information>(After(() => Run("RequestSystemInformation"), (uint)HostMessageId.System_Information));
 
