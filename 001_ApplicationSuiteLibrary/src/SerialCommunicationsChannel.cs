@@ -91,18 +91,7 @@ namespace ApplicationSuiteLibrary {
                 // The base stream is kept from finalizing on its own; disposal is left to
                 // SerialPort.Close.
                 GC.SuppressFinalize(SerialPort.BaseStream);
-                // Mono never raises DataReceived, so there a reader thread polls the port and calls the
-                // same handler; it ends when the port closes.
-                if (Type.GetType("Mono.Runtime") != null) {
-                    SerialPort sp= SerialPort;
-                    new Thread(() => {
-                        try {
-                            while (sp.IsOpen) {
-                                if (sp.BytesToRead > 0) SerialPort_DataReceived(sp, null); else Thread.Sleep(5);
-                            }
-                        } catch (Exception) {}
-                    }) { IsBackground= true, Name= "Serial Read Thread: " + comPort }.Start();
-                }
+                ReadOnMono(SerialPort, SerialPort_DataReceived);
 
                 // set up parameters
                 SerialPort.BaudRate= baudRate;
@@ -148,6 +137,23 @@ namespace ApplicationSuiteLibrary {
             return rc;
         }
         
+        /// <summary>
+        /// Mono never raises DataReceived, so there a reader thread polls the port and calls the
+        /// same handler; it ends when this opening of the port closes.
+        /// </summary>
+        public static void ReadOnMono(SerialPort sp, SerialDataReceivedEventHandler handler) {
+            if (Type.GetType("Mono.Runtime") != null) {
+                Stream stream= sp.BaseStream;
+                new Thread(() => {
+                    try {
+                        while (sp.IsOpen && sp.BaseStream == stream) {
+                            if (sp.BytesToRead > 0) handler(sp, null); else Thread.Sleep(5);
+                        }
+                    } catch (Exception) {}
+                }) { IsBackground= true, Name= "Serial Read Thread: " + sp.PortName }.Start();
+            }
+        }
+
         private void SerialPort_DataReceived(object sender, SerialDataReceivedEventArgs e) {
             SerialPort sp= sender as SerialPort;
             // The buffer is sized from the bytes pending at this moment. Read may return fewer,

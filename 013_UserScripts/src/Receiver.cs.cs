@@ -652,7 +652,7 @@ namespace User_Scripts
                     sb.AppendFormat("          : RTS Enable= {0}\r\n", _SerialPort.RtsEnable);
 
                     _SerialPort.DataReceived += SerialPort_DataReceived;
-                    ReadOnMono();
+                    SerialCommunicationsChannel.ReadOnMono(_SerialPort, SerialPort_DataReceived);
 
                     this.Text = string.Format("Subband Receiver - Version: {0} - Port: {1} ", _Version, _SerialPort.PortName);
                     logControl.Log(sb.ToString());
@@ -741,30 +741,6 @@ namespace User_Scripts
             }
 
             _ReceiveQueue.QueueMessage(data);
-        }
-
-        /// <summary>
-        /// Mono never raises DataReceived, so there a reader thread polls the port and calls the
-        /// same handler; it ends when this opening of the port closes.
-        /// </summary>
-        private void ReadOnMono()
-        {
-            if (Type.GetType("Mono.Runtime") != null)
-            {
-                SerialPort sp = _SerialPort;
-                Stream stream = sp.BaseStream;
-                new Thread(() =>
-                {
-                    try
-                    {
-                        while (sp.IsOpen && sp.BaseStream == stream)
-                        {
-                            if (sp.BytesToRead > 0) SerialPort_DataReceived(sp, null); else Thread.Sleep(5);
-                        }
-                    }
-                    catch (Exception) { }
-                }) { IsBackground = true, Name = "Serial Read Thread: " + sp.PortName }.Start();
-            }
         }
 
         void ReceiveQueue_RawMessageEventHandler(object sender, byte[] message)
@@ -1293,7 +1269,7 @@ namespace User_Scripts
                 sb.AppendFormat("          : RTS Enable= {0}\r\n", _SerialPort.RtsEnable);
 
                 _SerialPort.DataReceived += SerialPort_DataReceived;
-                ReadOnMono();
+                SerialCommunicationsChannel.ReadOnMono(_SerialPort, SerialPort_DataReceived);
 
                 logControl.Log(string.Format("Com Port reset: {0} - Queue Size= {1}", _SerialPort.PortName, _ReceiveQueue.Count));
                 _ReceiveQueue.FlushQueue();

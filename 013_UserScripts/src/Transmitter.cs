@@ -1128,7 +1128,7 @@ namespace User_Scripts
                         sb1.AppendFormat("          : RTS Enable= {0}\r\n", _SerialPort.RtsEnable);
                         //Register data reception event
                         _SerialPort.DataReceived += SerialPort_DataReceived;
-                        ReadOnMono();
+                        SerialCommunicationsChannel.ReadOnMono(_SerialPort, SerialPort_DataReceived);
                         Text = string.Format("Subband Transmitter - Version: {0} - Port: {1} ", _Version, _SerialPort.PortName);
                         logControl.Log(sb1.ToString());
 
@@ -1167,30 +1167,6 @@ namespace User_Scripts
                 throw new ApplicationClosingException();
             }
             _ReceiveQueue.QueueMessage(buf);
-        }
-
-        /// <summary>
-        /// Mono never raises DataReceived, so there a reader thread polls the port and calls the
-        /// same handler; it ends when this opening of the port closes.
-        /// </summary>
-        private void ReadOnMono()
-        {
-            if (Type.GetType("Mono.Runtime") != null)
-            {
-                SerialPort sp = _SerialPort;
-                Stream stream = sp.BaseStream;
-                new Thread(() =>
-                {
-                    try
-                    {
-                        while (sp.IsOpen && sp.BaseStream == stream)
-                        {
-                            if (sp.BytesToRead > 0) SerialPort_DataReceived(sp, null); else Thread.Sleep(5);
-                        }
-                    }
-                    catch (Exception) { }
-                }) { IsBackground = true, Name = "Serial Read Thread: " + sp.PortName }.Start();
-            }
         }
 
         /// <summary>
