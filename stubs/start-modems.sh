@@ -54,4 +54,4 @@ for family in "$@"; do
     n=$((n + 1))
 done
 echo "Modem log: $RUN/modem.log; stop with: stubs/start-modems.sh stop"
-echo "Program: LD_PRELOAD=$PWD/stubs/ptyshim/ptyshim.so MONO_IOMAP=all mono bin/Debug/net48/PLC_Application_Suite.exe"
+echo "Program: cd $PWD/bin/Debug/net48 && LD_PRELOAD=$PWD/stubs/ptyshim/ptyshim.so MONO_IOMAP=all mono PLC_Application_Suite.exe"

@@ -42,6 +42,8 @@ namespace DataConcentrator
             }
             string model = args.Length > 2 ? args[2] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, args[0].ToUpper() + ".txt");
             DcServer server = new DcServer(Network.Load(model));
+            // G3 or PRIME as the first argument says, whatever the model file is called
+            server.Network.Standard = args[0].ToUpper() == "G3" ? DC_Standard.G3 : DC_Standard.PRIME;
             server.Start(args.Length > 1 ? int.Parse(args[1]) : 20000);
             Console.WriteLine("{0} data concentrator on 127.0.0.1:{1}", server.Network.Standard, server.Port);
             // Its conformance test port (ConformancePort.cs), for the automated test middleware
