@@ -26,8 +26,16 @@ namespace User_Scripts
         {
             try
             {
-                G3_Set_MAC_PIB_Dialog dialog = new G3_Set_MAC_PIB_Dialog();
-                dialog.ShowDialog();
+                if (PLC_Message_Library.BaseMessage.FirmwareVersion < 0x05000000)
+                {
+                    G3_Set_MAC_PIB_Dialog dialog = new G3_Set_MAC_PIB_Dialog();
+                    dialog.ShowDialog();
+                }
+                else
+                {
+                    G3_Set_MAC_PIB_Dialog_V5 dialog = new G3_Set_MAC_PIB_Dialog_V5();
+                    dialog.ShowDialog();
+                }
             }
             catch(Exception)
             {
