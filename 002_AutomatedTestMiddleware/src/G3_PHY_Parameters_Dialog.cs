@@ -888,6 +888,11 @@ namespace AutomatedTestMiddleware
 
             for (int i = 0; i < enumValues.Length; ++i)
             {
+                // A value with several names is listed once, under its first name
+                if (i > 0 && enumValues.GetValue(i).Equals(enumValues.GetValue(i - 1)))
+                {
+                    continue;
+                }
                 cb.Items.Add(Print.FormatCamelCase(enumNames.GetValue(i).ToString()));
             }
         }

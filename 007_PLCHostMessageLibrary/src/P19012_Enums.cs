@@ -68,8 +68,7 @@ namespace PLC_Host_Message_Library
         [PRIME_Modulation_Data(ROBO_Only = true, Description = "DBPSK 1/4 Rep")]
             DBPSK_Quarter_Repetition = 0x03,
         [PRIME_Modulation_Data(ROBO_Only = true, Description = "DBPSK 1/8 Rep")]
-            DBPSK_Eighth_Repetition = 0x04,
-        TX_DBPSK = DBPSK, TX_DQPSK = DQPSK, TX_D8PSK = D8PSK
+            DBPSK_Eighth_Repetition = 0x04
 
     }
 

@@ -149,7 +149,7 @@ namespace System_GUI
             {
                 // SetPHYParameters blocks while it waits for two replies, so it runs on its own
                 // thread to keep the UI responsive.
-                System.Threading.Thread t = new System.Threading.Thread(() => SetPHYParameters(TX_Modulation_Type.TX_DQPSK));
+                System.Threading.Thread t = new System.Threading.Thread(() => SetPHYParameters(TX_Modulation_Type.DQPSK));
                 t.Start();
             }
         }
@@ -158,7 +158,7 @@ namespace System_GUI
         {
             if (radioButton_DBPSK.Checked)
             {
-                System.Threading.Thread t = new System.Threading.Thread(() => SetPHYParameters(TX_Modulation_Type.TX_DBPSK));
+                System.Threading.Thread t = new System.Threading.Thread(() => SetPHYParameters(TX_Modulation_Type.DBPSK));
                 t.Start();
             }
         }
@@ -167,7 +167,7 @@ namespace System_GUI
         {
             if (radioButton_D8PSK.Checked)
             {
-                System.Threading.Thread t = new System.Threading.Thread(() => SetPHYParameters(TX_Modulation_Type.TX_D8PSK));
+                System.Threading.Thread t = new System.Threading.Thread(() => SetPHYParameters(TX_Modulation_Type.D8PSK));
                 t.Start();
             }
         }
@@ -271,15 +271,15 @@ namespace System_GUI
         {
             // A modulation outside these three leaves the current radio selection as it was, while
             // the Modulation label still shows the reported value.
-            if (ptp.Modulation == TX_Modulation_Type.TX_D8PSK)
+            if (ptp.Modulation == TX_Modulation_Type.D8PSK)
             {
                 radioButton_D8PSK.Checked = true;
             }
-            else if (ptp.Modulation == TX_Modulation_Type.TX_DBPSK)
+            else if (ptp.Modulation == TX_Modulation_Type.DBPSK)
             {
                 radioButton_DBPSK.Checked = true;
             }
-            else if (ptp.Modulation == TX_Modulation_Type.TX_DQPSK)
+            else if (ptp.Modulation == TX_Modulation_Type.DQPSK)
             {
                 radioButton_DQPSK.Checked = true;
             }

@@ -909,6 +909,11 @@ namespace User_Scripts
             Array names = Enum.GetNames(type);
             for (int i = 0; i < values.Length; i++)
             {
+                // A value with several names is listed once, under its first name
+                if (i > 0 && values.GetValue(i).Equals(values.GetValue(i - 1)))
+                {
+                    continue;
+                }
                 cb.Items.Add(Print.FormatCamelCase(names.GetValue(i).ToString()));
             }
         }

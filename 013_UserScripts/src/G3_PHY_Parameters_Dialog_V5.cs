@@ -934,7 +934,12 @@ namespace User_Scripts
             {
                 // Items are added in enum declaration order, so an item's index equals the enum
                 // value only if the G3_Modulation values run 0,1,2,… with no gaps; SetParameters
-                // and the modulation handler cast the index straight back.
+                // and the modulation handler cast the index straight back. A value with several
+                // names is listed once, under its first name.
+                if (i > 0 && values.GetValue(i).Equals(values.GetValue(i - 1)))
+                {
+                    continue;
+                }
                 cb.Items.Add(Print.FormatCamelCase(names.GetValue(i).ToString()));
             }
         }

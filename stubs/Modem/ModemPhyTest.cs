@@ -37,6 +37,11 @@ namespace PLC_Modem
         {
             Phy = (PHY_Parameters)new Request_PHY_Parameters().Response()[0];
             Phy.Flags &= ~(PHY_Flags.TX_TEST_MODE_ON | PHY_Flags.RX_TEST_MODE_ON);
+            if (Family == ModemFamily.FLEX_LITE)
+            {
+                // D8PSK is PRIME's alone (TX_Modulation_Type); FLEX LITE starts at DBPSK
+                Phy.Modulation = ModulationType.DBPSK;
+            }
         }
 
         [Handles(typeof(Request_PHY_Parameters))]

@@ -133,6 +133,27 @@ namespace PLC_Application_Suite.Tests
             }
         }
 
+        [Fact]
+        public void ThePrimePhyDialogListsEachModulationOnceAndSendsTheOneChosen()
+        {
+            Start("PRIME");
+            try
+            {
+                Form dialog = Open("Enter PRIME PHY Parameters");
+                Set(dialog, "checkBox_Robo", "True");
+                Assert.Equal(5, OnWindow(() => ((ComboBox)dialog.Controls.Find("comboBox_Modulation", true)[0]).Items.Count));
+                Set(dialog, "comboBox_Modulation", "D8PSK");
+                Click(dialog, "button_Apply");
+                Close(dialog);
+                Assert.Equal(ModulationType.D8PSK, ((PHY_Parameters)After(() => Window.Value._sendQueue.QueueMessage(new Request_PHY_Parameters()), 138u)).Modulation);
+            }
+            finally
+            {
+                CloseDialogs();
+                Modems("stop");
+            }
+        }
+
         [Theory]
         [InlineData("PRIME", "Clear_PRIME_MAC_PIBs.Clear_MAC_PIBs", MAC_PIB.TX_Data_Packet_Count)]
         [InlineData("FLEX_LITE", "Clear_PLC_LITE_MAC_PIBs.Clear_MAC_PIBs", MAC_PIB.CSMA_FailCount)]
