@@ -100,6 +100,10 @@ namespace System_GUI
             _sendQueue = _channel.WriteMessageQueue;
             _receiveQueue = _channel.ReadMessageQueue;
             _logQueue.MessageEventHandler += (sender, text) => logControl.Log(text);
+            // A frame's send is marked before the channel writes it: the channel's handlers are
+            // attached again after the mark's
+            _sendQueue.RawMessageEventHandler += (sender, frame) => RecordSent(frame);
+            _channel.WriteMessageQueue = _sendQueue;
             _sendQueue.MessageEventHandler += (sender, msg) => LogMessage("Sent: ", msg);
             _receiveQueue.MessageEventHandler += _receiveQueue_MessageEventHandler;
             // The statistics wait on the receive queue from their constructors, so they come after
@@ -349,6 +353,7 @@ namespace System_GUI
         /// </summary>
         private void _receiveQueue_MessageEventHandler(object sender, iBaseMessage msg)
         {
+            RecordReceived(msg);
             LogMessage("Received: ", msg);
             System_Information si = msg as System_Information;
             if (si != null)
@@ -414,6 +419,85 @@ namespace System_GUI
         #region Waiting for Messages
 
         /// <summary>
+        /// The last messages received, numbered as they came, and for each message id the number
+        /// of messages received when a frame of that id (its first byte) was last sent: a wait
+        /// also takes a reply that came after its request was sent but before the wait began. A
+        /// message a wait returns is taken out, so the next wait gets the one after it. A wait
+        /// first queues an empty frame behind its request; once the send queue has passed it, the
+        /// request's send is marked.
+        /// </summary>
+        private const int ReceivedHistoryLength = 64;
+        private const int SendQueuePassTimeout = 1000;
+        private List<KeyValuePair<long, iBaseMessage>> _receivedHistory = new List<KeyValuePair<long, iBaseMessage>>();
+        private Dictionary<uint, long> _sentAt = new Dictionary<uint, long>();
+        private long _receivedCount;
+        private long _emptyFramesQueued;
+        private long _emptyFramesSent;
+
+        private void RecordSent(byte[] frame)
+        {
+            lock (_receivedHistory)
+            {
+                if (frame.Length == 0)
+                {
+                    _emptyFramesSent++;
+                    Monitor.PulseAll(_receivedHistory);
+                }
+                else
+                {
+                    _sentAt[frame[0]] = _receivedCount;
+                }
+            }
+        }
+
+        private void RecordReceived(iBaseMessage msg)
+        {
+            lock (_receivedHistory)
+            {
+                _receivedHistory.Add(new KeyValuePair<long, iBaseMessage>(++_receivedCount, msg));
+                if (_receivedHistory.Count > ReceivedHistoryLength)
+                {
+                    _receivedHistory.RemoveAt(0);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Takes out of the history the first message that matches the wait and came after the
+        /// last send of its id; null when there is none.
+        /// </summary>
+        private iBaseMessage TakeReceived(List<uint> ids, Type type, Origin origin)
+        {
+            long emptyFrame;
+            lock (_receivedHistory)
+            {
+                emptyFrame = ++_emptyFramesQueued;
+            }
+            _sendQueue.QueueMessage(new byte[0]);
+            lock (_receivedHistory)
+            {
+                while (_emptyFramesSent < emptyFrame)
+                {
+                    if (!Monitor.Wait(_receivedHistory, SendQueuePassTimeout))
+                    {
+                        return null;
+                    }
+                }
+                int i = _receivedHistory.FindIndex(entry => ids.Contains(entry.Value.Id)
+                    && _sentAt.ContainsKey(entry.Value.Id) && entry.Key > _sentAt[entry.Value.Id]
+                    && ((origin == Origin.ANY) || (((BaseMessage)entry.Value).Origin == origin))
+                    && ((type == null) || type.IsInstanceOfType(entry.Value)));
+                if (i < 0)
+                {
+                    return null;
+                }
+                iBaseMessage msg = _receivedHistory[i].Value;
+                _receivedHistory.RemoveAt(i);
+                return msg;
+            }
+        }
+
+        /// <summary>
         /// Waits for a message with the id (of the type or a subclass, from the origin) on the
         /// receive queue. A timeout of -1 waits with no limit. Throws MessageTimeOutException on
         /// timeout and ApplicationClosingException when the window closes.
@@ -422,7 +506,7 @@ namespace System_GUI
         {
             using (System_GUI_MessageMonitor mm = new System_GUI_MessageMonitor(id, type, origin, _receiveQueue))
             {
-                return WaitForMonitor(mm, timeout, "Timeout waiting for Message Id = " + Print.Enum(id) +
+                return TakeReceived(new List<uint> { id }, type, origin) ?? WaitForMonitor(mm, timeout, "Timeout waiting for Message Id = " + Print.Enum(id) +
                     ((type == null) ? "" : "  Type = " + type.Name));
             }
         }
@@ -447,7 +531,7 @@ namespace System_GUI
         {
             using (System_GUI_MessageMonitor mm = new System_GUI_MessageMonitor(idList, origin, _receiveQueue))
             {
-                return WaitForMonitor(mm, timeout, "Timeout waiting for Message Ids = " + string.Join(", ", idList));
+                return TakeReceived(idList, null, origin) ?? WaitForMonitor(mm, timeout, "Timeout waiting for Message Ids = " + string.Join(", ", idList));
             }
         }
 
@@ -462,7 +546,12 @@ namespace System_GUI
             {
                 throw new ApplicationClosingException("Application is closing");
             }
-            return mm.Message;
+            iBaseMessage msg = mm.Message;
+            lock (_receivedHistory)
+            {
+                _receivedHistory.RemoveAll(entry => entry.Value == msg);
+            }
+            return msg;
         }
 
         /// <summary>

@@ -165,7 +165,8 @@ namespace System_GUI
 
         private void LogRawMessage(string direction, byte[] frame)
         {
-            if (_rawMessageLog)
+            // (not the empty frames the waits queue behind their requests)
+            if (_rawMessageLog && frame.Length > 0)
             {
                 _logQueue.QueueMessage(direction + " (raw): " + BitConverter.ToString(frame).Replace("-", " "));
             }

@@ -388,7 +388,8 @@ namespace System_GUI
 
         private void _sendQueue_RawMessageEventHandler(object sender, byte[] message)
         {
-            if (_DisplayRawData)
+            // (not the empty frames the main window's waits queue behind their requests)
+            if (_DisplayRawData && message.Length > 0)
             {
                 ByteArray ba = new ByteArray(message);
                 logControl.Log(Color.Brown, string.Format("Sending: Raw Msg Data:\r\n{0}\r\n", ba.ToString()));

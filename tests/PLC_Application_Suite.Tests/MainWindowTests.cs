@@ -134,6 +134,11 @@ namespace PLC_Application_Suite.Tests
                     () => Basic.BasicForm.WaitForResponse(new List<uint> { 7, 1 }, Origin.NotSet, 5000)));
                 Assert.IsType<System_Information_G3>(SendAndWait(new Request_System_Information(),
                     () => Basic.BasicForm.WaitForResponse(HostMessageId.System_Information, typeof(System_Information))));
+                // A reply that came after its request but before the wait began is taken, once
+                Window.Value._sendQueue.QueueMessage(new Request_PHY_Parameters());
+                Thread.Sleep(500);
+                Assert.IsType<PHY_Parameters>(Basic.BasicForm.WaitForResponse(138u, typeof(PHY_Parameters), Origin.ANY, 1000));
+                Assert.Throws<MessageTimeOutException>(() => Basic.BasicForm.WaitForResponse(138u, 300));
                 // The reply comes from the device, so a wait for the host's origin times out, as
                 // does a wait for an id nobody sends
                 Assert.IsType<MessageTimeOutException>(Assert.Throws<AggregateException>(() => SendAndWait(new Request_System_Information(),
