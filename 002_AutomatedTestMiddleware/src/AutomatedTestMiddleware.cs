@@ -420,14 +420,6 @@ namespace AutomatedTestMiddleware
             Set_PHY_RX_Test_Parameters_Status reply = new Set_PHY_RX_Test_Parameters_Status();
             reply.Status = StatusCode.Success;
 
-            Set_G3_PHY_RX_Parameters rxp = new Set_G3_PHY_RX_Parameters();
-            rxp.AGC = request.AGC;
-            rxp.ROBO = request.ROBO;
-            rxp.BLI = request.BLI;
-            rxp.COH = request.COH;
-            rxp.BandSelection = request.BandSelection;
-            rxp.Gain = request.Gain;
-            rxp.ToneMask = request.ToneMask;
             Set_G3_PHY_RX_Test_Parameters rxtp = new Set_G3_PHY_RX_Test_Parameters();
             rxtp.TestMode = request.TestMode;
             rxtp.DataPattern = (byte)request.DataPattern;
@@ -438,6 +430,21 @@ namespace AutomatedTestMiddleware
             int set = 0;
             foreach (VComControl vcc in rows)
             {
+                // Built as this row's modem (its family and firmware: the tone mask's length), as
+                // its frames are read
+                Set_G3_PHY_RX_Parameters rxp;
+                lock (_Modems)
+                {
+                    ModemContext(vcc.CommunicationChannel);
+                    rxp = new Set_G3_PHY_RX_Parameters();
+                }
+                rxp.AGC = request.AGC;
+                rxp.ROBO = request.ROBO;
+                rxp.BLI = request.BLI;
+                rxp.COH = request.COH;
+                rxp.BandSelection = request.BandSelection;
+                rxp.Gain = request.Gain;
+                rxp.ToneMask = request.ToneMask;
                 StatusCode status = StatusCode.Success;
                 foreach (iBaseMessage parameters in new iBaseMessage[] { rxp, rxtp })
                 {

@@ -179,6 +179,7 @@ namespace PLC_Application_Suite.Tests
                 Assert.Equal(ToneMapRequestMode.ON, Ask<System_Information_G3>(0, new Request_System_Information()).TMR);
 
                 Form g3Phy = Dialog<G3_PHY_Parameters_Dialog>(() => Menu(_vcom, "Configuration", "Set PHY Parameters").PerformClick());
+                Assert.Equal(4, OnWindow(() => ((ComboBox)g3Phy.Controls.Find("comboBox_Modulation", true)[0]).Items.Count));
                 Set(g3Phy, "checkBox_Set_RX_Parameters", true);
                 Set(g3Phy, "checkBox_AGC", false);
                 Click(Find(g3Phy, "button_OK"));
@@ -259,8 +260,11 @@ namespace PLC_Application_Suite.Tests
                 Assert.Equal(new byte[] { 1, 0 }, frames[1].Skip(14).Take(2).ToArray());
 
                 Assert.Contains("<Status>0</Status>", Exchange("<AutomatedTestMiniDC_Initialization><ComPort>" + channel + "</ComPort></AutomatedTestMiniDC_Initialization>")[0]);
+                // The PRIME modem speaks last; the G3 modem's messages are built as its own (its
+                // firmware's 10-byte tone mask)
+                Ask<System_Information_PRIME_LLC>(1, new Request_System_Information());
                 string status = Exchange("<Set_PHY_RX_Test_Parameters><DeviceType>G3</DeviceType><TestMode>Enabled</TestMode><AGC>Off</AGC>" +
-                    "<ToneMask>0x17 0x24 0xFF 0xFF 0xFF 0xFF 0x0F 0 0 0 0 0 0 0</ToneMask></Set_PHY_RX_Test_Parameters>")[0];
+                    "<ToneMask>0x17 0x24 0xFF 0xFF 0xFF 0xFF 0x0F 0 0 0</ToneMask></Set_PHY_RX_Test_Parameters>")[0];
                 Assert.Contains("set on 1 of 1", status);
                 Assert.Equal(AGC.OFF, Ask<Get_G3_PHY_RX_Parameters>(0, new Get_Info_Request() { TLV_Id = Get_Info_TLV_Id.PHY_RX_PARAMETERS }).AGC);
             }
