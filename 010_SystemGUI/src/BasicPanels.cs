@@ -155,7 +155,7 @@ namespace System_GUI
             }
             AddPanelPage("Text", _textPanel);
             AddPanelPage("File Transfer", _fileTransferPanel);
-            _textTransferMenuItem.Enabled = (DisplayMode == GUI_DisplayModes.Intermediate && !lite);
+            _textTransferMenuItem.Enabled = (DisplayMode == GUI_DisplayModes.Intermediate && !lite && family != DeviceType.P1901_2);
         }
 
         private void AddPanelPage(string title, params Control[] panels)

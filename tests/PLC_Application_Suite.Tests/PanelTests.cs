@@ -272,7 +272,7 @@ namespace PLC_Application_Suite.Tests
         [Fact]
         public void MacPibPanelOfEachFamilyShowsTheModemsValuesAndReadsBackASetOne()
         {
-            Modems("G3 PRIME FLEX_LITE");
+            Modems("G3 P1901_2 PRIME FLEX_LITE");
             try
             {
                 Mode("Intermediate");
@@ -281,14 +281,17 @@ namespace PLC_Application_Suite.Tests
                 prime.MAC_TLV_List.Add(new MAC_PIB_TLV(MAC_PIB.Max_CTLRE_TX, (byte)5));
                 Set_MAC_PIB lite = new Set_MAC_PIB();
                 lite.MAC_TLV_List.Add(new MAC_PIB_TLV(MAC_PIB.MaxBe, (ushort)7));
+                // The Tools entry of the intermediate text window is off where that window sends nothing
                 foreach (var family in new[] {
-                    Tuple.Create(1, (iBaseMessage)g3, string.Format("0x{0:X8}", G3_MAC_PIB.Bad_CRC_Count.ID), " = 0", " = 261"),
-                    Tuple.Create(2, (iBaseMessage)prime, "0x18", " = 3", " = 5"),
-                    Tuple.Create(3, (iBaseMessage)lite, "0x9000", " = 0", " = 7") })
+                    Tuple.Create(1, (iBaseMessage)g3, string.Format("0x{0:X8}", G3_MAC_PIB.Bad_CRC_Count.ID), " = 0", " = 261", true),
+                    Tuple.Create(2, (iBaseMessage)g3, string.Format("0x{0:X8}", G3_MAC_PIB.Bad_CRC_Count.ID), " = 0", " = 261", false),
+                    Tuple.Create(3, (iBaseMessage)prime, "0x18", " = 3", " = 5", true),
+                    Tuple.Create(4, (iBaseMessage)lite, "0x9000", " = 0", " = 7", false) })
                 {
                     ChoosePort(Port(family.Item1));
                     Show("MACPIB");
                     WaitUntil(() => Node(family.Item3).EndsWith(family.Item4), "the modem's value of " + family.Item3);
+                    Assert.Equal(family.Item6, OnWindow(() => MenuItem("Tools", "textTransferToolStripMenuItem").Enabled));
                     Window.Value._sendQueue.QueueMessage(family.Item2);
                     Show("MACPIB");
                     WaitUntil(() => Node(family.Item3).EndsWith(family.Item5), "the value set of " + family.Item3);
