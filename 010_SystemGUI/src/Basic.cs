@@ -463,10 +463,10 @@ namespace System_GUI
         }
 
         /// <summary>
-        /// Takes out of the history the first message that matches the wait and came after the
-        /// last send of its id; null when there is none.
+        /// Offers the monitor the messages of the history that came after the last send of their
+        /// id, up to the first it takes.
         /// </summary>
-        private iBaseMessage TakeReceived(List<uint> ids, Type type, Origin origin)
+        private void OfferReceived(System_GUI_MessageMonitor mm)
         {
             long emptyFrame;
             lock (_receivedHistory)
@@ -480,20 +480,21 @@ namespace System_GUI
                 {
                     if (!Monitor.Wait(_receivedHistory, SendQueuePassTimeout))
                     {
-                        return null;
+                        return;
                     }
                 }
-                int i = _receivedHistory.FindIndex(entry => ids.Contains(entry.Value.Id)
-                    && _sentAt.ContainsKey(entry.Value.Id) && entry.Key > _sentAt[entry.Value.Id]
-                    && ((origin == Origin.ANY) || (((BaseMessage)entry.Value).Origin == origin))
-                    && ((type == null) || type.IsInstanceOfType(entry.Value)));
-                if (i < 0)
+                long sentAt;
+                foreach (KeyValuePair<long, iBaseMessage> entry in _receivedHistory)
                 {
-                    return null;
+                    if (_sentAt.TryGetValue(entry.Value.Id, out sentAt) && entry.Key > sentAt)
+                    {
+                        mm.Offer(entry.Value);
+                        if (mm.Message != null)
+                        {
+                            return;
+                        }
+                    }
                 }
-                iBaseMessage msg = _receivedHistory[i].Value;
-                _receivedHistory.RemoveAt(i);
-                return msg;
             }
         }
 
@@ -506,7 +507,7 @@ namespace System_GUI
         {
             using (System_GUI_MessageMonitor mm = new System_GUI_MessageMonitor(id, type, origin, _receiveQueue))
             {
-                return TakeReceived(new List<uint> { id }, type, origin) ?? WaitForMonitor(mm, timeout, "Timeout waiting for Message Id = " + Print.Enum(id) +
+                return WaitForMonitor(mm, timeout, "Timeout waiting for Message Id = " + Print.Enum(id) +
                     ((type == null) ? "" : "  Type = " + type.Name));
             }
         }
@@ -531,12 +532,13 @@ namespace System_GUI
         {
             using (System_GUI_MessageMonitor mm = new System_GUI_MessageMonitor(idList, origin, _receiveQueue))
             {
-                return TakeReceived(idList, null, origin) ?? WaitForMonitor(mm, timeout, "Timeout waiting for Message Ids = " + string.Join(", ", idList));
+                return WaitForMonitor(mm, timeout, "Timeout waiting for Message Ids = " + string.Join(", ", idList));
             }
         }
 
         private iBaseMessage WaitForMonitor(System_GUI_MessageMonitor mm, int timeout, string timeoutText)
         {
+            OfferReceived(mm);
             int rc = WaitHandle.WaitAny(new WaitHandle[] { mm.MessageEvent, _shutdownEvent }, timeout);
             if (rc == WaitHandle.WaitTimeout)
             {

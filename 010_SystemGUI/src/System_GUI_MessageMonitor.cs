@@ -116,6 +116,21 @@ namespace System_GUI
                 MessageEvent.Set();
             }
         }
+
+        /// <summary>
+        /// A message received before the monitor was made, matched as if it came now.
+        /// </summary>
+        public void Offer(iBaseMessage msg)
+        {
+            if (IdList == null)
+            {
+                receiveQueue_MessageEventHandler(_receiveQueue, msg);
+            }
+            else
+            {
+                receiveQueue_ListMessageEventHandler(_receiveQueue, msg);
+            }
+        }
         #region IDisposable Members
 
         public void Dispose()
