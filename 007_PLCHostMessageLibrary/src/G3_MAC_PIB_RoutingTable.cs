@@ -51,15 +51,17 @@ namespace PLC_Host_Message_Library
         }
         
 
-        // Value layout: destination address at bytes 0-1, next hop at bytes 2-3. The value is read
-        // even when Status is not SUCCESS, so it must hold at least 4 bytes.
+        // Value layout: destination address at bytes 0-1, next hop at bytes 2-3.
         public override int ReadMessage(byte[] serialData, int offset)
         {
             offset = base.ReadMessage(serialData, offset);
             PIB_Id = MAC_PIB_TLV.PIB;
             Index = MAC_PIB_TLV.Index;
-            DestinationAddress = BitConverter.ToUInt16(this.MAC_PIB_TLV.Value, 0);
-            NextHop = BitConverter.ToUInt16(this.MAC_PIB_TLV.Value, 2);
+            if (Status == StatusCode.SUCCESS)
+            {
+                DestinationAddress = BitConverter.ToUInt16(this.MAC_PIB_TLV.Value, 0);
+                NextHop = BitConverter.ToUInt16(this.MAC_PIB_TLV.Value, 2);
+            }
             return offset;
         }
         public override String ToString()

@@ -81,6 +81,12 @@ namespace PLC_Application_Suite.Tests
             Assert.IsType<Status_Reply>(Decode(EmptyStatusReply(13)));
 
             Assert.Equal(request.PIB_ID, RoundTrip<Clear_G3_MAC_PIB>(new Clear_G3_MAC_PIB { PIB_ID = request.PIB_ID }).PIB_ID);
+
+            // A routing-table read past the table's end carries its status and no value
+            G3_MAC_PIB_Reply pastEnd = new G3_MAC_PIB_Reply { Status = StatusCode.ADP_Index_Past_End_Of_Array, MAC_PIB_TLV = new G3_MAC_PIB_TLV(G3_MAC_PIB.ADP_Routing_Table, new ByteArray(0)) };
+            Assert.Equal(StatusCode.ADP_Index_Past_End_Of_Array, RoundTrip<G3_MAC_PIB_RoutingTable>(pastEnd).Status);
+            G3_MAC_PIB_RoutingTable entry = new G3_MAC_PIB_RoutingTable { PIB_Id = G3_MAC_PIB.ADP_Routing_Table.ID, MAC_PIB_TLV = new G3_MAC_PIB_TLV(), DestinationAddress = 0x1234, NextHop = 2 };
+            Assert.Equal(0x1234, RoundTrip<G3_MAC_PIB_RoutingTable>(entry).DestinationAddress);
         }
 
         [Fact]
