@@ -361,6 +361,7 @@ namespace ApplicationSuiteLibrary
 
             byte[] msgHeader = new byte[sizeof(uint)];
             int bytesRead;
+            int received;
             bool done = false;
 
             while (done == false)
@@ -370,9 +371,9 @@ namespace ApplicationSuiteLibrary
                 {
                     if (arg.GetBasicSocket._MessageHeader == null)
                     {
-                        while ((bytesRead += sock.Receive(msgHeader, bytesRead, 4 - bytesRead, SocketFlags.None)) < 4)
+                        while ((bytesRead += (received = sock.Receive(msgHeader, bytesRead, 4 - bytesRead, SocketFlags.None))) < 4)
                         {
-                            if (bytesRead == 0)
+                            if (received == 0)
                             {
                                 done = true;
                                 break;
@@ -388,9 +389,9 @@ namespace ApplicationSuiteLibrary
 
                             if (msgLen > 0)
                             {
-                                while ((bytesRead += sock.Receive(buffer, bytesRead, msgLen - bytesRead, SocketFlags.None)) < msgLen)
+                                while ((bytesRead += (received = sock.Receive(buffer, bytesRead, msgLen - bytesRead, SocketFlags.None))) < msgLen)
                                 {
-                                    if (bytesRead == 0)
+                                    if (received == 0)
                                     {
                                         done = true;
                                         break;
@@ -423,9 +424,9 @@ namespace ApplicationSuiteLibrary
                     {
                         iMessageHeader MessageHeader = arg.GetBasicSocket._MessageHeader.Reset();
                         byte[] header = new byte[MessageHeader.HeaderLength];
-                        while ((bytesRead += sock.Receive(header, bytesRead, MessageHeader.HeaderLength - bytesRead, SocketFlags.None)) < MessageHeader.HeaderLength)
+                        while ((bytesRead += (received = sock.Receive(header, bytesRead, MessageHeader.HeaderLength - bytesRead, SocketFlags.None))) < MessageHeader.HeaderLength)
                         {
-                            if (bytesRead == 0)
+                            if (received == 0)
                             {
                                 done = true;
                                 break;
@@ -440,9 +441,9 @@ namespace ApplicationSuiteLibrary
                                 byte[] buffer = new byte[MessageHeader.HeaderLength];
                                 Buffer.BlockCopy(header, 0, buffer, 0, header.Length);
                                 header = buffer;
-                                while ((bytesRead += sock.Receive(header, bytesRead, MessageHeader.HeaderLength - bytesRead, SocketFlags.None)) < MessageHeader.HeaderLength)
+                                while ((bytesRead += (received = sock.Receive(header, bytesRead, MessageHeader.HeaderLength - bytesRead, SocketFlags.None))) < MessageHeader.HeaderLength)
                                 {
-                                    if (bytesRead == 0)
+                                    if (received == 0)
                                     {
                                         done = true;
                                         break;
@@ -460,9 +461,9 @@ namespace ApplicationSuiteLibrary
 
                             if (msgLen > 0)
                             {
-                                while ((bytesRead += sock.Receive(buffer, bytesRead, msgLen - bytesRead, SocketFlags.None)) < msgLen)
+                                while ((bytesRead += (received = sock.Receive(buffer, bytesRead, msgLen - bytesRead, SocketFlags.None))) < msgLen)
                                 {
-                                    if (bytesRead == 0)
+                                    if (received == 0)
                                     {
                                         done = true;
                                         break;
