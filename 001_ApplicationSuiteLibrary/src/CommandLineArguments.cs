@@ -56,7 +56,7 @@ namespace ApplicationSuiteLibrary
 					{
 						line = line.Trim();
 						string[] commands = line.Split(new char[] { '=', ' ' }, StringSplitOptions.RemoveEmptyEntries);
-						if (commands.Length > 0 && !_ArgumentDictionary.ContainsKey(commands[0]))
+						if (commands.Length > 0 && !_ArgumentDictionary.ContainsKey(commands[0].ToLower()))
 						{
 							if (commands.Length != 2)
 							{
@@ -132,7 +132,7 @@ namespace ApplicationSuiteLibrary
 			}
 			set 
 			{
-				_ArgumentDictionary[index] = value;
+				_ArgumentDictionary[index.ToLower()] = value;
 			}
 		}
 
