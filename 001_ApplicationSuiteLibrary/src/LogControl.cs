@@ -331,8 +331,9 @@ namespace ApplicationSuiteLibrary
             List<int> tabStops = new List<int>();
             // Stops run from startingTab in steps of tabSize, stopping below 1000. For example 140
             // and 50 give 140, 190, …, 990, which is 18 stops. A starting tab of 1000 or more
-            // gives an empty array. tabSize must be positive, and callers here replace 0 with 50.
-            for( int xx = startingTab; xx < 1000; xx += tabSize )
+            // gives an empty array. A tabSize below 1 gives an empty array, and at most 32 stops,
+            // the most a RichTextBox accepts, are returned.
+            for( int xx = startingTab; tabSize > 0 && xx < 1000 && tabStops.Count < 32; xx += tabSize )
             {
                 tabStops.Add( xx );
             }
@@ -371,7 +372,7 @@ namespace ApplicationSuiteLibrary
                 };
 
             // wait for the thread to be created before reading from the queue
-            while( !this.IsHandleCreated )
+            while( !this.IsHandleCreated && !this.IsDisposed )
             {
                 // Display relies on InvokeRequired and BeginInvoke, which need a window handle.
                 // Entries queued before the handle exists wait in the queue until then.
@@ -496,14 +497,14 @@ namespace ApplicationSuiteLibrary
         /// <param name="text">the text to display</param>
         private void Display( Color color, string text )
         {
+            // A closed window's log has no handle left to post to; the entry is only in the
+            // log file then.
+            if( !IsHandleCreated )
+            {
+                return;
+            }
             if( InvokeRequired )
             {
-                // A closed window's log has no handle left to post to; the entry is only in the
-                // log file then.
-                if( !IsHandleCreated )
-                {
-                    return;
-                }
                 // BeginInvoke returns at once and the call runs again on the UI thread, where the
                 // else branch does the work.
                 BeginInvoke( new DisplayDelegate( Display ), new object[] { color, text } );
@@ -562,8 +563,9 @@ namespace ApplicationSuiteLibrary
                         // Each saved entry is written with its own color, in arrival order.
                         foreach( LogData stored in _SavedDisplayStrings )
                         {
+                            richTextBox_Log.Select( richTextBox_Log.TextLength, 0 );
                             richTextBox_Log.SelectionColor = stored._Color;
-                            richTextBox_Log.SelectedText += stored._Data;
+                            richTextBox_Log.SelectedText = stored._Data;
                         }
 
                         _SavedDisplayStrings.Clear();
