@@ -157,13 +157,14 @@ namespace ApplicationSuiteLibrary
           Buffer.BlockCopy(msgSrc, 0, src, _incompleteMessage.Length, msgSrc.Length);
           msgSrc = src;
         }
-      }
 
       // We now have a src that passses our check. Now we
       // want to allocate a new array for the exact length of the message(s)
       int dataPtr = 0;
       // The leftover was consumed above, so it is cleared before the scan may store a new tail.
       _incompleteMessage = null;
+      if (_messageHeader == null)
+        return msgSrc;
       while (dataPtr < msgSrc.Length)
       {
         // Too few bytes to read a header. For example, 3 bytes left with a 4-byte header are kept
@@ -210,6 +211,7 @@ namespace ApplicationSuiteLibrary
         }
         else
           msgSrc = null;
+      }
       }
 
       return msgSrc;
@@ -371,6 +373,10 @@ namespace ApplicationSuiteLibrary
           catch (Exception iEx)
           {
             string strVal = iEx.Message;
+            System.Diagnostics.Trace.WriteLine(strVal);
+            // Packets still queued are handled on the next pass instead of waiting for a new enqueue.
+            if (MessageCount > 0)
+              _messageEvent.Set();
           }
         }
       }
