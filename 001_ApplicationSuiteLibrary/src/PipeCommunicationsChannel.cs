@@ -17,11 +17,12 @@ namespace ApplicationSuiteLibrary
 
         public override bool Close()
         {
-            if (_PipeStream != null)
+            PipeStream ps = _PipeStream;
+            _PipeStream = null;
+            if (ps != null)
             {
-                _PipeStream.Close();
-                _PipeStream.Dispose();
-                _PipeStream = null;
+                ps.Close();
+                ps.Dispose();
             }
 
             bool ok = base.Close();
@@ -47,7 +48,8 @@ namespace ApplicationSuiteLibrary
                     byte[] buffer = new byte[4];
 
                     // Get the length.
-                    if (_PipeStream.Read(buffer, 0, 4) == 0)
+                    buffer = ReadMessageBody(4);
+                    if (buffer == null)
                     {
                         Debug.WriteLine("Bad Read");
                         break;
@@ -79,9 +81,20 @@ namespace ApplicationSuiteLibrary
                     Debug.WriteLine("Write exception: " + e.Message);
                     break;
                 }
+                catch (ObjectDisposedException)
+                {
+                    break;
+                }
+                catch (NullReferenceException)
+                {
+                    break;
+                }
             }
 
-            Open();
+            if (_PipeStream != null)
+            {
+                Open();
+            }
         }
 
         private byte[] ReadMessageBody(int len)
