@@ -72,10 +72,28 @@ namespace ApplicationSuiteLibrary
             }
             if (boWait)
             {
-                retVal = m_EventWaitHandle.WaitOne();
-                // Decremented outside the lock because the wait has to happen unlocked; the Set
-                // that woke this waiter already counted it.
-                Interlocked.Decrement(ref m_EventCount);
+                while (true)
+                {
+                    retVal = m_EventWaitHandle.WaitOne();
+                    // The wait happens unlocked; one Set is taken under the lock once the count is
+                    // above zero, and the event stays signalled while Sets remain.
+                    lock (m_SyncObject)
+                    {
+                        if (m_EventCount > 0)
+                        {
+                            m_EventCount--;
+                            if (m_EventCount > 0)
+                            {
+                                m_EventWaitHandle.Set();
+                            }
+                            else
+                            {
+                                m_EventWaitHandle.Reset();
+                            }
+                            break;
+                        }
+                    }
+                }
             }
             return retVal;
         }
