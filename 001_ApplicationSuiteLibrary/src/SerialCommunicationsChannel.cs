@@ -68,6 +68,7 @@ namespace ApplicationSuiteLibrary {
                     // failure instead of guessing.
                     throw new Exception("Invalid number of parameters for serial port open");
                 }
+                rc= SerialPort != null;
             } catch (Exception e) {
                 this.OpenExceptionError(e, null);
                 rc= false;
@@ -108,6 +109,10 @@ namespace ApplicationSuiteLibrary {
             } catch (Exception e) {
                 this.OpenExceptionError(e, null);
                 rc= false;
+                if (SerialPort != null) {
+                    SerialPort.DataReceived -= new SerialDataReceivedEventHandler(SerialPort_DataReceived);
+                    SerialPort.Close();
+                }
                 SerialPort= null;
             }
             return rc;
@@ -157,11 +162,14 @@ namespace ApplicationSuiteLibrary {
         private void SerialPort_DataReceived(object sender, SerialDataReceivedEventArgs e) {
             SerialPort sp= sender as SerialPort;
             // The buffer is sized from the bytes pending at this moment. Read may return fewer,
-            // leaving zeros at the end of the queued array.
+            // so the array is trimmed to the count actually read.
             int bytesToRead= sp.BytesToRead;
             byte[] data = new byte[bytesToRead];
             try {
-                sp.Read(data, 0, bytesToRead);
+                int bytesRead= sp.Read(data, 0, bytesToRead);
+                if (bytesRead < bytesToRead) {
+                    Array.Resize(ref data, bytesRead);
+                }
                 // Each event queues one chunk as it arrives, so a message can be split across
                 // chunks or several can share one.
                 _ReadMessageQueue.QueueMessage(data);
