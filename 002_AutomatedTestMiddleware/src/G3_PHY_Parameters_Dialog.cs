@@ -215,10 +215,9 @@ namespace AutomatedTestMiddleware
 
             // Every time the dialog becomes visible, it re-reads the device settings.
             this.VisibleChanged += new EventHandler(G3_PHY_Parameters_Dialog_VisibleChanged);
-            // The group enable states are applied from a worker thread, so they run after the form
+            // The group enable states are applied when the form loads, so they run after the form
             // handle exists and the designer's initial checkbox states are in place.
-            Thread thread = new Thread(() => DisableGroups ());
-            thread.Start();
+            this.Load += (s, ev) => DisableGroups();
         }
 
         private delegate void DisableGroupDelegate();
@@ -247,9 +246,9 @@ namespace AutomatedTestMiddleware
         /// only if all of these hold: the firmware version falls within start_version..end_version,
         /// inclusive (entries without both bounds always pass); its band equals the argument,
         /// ignoring case (a missing band counts as "cenelec"); and, outside FCC mode, its name does
-        /// not contain "fcc". Any XmlException, including the ones thrown here for a bad name, mask
-        /// or map, replaces the whole list with the five built-in Cenelec masks. Both combos end on
-        /// index 0.
+        /// not contain "fcc". Any exception while reading the file, including the XmlExceptions
+        /// thrown here for a bad name, mask or map, replaces the whole list with the five built-in
+        /// Cenelec masks. Both combos end on index 0 unless the list is empty.
         /// </summary>
         private void SetToneMaskList(string band)
         {
@@ -344,12 +343,12 @@ namespace AutomatedTestMiddleware
                     }
                 }
                 // A file with no matching entries gives an empty list, not the fallback list.
-                // Selecting index 0 on an empty combo then throws.
+                // An empty combo is then left without a selection.
                 list = masterList.ToArray();
             }
-            catch (XmlException)
+            catch (Exception)
             {
-                // Used only when the file is malformed. The list contains Cenelec masks only,
+                // Used when the file cannot be read or is malformed. The list contains Cenelec masks only,
                 // whatever band was asked for.
                 list = new LocalToneMask[]
                 {
@@ -367,8 +366,11 @@ namespace AutomatedTestMiddleware
             comboBox_RX_Mask.Items.AddRange(list);
             // Once the constructor has attached the handler, this selection also copies the first
             // entry's tone map into the TX test box.
-            comboBox_TX_Mask.SelectedIndex = 0;
-            comboBox_RX_Mask.SelectedIndex = 0;
+            if (list.Length > 0)
+            {
+                comboBox_TX_Mask.SelectedIndex = 0;
+                comboBox_RX_Mask.SelectedIndex = 0;
+            }
         }
 
         /// <summary>
@@ -818,9 +820,9 @@ namespace AutomatedTestMiddleware
                     Get_G3_PHY_RX_Test_Parameters rxTestParameters = msg as Get_G3_PHY_RX_Test_Parameters;
                     RX_TestControl.UpdateData(rxTestParameters);
                     // Guards against an empty selection before the RX pattern handler runs.
-                    if (comboBox_TX_Mask.SelectedIndex == -1)
+                    if (comboBox_TX_Mask.SelectedIndex == -1 && comboBox_TX_Mask.Items.Count > 0)
                         comboBox_TX_Mask.SelectedIndex = 0;
-                    if (comboBox_RX_Mask.SelectedIndex == -1)
+                    if (comboBox_RX_Mask.SelectedIndex == -1 && comboBox_RX_Mask.Items.Count > 0)
                         comboBox_RX_Mask.SelectedIndex = 0;
 
                     RX_ComboBox_DataPattern_SelectedIndexChanged(RX_TestControl.comboBox_Receive_Data_Pattern, null);
@@ -925,8 +927,8 @@ namespace AutomatedTestMiddleware
         
         /// <summary>
         /// Sends the non-null messages to one device in a fixed order: TX, RX, TX test, RX test.
-        /// Each message is resent until a Status_Reply with STATUS_SUCCESS arrives. Only timeouts
-        /// count toward the limit: the third timeout ends that device's run. The result is shown on
+        /// Each message is resent until a Status_Reply with STATUS_SUCCESS arrives. Timeouts and
+        /// other replies count toward the limit: the third failed attempt ends that device's run. The result is shown on
         /// the device's own control, green after every message succeeds and red with the reason on
         /// the first failure. Later messages are then not sent.
         /// </summary>
@@ -956,6 +958,8 @@ namespace AutomatedTestMiddleware
                         {
                             replyBase = vcc.CommunicationChannel.WaitForMessage(txp.Id, 3000);
                             statusReply = replyBase as Status_Reply;
+                            if ((statusReply == null || statusReply.Status != StatusCode.STATUS_SUCCESS) && ++retries >= 3)
+                                throw new Exception("Set G3 PHY TX Parameter config failed.");
                         }
                         catch (MessageTimeOutException)
                         {
@@ -978,6 +982,8 @@ namespace AutomatedTestMiddleware
                         {
                             replyBase = vcc.CommunicationChannel.WaitForMessage(rxp.Id, 3000);
                             statusReply = replyBase as Status_Reply;
+                            if ((statusReply == null || statusReply.Status != StatusCode.STATUS_SUCCESS) && ++retries >= 3)
+                                throw new Exception("Set G3 PHY RX Parameter config failed.");
                         }
                         catch (MessageTimeOutException)
                         {
@@ -1000,6 +1006,8 @@ namespace AutomatedTestMiddleware
                         {
                             replyBase = vcc.CommunicationChannel.WaitForMessage(txtp.Id, 3000);
                             statusReply = replyBase as Status_Reply;
+                            if ((statusReply == null || statusReply.Status != StatusCode.STATUS_SUCCESS) && ++retries >= 3)
+                                throw new Exception("Set G3 PHY TX Test Parameter config failed.");
                         }
                         catch (MessageTimeOutException)
                         {
@@ -1022,6 +1030,8 @@ namespace AutomatedTestMiddleware
                         {
                             replyBase = vcc.CommunicationChannel.WaitForMessage(rxtp.Id, 3000);
                             statusReply = replyBase as Status_Reply;
+                            if ((statusReply == null || statusReply.Status != StatusCode.STATUS_SUCCESS) && ++retries >= 3)
+                                throw new Exception("Set G3 PHY RX Test Parameter config failed.");
                         }
                         catch (MessageTimeOutException)
                         {
@@ -1256,7 +1266,7 @@ namespace AutomatedTestMiddleware
                 band = "fcc";
             }
             SetToneMaskList(band);
-            if (tonemaskIndex > comboBox_TX_Mask.Items.Count)
+            if (tonemaskIndex > comboBox_TX_Mask.Items.Count && comboBox_TX_Mask.Items.Count > 0)
             {
                 comboBox_TX_Mask.SelectedIndex = 0;
                 comboBox_RX_Mask.SelectedIndex = 0;
