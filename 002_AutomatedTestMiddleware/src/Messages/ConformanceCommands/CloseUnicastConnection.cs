@@ -46,8 +46,8 @@ namespace AutomatedTestMiddleware.Messages.ConformanceCommands
         {
             offset = base.ReadMessage(serialData, offset);
 
-            // The handle is read in the byte order the buffer holds; only MakeMessage swaps bytes.
-            Handle = BitConverter.ToInt32(serialData, offset);
+            // The handle is byte swapped back from network order, matching MakeMessage.
+            Handle = Function.SwapBytes(BitConverter.ToInt32(serialData, offset));
             offset += sizeof(UInt32);
 
             // Returns the offset just past the handle so callers can keep parsing the same buffer.
