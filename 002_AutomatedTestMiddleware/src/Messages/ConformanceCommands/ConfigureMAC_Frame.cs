@@ -58,10 +58,8 @@ namespace AutomatedTestMiddleware.Messages.ConformanceCommands
             offset = base.ReadMessage(serialData, offset);
 
             Flag = serialData[offset++];
-            // Read uses BitConverter in machine byte order while MakeMessage swaps bytes, so a
-            // round trip on a little-endian host reverses the value, e.g. 0x0102 read back as
-            // 0x0201.
-            CfpLength = BitConverter.ToUInt16(serialData, offset);
+            // Swapped after reading to match the byte order that MakeMessage writes.
+            CfpLength = Function.SwapBytes(BitConverter.ToUInt16(serialData, offset));
             offset+=2;
 
             return offset;
