@@ -53,11 +53,11 @@ namespace AutomatedTestMiddleware.Messages.ConformanceCommands
         {
             offset = base.ReadMessage(serialData, offset);
 
-            // Read in host byte order while MakeMessage swaps, so parsing and building are not
+            // Swap bytes on read as MakeMessage swaps on write, so parsing and building are
             // mirror images.
-            Priority = BitConverter.ToUInt32(serialData, offset);
+            Priority = Function.SwapBytes(BitConverter.ToUInt32(serialData, offset));
             offset += 4;
-            Handle = BitConverter.ToUInt32(serialData, offset);
+            Handle = Function.SwapBytes(BitConverter.ToUInt32(serialData, offset));
             offset += 4;
 
             return offset;
