@@ -43,11 +43,11 @@ namespace AutomatedTestMiddleware.Messages.ConformanceCommands
         #region iiBaseMessage Members
         public override int ReadMessage(byte[] serialData, int offset)
         {
-            // ReadMessage takes LCID in host order, while MakeMessage swaps the bytes before
-            // writing; a round trip depends on what SwapBytes does.
+            // ReadMessage swaps the LCID bytes back, matching the swap MakeMessage applies
+            // before writing.
             offset = base.ReadMessage(serialData, offset);
 
-            LCID = BitConverter.ToInt32(serialData, offset);
+            LCID = Function.SwapBytes(BitConverter.ToInt32(serialData, offset));
             offset += 4;
 
             return offset;
