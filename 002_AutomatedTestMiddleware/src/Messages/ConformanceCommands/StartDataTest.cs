@@ -64,9 +64,9 @@ namespace AutomatedTestMiddleware.Messages.ConformanceCommands
         {
             offset = base.ReadMessage(serialData, offset);
 
-            ServiceNodeCount = BitConverter.ToUInt32(serialData, offset);
+            ServiceNodeCount = Function.SwapBytes(BitConverter.ToUInt32(serialData, offset));
             offset += 4;
-            RetryTimeOutSeconds = BitConverter.ToUInt32(serialData, offset);
+            RetryTimeOutSeconds = Function.SwapBytes(BitConverter.ToUInt32(serialData, offset));
             offset += 4;
 
             // ModScheme reports its own end offset, so its length decides where parsing stops.
