@@ -122,6 +122,11 @@ namespace AutomatedTestMiddleware
 
         private void button_Apply_Click(object sender, EventArgs e)
         {
+            if (checkBox_Device.Checked && comboBox_DeviceMode.SelectedIndex < 0)
+            {
+                MessageBox.Show("Select a device mode.", Text);
+                return;
+            }
             SetParameters();
             // The dialog closes straight after the threads start; each modem's outcome is shown on
             // its own VComControl.
@@ -243,6 +248,24 @@ namespace AutomatedTestMiddleware
             // Holds the step in progress; before each wait it is set to describe that step, so the
             // catch block can report where the sequence stopped.
             string error = "";
+            // Each modem gets its own copy of the shared messages, since per-modem fields are
+            // filled in below.
+            if (lc != null)
+            {
+                Load_Configuration sharedLc = lc;
+                lc = new Load_Configuration();
+                lc.DeviceMode = sharedLc.DeviceMode;
+                lc.AppyReply = sharedLc.AppyReply;
+                lc.AutoMode = sharedLc.AutoMode;
+            }
+            if (lpmc != null)
+            {
+                Load_PRIME_MAC_Configuration sharedLpmc = lpmc;
+                lpmc = new Load_PRIME_MAC_Configuration();
+                lpmc.Default_ARQ = sharedLpmc.Default_ARQ;
+                lpmc.Default_PAC = sharedLpmc.Default_PAC;
+                lpmc.Default_Security_Profile = sharedLpmc.Default_Security_Profile;
+            }
             try
             {
                 System_Information_PRIME_LLC sys = null;
