@@ -71,8 +71,8 @@ namespace AutomatedTestMiddleware
             bool Flag = true;
             srecType = 0;
 
-            // Lines shorter than 4 bytes fail without touching the fields; later reads are still
-            // unchecked against the line length.
+            // Lines shorter than 4 bytes fail without touching the fields; later reads are
+            // checked against the line length once the byte count is known.
             if (len < 4)
             {
                 Flag = false;
@@ -105,6 +105,11 @@ namespace AutomatedTestMiddleware
 
                 //确保副本不能为空，
                 if (byte_count < (addr_len + 1))
+                {
+                    Flag = false;
+                }
+
+                if (len < 4 + ((int)byte_count * 2))
                 {
                     Flag = false;
                 }
