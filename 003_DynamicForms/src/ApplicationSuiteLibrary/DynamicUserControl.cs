@@ -212,6 +212,7 @@ namespace ApplicationSuiteLibrary
                 // Pairs up only as many entries as both arrays hold.
                 for (int i = 0; i < valueArray.Length && i < dataArray.Length; i++)
                 {
+                    valueArray[i].Visible = true;
                     var color = SetText(label, valueArray[i], dataArray[i]);
                     if (color == Color.Red)
                     {
@@ -256,9 +257,8 @@ namespace ApplicationSuiteLibrary
             {
                 if (value.InvokeRequired)
                 {
-                    // The call is rerun on the UI thread and its returned color is dropped, so
-                    // this call returns Black.
-                    value.Invoke(new SetTextDelegate(SetText), label, value, data);
+                    // The call is rerun on the UI thread and its returned color is passed back.
+                    txtColor = (Color)value.Invoke(new SetTextDelegate(SetText), label, value, data);
                 }
                 else
                 {
