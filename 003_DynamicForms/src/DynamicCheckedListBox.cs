@@ -221,9 +221,9 @@ namespace Dynamic_Forms
                     {
                         // Checks [Ctrl + A]
                         bool controlKey = (keyData & Keys.Control) == Keys.Control;
-                        // keyData is not a single-bit flag, so the A test matches any key whose
-                        // code has all of A's bits.
-                        bool aKey = (keyData & Keys.A) == Keys.A;
+                        // keyData is not a single-bit flag, so only its key code part is
+                        // compared with A.
+                        bool aKey = (keyData & Keys.KeyCode) == Keys.A;
 
                         if (controlKey && aKey)
                         {
