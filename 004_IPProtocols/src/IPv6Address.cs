@@ -45,9 +45,14 @@ namespace IP_Protocols
             // "FE80:0:0:0:7755:FF:FE00:1" yields eight words.
             String newAdd = address.Replace(':', ' ');
             WordArray IP_Words = new WordArray(newAdd, ' ');
-            // The parsed words replace the eight-element array, so the word count comes from the
-            // text, not from this class.
-            this.IP_Address = IP_Words.Data;
+            // The parsed words replace the eight-element array once the text is known to hold
+            // exactly eight groups.
+            ushort[] words = IP_Words.Data;
+            if (words.Length != 8)
+            {
+                throw new FormatException("An IPv6 address needs exactly eight colon-separated groups.");
+            }
+            this.IP_Address = words;
         }
 
         /// <summary>
