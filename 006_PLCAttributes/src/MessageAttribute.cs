@@ -39,6 +39,7 @@ namespace PLC_Attributes
             : this()
         {
             Type = type.ToUpper();
+            Validate();
         }
 
         public MessageAttribute(string type, string source)
@@ -46,6 +47,7 @@ namespace PLC_Attributes
         {
             Type = type.ToUpper();
             Source = source.ToUpper();
+            Validate();
         }
 
         /// <summary>
