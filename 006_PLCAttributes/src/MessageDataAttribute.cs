@@ -214,13 +214,13 @@ namespace PLC_Attributes
             }
             else
             {
-                if (DeviceTypeArray.Contains("ALL"))
+                if (DeviceTypeArray.Contains("ALL", StringComparer.OrdinalIgnoreCase))
                 {
                     result = true;
                 }
                 else
                 {
-                    if (DeviceTypeArray.Contains(deviceType.ToUpper()))
+                    if (DeviceTypeArray.Contains(deviceType.ToUpper(), StringComparer.OrdinalIgnoreCase))
                     {
                         result = true;
                     }
