@@ -25,9 +25,9 @@ namespace PLC_Host_Message_Library
 		{
 			try
 			{
-				base.ReadMessage (serialData, offset);
-				// The status is read at the offset passed in, not at the offset returned by
-				// base.ReadMessage, and the returned offset covers only these 2 status bytes.
+				offset = base.ReadMessage (serialData, offset);
+				// The status is read at the offset returned by base.ReadMessage, and the
+				// returned offset then points past these 2 status bytes.
 				this.Status = (StatusCode)BitConverter.ToUInt16(serialData, offset); offset += 2;
 			}
 			catch (Exception e)
