@@ -220,10 +220,16 @@ namespace PLC_Host_Message_Library
                 ADP_Routing_Table = new PIB(12, typeof(byte[]), 4, true, false, false, true, "Dst Address: 0x{0:X2}{1:X2}  Next Hop: 0x{2:X2}{3:X2}", "core", true);
                 ADP_Group_Table = new PIB(14, typeof(byte[]), 4, true, false, false, true, "Network Short Address: 0x{0:X2}{1:X2}", "core", true);
 
-                // This branch does not assign Max_Age_Time, Max_Neighbor_Valid_Time,
-                // ADP_Max_Join_Wait_Time, ADP_Max_LBA_Attempts, ADP_Path_Discovery_Time,
-                // ADP_Use_New_GMK_Time or ADP_Exp_Prec_GMK_Time. They keep whatever a previous
-                // call set.
+                // Max_Age_Time, Max_Neighbor_Valid_Time, ADP_Max_Join_Wait_Time,
+                // ADP_Max_LBA_Attempts, ADP_Path_Discovery_Time, ADP_Use_New_GMK_Time and
+                // ADP_Exp_Prec_GMK_Time do not exist in this table.
+                Max_Age_Time = null;
+                Max_Neighbor_Valid_Time = null;
+                ADP_Max_Join_Wait_Time = null;
+                ADP_Max_LBA_Attempts = null;
+                ADP_Path_Discovery_Time = null;
+                ADP_Use_New_GMK_Time = null;
+                ADP_Exp_Prec_GMK_Time = null;
                 ADP_PSK = null;
                 ADP_GMK = null;
             }
@@ -366,11 +372,11 @@ namespace PLC_Host_Message_Library
                 // Null entries are absent from the current firmware, so they can never match.
                 if (_pib != null)
                     if (_pib.ID == id)
-                        break;
+                        return _pib;
             }
 
-            // On a match this is the entry whose ID equals the argument.
-            return _pib;
+            // No current entry has this ID.
+            return null;
         }
 
         // Get PIBs from Attribute
@@ -402,11 +408,11 @@ namespace PLC_Host_Message_Library
                 {
                     ls.Add(_pib);
                 }
-                else if (_pib.Display && _pib.Display)
+                else if (_pib.Display && pa.Display)
                 {
                     ls.Add(_pib);
                 }
-                else if (_pib.ReadOnly && _pib.ReadOnly)
+                else if (_pib.ReadOnly && pa.ReadOnly)
                 {
                     ls.Add(_pib);
                 }
