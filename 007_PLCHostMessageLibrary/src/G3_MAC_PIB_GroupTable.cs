@@ -101,6 +101,7 @@ namespace PLC_Host_Message_Library
 				messageStream.Write(BitConverter.GetBytes((ushort)Status), 0, 2);
 
 				MAC_PIB_TLV.PIB = PIB_Id;
+				MAC_PIB_TLV.Index = Index;
 				MAC_PIB_TLV.Length = 2;
 				MAC_PIB_TLV.Value = new byte[2];
 				Buffer.BlockCopy(BitConverter.GetBytes(ShortAddress), 0, (byte[])MAC_PIB_TLV.Value, 0, 2);
