@@ -45,9 +45,12 @@ namespace PLC_Host_Message_Library
 		{
 			offset = base.ReadMessage(serialData, offset);
 
-			PIB_Id = MAC_PIB_TLV.PIB;
-			// This needs a TLV value of at least 2 bytes, or BitConverter throws.
-			WaitTime = BitConverter.ToUInt16((byte[])MAC_PIB_TLV.Value, 0);
+			if (MAC_PIB_TLV != null)
+			{
+				PIB_Id = MAC_PIB_TLV.PIB;
+				// This needs a TLV value of at least 2 bytes, or BitConverter throws.
+				WaitTime = BitConverter.ToUInt16((byte[])MAC_PIB_TLV.Value, 0);
+			}
 
 			return offset;
 		}
