@@ -91,6 +91,7 @@ namespace PLC_Host_Message_Library
             {
                 messageStream.Write(BitConverter.GetBytes((UInt16)Status),0, 2);
                 MAC_PIB_TLV.PIB = PIB_Id;
+                MAC_PIB_TLV.Index = Index;
                 MAC_PIB_TLV.Length = 4;
                 MAC_PIB_TLV.Value = new ByteArray(4);
                 
