@@ -60,9 +60,8 @@ namespace PLC_Host_Message_Library
                 Length = (ushort)pib.Length;
                 Value = new byte[Length];
                 Byte[] data = BitConverter.GetBytes(value);
-                // Value ends up holding all 8 bytes of the ulong while Length holds only
-                // pib.Length, so Length is the count to trust.
-                Value = new ByteArray(data.Length);
+                // Value holds only the low pib.Length bytes of the ulong, matching Length.
+                Value = new ByteArray(Length);
                 Buffer.BlockCopy(data, 0, Value.Data, 0, Length );
             }
         }
