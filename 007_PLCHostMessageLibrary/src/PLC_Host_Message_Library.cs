@@ -563,7 +563,7 @@ namespace PLC_Host_Message_Library
                 // its size depends on the address modes read above. The +4 matches the 4 bytes
                 // that Data_Transfer_Request_MAC also subtracts for the base part. Example: with
                 // short addresses the fields after base take 1+2+2+1+2+2+2+7 = 19 bytes.
-                Payload = new ByteArray(MessageBodyLength-offset-initialOffset+4);
+                Payload = new ByteArray(MessageBodyLength-offset+initialOffset+4);
                 Payload.ReadMessage(serialData, offset);
                 offset += Payload.Length;
             }
