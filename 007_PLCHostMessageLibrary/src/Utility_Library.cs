@@ -203,7 +203,7 @@ namespace PLC_Host_Message_Library{
 					// Display type and format come from the first PIB_DataAttribute on the enum
 					// member. Without one, the value is shown as a single byte using "{0}".
 					System.Reflection.FieldInfo fi = this.PIB.GetType().GetField(this.PIB.ToString());
-					PIB_DataAttribute[] attributes = (PIB_DataAttribute[]) fi.GetCustomAttributes(typeof(PIB_DataAttribute), false);
+					PIB_DataAttribute[] attributes = fi == null ? new PIB_DataAttribute[0] : (PIB_DataAttribute[]) fi.GetCustomAttributes(typeof(PIB_DataAttribute), false);
 					string formatStr = "{0}";
 					Type valueType = typeof(byte);
 					foreach(PIB_DataAttribute attrib in attributes)
