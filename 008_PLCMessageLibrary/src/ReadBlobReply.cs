@@ -106,6 +106,7 @@ namespace PLC_Message_Library
                 {
                     BlobLength = (ushort)BlobDataArray.Length;
                 }
+                MessageBodyLength = (ushort)(4 + BlobLength);
                 base.MakeMessage(ms);
                 ms.Write(BitConverter.GetBytes((ushort)BlobId), 0, 2);
                 ms.Write(BitConverter.GetBytes(BlobLength), 0, 2);
