@@ -178,9 +178,8 @@ namespace PLC_Message_Library
         /// <returns>Reference to a new instance of Setup_Estimation_Period.</returns>
         public iBaseMessage CreateMessage(Byte[] serialData, Int32 offset)
         {
-            // Incoming bytes under this id are built as Channel_Synchronization_Status, not as
-            // this class.
-            iBaseMessage ibm = new Channel_Synchronization_Status(serialData, offset);
+            // Incoming bytes under this id are built as this class.
+            iBaseMessage ibm = new SetupEstimatiomPeriod(serialData, offset);
 
             return ibm;
         }
