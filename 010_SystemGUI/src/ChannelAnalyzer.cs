@@ -474,6 +474,10 @@ namespace System_GUI
         /// </summary>
         private void _receiveQueue_MessageEventHandler(object sender, iBaseMessage msg)
         {
+            if (this.InvokeRequired && msg is PLC_Host_Message_Library.Data_Transfer_Indication_Channel_Analyzer)
+            {
+                Invoke(new MethodInvoker(delegate { _receiveQueue_MessageEventHandler(sender, msg); })); return;
+            }
             StringBuilder sb = new StringBuilder();
             sb.AppendFormat("Received Msg: {0}", msg.ToString());
             logControl.Log(msg.MessageTime, sb.ToString(), Color.Blue);
