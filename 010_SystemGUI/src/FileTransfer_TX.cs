@@ -23,6 +23,7 @@ namespace System_GUI
 
         //PRIME 2.1 & LITE 1.3 addition
         Thread FileTransferThread;
+        int _cancelSent = 0;
         /// <summary>
         /// Static, so message ids keep increasing across transfers and instances.
         /// </summary>
@@ -106,6 +107,7 @@ namespace System_GUI
                 return;
             }
 
+            Interlocked.Exchange(ref _cancelSent, 0);
             Basic.BasicForm.FileTransferActive = true;
             FileTransferActive = true;
             Basic.TX_Stats.FileName = FileName;
@@ -134,6 +136,8 @@ namespace System_GUI
                         Basic.TX_Stats.LastError = "Unable to start the file transfer";
                         TransferFailed("Unable to start the file transfer.");
                     }
+                    Basic.BasicForm.StopLinkQualityReport();
+                    Basic.BasicForm.FileTransferActive = false;
                 }
                 else if (StreamTransfer)
                     StreamFile();
@@ -159,6 +163,8 @@ namespace System_GUI
         /// </summary>
         void SendCancelCommand()
         {
+            if (Interlocked.Exchange(ref _cancelSent, 1) == 1)
+                return;
             try
             {
                 _DataTransferMessage.MessageSubtype = MessageSubtype.CANCEL;
@@ -224,6 +230,9 @@ namespace System_GUI
                         Basic.TX_Stats.Aborts++;
                         TransferFailed("Transfer failed");
                     }
+                    updateDone = false;
+                    Basic.BasicForm.StopLinkQualityReport();
+                    Basic.BasicForm.FileTransferActive = false;
                     break;
                 }
 
@@ -295,6 +304,8 @@ namespace System_GUI
                         Basic.TX_Stats.Aborts++;
                         TransferFailed("Transfer failed");
                     }
+                    Basic.BasicForm.StopLinkQualityReport();
+                    Basic.BasicForm.FileTransferActive = false;
                     return;
                 }
 
@@ -331,6 +342,9 @@ namespace System_GUI
                     {
                         TransferFailed("Transfer failed waiting to resend missing pages.");
                     }
+                    Basic.BasicForm.StopLinkQualityReport();
+                    Basic.BasicForm.FileTransferActive = false;
+                    return;
                 }
 
                 int[] missingPageArray = null;
