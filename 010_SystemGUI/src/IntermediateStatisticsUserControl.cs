@@ -232,8 +232,8 @@ namespace System_GUI
         #region Methods
 
         /// <summary>
-        /// Only the receive-queue handler is removed here; the static DeviceTypeChanged event still
-        /// holds this control after dispose.
+        /// Both the receive-queue handler and the DeviceTypeChanged handler are removed here, so the
+        /// static events no longer hold this control after dispose.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -242,6 +242,7 @@ namespace System_GUI
             if ( disposing )
             {
                 BasicForm._receiveQueue.MessageEventHandler -= this._receiveQueue_MessageEventHandler;
+                BaseMessage.DeviceTypeChanged               -= this.BaseMessage_DeviceTypeChanged;
             }
         }
 
