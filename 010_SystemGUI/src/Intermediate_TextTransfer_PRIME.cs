@@ -180,6 +180,8 @@ namespace System_GUI
                 // The form will close sometimes if this visible is not here.
                 Visible = true;
                 
+                richTextBox_Received.SelectionStart = richTextBox_Received.TextLength;
+                richTextBox_Received.SelectionLength = 0;
                 // Lines containing "Sent:" are red and all others blue, so received text that
                 // contains "Sent:" is also shown red.
                 if (text.Contains("Sent:"))
