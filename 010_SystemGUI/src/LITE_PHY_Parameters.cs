@@ -24,6 +24,7 @@ namespace System_GUI
         RadioButton radioButton_DBPSK = null;
         RadioButton radioButton_DBPSK_4 = null;
         RadioButton radioButton_DBPSK_8 = null;
+        bool _settingFromDevice = false;
         DynamicLabel _PRMLabel;
         DynamicLabel _PRMValue;
         DynamicLabel _TxRoboLabel;
@@ -153,7 +154,7 @@ namespace System_GUI
             // replies, which would freeze the UI thread.
             ThreadStart workerThreadStart = delegate { SetPHYParameters(ModulationType.DBPSK_1_4_REPETITION); };
             Thread workerThread;
-            if (radioButton_DBPSK_4.Checked)
+            if (radioButton_DBPSK_4.Checked && !_settingFromDevice)
             {
                 workerThread = new Thread(workerThreadStart);
                 workerThread.Start();
@@ -164,7 +165,7 @@ namespace System_GUI
         {
             ThreadStart workerThreadStart = delegate { SetPHYParameters(ModulationType.DBPSK); };
             Thread workerThread;
-            if (radioButton_DBPSK.Checked)
+            if (radioButton_DBPSK.Checked && !_settingFromDevice)
             {
                 workerThread = new Thread(workerThreadStart);
                 workerThread.Start();
@@ -175,7 +176,7 @@ namespace System_GUI
         {
             ThreadStart workerThreadStart = delegate { SetPHYParameters(ModulationType.DBPSK_1_8_REPETITION); };
             Thread workerThread;
-            if (radioButton_DBPSK_8.Checked)
+            if (radioButton_DBPSK_8.Checked && !_settingFromDevice)
             {
                 workerThread = new Thread(workerThreadStart);
                 workerThread.Start();
@@ -274,13 +275,14 @@ namespace System_GUI
             }
         }
         /// <summary>
-        /// Checking a radio button here raises CheckedChanged, which starts SetPHYParameters and
-        /// sends the settings back to the device; SetPHYParameters' guard is what stops that echo.
+        /// Checking a radio button here raises CheckedChanged; the handlers skip the send while
+        /// _settingFromDevice is set, so the settings are not echoed back to the device.
         /// </summary>
         private void SetValue(Set_PHY_TX_Parameters ptp)
         {
             // D8PSK maps to the 1/8 repetition button and DQPSK to the 1/4 button; any other
             // modulation leaves the selection unchanged.
+            _settingFromDevice = true;
             if (ptp.Modulation == ModulationType.D8PSK)
             {
                 radioButton_DBPSK_8.Checked = true;
@@ -293,6 +295,8 @@ namespace System_GUI
             {
                 radioButton_DBPSK_4.Checked = true;
             }
+
+            _settingFromDevice = false;
 
             // Flags are tested as a 16-bit mask so each feature shows ON when its bit is set,
             // whatever other bits are present.
