@@ -163,10 +163,12 @@ namespace System_GUI
 			}
 			catch (ApplicationSuiteLibrary.MessageTimeOutException)
 			{
-				// On timeout the buttons are put back, but the modem is not reset, and the test
-				// flags set by the click handler stay set.
+				// On timeout the test flags are cleared and the modem is reset, which also puts
+				// the buttons back.
 				Basic.BasicForm.BasicMessageBox("PHY Test Mode Message Timed out");
-				ResetPHY_Test();
+				Basic.TX_PHY_TestEnabled = false;
+				Basic.PHY_TestActive = false;
+				EndTransmiting();
 			}
 		}
 
@@ -192,7 +194,9 @@ namespace System_GUI
                 // when the test started.
                 button_TX_Control.Click += new System.EventHandler(button_TX_Control_Click);
                 button_TX_Control.Click -= new System.EventHandler(button_TX_Control_Click_EndTest);
+                button_TX_Control.Enabled = true;
                 statisticsPanel.Visible = true;
+                Basic.BasicForm.StopLinkQualityReport();
 
 			}
 		}
@@ -203,6 +207,7 @@ namespace System_GUI
 			Basic.TX_PHY_TestEnabled = false;
 			Basic.PHY_TestActive = false;
 
+			button_TX_Control.Enabled = false;
             Thread readerThread = new Thread(delegate() { EndTransmiting(); });
             readerThread.Start();
         }
@@ -311,9 +316,11 @@ namespace System_GUI
             catch (ApplicationSuiteLibrary.MessageTimeOutException)
             {
                 Basic.BasicForm.BasicMessageBox("PHY Test Mode Message Timed out");
-                // On timeout the UI is restored and link quality reporting is stopped, but the
-                // modem is not reset.
-                ResetReceivePHY_Test();
+                // On timeout the test flags are cleared and the modem is reset, which also
+                // restores the UI and stops link quality reporting.
+                Basic.PHY_TestActive = false;
+                Basic.RX_PHY_TestEnabled = false;
+                EndReceiveTest();
             }
             
         }
@@ -341,8 +348,8 @@ namespace System_GUI
 
                 statisticsPanel.Active = false;
                
-                // Stops the report started by StartReceiveTest. The transmit reset path does not
-                // stop its report.
+                // Stops the report started by StartReceiveTest. The transmit reset path stops
+                // its report as well.
                 Basic.BasicForm.StopLinkQualityReport();
             }
         }
