@@ -170,6 +170,7 @@ namespace System_GUI
 				}
 				this.button_RX_Control.Visible = true;
 				this.button_RX_Control.Enabled = true;
+				this.button_TX_Control.Enabled = true;
 				this.button_TX_Control.Text = "Start PRIME PHY Transmit Test";
 				// Adds the start handler back before removing the end handler, mirroring the swap
 				// made when the test started.
@@ -183,6 +184,7 @@ namespace System_GUI
 		{
 			Basic.TX_PHY_TestEnabled = false;
 			Basic.PHY_TestActive = false;
+			button_TX_Control.Enabled = false;
 			// The reset and reinitialisation also block on the device, so they run on a worker
 			// thread.
 			Thread BackgroundThread = new Thread(new ThreadStart(() => EndTransmiting()));
