@@ -150,8 +150,7 @@ namespace System_GUI
             srecType = 0;
 
             // Four chars is the minimum for 'S', the type digit and the two-digit byte count.
-            // Later reads index past this with no length check, so a short line throws
-            // IndexOutOfRangeException.
+            // Later reads are bounded by a check of the line length against the byte count.
             if (array_size < 4)
             {
                 valid_data = false;
@@ -186,6 +185,11 @@ namespace System_GUI
                 {
                     valid_data = false;
                     // error incompatiable byte count and address bytes
+                }
+                else if (array_size < 4 + (int)byte_count * 2)
+                {
+                    valid_data = false;
+                    // error line shorter than its byte count
                 }
                 else
                 {
