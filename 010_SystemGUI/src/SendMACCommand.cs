@@ -59,7 +59,7 @@ namespace System_GUI
         {
             // Each space-separated token becomes one byte, so "12 34 ab" gives 0x12, 0x34, 0xAB; a
             // non-hex token or one above FF makes Convert.ToByte throw.
-            string[] hexValues = _messageToSend.Trim().Split(new char[] { ' ' });
+            string[] hexValues = _messageToSend.Trim().Split(new char[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             byte[] bytes = new byte[hexValues.Length];
             int i = 0;
             foreach (var t in hexValues)
