@@ -52,7 +52,7 @@ namespace System_GUI
 
                     // A zero or negative span, such as LastDataTime not yet later than StartTime,
                     // leaves the rate at 0 and avoids dividing by zero.
-                    if (timeDiff.TotalMilliseconds > 0)
+                    if (timeDiff.TotalMilliseconds >= 1)
                     {
                         // The product is computed as a long so Bytes * 8000 cannot overflow int
                         // before the division. For example, 12,000 bytes over 2,000 ms gives 12000
