@@ -176,7 +176,7 @@ namespace System_GUI
 
         private void WaveFormFlashDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (FirmwareFlashing)
+            if (FirmwareFlashing || ((_flashingThread != null) && _flashingThread.IsAlive))
             {
                 BasicForm.BasicMessageBox("Abort the Firmware Flash before Closing", "Abort Firmware Flash", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // Keeps the dialog open while the flash runs. FirmwareFlashing is cleared in
@@ -755,8 +755,11 @@ namespace System_GUI
                 }
             }
 
-            // If the retry budget runs out on Bad_CRC replies, this returns the last non-OK reply
-            // instead of throwing. Callers only check for null.
+            // If the retry budget runs out on Bad_CRC replies, this throws with the last non-OK
+            // reply instead of returning it. Callers only check for null.
+            if (!msgSent)
+                throw (new AbortFlashException(ffr, "Flash Aborting - Msg retries exceeded"));
+
             return ffr;
         }
 
