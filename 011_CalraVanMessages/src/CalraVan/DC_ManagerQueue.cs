@@ -47,10 +47,10 @@ namespace CalraVan {
           byte[] data = null;
           messageQueueCount = MessageCount;
 
-          try {
             // The count is re-read after each message so items added while draining are handled
             // before waiting again.
             while(messageQueueCount > 0) {
+             try {
               data = GetMessage();
 
               if(data != null) {
@@ -79,12 +79,13 @@ namespace CalraVan {
                 }
               }
 
+             } catch(Exception exc) {
+              string msg = exc.Message;
+              System.Diagnostics.Trace.TraceError("DC_ManagerQueue message handling failed: " + exc.ToString());
+             }
+
               messageQueueCount = MessageCount;
             }
-          } catch(Exception exc) {
-            string msg = exc.Message;
-
-          }
         }
       }
     }
