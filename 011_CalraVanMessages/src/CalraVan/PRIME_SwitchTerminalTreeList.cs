@@ -206,10 +206,8 @@ namespace CalraVan
 		/// <summary>
 		/// node must not be null, because its LSID is read at once.
 		/// </summary>
-		public PRIME_SwitchTerminalTreeList(PRIME_SwitchInfo node)
+		public PRIME_SwitchTerminalTreeList(PRIME_SwitchInfo node) : this()
 		{
-			InitializeComponent();
-
 			_SwitchNodeInfo = node;
 			_LSID = _SwitchNodeInfo.Get_UInt16(TLV_Id.LSID);
 
