@@ -57,7 +57,7 @@ namespace Common
             // The body is built first so that MessageBodyLength, and with it the total length, is
             // known before the header that carries it is written.
             byte[] body = MakeBody();
-            ushort length = (ushort)body.Length;
+            int length = body.Length;
             this.MessageBodyLength = length;
             MakeHeader(ms);
             ms.Write(body, 0, body.Length);
