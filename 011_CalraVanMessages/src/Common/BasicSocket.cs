@@ -215,9 +215,11 @@ namespace Common
             SocketThreadParameters param = (SocketThreadParameters)readParameter;
             System.Net.Sockets.Socket receiveSocket = param.GetSocket;
             Thread myThread = Thread.CurrentThread;
-            myThread.Name = param.ThreadName + " ReadThread";
+            if (myThread.Name == null)
+                myThread.Name = param.ThreadName + " ReadThread";
             byte[] msgIdInery = new byte[2];
             int byteCount;
+            int received;
             bool Disconnected = false;
             while (!Disconnected)
             {
@@ -225,10 +227,10 @@ namespace Common
                 try
                 {
                     // Messages Id/Flags/ECID, which is two bytes in size.
-                    while ((byteCount += receiveSocket.Receive(msgIdInery, byteCount,
-                        2 - byteCount, SocketFlags.None)) < 2)
+                    while ((byteCount += (received = receiveSocket.Receive(msgIdInery, byteCount,
+                        2 - byteCount, SocketFlags.None))) < 2)
                     {
-                        if (byteCount == 0)
+                        if (received == 0)
                         {
                             Disconnected = true;
                             break;
@@ -250,10 +252,10 @@ namespace Common
                     System.Diagnostics.Debug.WriteLine(string.Format("sizeArray.Length = {0}", 
                         sizeArray.Length));
                     // Band size for Id, which is two or four bytes in size.
-                    while ((byteCount += receiveSocket.Receive(sizeArray, byteCount,
-                        sizeArray.Length - byteCount, SocketFlags.None)) < sizeArray.Length)
+                    while ((byteCount += (received = receiveSocket.Receive(sizeArray, byteCount,
+                        sizeArray.Length - byteCount, SocketFlags.None))) < sizeArray.Length)
                     {
-                        if (byteCount == 0)
+                        if (received == 0)
                         {
                             Disconnected = true;
                             break;
@@ -295,10 +297,10 @@ namespace Common
 
                         if (msgSize > 0)
                         {
-                            while ((byteCount += receiveSocket.Receive(messageBody,
-                                byteCount, msgSize - byteCount, SocketFlags.None)) < msgSize)
+                            while ((byteCount += (received = receiveSocket.Receive(messageBody,
+                                byteCount, msgSize - byteCount, SocketFlags.None))) < msgSize)
                             {
-                                if (byteCount == 0)
+                                if (received == 0)
                                 {
                                     Disconnected = true;
                                     break;
@@ -410,31 +412,35 @@ namespace Common
                 {
                     param.WriteEventWaitHandle.WaitOne();
                     if (param.Close != 0) return;
-                    byte[] message = null;
-                    // Lock the shared write queue while the top item is 
-                    // popped from the queue.
-                    lock (param.WriteSyncObject)
+                    while (true)
                     {
-                        message = (byte[])param.WriteQueue.Dequeue();
-                    }
-                    if ((message != null) && (message.Length > 0))
-                    {
-                        int bytesSent = 0;
-                        SocketFlags sockFlags = SocketFlags.None;
-                        SocketError sockError = SocketError.Success;
-                        // send all the bytes of the message.
-                        do
+                        byte[] message = null;
+                        // Lock the shared write queue while the top item is 
+                        // popped from the queue.
+                        lock (param.WriteSyncObject)
                         {
-                            int newBytesSent = bytesSent + writeSocket.Send(message, bytesSent, message.Length - bytesSent, sockFlags, out sockError);
-                            bytesSent = newBytesSent;
-                        } while (bytesSent != message.Length);
-                        if ((bytesSent != message.Length) || (sockError != SocketError.Success))
-                        {
-                            System.Diagnostics.Debug.WriteLine("Invalid Socket Send");
+                            if (param.WriteQueue.Count == 0) break;
+                            message = (byte[])param.WriteQueue.Dequeue();
                         }
+                        if ((message != null) && (message.Length > 0))
+                        {
+                            int bytesSent = 0;
+                            SocketFlags sockFlags = SocketFlags.None;
+                            SocketError sockError = SocketError.Success;
+                            // send all the bytes of the message.
+                            do
+                            {
+                                int newBytesSent = bytesSent + writeSocket.Send(message, bytesSent, message.Length - bytesSent, sockFlags, out sockError);
+                                bytesSent = newBytesSent;
+                            } while ((bytesSent != message.Length) && (sockError == SocketError.Success));
+                            if ((bytesSent != message.Length) || (sockError != SocketError.Success))
+                            {
+                                System.Diagnostics.Debug.WriteLine("Invalid Socket Send");
+                            }
+                        }
+                        if (param.GetBasicSocket.WriteThreadEvent != null)
+                            param.GetBasicSocket.WriteThreadEvent(param, message);
                     }
-                    if (param.GetBasicSocket.WriteThreadEvent != null)
-                        param.GetBasicSocket.WriteThreadEvent(param, message);
                 }
                 catch (ObjectDisposedException e)
                 {
@@ -532,7 +538,10 @@ namespace Common
             formatter.Serialize(mem, data);
             mem.Position = 0;
             BinaryReader reader = new BinaryReader(mem);
-            arg.WriteQueue.Enqueue(CompressData(reader.ReadBytes((int)mem.Length)));
+            lock (arg.WriteSyncObject)
+            {
+                arg.WriteQueue.Enqueue(CompressData(reader.ReadBytes((int)mem.Length)));
+            }
             arg.WriteEventWaitHandle.Set();
         }
         public static void WorkerThread(object arg)
