@@ -78,12 +78,28 @@ namespace Common
                 }
             }
 
-            if (reset)
+            while (reset)
             {
                 result = m_EventWaitHandle.WaitOne();
-                // Runs outside the lock, so it uses an atomic decrement to balance the increment
-                // made by the Set that woke this waiter.
-                System.Threading.Interlocked.Decrement(ref m_EventCount);
+                // Consumes the increment made by the Set that woke this waiter under the lock; if
+                // another WaitOne already took it, this call waits again. The event stays
+                // signalled while Sets remain.
+                lock (m_SyncObject)
+                {
+                    if (m_EventCount > 0)
+                    {
+                        m_EventCount--;
+                        if (m_EventCount > 0)
+                        {
+                            m_EventWaitHandle.Set();
+                        }
+                        else
+                        {
+                            m_EventWaitHandle.Reset();
+                        }
+                        reset = false;
+                    }
+                }
             }
 
             return result;
