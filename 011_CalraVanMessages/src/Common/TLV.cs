@@ -67,7 +67,7 @@ namespace Common
         /// <param name="tlv">The TLV.</param>
         /// <param name="offset">The offset.</param>
         public TLV(TLV tlv, ref int offset)
-            : this(tlv.Value, offset, LengthFlag.Short)
+            : this(tlv.Value, ref offset, LengthFlag.Short)
         {
         }
 
@@ -457,10 +457,9 @@ namespace Common
             }
             set
             {
-                // Value holds host-order bytes from BitConverter, and MakeTLV reverses them when
-                // encoding.
+                // Value holds the bytes big-endian, the same order that parsing and MakeTLV use.
                 Length = 2;
-                Value = BitConverter.GetBytes(value);
+                Value = new byte[] { (byte)(value >> 8), (byte)value };
             }
         }
 
@@ -494,7 +493,7 @@ namespace Common
             set
             {
                 Length = 4;
-                Value = BitConverter.GetBytes(value);
+                Value = new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
             }
         }
 
@@ -554,24 +553,23 @@ namespace Common
             _Length = (ushort)Value.Length;
             Write(ms, _Id);
             Write(ms, (ushort)_Length);
-            // One-, two- and four-byte values are written with their bytes reversed. A value set
-            // through UINT16 or UINT32 on a little-endian host therefore goes out big-endian. Any
-            // other length is copied as is.
+            // Value bytes are written in the order held. A value set through UINT16 or UINT32 is
+            // held big-endian, so it goes out big-endian. Any other length is copied as is.
             if (_Length == 1)
             {
                 Write(ms, _Value[0]);
             }
             else if (_Length == 2)
             {
-                Write(ms, _Value[1]);
                 Write(ms, _Value[0]);
+                Write(ms, _Value[1]);
             }
             else if (_Length == 4)
             {
-                Write(ms, _Value[3]);
-                Write(ms, _Value[2]);
-                Write(ms, _Value[1]);
                 Write(ms, _Value[0]);
+                Write(ms, _Value[1]);
+                Write(ms, _Value[2]);
+                Write(ms, _Value[3]);
             }
             else
             {
