@@ -54,6 +54,7 @@ namespace CalraVan.Messages.G3_Messages
             if (Status == 0)
             {
                 Index = GetTLV(TLV_Id.Index).UINT16;
+                ShortAddress = GetTLV(TLV_Id.Short_Address).UINT16;
                 MeshPacketSequenceNumber = GetTLV(TLV_Id.Mesh_Broadcast_Packet_Sequence_Number).UINT16;
                 TimeToLive = GetTLV(TLV_Id.Log_Table_Entry_TTL).UINT32;
             }
