@@ -26,10 +26,10 @@ namespace CalraVan.Messages.G3_Messages
         public override byte[] MakeBody()
         {
             _TLV_Dictionary.Clear();
-            // The PIB id is fixed at 9 and written as two bytes, so the id passed to the
-            // constructor is not what is sent.
+            // The PIB id is written as two bytes and matches the id passed to the
+            // constructor.
             TLV tlv = new TLV(TLV_Id.PIB_Id, (byte)2, LengthFlag.Short);
-            tlv.UINT16 = 9;
+            tlv.UINT16 = 34;
             _TLV_Dictionary.Add(tlv.ID, tlv);
 
             // This TLV declares a length of 1 but is assigned a ushort, so the declared length and
