@@ -87,8 +87,10 @@ namespace CalraVan.Messages
             TLV tlv = new TLV(serialData, offset,LengthFlag.Short);
             TLV tlv2 = new TLV(tlv.Value, 0,LengthFlag.Short);
             this.EUI = (ByteArray)tlv2.Value;
-            // Returns the starting offset, so callers see no body bytes consumed.
-            return offset;
+            // Returns the offset just past the outer list TLV.
+            MemoryStream ms = new MemoryStream();
+            tlv.MakeTLV(ms);
+            return offset + (int)ms.Length;
         }
         /// <summary>
         /// Registers the type with the message factory dictionary
