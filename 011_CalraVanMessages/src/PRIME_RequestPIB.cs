@@ -33,6 +33,7 @@ namespace CalraVan.Messages {
 		}
 		
 		public PRIME_RequestPIB(byte[] serialData, int offset) {
+			EUI = new ByteArray(0);
 			ReadMessage(serialData, offset);
 		}
 
