@@ -31,11 +31,12 @@ namespace CalraVan.Messages
         }
 
         /// <summary>
-        /// Skips the default constructor, so EUI stays null unless the received message carries an
+        /// Skips the default constructor, so EUI stays empty unless the received message carries an
         /// EUI TLV.
         /// </summary>
         public PRIME_SetPIB(byte[] serialData, int offset)
         {
+            EUI = new ByteArray(0);
             ReadMessage(serialData, offset);
         }
 
