@@ -522,15 +522,14 @@ namespace User_Scripts
         
         /// <summary>
         /// Parameters are sent from a background thread that immediately marshals back to the UI
-        /// thread. The form closes right away, so the send may run after Close has begun.
+        /// thread. The close is posted after the send, so the send runs before the form closes.
         /// </summary>
         private void button_OK_Click(object sender, EventArgs e)
         {
-            Thread thread = new Thread(new ThreadStart(delegate { SetParameters(); }));
+            Thread thread = new Thread(new ThreadStart(delegate { SetParameters(); BeginInvoke(new MethodInvoker(Close)); }));
             thread.Name = "Phy Set Parameter Thread";
             thread.IsBackground = true;
             thread.Start();
-            this.Close();
         }
         /// <summary>
         /// This builds and queues the transmit and receive messages, but only for the sides whose
@@ -738,7 +737,7 @@ namespace User_Scripts
                     // Only the attribute that last ran decides visibility, unless an earlier one
                     // matched and broke out of the loop. A value with no attributes is always
                     // listed.
-                    displayAttribute = attribute.ROBO_Only && checkBox_Robo.Checked && attribute.DeviceTypeValid("FLEX LITE");
+                    displayAttribute = (!attribute.ROBO_Only || checkBox_Robo.Checked) && attribute.DeviceTypeValid("FLEX LITE");
                     if (attribute.Description.Length > 0)
                     {
                         description = attribute.Description;
