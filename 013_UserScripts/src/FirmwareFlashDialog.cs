@@ -588,7 +588,7 @@ namespace User_Scripts
 					}
 
                     //Now at this point how many words to send
-					UInt16 maximumBytesLeftOfPayloadToSend_Word = (ushort)(maximumBytesLeftOfPayloadToSend_Byte >> 1);
+					UInt16 maximumBytesLeftOfPayloadToSend_Word = (ushort)((maximumBytesLeftOfPayloadToSend_Byte + 1) >> 1);
 
                     MemoryStream ms = new MemoryStream(256);
 
@@ -599,17 +599,17 @@ namespace User_Scripts
 					ms.Write(BitConverter.GetBytes(maximumBytesLeftOfPayloadToSend_Word), 0, 2);
 
                     //Write out the message
-                    for (int j = bytesSent; j < bytesSent + maximumBytesLeftOfPayloadToSend_Byte; j += 2)
+                    for (int j = bytesSent; j < bytesSent + maximumBytesLeftOfPayloadToSend_Byte - 1; j += 2)
 					{
 						/* SWAP BYTES */
                         ms.WriteByte(buffer[j + 1]);
                         ms.WriteByte(buffer[j]);
                     }
 					//Flash/kernel requires 16-bit alignment, if we went under by one byte, add a pad byte
-					if ((ms.Length & 1) == 1)
+					if ((maximumBytesLeftOfPayloadToSend_Byte & 1) == 1)
 					{
 						ms.WriteByte(0);
-						ms.WriteByte(buffer[maximumBytesLeftOfPayloadToSend_Byte - 1]);
+						ms.WriteByte(buffer[bytesSent + (int)maximumBytesLeftOfPayloadToSend_Byte - 1]);
 					}
 
                     ff = new Firmware_Flash(); 
@@ -704,7 +704,7 @@ namespace User_Scripts
                 {
                     chunkLength = fileSizeBytes - address;
                 }
-                ushort wordSize = (ushort)(chunkLength >> 1);
+                ushort wordSize = (ushort)((chunkLength + 1) >> 1);
 				MemoryStream ms = new MemoryStream();
 				ms.Write(BitConverter.GetBytes(address), 0, 4);
 				//For internal flash, we need to divide by two since the flash-d write function needs
@@ -712,16 +712,16 @@ namespace User_Scripts
 				ms.Write(BitConverter.GetBytes(wordSize), 0, 2);
 
                 bytesSent = (int)address;
-                for (int j = bytesSent; j < bytesSent + chunkLength; j += 2)
+                for (int j = bytesSent; j < bytesSent + chunkLength - 1; j += 2)
                 {
 					ms.WriteByte(buffer[j + 1]);
 					ms.WriteByte(buffer[j]);
                 }
 				//Add pad byte if we're off by one
-				if ((ms.Length & 1) == 1)
+				if ((chunkLength & 1) == 1)
 				{
 					ms.WriteByte(0);
-					ms.WriteByte(buffer[chunkLength - 1]);
+					ms.WriteByte(buffer[bytesSent + (int)chunkLength - 1]);
 				}
 
                 ff = new Firmware_Flash();
@@ -954,9 +954,10 @@ namespace User_Scripts
 					}
 					else if (ffr.Status != Firmware_Flash_Reply.FirmwareStatus.SUCCESS)
 					{
-						// Returns an increased retry count only for CRCFAILED; the other statuses
-						// that return leave it unchanged, so the same packet is sent again.
-						retries = TestResponses(ffr, retries);
+						// Every status that returns counts as one attempt before the same packet
+						// is sent again.
+						TestResponses(ffr, retries);
+						retries++;
 					}
 					else if (ffr.Status == Firmware_Flash_Reply.FirmwareStatus.SUCCESS)
 					{
@@ -975,6 +976,10 @@ namespace User_Scripts
 				}
 			}
 		
+			if (msgSuccess == false)
+			{
+				throw new AbortFlashException(ffr, "Flash Aborting - Msg retries exceeded");
+			}
 			return ffr;
 		}
 
