@@ -400,7 +400,7 @@ namespace User_Scripts
                         if ((statusReply == null) ||
                             ((statusReply.Status != StatusCode.Success) && (statusReply.Status != StatusCode.No_Change)))
                         {
-                            string error = String.Format("Unable to set the System Configuration.\r\nStatus Code = {0}.", Print.Enum(statusReply.Status));
+                            string error = String.Format("Unable to set the System Configuration.\r\nStatus Code = {0}.", (statusReply == null) ? "No Reply" : Print.Enum(statusReply.Status));
                             this.ShowMessage(error, "Set Configuration Failure", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             // This exception is not a MessageTimeOutException, so it leaves
                             // SetParameters. The later groups and the reset are skipped, and OK
@@ -438,7 +438,7 @@ namespace User_Scripts
                         if ((statusReply == null) ||
                             ((statusReply.Status != StatusCode.Success) && (statusReply.Status != StatusCode.No_Change)))
                         {
-                            string error = String.Format("Unable to set the System Port Settings.\r\nStatus Code = {0}.", Print.Enum(statusReply.Status));
+                            string error = String.Format("Unable to set the System Port Settings.\r\nStatus Code = {0}.", (statusReply == null) ? "No Reply" : Print.Enum(statusReply.Status));
                             this.ShowMessage(error, "Set Configuration Failure", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             throw new Exception(error);
                         }
@@ -479,7 +479,7 @@ namespace User_Scripts
                         if ((statusReply == null) ||
                             ((statusReply.Status != StatusCode.Success) && (statusReply.Status != StatusCode.No_Change)))
                         {
-                            string error = String.Format("Unable to set the System G3 Configuration Settings.\r\nStatus Code = {0}.", Print.Enum(statusReply.Status));
+                            string error = String.Format("Unable to set the System G3 Configuration Settings.\r\nStatus Code = {0}.", (statusReply == null) ? "No Reply" : Print.Enum(statusReply.Status));
                             this.ShowMessage(error, "Set Configuration Failure", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             throw new Exception(error);
                         }
