@@ -334,7 +334,7 @@ namespace User_Scripts
                 maskList = list.ToArray();
 
             }
-            catch (XmlException)
+            catch (Exception)
             {
                 //default tone mask
                 maskList = new LocalToneMask[] { 
