@@ -290,8 +290,12 @@ namespace User_Scripts
 
                 items = localToneMasks.ToArray();
             }
-            catch (System.Xml.XmlException)
+            catch (Exception ex)
             {
+                if (!(ex is System.Xml.XmlException || ex is System.IO.IOException || ex is UnauthorizedAccessException))
+                {
+                    throw;
+                }
                 items = new LocalToneMask[]
                 {
                     new LocalToneMask("Cenelec A 36", 0x17,0x24, 0xFF,0xFF,0xFF,0xFF, 0x0F,0x00,0x00,0x00,0x00,0x00,0x00,0x00, "0x0000003F"),
@@ -337,9 +341,9 @@ namespace User_Scripts
                 // 10 ms inter-PPDU time and a tone map, and locks those fields.
                 if (idx == 2)
                 {
+                    comboBox_TX_Band.SelectedIndex = 0;
                     SelectToneMask("A 36");
                     SelectModulation("robo");
-                    comboBox_TX_Band.SelectedIndex = 0;
                     comboBox_TX_Band.Enabled = false;
                     comboBox_RX_Band.Enabled = false;
                     TX_TestControl.textBox_PPDU_Length.Text = "48";
@@ -350,9 +354,9 @@ namespace User_Scripts
                 }
                 else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 3)
                 {
+                    comboBox_TX_Band.SelectedIndex = 0;
                     SelectToneMask("A 36");
                     SelectModulation("robo");
-                    comboBox_TX_Band.SelectedIndex = 0;
                     comboBox_TX_Band.Enabled = false;
                     comboBox_RX_Band.Enabled = false;
                     TX_TestControl.textBox_PPDU_Length.Text = "133";
@@ -363,9 +367,9 @@ namespace User_Scripts
                 }
                 else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 4)
                 {
+                    comboBox_TX_Band.SelectedIndex = 0;
                     SelectToneMask("A 36");
                     SelectModulation("bpsk");
-                    comboBox_TX_Band.SelectedIndex = 0;
                     comboBox_TX_Band.Enabled = false;
                     comboBox_RX_Band.Enabled = false;
                     TX_TestControl.textBox_PPDU_Length.Text = "73";
@@ -376,9 +380,9 @@ namespace User_Scripts
                 }
                 else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 5)
                 {
+                    comboBox_TX_Band.SelectedIndex = 0;
                     SelectToneMask("A 36");
                     SelectModulation("qpsk");
-                    comboBox_TX_Band.SelectedIndex = 0;
                     comboBox_TX_Band.Enabled = false;
                     comboBox_RX_Band.Enabled = false;
                     TX_TestControl.textBox_PPDU_Length.Text = "37";
@@ -389,9 +393,9 @@ namespace User_Scripts
                 }
                 else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 6)
                 {
+                    comboBox_TX_Band.SelectedIndex = 0;
                     SelectToneMask("A 25");
                     SelectModulation("8psk");
-                    comboBox_TX_Band.SelectedIndex = 0;
                     comboBox_TX_Band.Enabled = false;
                     comboBox_RX_Band.Enabled = false;
                     TX_TestControl.textBox_PPDU_Length.Text = "37";
