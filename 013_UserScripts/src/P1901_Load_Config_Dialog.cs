@@ -638,12 +638,26 @@ namespace User_Scripts
         }
         private void button_OK_Click(object sender, EventArgs e)
         {
-            this.SetParameters();
-            this.Close();
+            try
+            {
+                this.SetParameters();
+                this.Close();
+            }
+            catch (Exception)
+            {
+                // The failure has already been shown to the user; the dialog stays open.
+            }
         }
         private void button_Apply_Click(object sender, EventArgs e)
         {
-            this.SetParameters();
+            try
+            {
+                this.SetParameters();
+            }
+            catch (Exception)
+            {
+                // The failure has already been shown to the user.
+            }
         }
         private void button_Refresh_Click(object sender, EventArgs e)
         {
