@@ -605,6 +605,10 @@ namespace User_Scripts
             doc.XmlResolver = null;
             try
             {
+                if (!System.IO.File.Exists("AvailableToneMask.xml"))
+                {
+                    throw new System.Xml.XmlException("AvailableToneMask.xml not found");
+                }
                 doc.Load("AvailableToneMask.xml");
                 XmlNodeList nodes = doc.SelectNodes("//tonemask");
                 for (int i = 0; i < nodes.Count; i++)
