@@ -132,11 +132,9 @@ namespace User_Scripts
 
         void button_OK_Click(object sender, EventArgs e)
         {
-            // The parameters are sent on a background thread so Close is not held up.
-            // SetParameters marshals itself back to the UI thread, and by then the form may
-            // already be closing.
-            Thread t = new Thread(() => SetParameters()) { Name = "Phy Set Parameter Thread", IsBackground = true };
-            t.Start();
+            // The parameters are sent on the UI thread before Close, so nothing is posted back
+            // to a form that is already closing.
+            SetParameters();
             Close();
         }
 
@@ -317,9 +315,8 @@ namespace User_Scripts
                     comboBox_Modulation.Items.Add(name);
             }
 
-            // An index equal to Count still passes this check, and setting SelectedIndex to that
-            // value throws.
-            if (selected > comboBox_Modulation.Items.Count)
+            // An index beyond the rebuilt list is reset to the first entry.
+            if (selected >= comboBox_Modulation.Items.Count)
                 selected = 0;
             comboBox_Modulation.SelectedIndex = selected;
         }
