@@ -321,6 +321,12 @@ namespace User_Scripts
                     // The data file is opened once, in append mode, on the first report of the
                     // session. The column headings are written only when the file is still empty,
                     // so appending to an existing file does not repeat them.
+                    if (_DataFile != null && ((FileStream)_DataFile.BaseStream).Name != Path.GetFullPath(_DataFilename))
+                    {
+                        _DataFile.Close();
+                        _DataFile = null;
+                    }
+
                     if (_DataFile == null)
                     {
                         _DataFile = new StreamWriter(_DataFilename, true);
@@ -627,8 +633,18 @@ namespace User_Scripts
                         }
                     }
 
-                    _SerialPort = clickedMenuItem.Tag as SerialPort;
-                    _SerialPort.Open();
+                    SerialPort newPort = clickedMenuItem.Tag as SerialPort;
+                    try
+                    {
+                        newPort.Open();
+                    }
+                    catch (Exception ex)
+                    {
+                        clickedMenuItem.CheckState = CheckState.Unchecked;
+                        logControl.Log("Unable to open " + newPort.PortName + ": " + ex.Message, Color.Red);
+                        return;
+                    }
+                    _SerialPort = newPort;
                     // The port is opened before its settings are applied. Baud rate, framing,
                     // handshake and RTS come from the command line, with defaults of 57600, 8 data
                     // bits, 1 stop bit, no parity, no handshake and RTS on.
@@ -918,6 +934,10 @@ namespace User_Scripts
                 {
                     DisplayMessageBox("Invalid data file name", "Invalid data file", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
+                else if (checkedListBox_ToneMasks.CheckedItems.Count == 0)
+                {
+                    DisplayMessageBox("No tone mask selected", "Invalid tone mask", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                }
                 else
                 {
                     // Resetting _EndTestEvent both starts the progress-bar ticking and arms the
@@ -983,8 +1003,8 @@ namespace User_Scripts
                         _SelectedToneMasksList.Add((LocalToneMask)obj);
                     }
 
-                    // At least one tone mask must be checked. With an empty selection the index
-                    // here throws on the UI thread.
+                    // At least one tone mask must be checked; an empty selection is refused
+                    // before the test starts.
                     prp.ToneMask = _SelectedToneMasksList[0].Mask;
                     prp.BandSelection = _SelectedToneMasksList[0].Band;                  
 
