@@ -183,6 +183,11 @@ namespace User_Scripts
                 {
                     retVal = false;
                 }
+                // The line must hold every character the byte count claims.
+                else if (srec_length < 4 + (byte_count * 2))
+                {
+                    retVal = false;
+                }
 
                 else
                 {
