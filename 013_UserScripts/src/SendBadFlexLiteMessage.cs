@@ -52,6 +52,10 @@ namespace User_Scripts
             {
                 ShowMessage("System Request Messaged Timed Out", "Message Time Out", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+            catch (Exception ex)
+            {
+                ShowMessage(ex.Message, "Request System Info", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private void button_SendSetInfoBadCRC_Click(object sender, EventArgs e)
