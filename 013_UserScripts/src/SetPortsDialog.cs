@@ -24,9 +24,11 @@ namespace User_Scripts
         {
             // retype text from drop down to match enum..
             string trimmedString = comboBox_DataPort.Text.Replace(" ", "_");
-            // Throws ArgumentException if the combo text was typed and matches no enum member;
+            // Leaves the dialog open if the combo text was typed and matches no enum member;
             // Port is left as it was.
-            Port p = (Port)Enum.Parse(typeof(Port), trimmedString);
+            Port p;
+            if (!Enum.TryParse(trimmedString, out p))
+                return;
 
             Port = p;
             this.DialogResult = DialogResult.OK;
