@@ -101,7 +101,7 @@ namespace User_Scripts
                  
                 _Script.SendMessage(svpi);
                 Status_Reply status = _Script.WaitForResponse(svpi.Header.Id) as Status_Reply;
-                if (status.Status != PLC_Message_Library.StatusCode.Success)
+                if (status == null || status.Status != PLC_Message_Library.StatusCode.Success)
                 {
                     this.ShowMessage("The PLC software version does not support the Vendor/Product Id Message", "Unable to set the Vendor/Product Ids", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
