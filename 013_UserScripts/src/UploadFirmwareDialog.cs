@@ -82,10 +82,10 @@ namespace User_Scripts
         private void UploadFirmware(string filename)
         {
             bool error = false;
-            FileInfo fi = new FileInfo(filename);
 
             try
             {
+                FileInfo fi = new FileInfo(filename);
                 UploadSBinFile(filename);
             }
             catch (FirmwareFlashDialog.AbortFlashException fe)
@@ -242,12 +242,12 @@ namespace User_Scripts
                     throw new FirmwareFlashDialog.AbortFlashException("Upload Failed: Invalid Message");
                 }
 
-                // A reply whose address is not the expected continuation resets the lookup key to
-                // 0, so the TryGetValue below misses unless a range keyed at 0 already exists, and
-                // a new range is started at the reply's own address.
+                // A reply whose address is not the expected continuation sets the lookup key to
+                // the reply's own address, so the TryGetValue below misses and a new range is
+                // started at that address.
                 if (prev_address != FlashUploadReply.Address)
                 {
-                    current_address = 0;
+                    current_address = FlashUploadReply.Address;
                 }
 
                 if ((FlashUploadReply.Status == UploadStatus.upload_success) ||
