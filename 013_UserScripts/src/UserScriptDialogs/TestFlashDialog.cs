@@ -183,9 +183,9 @@ namespace User_Scripts.UserScriptDialogs
             this._delay = 0;
             if (this.textBox_Delay.Text.Length > 0)
             {
-                // Convert.ToUInt32 throws on non-numeric or negative text inside this handler.
+                // Non-numeric, negative or out-of-range text sets the delay to 0.
                 // Clearing the box sets the delay to 0.
-                this._delay = Convert.ToUInt32(this.textBox_Delay.Text);
+                UInt32.TryParse(this.textBox_Delay.Text, out this._delay);
             }
         }
 
@@ -200,7 +200,7 @@ namespace User_Scripts.UserScriptDialogs
             if (this.textBox_NumberRequests.Text.Length > 0)
             {
                 // The same parsing rules as the delay box apply. Empty text gives 0.
-                _numberOfRequests = Convert.ToUInt32(this.textBox_NumberRequests.Text);
+                UInt32.TryParse(this.textBox_NumberRequests.Text, out _numberOfRequests);
             }
         }
 
