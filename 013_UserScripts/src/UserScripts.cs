@@ -69,9 +69,9 @@ namespace User_Scripts
           loadSystemConfig = new Load_System_Config();
           loadPortConfiguration = new Load_Port_Configuration();
           loadPortConfiguration.DataPort = setPortsDialog.Port;
-          // Data and diagnostic ports are both set to the single port chosen in the dialog; the
-          // dialog only returns one value.
-          loadPortConfiguration.DiagPort = setPortsDialog.Port;
+          // The data port is set to the port chosen in the dialog; the diagnostic port keeps the
+          // current value read from the board, as the dialog only returns one value.
+          loadPortConfiguration.DiagPort = currentPort;
           loadSystemConfig.ConfigurationList.Add(loadPortConfiguration);
           SendMessage(loadSystemConfig);
 
