@@ -92,9 +92,8 @@ namespace PLC_Host_Message_Library
                 this.G3_MAC_TLV.Length = 2;
                 this.G3_MAC_TLV.Value = new byte[2];
 
-                // GetBytes on a uint gives 4 bytes, replacing the 2-byte array set just above
-                // while the declared Length stays 2.
-                G3_MAC_TLV.Value = BitConverter.GetBytes(Timeout);
+                // Only the low 16 bits are written, matching the declared Length of 2.
+                G3_MAC_TLV.Value = BitConverter.GetBytes((ushort)Timeout);
                 this.G3_MAC_TLV.MakeMessage(messageStream);
             }
             catch
