@@ -24,7 +24,7 @@ namespace CalraVan.Messages.G3_Messages
             // Cleared first so a repeated MakeBody does not hit a duplicate-key error on Add.
             _TLV_Dictionary.Clear();
             Common.TLV tlv = new Common.TLV(TLV_Id.PIB_Id, 2, LengthFlag.Short);
-            tlv.UINT16 = 9;
+            tlv.UINT16 = 0x24;
             _TLV_Dictionary.Add(tlv.ID, tlv);
 
             tlv = new Common.TLV(TLV_Id.PIB_Value, 2, LengthFlag.Short);

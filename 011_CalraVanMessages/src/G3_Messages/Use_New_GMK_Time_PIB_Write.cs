@@ -28,7 +28,7 @@ namespace CalraVan.Messages.G3_Messages
             _TLV_Dictionary.Clear();
 
             TLV tlv = new TLV(TLV_Id.PIB_Id, 2, LengthFlag.Short);
-            tlv.UINT16 = 9;
+            tlv.UINT16 = 35;
             _TLV_Dictionary.Add(tlv.ID, tlv);
 
             tlv = new TLV(TLV_Id.PIB_Value, 1, LengthFlag.Short);
