@@ -98,8 +98,8 @@ namespace AutomatedTestMiddleware
         #region - SendMessageWithRetry -
         /// <summary>
         /// Sends one packet and returns its reply, making up to MAX_RETRIES + 1 = 4 attempts. A
-        /// timeout or a BadCRC reply uses up one attempt. Abort, erase error, missing-packet and
-        /// unknown replies end the loop by throwing.
+        /// timeout or any other non-Ok reply uses up one attempt. Abort, erase error, missing-packet
+        /// and unknown replies end the loop by throwing, and so does running out of attempts.
         /// </summary>
         private Firmware_Flash_Reply SendMessageWithRetry(Firmware_Flash ff)
         {
@@ -165,7 +165,8 @@ namespace AutomatedTestMiddleware
                     }
                     else if (ffr.Status != Firmware_Flash_Reply.FirmwareStatus.Ok)
                     {
-                        retries = TestResponses(ffr, retries);
+                        TestResponses(ffr, retries);
+                        retries++;
                     }
                     else if (ffr.Status == Firmware_Flash_Reply.FirmwareStatus.Ok)
                     {
@@ -181,6 +182,10 @@ namespace AutomatedTestMiddleware
                         throw new AbortFlashException("Flash Aborting - Msg retries exceeded");
                     }
                 }
+            }
+            if (!sent)
+            {
+                throw new AbortFlashException(ffr, "Flash Aborting - Msg retries exceeded");
             }
             return ffr;
         }

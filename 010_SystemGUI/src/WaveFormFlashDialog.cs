@@ -669,8 +669,8 @@ namespace System_GUI
             bool msgSent = false;
             Firmware_Flash_Reply ffr = null;
 
-            // MAX_RETRIES of 3 allows the first send plus three retries. Bad_CRC and timeouts both
-            // count against the same budget.
+            // MAX_RETRIES of 3 allows the first send plus three retries. Timeouts and every non-OK
+            // reply count against the same budget.
             while ((retries <= MAX_RETRIES) && (!msgSent))
             {
                 try
@@ -733,10 +733,10 @@ namespace System_GUI
 
                     else if (ffr.Status != Firmware_Flash_Reply.FirmwareStatus.OK) //run through the valid messages looking for retriable failures
                     {
-                        // On Bad_CRC or Msg_Not_Supported the loop sends the same message again.
-                        // Only Bad_CRC uses up a retry, so repeated Msg_Not_Supported replies
-                        // resend without limit.
-                        retries = TestResponses(ffr, retries);
+                        // On Bad_CRC or Msg_Not_Supported the loop sends the same message again;
+                        // either uses up a retry.
+                        TestResponses(ffr, retries);
+                        retries++;
                     }
                     else if (ffr.Status == Firmware_Flash_Reply.FirmwareStatus.OK) //we didn't time out and we received a valid response
                     {
