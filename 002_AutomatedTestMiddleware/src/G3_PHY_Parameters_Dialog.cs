@@ -390,14 +390,13 @@ namespace AutomatedTestMiddleware
             }
             else if (selectedIndex == 2) //TC1
             {
+                // Setting the TX band also sets the RX band and rebuilds the mask list through
+                // comboBox_Band_SelectedIndexChanged, so it comes before SelectToneMask.
+                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 // SelectToneMask matches by substring, so "A 36" picks "Cenelec A 36". If no entry
                 // matches, the mask stays as it was and stays enabled.
                 SelectToneMask("A 36");
                 SelectModulation("robo");
-                // Setting the TX band also sets the RX band and rebuilds the mask list through
-                // comboBox_Band_SelectedIndexChanged. If the band actually changes, that rebuild
-                // resets the mask to index 0 after SelectToneMask has chosen it above.
-                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
                 // The PPDU length is fixed for each test case and locked. The inter-PPDU time is
@@ -410,9 +409,9 @@ namespace AutomatedTestMiddleware
             }
             else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 3) //TC2
             {
+                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 SelectToneMask("A 36");
                 SelectModulation("robo");
-                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
                 TX_TestControl.textBox_PPDU_Length.Text = "133";
@@ -423,9 +422,9 @@ namespace AutomatedTestMiddleware
             }
             else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 4) //TC3
             {
+                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 SelectToneMask("A 36");
                 SelectModulation("bpsk");
-                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
                 TX_TestControl.textBox_PPDU_Length.Text = "73";
@@ -436,9 +435,9 @@ namespace AutomatedTestMiddleware
             }
             else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 5) //TC4
             {
+                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 SelectToneMask("A 36");
                 SelectModulation("qpsk");
-                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
                 TX_TestControl.textBox_PPDU_Length.Text = "37";
@@ -449,9 +448,9 @@ namespace AutomatedTestMiddleware
             }
             else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 6) //TC5
             {
+                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 SelectToneMask("A 25");
                 SelectModulation("8psk");  // TC5
-                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
                 TX_TestControl.textBox_PPDU_Length.Text = "37";
@@ -507,41 +506,41 @@ namespace AutomatedTestMiddleware
             }
             else if (selectedIndex == 2) //TC1
             {
+                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 SelectToneMask("A 36");
                 SelectModulation("robo");
-                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
             }
             else if (selectedIndex == 3) //TC2
             {
+                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 SelectToneMask("A 36");
                 SelectModulation("robo");
-                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
             }
             else if (selectedIndex == 4) //TC3
             {
+                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 SelectToneMask("A 36");
                 SelectModulation("bpsk");
-                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
             }
             else if (selectedIndex == 5) //TC4
             {
+                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 SelectToneMask("A 36");
                 SelectModulation("qpsk");
-                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
             }
             else if (selectedIndex == 6) //TC5
             {
+                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 SelectToneMask("A 25");
                 SelectModulation("8psk");
-                comboBox_TX_Band.SelectedIndex = 0;     //Cenelec
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
             }

@@ -452,41 +452,41 @@ namespace User_Scripts
                 // directions run the same test case.
                 if (idx == 2)
                 {
+                    comboBox_TX_Band.SelectedIndex = 0;
                     SelectToneMask("A 36");
                     SelectModulation("robo");
-                    comboBox_TX_Band.SelectedIndex = 0;
                     comboBox_TX_Band.Enabled = false;
                     comboBox_RX_Band.Enabled = false;
                 }
                 else if (idx == 3)
                 {
+                    comboBox_TX_Band.SelectedIndex = 0;
                     SelectToneMask("A 36");
                     SelectModulation("robo");
-                    comboBox_TX_Band.SelectedIndex = 0;
                     comboBox_TX_Band.Enabled = false;
                     comboBox_RX_Band.Enabled = false;
                 }
                 else if (idx == 4)
                 {
+                    comboBox_TX_Band.SelectedIndex = 0;
                     SelectToneMask("A 36");
                     SelectModulation("bpsk");
-                    comboBox_TX_Band.SelectedIndex = 0;
                     comboBox_TX_Band.Enabled = false;
                     comboBox_RX_Band.Enabled = false;
                 }
                 else if (idx == 5)
                 {
+                    comboBox_TX_Band.SelectedIndex = 0;
                     SelectToneMask("A 36");
                     SelectModulation("qpsk");
-                    comboBox_TX_Band.SelectedIndex = 0;
                     comboBox_TX_Band.Enabled = false;
                     comboBox_RX_Band.Enabled = false;
                 }
                 else if (idx == 6)
                 {
+                    comboBox_TX_Band.SelectedIndex = 0;
                     SelectToneMask("A 25");
                     SelectModulation("8psk");
-                    comboBox_TX_Band.SelectedIndex = 0;
                     comboBox_TX_Band.Enabled = false;
                     comboBox_RX_Band.Enabled = false;
                 }

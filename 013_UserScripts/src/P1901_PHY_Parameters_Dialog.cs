@@ -754,12 +754,11 @@ namespace User_Scripts
             }
             else if (selectedIndex == 2) // ROBO, A 36
             {
+                // Band goes back to index 0 (Cenelec) first; the shared band handler rebuilds
+                // the mask lists, and SelectToneMask then chooses from the new list.
+                comboBox_TX_Band.SelectedIndex = 0;
                 SelectToneMask("A 36");
                 SelectModulation("robo");
-                // Band goes back to index 0 (Cenelec) before it is locked; the shared band handler
-                // rebuilds the mask lists, and SelectToneMask above has already chosen from the
-                // old list.
-                comboBox_TX_Band.SelectedIndex = 0;
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
                 TX_TestControl.textBox_PPDU_Length.Text = "48";
@@ -770,9 +769,9 @@ namespace User_Scripts
             }
             else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 3) // ROBO, A 36
             {
+                comboBox_TX_Band.SelectedIndex = 0;
                 SelectToneMask("A 36");
                 SelectModulation("robo");
-                comboBox_TX_Band.SelectedIndex = 0;
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
                 TX_TestControl.textBox_PPDU_Length.Text = "133";
@@ -783,9 +782,9 @@ namespace User_Scripts
             }
             else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 4) // BPSK, A 36
             {
+                comboBox_TX_Band.SelectedIndex = 0;
                 SelectToneMask("A 36");
                 SelectModulation("bpsk");
-                comboBox_TX_Band.SelectedIndex = 0;
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
                 TX_TestControl.textBox_PPDU_Length.Text = "73";
@@ -796,9 +795,9 @@ namespace User_Scripts
             }
             else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 5) // QPSK, A 36
             {
+                comboBox_TX_Band.SelectedIndex = 0;
                 SelectToneMask("A 36");
                 SelectModulation("qpsk");
-                comboBox_TX_Band.SelectedIndex = 0;
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
                 TX_TestControl.textBox_PPDU_Length.Text = "37";
@@ -809,9 +808,9 @@ namespace User_Scripts
             }
             else if (TX_TestControl.comboBox_DataPattern.SelectedIndex == 6) // 8PSK, A 25
             {
+                comboBox_TX_Band.SelectedIndex = 0;
                 SelectToneMask("A 25");
                 SelectModulation("8psk");
-                comboBox_TX_Band.SelectedIndex = 0;
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
                 TX_TestControl.textBox_PPDU_Length.Text = "37";
@@ -864,41 +863,41 @@ namespace User_Scripts
             }
             else if (selectedIndex == 2) // ROBO, A 36
             {
+                comboBox_TX_Band.SelectedIndex = 0;
                 SelectToneMask("A 36");
                 SelectModulation("robo");
-                comboBox_TX_Band.SelectedIndex = 0;
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
             }
             else if (selectedIndex == 3) // ROBO, A 36
             {
+                comboBox_TX_Band.SelectedIndex = 0;
                 SelectToneMask("A 36");
                 SelectModulation("robo");
-                comboBox_TX_Band.SelectedIndex = 0;
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
             }
             else if (selectedIndex == 4) // BPSK, A 36
             {
+                comboBox_TX_Band.SelectedIndex = 0;
                 SelectToneMask("A 36");
                 SelectModulation("bpsk");
-                comboBox_TX_Band.SelectedIndex = 0;
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
             }
             else if (selectedIndex == 5) // QPSK, A 36
             {
+                comboBox_TX_Band.SelectedIndex = 0;
                 SelectToneMask("A 36");
                 SelectModulation("qpsk");
-                comboBox_TX_Band.SelectedIndex = 0;
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
             }
             else if (selectedIndex == 6) // 8PSK, A 25
             {
+                comboBox_TX_Band.SelectedIndex = 0;
                 SelectToneMask("A 25");
                 SelectModulation("8psk");
-                comboBox_TX_Band.SelectedIndex = 0;
                 comboBox_TX_Band.Enabled = false;
                 comboBox_RX_Band.Enabled = false;
             }
