@@ -274,6 +274,8 @@ namespace AutomatedTestMiddleware
                         {
                             iBaseMessage baseMessage = vc.CommunicationChannel.WaitForMessage(ptp.Id, 3000);
                             status = baseMessage as DiagnositcStatus;
+                            if ((status == null || status.Status != StatusCode.STATUS_SUCCESS) && !(++cnt < 3))
+                                throw new Exception("Set G3 PHY TX Parameter config failed.");
                         }
                         catch (MessageTimeOutException)
                         {
@@ -305,6 +307,8 @@ namespace AutomatedTestMiddleware
                                 {
                                     iBaseMessage baseMessage = vc.CommunicationChannel.WaitForMessage(prp.Id, 3000);
                                     status = baseMessage as DiagnositcStatus;
+                                    if ((status == null || status.Status != StatusCode.STATUS_SUCCESS) && !(++cnt < 3))
+                                        throw new Exception("Set G3 PHY RX Parameter config failed.");
                                 }
                                 catch (MessageTimeOutException)
                                 {
@@ -335,6 +339,8 @@ namespace AutomatedTestMiddleware
                                 {
                                     iBaseMessage baseMessage = vc.CommunicationChannel.WaitForMessage(pttp.Id, 3000);
                                     status = baseMessage as DiagnositcStatus;
+                                    if ((status == null || status.Status != StatusCode.STATUS_SUCCESS) && !(++cnt < 3))
+                                        throw new Exception("Set G3 PHY TX Test Parameter config failed.");
                                 }
                                 catch (MessageTimeOutException)
                                 {
@@ -365,6 +371,8 @@ namespace AutomatedTestMiddleware
                                 {
                                     iBaseMessage baseMessage = vc.CommunicationChannel.WaitForMessage(prpt.Id, 3000);
                                     status = baseMessage as DiagnositcStatus;
+                                    if ((status == null || status.Status != StatusCode.STATUS_SUCCESS) && !(++cnt < 3))
+                                        throw new Exception("Set G3 PHY RX Test Parameter config failed.");
 
                                 }
                                 catch (MessageTimeOutException)
