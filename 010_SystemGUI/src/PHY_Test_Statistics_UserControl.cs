@@ -194,6 +194,7 @@ namespace System_GUI
           // Assumes the report carries at most 24 subbands; more would index past _subbandSNR.
           for (int s = 0; s < lqr.SubbandSNR.Length; s++)
           {
+            _subbandSNR[s].Visible = true;
             Color c = SetText(_subbandSNR_Label, _subbandSNR[s], Print.Enum(lqr.SubbandSNR[s]));
             if (c == Color.Red)
             {

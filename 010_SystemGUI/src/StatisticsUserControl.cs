@@ -305,6 +305,7 @@ namespace System_GUI
                         // array exactly.
                         for (int i = 0; i < _subbandSNR.Length; i++)
                         {
+                            _subbandSNR[i].Visible = true;
                             Color c = SetText(_subbandSNR_Label, _subbandSNR[i], Print.Enum(linkReport.SubbandSNR[i]));
                             if (c == Color.Red)
                             {
