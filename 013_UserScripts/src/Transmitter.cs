@@ -1102,9 +1102,19 @@ namespace User_Scripts
                                 logControl.Log(_SerialPort.PortName + " Closed", Color.Red);
                             }
                         }
-                        _SerialPort = (MenuItem.Tag as SerialPort);
+                        SerialPort newPort = (MenuItem.Tag as SerialPort);
                         //Open the serial port
-                        _SerialPort.Open();
+                        try
+                        {
+                            newPort.Open();
+                        }
+                        catch (Exception ex)
+                        {
+                            MenuItem.CheckState = CheckState.Unchecked;
+                            logControl.Log("Unable to open " + newPort.PortName + ": " + ex.Message, Color.Red);
+                            return;
+                        }
+                        _SerialPort = newPort;
                         // Keeps the finalizer of the base stream from running after the port is
                         // closed.
                         GC.SuppressFinalize(_SerialPort.BaseStream);
@@ -1842,6 +1852,10 @@ namespace User_Scripts
                 {
                     DisplayMessageBox("Invalid Log file name", "Invalid log file", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
+                else if (checkedListBox_Modulation.CheckedItems.Count == 0 || checkedListBox_ToneMasks.CheckedItems.Count == 0)
+                {
+                    DisplayMessageBox("No modulation or tone mask selected", "Invalid selection", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                }
                 else
                 {
                     EnableControls(false);
@@ -1876,8 +1890,8 @@ namespace User_Scripts
                         ItemWithTag mod = (ItemWithTag)o;
                         _SelectedModulationList.Add((G3_Modulation)mod.Tag);
                     }
-                    // At least one modulation and one tone mask must be checked; otherwise
-                    // indexing [0] throws.
+                    // At least one modulation and one tone mask are checked; an empty selection
+                    // is refused before the test starts.
                     ptp.Modulation = _SelectedModulationList[0];
                     ptp.TMR = ToneMapRequestMode.TMR_1;
                     _SelectedToneMasksList = new List<LocalToneMask>();
