@@ -60,6 +60,10 @@ namespace User_Scripts
 				base.ShowMessage("System Request Messaged Timed Out", "Message Time Out", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;
 			}
+			catch (Exception ex)
+			{
+				base.ShowMessage(ex.Message, "Request System Info", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+			}
 		}
 
 		private void button_SendSetInfoBadCRC_Click(object sender, EventArgs e)

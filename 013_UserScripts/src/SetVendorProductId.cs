@@ -70,6 +70,10 @@ namespace User_Scripts
             {
                 ShowMessage("Unable to retrieve Vendor and Product Ids", "No Vendor/Product Ids", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
+            catch (Exception ex)
+            {
+                ShowMessage(ex.Message, "No Vendor/Product Ids", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
         }
 
         #region Event Handlers
@@ -112,6 +116,10 @@ namespace User_Scripts
             catch (MessageTimeOutException)
             {
                 ShowMessage("Unable to set the Vendor and Product Ids", "Unable to set the Vendor/Product Ids", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+            catch (Exception ex)
+            {
+                ShowMessage(ex.Message, "Unable to set the Vendor/Product Ids", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
 
