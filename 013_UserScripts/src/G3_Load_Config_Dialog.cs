@@ -328,13 +328,27 @@ namespace User_Scripts
         /// </summary>
         private void button_OK_Click(object sender, EventArgs e)
         {
-            SetParameters();
-            this.Close();
+            try
+            {
+                SetParameters();
+                this.Close();
+            }
+            catch (Exception)
+            {
+                // The failure has already been shown to the user; the dialog stays open.
+            }
         }
 
         private void button_Apply_Click(object sender, EventArgs e)
         {
-            SetParameters();
+            try
+            {
+                SetParameters();
+            }
+            catch (Exception)
+            {
+                // The failure has already been shown to the user.
+            }
         }
 
         private void button_Refresh_Click(object sender, EventArgs e)
