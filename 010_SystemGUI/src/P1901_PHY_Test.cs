@@ -205,6 +205,8 @@ namespace System_GUI
             catch (MessageTimeOutException ex)
             {
                 Basic.BasicForm.BasicMessageBox("PHY Test Mode Message Timed out");
+                Basic.TX_PHY_TestEnabled = false;
+                Basic.PHY_TestActive = false;
                 ResetPHY_Test();
                 // After a failure, the device is reset and reinitialized so it does not stay in a
                 // partial test mode; EndTransmiting calls ResetPHY_Test again, so
@@ -373,6 +375,8 @@ namespace System_GUI
             catch (MessageTimeOutException ex)
             {
                 Basic.BasicForm.BasicMessageBox("PHY Test Mode Message Timed out");
+                Basic.PHY_TestActive = false;
+                Basic.RX_PHY_TestEnabled = false;
                 ResetReceivePHY_Test();
                 EndReceiveTest();
             }

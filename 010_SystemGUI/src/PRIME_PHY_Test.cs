@@ -144,13 +144,15 @@ namespace System_GUI
 				phyTXTest.DataPattern = 2;
 				Basic.BasicForm._sendQueue.QueueMessage(phyTXTest);
 				// Waits up to 10000 for the status reply; a timeout lands in the catch, which
-				// restores the idle layout without sending a reset.
+				// clears the test flags and resets the device.
 				rxMessage = Basic.BasicForm.WaitForResponse(phyTXTest.Id, typeof(DiagnositcStatus), Origin.PLC_Device, 10000);
 			}
 			catch (MessageTimeOutException)
 			{
 				Basic.BasicForm.BasicMessageBox("PHY Test Mode Message Timed out");
-				ResetPHY_Test();
+				Basic.TX_PHY_TestEnabled = false;
+				Basic.PHY_TestActive = false;
+				EndTransmiting();
 			}
 		}
 
@@ -177,6 +179,7 @@ namespace System_GUI
 				button_TX_Control.Click += new System.EventHandler(this.button_TX_Control_Click);
 				button_TX_Control.Click -= new System.EventHandler(this.button_TX_Control_Click_EndTest);
 				statisticsPanel.Visible = true;
+				Basic.BasicForm.StopLinkQualityReport();
 			}
 		}
 
@@ -266,7 +269,7 @@ namespace System_GUI
 				phyRXTest.StaticPattern = 0;
 				Basic.BasicForm._sendQueue.QueueMessage(phyRXTest);
 				// Like the transmit path, waits up to 10000 for the receive-mode status; a timeout
-				// restores the idle layout.
+				// clears the test flags and resets the device.
 				rxMessage = Basic.BasicForm.WaitForResponse(phyRXTest.Id, typeof(DiagnositcStatus), Origin.PLC_Device, 10000);
 				// Get results from link quality report
 				Basic.BasicForm.StartLinkQualityReport(2);
@@ -274,7 +277,9 @@ namespace System_GUI
 			catch (MessageTimeOutException)
 			{
 				Basic.BasicForm.BasicMessageBox("PHY Test Mode Message Timed out");
-				ResetReceivePHY_Test();
+				Basic.PHY_TestActive = false;
+				Basic.RX_PHY_TestEnabled = false;
+				EndReceiveTest();
 			}
 		}
 
