@@ -24,9 +24,9 @@ namespace User_Scripts
             // If the dialog is cancelled or left empty, nothing is sent.
             if (dlg.CmdText != null && dlg.CmdText.Length > 0)
             {
-                char[] delimiters = { ' ', ',', ':' };
-                // Every "0x" is removed before splitting on space, comma and colon. For example
-                // "0x01,0x02" and "01:02" both give bytes 01 and 02.
+                char[] delimiters = { ' ', ',', ':', '\t', '\r', '\n' };
+                // Every "0x" is removed before splitting on spaces, commas, colons, tabs and line
+                // breaks. For example "0x01,0x02" and "01:02" both give bytes 01 and 02.
                 string[] c = dlg.CmdText.ToLower().Replace("0x", "").Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
 
                 byte[] values = new byte[c.Length];
