@@ -746,7 +746,11 @@ namespace User_Scripts
 
             try
             {
-                sp.Read(data, 0, bytesRead);
+                int received = sp.Read(data, 0, bytesRead);
+                if (received < bytesRead)
+                {
+                    Array.Resize(ref data, received);
+                }
             }
             catch (Exception ex)
             {

@@ -1167,7 +1167,11 @@ namespace User_Scripts
             byte[] buf = new byte[n];
             try
             {
-                sp.Read(buf, 0, n);
+                int received = sp.Read(buf, 0, n);
+                if (received < n)
+                {
+                    Array.Resize(ref buf, received);
+                }
             }
             catch (Exception ex)
             {
