@@ -38,6 +38,7 @@ namespace System_GUI
         private System.Windows.Forms.RadioButton radioButton_DQPSK = null;
         private System.Windows.Forms.RadioButton radioButton_DBPSK = null;
         private System.Windows.Forms.RadioButton radioButton_D8PSK = null;
+        private bool _settingFromDevice = false;
         /// <summary>
         /// Left edge for every label and radio button; value labels sit 125 pixels further right.
         /// </summary>
@@ -140,12 +141,12 @@ namespace System_GUI
         /// <summary>
         /// CheckedChanged fires for both the button losing and the button gaining the check;
         /// testing Checked sends one request per change. Setting Checked from SetValue raises it
-        /// too when the selection changes, so a reported modulation that differs from the shown one
-        /// also starts a send, subject to the guards in SetPHYParameters.
+        /// too when the selection changes; the handlers skip the send while _settingFromDevice is
+        /// set, so a reported modulation is not echoed back to the device.
         /// </summary>
         void radioButton_DQPSK_CheckedChanged(object sender, EventArgs e)
         {
-            if (radioButton_DQPSK.Checked)
+            if (radioButton_DQPSK.Checked && !_settingFromDevice)
             {
                 // SetPHYParameters blocks while it waits for two replies, so it runs on its own
                 // thread to keep the UI responsive.
@@ -156,7 +157,7 @@ namespace System_GUI
 
         private void radioButton_DBPSK_CheckedChanged(object sender, EventArgs e)
         {
-            if (radioButton_DBPSK.Checked)
+            if (radioButton_DBPSK.Checked && !_settingFromDevice)
             {
                 System.Threading.Thread t = new System.Threading.Thread(() => SetPHYParameters(TX_Modulation_Type.DBPSK));
                 t.Start();
@@ -165,7 +166,7 @@ namespace System_GUI
 
         private void radioButton_D8PSK_CheckedChanged(object sender, EventArgs e)
         {
-            if (radioButton_D8PSK.Checked)
+            if (radioButton_D8PSK.Checked && !_settingFromDevice)
             {
                 System.Threading.Thread t = new System.Threading.Thread(() => SetPHYParameters(TX_Modulation_Type.D8PSK));
                 t.Start();
@@ -271,6 +272,7 @@ namespace System_GUI
         {
             // A modulation outside these three leaves the current radio selection as it was, while
             // the Modulation label still shows the reported value.
+            _settingFromDevice = true;
             if (ptp.Modulation == TX_Modulation_Type.D8PSK)
             {
                 radioButton_D8PSK.Checked = true;
@@ -283,6 +285,7 @@ namespace System_GUI
             {
                 radioButton_DQPSK.Checked = true;
             }
+            _settingFromDevice = false;
 
             SetText(_PRMLabel, _PRMValue, Print.Enum(ptp.PRM));
             SetText(_TxRoboLabel, _TxRoboValue, Print.Enum(ptp.ROBO));
