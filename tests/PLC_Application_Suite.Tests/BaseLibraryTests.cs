@@ -104,6 +104,18 @@ namespace PLC_Application_Suite.Tests
         }
 
         [Fact]
+        public void ATlvNumberReadsBackAndIsSentAgainAsItCame()
+        {
+            Common.TLV set = new Common.TLV(CalraVan.Messages.TLV_Id.LSID) { UINT16 = 258 };
+            Assert.Equal(258, set.UINT16);
+            MemoryStream sent = new MemoryStream();
+            set.MakeTLV(sent);
+            MemoryStream again = new MemoryStream();
+            new Common.TLV(sent.ToArray(), 0).MakeTLV(again);
+            Assert.Equal(sent.ToArray(), again.ToArray());
+        }
+
+        [Fact]
         public void CommandLineArgumentsReadKeyValuePairsAndFlags()
         {
             CommandLineArguments args = new CommandLineArguments(new string[] { "BaudRate=115200", "rtsdisable" });

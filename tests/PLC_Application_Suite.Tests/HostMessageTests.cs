@@ -77,6 +77,9 @@ namespace PLC_Application_Suite.Tests
 
             Set_G3_MAC_PIB set = new Set_G3_MAC_PIB { G3_MAC_TLV = new G3_MAC_PIB_TLV(G3_MAC_PIB.ADP_Max_Hops, 7) };
             Assert.Equal(7, RoundTrip<Set_G3_MAC_PIB>(set).G3_MAC_TLV.Value[0]);
+            // The value is as long as the PIB, not the 8 bytes of the number it came from
+            Assert.Equal(G3_MAC_PIB.ADP_Max_Hops.Length, set.G3_MAC_TLV.Value.Length);
+            Assert.Null(G3_MAC_PIB.Get_PIB(0xFFFF));
             Assert.Equal(13u, RoundTrip<Status_Reply>(set.Response()[0]).Id);
             Assert.IsType<Status_Reply>(Decode(EmptyStatusReply(13)));
 
@@ -172,6 +175,11 @@ namespace PLC_Application_Suite.Tests
             Data_Transfer_LITE lite = new Data_Transfer_LITE { Mode = PRIME_PushMode.DataTransferRequest, Data = new byte[] { 8, 9 } };
             Assert.Equal(new byte[] { 8, 9 }, RoundTrip<Data_Transfer_LITE>(lite).Data.Data);
             RoundTrip<Data_Transfer_Confirm_LITE>(lite.Response()[0]);
+
+            BaseMessage.PLC_Type = DeviceType.G3;
+            Data_Transfer.DataTransferMode = DataTransferMode.MAC;
+            Data_Transfer_Reply_MAC_Mode macReply = new Data_Transfer_Reply_MAC_Mode { Status = StatusCode.ADP_Index_Past_End_Of_Array };
+            Assert.Equal(StatusCode.ADP_Index_Past_End_Of_Array, RoundTrip<Data_Transfer_Reply_MAC_Mode>(macReply).Status);
         }
 
         [Fact]

@@ -295,7 +295,7 @@ namespace PLC_Application_Suite.Tests
 
         /// <summary>
         /// The flash dialog refuses a file with a bad region CRC; an .sbin flashed (one packet lost
-        /// on the way, so the flash starts again), an .srec and a .bin are uploaded back.
+        /// on the way, so the flash starts again), an .srec and a .bin of even and odd size are uploaded back.
         /// </summary>
         [Fact]
         public void AFirmwareFlashedIsUploadedBackByteForByte()
@@ -335,6 +335,10 @@ namespace PLC_Application_Suite.Tests
                 byte[] bin = Enumerable.Range(0, 1200).Select(i => (byte)(i % 251)).ToArray();
                 Assert.Contains("Complete", Flash(".bin", bin));
                 Assert.Equal(bin, Upload().Skip(16));
+                // An odd size goes out padded to whole words
+                byte[] odd = bin.Take(1199).ToArray();
+                Assert.Contains("Complete", Flash(".bin", odd));
+                Assert.Equal(odd, Upload().Skip(16).Take(odd.Length));
             }
             finally
             {
