@@ -525,10 +525,10 @@ namespace ApplicationSuiteLibrary
         /// If it is signaled (last message was written or there is a message in the queue) it then
         /// loops back and continues its work or waits.
         /// </summary>
-        /// <param name="readParameter"></param>
-        private static void WriteThread(object readParameter)
+        /// <param name="writeParameter"></param>
+        private static void WriteThread(object writeParameter)
         {
-            SocketThreadParameters arg = (SocketThreadParameters)readParameter;
+            SocketThreadParameters arg = (SocketThreadParameters)writeParameter;
             Socket sock = arg.GetSocket;
             BasicSocket basicSocket = arg.GetBasicSocket;
             Thread currentThread = Thread.CurrentThread;
@@ -729,7 +729,7 @@ namespace ApplicationSuiteLibrary
         /// This method closes the socket.  It will cause the ReadThread and the WriteThread
         /// to exit.
         /// </summary>
-        /// <param name="readParameter"></param>
+        /// <param name="arg"></param>
         public static void Close(SocketThreadParameters arg)
         {
             if (arg != null)

@@ -77,8 +77,8 @@ public class ColorProgressBar : ProgressBar
     {
         // The bar is drawn to an off-screen bitmap first and then copied to the screen in one
         // step.
-        using (Image grayscalePBar = new Bitmap(this.Width, this.Height))
-        using (Graphics graphics = Graphics.FromImage(grayscalePBar))
+        using (Image offscreenBitmap = new Bitmap(this.Width, this.Height))
+        using (Graphics graphics = Graphics.FromImage(offscreenBitmap))
         {
             Rectangle bounds = new Rectangle(0, 0, this.Width, this.Height);
             if (ProgressBarRenderer.IsSupported)
@@ -99,8 +99,8 @@ public class ColorProgressBar : ProgressBar
             // The fill starts at (2,2) to match the inset bounds used by the brush.
             graphics.FillRectangle(brush, 2, 2, bounds.Width, bounds.Height);
 
-            e.Graphics.DrawImage(grayscalePBar, 0, 0);
-            grayscalePBar.Dispose();
+            e.Graphics.DrawImage(offscreenBitmap, 0, 0);
+            offscreenBitmap.Dispose();
 
             if (TextValue != null && TextValue.Length > 0)
             {

@@ -12,7 +12,7 @@ namespace ApplicationSuiteLibrary
     {
         public InvalidMsgDataException() : base() { }
         public InvalidMsgDataException(string note) : base(note) { }
-        public InvalidMsgDataException(string note, Exception interException) : base(note, interException) { }
+        public InvalidMsgDataException(string note, Exception innerException) : base(note, innerException) { }
         /// <summary>
         /// The protected constructor lets the exception be deserialized. The same holds for the
         /// other exception types here.
@@ -35,21 +35,21 @@ namespace ApplicationSuiteLibrary
         public InvalidMessageException(string note) : base(note)
         {
         }
-        public InvalidMessageException(string note, Exception interException)
-            : base(note, interException)
+        public InvalidMessageException(string note, Exception innerException)
+            : base(note, innerException)
         {
             string msg = string.Format("Invalid Message Data Exception: {0} - Exception: {1}",
-                note, interException.Message);
+                note, innerException.Message);
         }
         /// <summary>
-        /// array and interException must not be null. Both are dereferenced before anything else
+        /// array and innerException must not be null. Both are dereferenced before anything else
         /// happens.
         /// </summary>
-        public InvalidMessageException(string note, Byte[] array, int offset, Exception interException) : base(note, interException)
+        public InvalidMessageException(string note, Byte[] array, int offset, Exception innerException) : base(note, innerException)
         {
             StringBuilder msg = new StringBuilder();
             msg.AppendLine(note);
-            msg.AppendLine(interException.Message);
+            msg.AppendLine(innerException.Message);
             msg.AppendFormat("Offset= {0}\r\n", offset);
             foreach (Byte b in array)
             {
@@ -73,7 +73,7 @@ namespace ApplicationSuiteLibrary
     {
         public MessageTimeOutException() : base() { }
         public MessageTimeOutException(string note) : base(note) { }
-        public MessageTimeOutException(string note, Exception interException) : base(note, interException) { }
+        public MessageTimeOutException(string note, Exception innerException) : base(note, innerException) { }
         protected MessageTimeOutException(System.Runtime.Serialization.SerializationInfo info,
            StreamingContext context)
           : base(info, context)
@@ -90,7 +90,7 @@ namespace ApplicationSuiteLibrary
     {
         public ApplicationClosingException() : base() { }
         public ApplicationClosingException(string note) : base(note) { }
-        public ApplicationClosingException(string note, Exception interException) : base(note, interException) { }
+        public ApplicationClosingException(string note, Exception innerException) : base(note, innerException) { }
         protected ApplicationClosingException(System.Runtime.Serialization.SerializationInfo info,
            StreamingContext context)
           : base(info, context)
@@ -111,8 +111,8 @@ namespace ApplicationSuiteLibrary
         /// </summary>
         public ScriptException() : base() { Debug.Assert(false, "Invalid Script Exception"); }
         public ScriptException(string note) : base(note) { Debug.Assert(false, "Invalid Script Exception", note); }
-        public ScriptException(string note, Exception interException)
-            : base(note, interException)
+        public ScriptException(string note, Exception innerException)
+            : base(note, innerException)
         {
             Debug.Assert(false, "Invalid Script Exception", note);
         }

@@ -14,7 +14,7 @@ namespace ApplicationSuiteLibrary {
             System.Diagnostics.Debug.Assert(false, "Invalid Command Line Argument", note);
         }
     
-        public InvalidCommandLineArgument(string note, Exception interException): base(note, interException) {
+        public InvalidCommandLineArgument(string note, Exception innerException): base(note, innerException) {
             System.Diagnostics.Debug.Assert(false, "Invalid Command Line Argument", note);
         }
     

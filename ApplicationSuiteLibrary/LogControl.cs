@@ -436,10 +436,10 @@ namespace ApplicationSuiteLibrary
                     }
 
                     // build the path if needed
-                    string x = Path.GetDirectoryName( LogFilename );
-                    if( Directory.Exists( x ) == false )
+                    string logDirectory = Path.GetDirectoryName( LogFilename );
+                    if( Directory.Exists( logDirectory ) == false )
                     {
-                        Directory.CreateDirectory( x );
+                        Directory.CreateDirectory( logDirectory );
                     }
 
                     // This flag is never cleared here, so the directory is checked only once. A

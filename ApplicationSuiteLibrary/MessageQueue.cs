@@ -310,12 +310,12 @@ namespace ApplicationSuiteLibrary
     {
       WaitHandle[] wHandles = new WaitHandle[] { _messageEvent, _abortEvent };
 
-      int woEvent = 0;
+      int signalledIndex = 0;
 
-      while (woEvent == 0)
+      while (signalledIndex == 0)
       {
-        woEvent = WaitHandle.WaitAny(wHandles);
-        if (woEvent == 0)
+        signalledIndex = WaitHandle.WaitAny(wHandles);
+        if (signalledIndex == 0)
         {
           int cnt = 0;
           cnt = MessageCount;
@@ -382,19 +382,19 @@ namespace ApplicationSuiteLibrary
       }
     }
 
-    public void CallRawEventHandler(MessageQueue ms, byte[] message)
+    public void CallRawEventHandler(MessageQueue sender, byte[] message)
     {
       if (RawMessageEventHandler != null)
       {
-        RawMessageEventHandler(ms, message);
+        RawMessageEventHandler(sender, message);
       }
     }
 
-    public void CallMessageEventHandler(MessageQueue ms, iBaseMessage bm)
+    public void CallMessageEventHandler(MessageQueue sender, iBaseMessage bm)
     {
       if (MessageEventHandler != null)
       {
-        MessageEventHandler(ms, bm);
+        MessageEventHandler(sender, bm);
       }
     }
 
@@ -412,12 +412,12 @@ namespace ApplicationSuiteLibrary
       iBaseMessage bm = null;
 
       // The monitor must exist before the reply can arrive. Disposing it ends the watch.
-      using (MessageMonitor mb = new MessageMonitor(id, type, this))
+      using (MessageMonitor monitor = new MessageMonitor(id, type, this))
       {
-        bool rc = mb.MessageEvent.WaitOne(timeout);
+        bool rc = monitor.MessageEvent.WaitOne(timeout);
         if (rc)
         {
-          bm = mb.Message;
+          bm = monitor.Message;
         }
         else
         {

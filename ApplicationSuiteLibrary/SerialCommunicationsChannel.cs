@@ -7,13 +7,13 @@ using System.Threading;
 
 namespace ApplicationSuiteLibrary {
     public class SerialCommunicationsChannel : CommunicationChannel {
-        private SerialPort m;
+        private SerialPort _serialPort;
         public SerialPort SerialPort {
             get {
-                return m;
+                return _serialPort;
             }
             set {
-                m = value;
+                _serialPort = value;
             }
         }
 
@@ -80,7 +80,7 @@ namespace ApplicationSuiteLibrary {
         }
 
         
-        public bool OpenSerialPort(string comPort, int baudRate= 57600, int dataBits= 8, StopBits sb= StopBits.One, Parity parity= Parity.None, Handshake handshake= Handshake.None, bool rtsEnable= true) {
+        public bool OpenSerialPort(string comPort, int baudRate= 57600, int dataBits= 8, StopBits stopBits= StopBits.One, Parity parity= Parity.None, Handshake handshake= Handshake.None, bool rtsEnable= true) {
             bool rc = true;
             try {
                 Handle = comPort;
@@ -97,7 +97,7 @@ namespace ApplicationSuiteLibrary {
                 // set up parameters
                 SerialPort.BaudRate= baudRate;
                 SerialPort.DataBits= dataBits;
-                SerialPort.StopBits= sb;
+                SerialPort.StopBits= stopBits;
                 SerialPort.Parity= parity;
                 SerialPort.Handshake= handshake;
                 SerialPort.RtsEnable= rtsEnable;

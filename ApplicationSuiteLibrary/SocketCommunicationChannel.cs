@@ -179,8 +179,8 @@ namespace ApplicationSuiteLibrary
 			SocketThreadParameters arg = null;
 			try
 			{
-				SocketCommunicationChannel sccPipe = sender as SocketCommunicationChannel;
-				arg = sccPipe.Connection;
+				SocketCommunicationChannel socketChannel = sender as SocketCommunicationChannel;
+				arg = socketChannel.Connection;
 
 				lock (arg.WriteSyncObject)
 				{

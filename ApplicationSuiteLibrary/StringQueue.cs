@@ -100,13 +100,13 @@ namespace ApplicationSuiteLibrary
             // the loop exits on abort, even with messages still queued.
             WaitHandle[] handles = new WaitHandle[2] { _messageEvent, _abortEvent };
 
-            int eventcount = 0;
+            int signalledIndex = 0;
 
-            while (eventcount == 0)
+            while (signalledIndex == 0)
             {
-                eventcount = WaitHandle.WaitAny(handles);
+                signalledIndex = WaitHandle.WaitAny(handles);
 
-                if (eventcount == 0)
+                if (signalledIndex == 0)
                 {
                     int count = 0;
 

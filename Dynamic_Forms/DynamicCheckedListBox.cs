@@ -276,8 +276,8 @@ namespace Dynamic_Forms
                             DynamicComboBoxItem lbItem = (DynamicComboBoxItem)Items[(int)index2];
                             // Converting to int works for both int and uint tags.
                             int alarm = (int)Convert.ChangeType(lbItem.Tag, typeof(int));
-                            Alarms La = (Alarms)alarm;
-                            Alarm_TLV alarmTlv = new Alarm_TLV(La, AlarmState.Alarm_Off);
+                            Alarms alarmType = (Alarms)alarm;
+                            Alarm_TLV alarmTlv = new Alarm_TLV(alarmType, AlarmState.Alarm_Off);
                             sar.AlarmList.Add(alarmTlv);
                         }
                     }

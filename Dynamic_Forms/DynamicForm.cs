@@ -274,12 +274,12 @@ namespace Dynamic_Forms
             {
                 anotherControl.AddControl(form);
                 _myControls.Add(anotherControl);
-                Control anotherForm = (Control)anotherControl;
-                if (anotherForm.ClientRectangle.Width > _maxControlSize)
+                Control createdControl = (Control)anotherControl;
+                if (createdControl.ClientRectangle.Width > _maxControlSize)
                 {
-                    _maxControlSize = anotherForm.ClientRectangle.Width;
+                    _maxControlSize = createdControl.ClientRectangle.Width;
                 }
-                _vertical_offset_increment = anotherForm.Size.Height + 2;
+                _vertical_offset_increment = createdControl.Size.Height + 2;
 
             }
             startingY += _vertical_offset_increment;
@@ -309,10 +309,10 @@ namespace Dynamic_Forms
                 PropertyInfo[] propertyArray = type.GetProperties();
                 foreach (PropertyInfo pi in propertyArray)
                 {
-                    object[] roaArray = pi.GetCustomAttributes(typeof(MessageDataAttribute), false);
-                    foreach (object roa in roaArray)
+                    object[] attributes = pi.GetCustomAttributes(typeof(MessageDataAttribute), false);
+                    foreach (object attribute in attributes)
                     {
-                        MessageDataAttribute messageDataAttribute = roa as MessageDataAttribute;
+                        MessageDataAttribute messageDataAttribute = attribute as MessageDataAttribute;
                         // A property gets a field only when it is writable here, is listed for
                         // this device (or lists none) and is not the excluded device.
                         if (!messageDataAttribute.ReadOnly &&

@@ -140,8 +140,8 @@ namespace Dynamic_Forms
         {
             PropertyInfo propInfo = (PropertyInfo)Tag;
             // Reads the property twice; a null list value throws here.
-            Type tipeType = propInfo.GetValue(msg, null).GetType();
-            Type[] genericArguments = tipeType.GetGenericArguments();
+            Type listType = propInfo.GetValue(msg, null).GetType();
+            Type[] genericArguments = listType.GetGenericArguments();
             System.Collections.IList ib = (System.Collections.IList)propInfo.GetValue(msg, null);
             // The list is rebuilt from scratch, so unchecked entries drop out of the message.
             ib.Clear();

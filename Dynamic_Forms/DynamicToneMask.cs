@@ -108,11 +108,11 @@ namespace Dynamic_Forms
 
             // Every 'x' becomes '0' and commas become spaces, so "0x17, 24" is passed on as "0017
             // 24"; the leading "0x" turns into extra zeros.
-            string json_hex = this.Text.Replace('x',
+            string hexText = this.Text.Replace('x',
                         '0')
                         .Replace( ',', ' ');
 
-            DynamicControl.SetValue(msg, propertyInfo, json_hex, index);
+            DynamicControl.SetValue(msg, propertyInfo, hexText, index);
         }
 
         /// <summary>

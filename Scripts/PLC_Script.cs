@@ -84,7 +84,7 @@ namespace Scripts
             if (text.Length > 0)
             {
                 string s = text.Trim().ToLower();
-                int i = 10;
+                int radix = 10;
 
 
                 if (s.StartsWith("0x"))
@@ -92,11 +92,11 @@ namespace Scripts
                     // Replace removes every "0x" in the string, not just the leading one, so
                     // "0x10x2" becomes "12".
                     s = s.Replace("0x", "");
-                    i = 16;
+                    radix = 16;
                 }
                 else if (s.StartsWith("x"))
                 {
-                    i = 16;
+                    radix = 16;
                     // Replace removes every "x", so "x1x2" becomes "12" and parses as hex 0x12 =
                     // 18.
                     s = s.Replace("x", "");
@@ -113,7 +113,7 @@ namespace Scripts
                         {
                             // Conversion stops at a uint. "4294967296" or "0x100000000" overflows,
                             // the hex retry below overflows too, and the outer catch rethrows.
-                            u = Convert.ToUInt32(s, i);
+                            u = Convert.ToUInt32(s, radix);
                         }
                         catch (Exception)
                         {

@@ -25,10 +25,10 @@ namespace System_GUI
         }
 
         /// <summary>
-        /// interException is passed on as InnerException.
+        /// innerException is passed on as InnerException.
         /// </summary>
-        public MessageCanceledException(string note, ApplicationSuiteLibrary.iBaseMessage msg, Exception interException)
-            : base(note, interException)
+        public MessageCanceledException(string note, ApplicationSuiteLibrary.iBaseMessage msg, Exception innerException)
+            : base(note, innerException)
         {
             CanceledMessage = msg;
         }

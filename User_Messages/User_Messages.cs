@@ -2,7 +2,6 @@ namespace User_Messages
 {
 	using System;
 
-	using MessageId = System.UInt32;
 
 
 
@@ -35,10 +34,10 @@ namespace User_Messages
 		/// Static, so every G3_Text_Indication shares one counter. Reading MessageId returns the
 		/// last id set or sent by any instance, and setting it changes the id for all of them.
 		/// </summary>
-		static MessageId _messageCount = 0;
+		static uint _messageCount = 0;
 
 		System.Timers.Timer iDataTransfer.MessageTimer { get; set; }
-		public MessageId MessageId
+		public uint MessageId
 		{
 			get
 			{
@@ -109,13 +108,13 @@ namespace User_Messages
 			{ SecurityFlag = PLC_Host_Message_Library.Security.SecurityEnabled; }
 			ConfirmationFlag = PLC_Host_Message_Library.Confirmation.IndicationOnlyMode;
 			System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-			byte[] tmp = encoding.GetBytes(Text);
+			byte[] textBytes = encoding.GetBytes(Text);
 			// Increments the shared counter on every call, so a resend goes out with a new id
 			// rather than the old one.
 			MessageId++;
 			// The fixed header is 24 bytes: type (2), subtype (2), then status, id, page, page
 			// count and length (4 each). The UTF-8 text follows it.
-			Data = new byte[24 + tmp.Length];
+			Data = new byte[24 + textBytes.Length];
 			int d = 0;
 			System.Buffer.BlockCopy(BitConverter.GetBytes((ushort)MessageType), 0, Data, d, 2);
 			d += 2;
@@ -131,7 +130,7 @@ namespace User_Messages
 			d += 4;
 			System.Buffer.BlockCopy(BitConverter.GetBytes(Length), 0, Data, d, 4);
 			d += 4;
-			System.Buffer.BlockCopy(tmp, 0, Data, d, tmp.Length);
+			System.Buffer.BlockCopy(textBytes, 0, Data, d, textBytes.Length);
 
 			// Counts every transmission, including the first one.
 			ResendCount++;
@@ -188,7 +187,7 @@ namespace User_Messages
 		public MessageType MessageType { get; set; }
 		public MessageSubtype MessageSubtype { get; set; }
 		public uint Status { get; set; }
-		public MessageId MessageId { get; set; }
+		public uint MessageId { get; set; }
 
 		public uint Page { get; set; }
 		public uint NumberOfPages { get; set; }
@@ -340,7 +339,7 @@ namespace User_Messages
 		public MessageType MessageType { get; set; }
 		public MessageSubtype MessageSubtype { get; set; }
 		public uint Status { get; set; }
-		public MessageId MessageId { get; set; }
+		public uint MessageId { get; set; }
 
 		private string _text = "";
 		public string Text
@@ -379,10 +378,10 @@ namespace User_Messages
 			// Advances on every send, including resends.
 			Sequence++;
 			System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-			byte[] tmp = encoding.GetBytes(Text);
+			byte[] textBytes = encoding.GetBytes(Text);
 			// Each address takes AddressLength bytes. For example, with AddressLength 2 and 5 text
 			// bytes the buffer is 24 + 4 + 5 = 33 bytes.
-			Data = new byte[24 + 2 * PLC_Host_Message_Library.Data_Transfer_LITE.AddressLength + tmp.Length];
+			Data = new byte[24 + 2 * PLC_Host_Message_Library.Data_Transfer_LITE.AddressLength + textBytes.Length];
 			int d = 0;
 			System.Buffer.BlockCopy(BitConverter.GetBytes((ushort)MessageType), 0, Data, d, 2);
 			d += 2;
@@ -404,7 +403,7 @@ namespace User_Messages
 			d += (int)PLC_Host_Message_Library.Data_Transfer_LITE.AddressLength;
 			System.Buffer.BlockCopy(BitConverter.GetBytes(DAddress), 0, Data, d, (int)PLC_Host_Message_Library.Data_Transfer_LITE.AddressLength);
 			d += (int)PLC_Host_Message_Library.Data_Transfer_LITE.AddressLength;
-			System.Buffer.BlockCopy(tmp, 0, Data, d, tmp.Length);
+			System.Buffer.BlockCopy(textBytes, 0, Data, d, textBytes.Length);
 
 			ResendCount++;
 
