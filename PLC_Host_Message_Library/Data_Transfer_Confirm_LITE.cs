@@ -15,21 +15,21 @@ namespace PLC_Host_Message_Library
 	public class Data_Transfer_Confirm_LITE : HostBaseMessage
 	{
 		//private data members
-		private PRIME_PushMode		xenumpushmode;
-		private	StatusCode			xenumstatus;
+		private PRIME_PushMode		mode;
+		private	StatusCode			status;
 
 		[MessageDataAttribute]
 		public PRIME_PushMode Mode 
 		{
-			get { return this.xenumpushmode; }
-			set	{ this.xenumpushmode = value; }
+			get { return this.mode; }
+			set	{ this.mode = value; }
 		}
 
 		[MessageDataAttribute]
 		public StatusCode Status 
 		{
-			get { return this.xenumstatus; }
-			set	{ this.xenumstatus = value; }
+			get { return this.status; }
+			set	{ this.status = value; }
 		}		
 
 		/// <summary>
@@ -65,12 +65,12 @@ namespace PLC_Host_Message_Library
 				//Read all common data first
 				offset			= base.ReadMessage(serialData, offset);
 				//read out the mode
-				this.xenumpushmode = (PRIME_PushMode)BitConverter.ToUInt16(serialData, offset);
+				this.mode = (PRIME_PushMode)BitConverter.ToUInt16(serialData, offset);
 				// Each field is two bytes in the machine's byte order, as BitConverter uses, so
 				// the next field starts two bytes on.
 				offset +=2;
 				//read out the status
-				this.xenumstatus = (StatusCode)BitConverter.ToUInt16(serialData, offset);
+				this.status = (StatusCode)BitConverter.ToUInt16(serialData, offset);
 				offset +=2;
 				
 			}
@@ -97,8 +97,8 @@ namespace PLC_Host_Message_Library
 			StringBuilder sb = new StringBuilder();
 			// Lines end with a bare carriage return.
 			sb.Append( "PLC LITE DataTransfer.Confirm\r");
-			sb.AppendFormat("     Mode:\t\t\t{0}\r", Print.Enum(this.xenumpushmode));
-			sb.AppendFormat("     Status:\t\t{0}\r", Print.Enum(this.xenumstatus));
+			sb.AppendFormat("     Mode:\t\t\t{0}\r", Print.Enum(this.mode));
+			sb.AppendFormat("     Status:\t\t{0}\r", Print.Enum(this.status));
 			return sb.ToString();
 		}
 		public override iBaseMessage[] Response()
@@ -116,8 +116,8 @@ namespace PLC_Host_Message_Library
 			{
 				// Mode is written before Status, two bytes each, matching the order ReadMessage
 				// reads them. The UInt16 cast keeps only the low 16 bits of each value.
-				messageStream.Write(System.BitConverter.GetBytes((UInt16)this.xenumpushmode), 0, 2); 
-				messageStream.Write(System.BitConverter.GetBytes((UInt16)this.xenumstatus), 0, 2); 
+				messageStream.Write(System.BitConverter.GetBytes((UInt16)this.mode), 0, 2); 
+				messageStream.Write(System.BitConverter.GetBytes((UInt16)this.status), 0, 2); 
 			}
 			catch
 			{

@@ -107,18 +107,16 @@ namespace PLC_Host_Message_Library
 
             // The header is read only to learn the origin. The chosen message then parses the
             // whole frame again from the same offset.
-            int test = headerMessage.ReadHeader(serialData, offset);
+            headerMessage.ReadHeader(serialData, offset);
             // Frames that come from the device are parsed as replies; all others are parsed as
             // upload requests.
             if (headerMessage.Origin == Origin.Device)
             {
-                Firmware_Flash_Upload_Reply msg1 = new Firmware_Flash_Upload_Reply(serialData, offset);
-                msg = msg1;
+                msg = new Firmware_Flash_Upload_Reply(serialData, offset);
             }
             else // request
             {
-                Firmware_Flash_Upload msg1 = new Firmware_Flash_Upload(serialData, offset);
-                msg = msg1;
+                msg = new Firmware_Flash_Upload(serialData, offset);
             }
             return (msg);
         }

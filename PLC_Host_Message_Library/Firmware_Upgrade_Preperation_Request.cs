@@ -72,13 +72,13 @@ namespace PLC_Host_Message_Library
         }
         public override String ToString()
         {
-            StringBuilder mot = new StringBuilder();
-            mot.AppendFormat("Firmware Upgrade {0}.Request\r", MessageSubType);
-            mot.AppendFormat("     Message Subtype:\t{0}\r", Print.Enum(MessageSubType));
-            mot.AppendFormat("     Page Size:\t\t{0}\r", PageSize);
-            mot.AppendFormat("     Image Size:\t\t{0}\r", ImageSize);
-            mot.AppendFormat("     Image CRC:\t\t{0}\r", ImageCRC);
-            return mot.ToString();
+            StringBuilder sb = new StringBuilder();
+            sb.AppendFormat("Firmware Upgrade {0}.Request\r", MessageSubType);
+            sb.AppendFormat("     Message Subtype:\t{0}\r", Print.Enum(MessageSubType));
+            sb.AppendFormat("     Page Size:\t\t{0}\r", PageSize);
+            sb.AppendFormat("     Image Size:\t\t{0}\r", ImageSize);
+            sb.AppendFormat("     Image CRC:\t\t{0}\r", ImageCRC);
+            return sb.ToString();
         }
 
         public override int MakeMessage(MemoryStream headerStream, System.IO.MemoryStream messageStream)

@@ -242,44 +242,44 @@ namespace PLC_Host_Message_Library
         }
         public override String ToString()
         {
-            StringBuilder mot = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             // Header:
-            mot.Append("G3 MAC PIB Neighbor Table.Reply:\r");
+            sb.Append("G3 MAC PIB Neighbor Table.Reply:\r");
             // Status:
-            mot.AppendFormat("     Status:\t\t{0}\r", Print.Enum(Status)); 
-            mot.AppendFormat("     PIB Id:\t\t0x{0:X8}\r", PIB_Id);
-            mot.AppendFormat("     Index:\t\t{0}\r", Index);
+            sb.AppendFormat("     Status:\t\t{0}\r", Print.Enum(Status)); 
+            sb.AppendFormat("     PIB Id:\t\t0x{0:X8}\r", PIB_Id);
+            sb.AppendFormat("     Index:\t\t{0}\r", Index);
             if (Status == StatusCode.SUCCESS)
             {
-                mot.AppendFormat("     Tone Map:\t\t0x{0:X4}\r", ToneMap);
-                mot.AppendFormat("     Modulation:\t\t{0}\r", Print.Enum(Modulation));
-                mot.AppendFormat("     TX Gain:\t\t{0}\r", TX_Gain);
-                mot.AppendFormat("     TX Res:\t\t{0}\r", TX_Res);
-                mot.AppendFormat("     TX Coeff:\t\t{0}\r", TX_Coeff);
+                sb.AppendFormat("     Tone Map:\t\t0x{0:X4}\r", ToneMap);
+                sb.AppendFormat("     Modulation:\t\t{0}\r", Print.Enum(Modulation));
+                sb.AppendFormat("     TX Gain:\t\t{0}\r", TX_Gain);
+                sb.AppendFormat("     TX Res:\t\t{0}\r", TX_Res);
+                sb.AppendFormat("     TX Coeff:\t\t{0}\r", TX_Coeff);
                 if (TX_GainArray != null)
                 {
-                    mot.AppendFormat("     TX Gain Array:\t\t{0}\r", TX_GainArray.ToString());
+                    sb.AppendFormat("     TX Gain Array:\t\t{0}\r", TX_GainArray.ToString());
                 }
-                mot.AppendFormat("     LQI:\t\t\t{0}\r", LQI);
-                mot.AppendFormat("     RX_Phase:\t\t{0}\r", Print.Enum(Phase));
-                mot.AppendFormat("     Age:\t\t\t{0}\r", Age);
-                mot.AppendFormat("     Is Neighbor:\t\t{0}\r", IsNeighbor);
+                sb.AppendFormat("     LQI:\t\t\t{0}\r", LQI);
+                sb.AppendFormat("     RX_Phase:\t\t{0}\r", Print.Enum(Phase));
+                sb.AppendFormat("     Age:\t\t\t{0}\r", Age);
+                sb.AppendFormat("     Is Neighbor:\t\t{0}\r", IsNeighbor);
                 if (AddressType != 0)
                 {
-                    mot.AppendFormat("     AddressType:\t\t{0}\r", AddressType);
+                    sb.AppendFormat("     AddressType:\t\t{0}\r", AddressType);
                 }
                 // AddressType 0 means the 12-byte layout, where the short address came first in
                 // the record.
                 if ((AddressType == (byte)G3_Neighbor_Table_AddressType.NT_ADDRESSTYPE_2) || (AddressType == 0))
                 {
-                    mot.AppendFormat("     Short Address:\t\t0x{0:X4}\r", ShortAddress);
+                    sb.AppendFormat("     Short Address:\t\t0x{0:X4}\r", ShortAddress);
                 }
                 else if (AddressType == (byte)G3_Neighbor_Table_AddressType.NT_ADDRESSTYPE_3)
                 {
-                    mot.AppendFormat("     Extended Address:\t\t{0}\r", ExtendedAddress);
+                    sb.AppendFormat("     Extended Address:\t\t{0}\r", ExtendedAddress);
                 }
             }
-            return mot.ToString();
+            return sb.ToString();
         }
 
         // Writes nothing and reports 0 bytes; this class only decodes replies.

@@ -66,19 +66,19 @@ namespace PLC_Host_Message_Library
         }
         public override String ToString()
         {
-            StringBuilder mot = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             // Header:
-            mot.Append("G3 MAC PIB Routing Table.Reply:\r");
+            sb.Append("G3 MAC PIB Routing Table.Reply:\r");
             // Status:
-            mot.AppendFormat("     Status:\t\t{0}\r", Print.Enum(Status)); 
-            mot.AppendFormat("     PIB Id:\t\t0x{0:X8}\r", PIB_Id);
-            mot.AppendFormat("     Index:\t\t{0}\r", Index);
+            sb.AppendFormat("     Status:\t\t{0}\r", Print.Enum(Status)); 
+            sb.AppendFormat("     PIB Id:\t\t0x{0:X8}\r", PIB_Id);
+            sb.AppendFormat("     Index:\t\t{0}\r", Index);
             if (Status == StatusCode.SUCCESS)
             {
-                mot.AppendFormat("     Destination Address:\t0x{0:X4}\r", DestinationAddress);
-                mot.AppendFormat("     Next Hop:\t\t0x{0:X4}\r", NextHop);
+                sb.AppendFormat("     Destination Address:\t0x{0:X4}\r", DestinationAddress);
+                sb.AppendFormat("     Next Hop:\t\t0x{0:X4}\r", NextHop);
             }
-            return mot.ToString();
+            return sb.ToString();
         }
 
         // Writes the status as 2 bytes, then one TLV whose 4-byte value is the destination

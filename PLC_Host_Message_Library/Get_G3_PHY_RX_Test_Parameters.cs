@@ -100,10 +100,10 @@ namespace PLC_Host_Message_Library
 
         public override String ToString()
         {
-            StringBuilder mot = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             // Header:
-            mot.Append(base.ToString());
-            mot.AppendFormat("     Test Mode:\t{0}\r", Print.Enum(TestMode));
+            sb.Append(base.ToString());
+            sb.AppendFormat("     Test Mode:\t{0}\r", Print.Enum(TestMode));
             String Pattern = string.Format("0x{0:X2}", DataPattern);
             // Values 2-7 get names; any other pattern prints as hex.
             if (DataPattern == 2)
@@ -118,9 +118,9 @@ namespace PLC_Host_Message_Library
                 Pattern = "IOT TC4";
             else if (DataPattern == 7)
                 Pattern = "IOT TC5";
-            mot.AppendFormat("     Data Pattern:\t{0}\r", Pattern);
-			mot.AppendFormat("     Static Pattern:\t0x{0:X2}\r", StaticPattern);
-			return mot.ToString(); 
+            sb.AppendFormat("     Data Pattern:\t{0}\r", Pattern);
+			sb.AppendFormat("     Static Pattern:\t0x{0:X2}\r", StaticPattern);
+			return sb.ToString(); 
         }
 
         public override int MakeMessage(MemoryStream headerMemoryStream, MemoryStream messageMemoryStream)

@@ -81,7 +81,7 @@ namespace PLC_Host_Message_Library
     {
         byte _default_security_profile;
         MAC_Default_ARQ _default_arq;
-        MAC_Default_PAC _default_discover;
+        MAC_Default_PAC _default_pac;
         LoadSystemConfigType _type;
         ushort _length;
         ByteArray _reserved;
@@ -118,8 +118,8 @@ namespace PLC_Host_Message_Library
         [MessageDataAttribute]
         public MAC_Default_PAC Default_PAC
         {
-            get { return _default_discover; }
-            set { _default_discover = value; }
+            get { return _default_pac; }
+            set { _default_pac = value; }
         }
 
         public Load_PRIME_MAC_Configuration()

@@ -61,22 +61,22 @@ namespace PLC_Host_Message_Library
         }
         public override String ToString()
         {
-            StringBuilder mot = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             // Header:
-            mot.Append("MAC PIB.Reply:\r");
+            sb.Append("MAC PIB.Reply:\r");
             // Status:
-            mot.AppendFormat("Status:\t{0}\r", Status); 
+            sb.AppendFormat("Status:\t{0}\r", Status); 
             foreach (DataTable DS in Table)
             {
-                mot.AppendFormat("   Direct Swith EUI: {0}\r", DS.DirectSwitchEUI);
-                mot.AppendFormat("      Source SID:\t{0}\r", DS.SourceSID);
-                mot.AppendFormat("      Source LNID:\t{0}\r", DS.SourcLNID);
-                mot.AppendFormat("      Source LCID:\t{0}\r", DS.SourceLCID);
-                mot.AppendFormat("      Destination SID:\t{0}\r", DS.DestinationSID);
-                mot.AppendFormat("      Destination LNID:\t{0}\r", DS.DestinationLNID);
-                mot.AppendFormat("      Destination LCID:\t{0}\r", DS.DestinationLCID);
+                sb.AppendFormat("   Direct Swith EUI: {0}\r", DS.DirectSwitchEUI);
+                sb.AppendFormat("      Source SID:\t{0}\r", DS.SourceSID);
+                sb.AppendFormat("      Source LNID:\t{0}\r", DS.SourcLNID);
+                sb.AppendFormat("      Source LCID:\t{0}\r", DS.SourceLCID);
+                sb.AppendFormat("      Destination SID:\t{0}\r", DS.DestinationSID);
+                sb.AppendFormat("      Destination LNID:\t{0}\r", DS.DestinationLNID);
+                sb.AppendFormat("      Destination LCID:\t{0}\r", DS.DestinationLCID);
             }
-            return mot.ToString(); 
+            return sb.ToString(); 
         }
         // Describes the XML schema: a count followed by a row with these typed fields. It must
         // stay in step with ToXML.

@@ -96,13 +96,12 @@ namespace System_GUI
                     bm = _BasicForm.WaitForResponse(PLC_Host_Message_Library.HostMessageId.Status_Reply, typeof(PLC_Host_Message_Library.Status_Reply));
                     Status_Reply sr = bm as PLC_Host_Message_Library.Status_Reply;
 
-                    bool error = false;
-                    // error holds true when the configuration was accepted, so the mode-specific
-                    // steps below run only after a good reply. When HardwareVersion is 0,
-                    // Message_Field_Error is also taken as accepted.
+                    bool configAccepted = false;
+                    // The mode-specific steps below run only after a good reply. When
+                    // HardwareVersion is 0, Message_Field_Error is also taken as accepted.
                     if ((sr.Status == StatusCode.Status_OK) || ((PLC_Message_Library.BaseMessage.HardwareVersion == 0 && sr.Status == StatusCode.Message_Field_Error)))
                     {
-                        error = true;
+                        configAccepted = true;
                     }
                     else
                     {
@@ -117,9 +116,9 @@ namespace System_GUI
 
 
                     // In RX_Performace_Test mode the analyzer transmitter is set up: 512 chirp
-                    // length, tones 86 to 182, TX level 16. error stays true only when the reply
-                    // is Status_OK.
-                    if (error && si.Mode == DeviceMode.RX_Performace_Test)
+                    // length, tones 86 to 182, TX level 16. configAccepted stays true only when
+                    // the reply is Status_OK.
+                    if (configAccepted && si.Mode == DeviceMode.RX_Performace_Test)
                     {
                         Set_Analyzer_TX_Parameters atx = new Set_Analyzer_TX_Parameters();
                         atx.ChirpLength = 512;
@@ -132,28 +131,28 @@ namespace System_GUI
                         sr = bm as PLC_Host_Message_Library.Status_Reply;
                         if ( sr.Status == StatusCode.Status_OK)
                         {
-                            error = true;
+                            configAccepted = true;
                         }
 
                     }
 
                     // In Channel_Analyzer mode the receiver is set up for a single capture, with
-                    // AGC off and a fixed gain of 0. error is cleared first and set again only
-                    // when the reply is Status_OK.
-                    if (error && si.Mode == DeviceMode.Channel_Analyzer)
+                    // AGC off and a fixed gain of 0. configAccepted is cleared first and set again
+                    // only when the reply is Status_OK.
+                    if (configAccepted && si.Mode == DeviceMode.Channel_Analyzer)
                     {
-                        Set_Analyzer_RX_Parameters atx = new Set_Analyzer_RX_Parameters();
-                        atx.AGC = AGC.Disble;
-                        atx.GainValue = 0;
-                        atx.CaptureMode = Analzer_Capture_Mode.Once;
-                        _BasicForm._sendQueue.QueueMessage(atx);
+                        Set_Analyzer_RX_Parameters arx = new Set_Analyzer_RX_Parameters();
+                        arx.AGC = AGC.Disble;
+                        arx.GainValue = 0;
+                        arx.CaptureMode = Analzer_Capture_Mode.Once;
+                        _BasicForm._sendQueue.QueueMessage(arx);
                         // wait for reply
-                        bm = _BasicForm.WaitForResponse(atx.Id, typeof(PLC_Host_Message_Library.Status_Reply));
-                        error = false;
+                        bm = _BasicForm.WaitForResponse(arx.Id, typeof(PLC_Host_Message_Library.Status_Reply));
+                        configAccepted = false;
                         sr = bm as PLC_Host_Message_Library.Status_Reply;
                         if (sr.Status == StatusCode.Status_OK)
                         {
-                            error = true;
+                            configAccepted = true;
                         }
                     }
 
@@ -751,19 +750,19 @@ namespace System_GUI
 
         private void customWaveformToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            WaveFormFlashDialog imp = new WaveFormFlashDialog(this.logControl);
-            imp.ShowDialog(this);
+            WaveFormFlashDialog waveformDialog = new WaveFormFlashDialog(this.logControl);
+            waveformDialog.ShowDialog(this);
         }
 
         private void startWaveformToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Diagnositc_Start_Waveform dup = new Diagnositc_Start_Waveform();
-            _BasicForm._sendQueue.QueueMessage(dup);
+            Diagnositc_Start_Waveform startWaveform = new Diagnositc_Start_Waveform();
+            _BasicForm._sendQueue.QueueMessage(startWaveform);
         }
         private void stopWaveformTXToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Diagnositc_Stop_Waveform dup = new Diagnositc_Stop_Waveform();
-            _BasicForm._sendQueue.QueueMessage(dup);
+            Diagnositc_Stop_Waveform stopWaveform = new Diagnositc_Stop_Waveform();
+            _BasicForm._sendQueue.QueueMessage(stopWaveform);
 
         }
 

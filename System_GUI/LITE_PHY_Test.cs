@@ -229,9 +229,8 @@ namespace System_GUI
 
 				Basic.BasicForm.Initialize_PLC_LITE((int)modulation);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				string bla = ex.Message;
 			}
 			finally
 			{
@@ -380,9 +379,8 @@ namespace System_GUI
 
 				Basic.BasicForm.Initialize_PLC_LITE((int)modulation);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string bla = ex.Message;
             }
             finally
             {

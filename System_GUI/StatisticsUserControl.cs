@@ -299,7 +299,7 @@ namespace System_GUI
                     }
                     else if (linkReport.SubbandSNR.Length == 24)
                     {
-                        bool whiteOut = false;
+                        bool badSubband = false;
                         // The loop runs over the 24 labels and reads the same index from the
                         // report, so this branch depends on the report length matching the label
                         // array exactly.
@@ -309,10 +309,10 @@ namespace System_GUI
                             Color c = SetText(_subbandSNR_Label, _subbandSNR[i], Print.Enum(linkReport.SubbandSNR[i]));
                             if (c == Color.Red)
                             {
-                                whiteOut = true;
+                                badSubband = true;
                             }
                         }
-                        if (whiteOut)
+                        if (badSubband)
                         {
                             _subbandSNR_Label.ForeColor = Color.Red;
                         }

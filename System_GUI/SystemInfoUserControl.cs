@@ -22,16 +22,16 @@ namespace System_GUI
         protected Dynamic_Forms.DynamicLine _IP_Flag;
         protected Dynamic_Forms.DynamicLine _AutoMode;
 
-        private System_Information cd;
+        private System_Information _systemInfo;
         public System_Information SystemInfo
         {
             get
             {
-                return (cd);
+                return (_systemInfo);
             }
             set
             {
-                cd = value;
+                _systemInfo = value;
             }
         }
 

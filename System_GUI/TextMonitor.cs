@@ -42,7 +42,7 @@ namespace System_GUI
         private Button _sendButton;
 
 
-        private iDataTransfer dr;
+        private iDataTransfer _textMessage;
 
         #endregion
 
@@ -52,7 +52,7 @@ namespace System_GUI
         /// Set in the constructor and replaced on every device-type change; a text still in flight
         /// is lost when it is replaced.
         /// </summary>
-        private iDataTransfer TextMessage { get { return this.dr; } set { this.dr = value; } }
+        private iDataTransfer TextMessage { get { return this._textMessage; } set { this._textMessage = value; } }
 
         #endregion
 
