@@ -523,7 +523,7 @@ namespace AutomatedTestMiddleware
         {
             _Channel.ReadMessageQueue.FlushQueue();
             bool retry = false;
-            bool ackail = false;
+            bool failed = false;
             _Channel.ReadMessageHandler += new ChannelMessageHanderEvent(_Channel_ReadMessageHandler);
             _Channel.WriteMessageHandler += new ChannelMessageHanderEvent(_Channel_WriteMessageHandler);
             FileInfo fi = new FileInfo(filename);
@@ -552,20 +552,20 @@ namespace AutomatedTestMiddleware
                 {
                     _VCC.Fill(Color.DarkRed, Color.Red, afe.Message, Color.White);
                     SendAbort();
-                    // ackail marks any failure. It stops the finally block from showing "Complete"
+                    // failed marks any failure. It stops the finally block from showing "Complete"
                     // and from querying the device.
-                    ackail = true;
+                    failed = true;
                 }
                 else if (afe.FirmwareFlashReply.Status == Firmware_Flash_Reply.FirmwareStatus.Abort)
                 {
                     _VCC.Fill(Color.DarkRed, Color.Red, afe.Message, Color.White);
-                    ackail = true;
+                    failed = true;
                 }
                 else
                 {
                     _VCC.Fill(Color.DarkRed, Color.Red, afe.Message, Color.White);
                     SendAbort();
-                    ackail = true;
+                    failed = true;
                 }
             }
             catch (MissingPacketException mpe)
@@ -575,7 +575,7 @@ namespace AutomatedTestMiddleware
                 // A missing packet restarts the whole file on a new thread once the handlers below
                 // are removed.
                 retry = true;
-                ackail = true;
+                failed = true;
             }
             catch (System.Threading.ThreadAbortException tae)
             {
@@ -586,23 +586,23 @@ namespace AutomatedTestMiddleware
                     _VCC.Fill(Color.DarkRed, Color.Red, tae.Message, Color.Black);
                 }
                 SendAbort();
-                ackail = true;
+                failed = true;
             }
             catch (System.Threading.ThreadInterruptedException)
             {
                 SendAbort();
-                ackail = true;
+                failed = true;
             }
             catch (Exception e)
             {
                 _VCC.Fill(Color.DarkRed, Color.Red, String.Format("Firmware Flashing Error - {0}", e.Message), Color.Black);
                 SendAbort();
-                ackail = true;
+                failed = true;
             }
             finally
             {
                 _FirmwareFlashing = false;
-                if (!ackail)
+                if (!failed)
                 {
                     _VCC.Text = "Firmware Flash Complete";
                     try

@@ -444,9 +444,9 @@ namespace AutomatedTestMiddleware
             }
             // Subscribers get the event after the bar is updated; e is null for the calls made
             // from the constructors.
-            if (cx != null)
+            if (_CheckChangedEvent != null)
             {
-                cx(sender, e);
+                _CheckChangedEvent(sender, e);
             }
         }
 
@@ -710,10 +710,10 @@ namespace AutomatedTestMiddleware
         private Button button_Data;
         private Label label_Address;
         /// <summary>
-        /// Forwards to the private cx field, which checkBox_Active_CheckedChanged invokes.
+        /// Forwards to the private _CheckChangedEvent field, which checkBox_Active_CheckedChanged invokes.
         /// </summary>
-        public event CheckedChangedEventDelegate CheckChangedEvent { add { cx += value; } remove { cx -= value; } }
-        private CheckedChangedEventDelegate cx;
+        public event CheckedChangedEventDelegate CheckChangedEvent { add { _CheckChangedEvent += value; } remove { _CheckChangedEvent -= value; } }
+        private CheckedChangedEventDelegate _CheckChangedEvent;
 
         private void InitializeComponent()
         {

@@ -598,17 +598,17 @@ namespace AutomatedTestMiddleware
         {
             DeviceType dt = System_Information.DeviceType;
             VComControl vcc = FindFirstSelected();
-            Form phiParamsDlg = null;
+            Form phyParamsDlg = null;
             if (null != vcc)
                 dt = vcc.DeviceType;
             if (dt == DeviceType.G3 || dt == DeviceType.G3Dongle)
-                phiParamsDlg = new G3_PHY_Parameters_Dialog(GetActiveControls(), _LogControl);
+                phyParamsDlg = new G3_PHY_Parameters_Dialog(GetActiveControls(), _LogControl);
             else if (dt == DeviceType.SPEC)
-                phiParamsDlg = new PRIME_PHY_Parameters_Dialog(GetActiveControls(), _LogControl);
-            if (null != phiParamsDlg)
+                phyParamsDlg = new PRIME_PHY_Parameters_Dialog(GetActiveControls(), _LogControl);
+            if (null != phyParamsDlg)
             {
-                phiParamsDlg.StartPosition = FormStartPosition.CenterParent;
-                phiParamsDlg.ShowDialog(this);
+                phyParamsDlg.StartPosition = FormStartPosition.CenterParent;
+                phyParamsDlg.ShowDialog(this);
             }
         }
 

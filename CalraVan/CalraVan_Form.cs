@@ -440,15 +440,15 @@ namespace CalraVan
                         }
                         else if (_TreeListControl is G3_TreeList)
                         {
-                            TreeListControl terminalNode = new PRIME_SwitchTreeList();
-                            SetTreeControl(_TreeListControl, terminalNode);
-                            _TreeListControl = terminalNode;
+                            TreeListControl switchTree = new PRIME_SwitchTreeList();
+                            SetTreeControl(_TreeListControl, switchTree);
+                            _TreeListControl = switchTree;
                         }
                         else if (_TreeListControl is PRIME_SwitchTerminalTreeList)
                         {
-                            TreeListControl terminalNode = new PRIME_SwitchTreeList();
-                            SetTreeControl(_TreeListControl, terminalNode);
-                            _TreeListControl = terminalNode;
+                            TreeListControl switchTree = new PRIME_SwitchTreeList();
+                            SetTreeControl(_TreeListControl, switchTree);
+                            _TreeListControl = switchTree;
                         }
                     }
                 }

@@ -217,7 +217,7 @@ namespace Common
             Thread myThread = Thread.CurrentThread;
             if (myThread.Name == null)
                 myThread.Name = param.ThreadName + " ReadThread";
-            byte[] msgIdInery = new byte[2];
+            byte[] idAndFlags = new byte[2];
             int byteCount;
             int received;
             bool Disconnected = false;
@@ -227,7 +227,7 @@ namespace Common
                 try
                 {
                     // Messages Id/Flags/ECID, which is two bytes in size.
-                    while ((byteCount += (received = receiveSocket.Receive(msgIdInery, byteCount,
+                    while ((byteCount += (received = receiveSocket.Receive(idAndFlags, byteCount,
                         2 - byteCount, SocketFlags.None))) < 2)
                     {
                         if (received == 0)
@@ -239,8 +239,8 @@ namespace Common
 
                     byte[] sizeArray = null;
                     System.Diagnostics.Debug.WriteLine(string.Format("Id = 0x{0:X2}  Flag= 0x{1:X2}",
-                        msgIdInery[0],msgIdInery[1]));
-                    if((msgIdInery[1]&0x10)!=0)
+                        idAndFlags[0],idAndFlags[1]));
+                    if((idAndFlags[1]&0x10)!=0)
                     { 
                         sizeArray = new byte[4];
                     }
@@ -308,13 +308,13 @@ namespace Common
 
                             }
                         }
-                        byte[] msg=new byte[msgSize +msgIdInery.Length + sizeArray.Length];
-                        System.Buffer.BlockCopy(msgIdInery, 0, msg, 0, msgIdInery.Length);
-                        System.Buffer.BlockCopy(sizeArray, 0, msg, msgIdInery.Length, sizeArray.Length);
-                        System.Buffer.BlockCopy(messageBody, 0, msg, msgIdInery.Length + sizeArray.Length,
+                        byte[] msg=new byte[msgSize +idAndFlags.Length + sizeArray.Length];
+                        System.Buffer.BlockCopy(idAndFlags, 0, msg, 0, idAndFlags.Length);
+                        System.Buffer.BlockCopy(sizeArray, 0, msg, idAndFlags.Length, sizeArray.Length);
+                        System.Buffer.BlockCopy(messageBody, 0, msg, idAndFlags.Length + sizeArray.Length,
                             messageBody.Length);
                         System.Diagnostics.Debug.WriteLine(string.Format("Received Msg - Index={0} Msg Size= {1}", 
-                            param.Index, byteCount + msgIdInery.Length));
+                            param.Index, byteCount + idAndFlags.Length));
                         if (msg.Length > 0)
                         {
                             lock (param.ReadSyncObject)

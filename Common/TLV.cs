@@ -21,8 +21,8 @@ namespace Common
         private ushort _Id;
         private int _Length;
         private byte[] _Value;
-        private string t;
-        public string Name { get => t; set => t = value; }
+        private string _Name;
+        public string Name { get => _Name; set => _Name = value; }
 
         public ushort ID
         {

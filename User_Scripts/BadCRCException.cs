@@ -28,15 +28,15 @@ namespace User_Scripts
 
         #region Public Properties:
 
-        private Firmware_Flash_Reply cs;
+        private Firmware_Flash_Reply _FirmwareFlashReply;
 
         /// <summary>
         /// Stays null unless the caller sets it after construction.
         /// </summary>
         public Firmware_Flash_Reply FirmwareFlashReply
         {
-            get { return cs; }
-            set { cs = value; }
+            get { return _FirmwareFlashReply; }
+            set { _FirmwareFlashReply = value; }
         }
         #endregion
         

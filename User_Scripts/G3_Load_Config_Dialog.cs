@@ -40,8 +40,8 @@ namespace User_Scripts
 
         private class ModeItem
         {
-            private string v;
-            private int w;
+            private string description;
+            private int val;
 
             public ModeItem(string desc, int value)
             {
@@ -53,13 +53,13 @@ namespace User_Scripts
 
             public string Description
             {
-                get { return v; }
-                set { v = value; }
+                get { return description; }
+                set { description = value; }
             }
             public int Value
             {
-                get { return w; }
-                set { w = value; }
+                get { return val; }
+                set { val = value; }
             }
 
             public override string ToString()

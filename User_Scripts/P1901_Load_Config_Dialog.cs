@@ -900,15 +900,15 @@ namespace User_Scripts
                 }
                 else
                 {
-                    System_Information_G3 sysinfo_request = msg as System_Information_G3;
-                    if (sysinfo_request != null)
+                    System_Information_G3 sysInfo = msg as System_Information_G3;
+                    if (sysInfo != null)
                     {
-                        label_DeviceType.Text = Print.Enum(sysinfo_request.Type);
+                        label_DeviceType.Text = Print.Enum(sysInfo.Type);
                         // This reverses the message's own array in place. Any other holder of this
                         // message object sees the reversed order afterwards.
-                        Array.Reverse(sysinfo_request.Firmware_Version);
-                        label_FW_Version.Text = FormatArray(sysinfo_request.Firmware_Version, ".", sysinfo_request.Firmware_Version.Length).TrimStart(new char[] { '0' });
-                        if(sysinfo_request.HardwareRevision == 0)
+                        Array.Reverse(sysInfo.Firmware_Version);
+                        label_FW_Version.Text = FormatArray(sysInfo.Firmware_Version, ".", sysInfo.Firmware_Version.Length).TrimStart(new char[] { '0' });
+                        if(sysInfo.HardwareRevision == 0)
                         {
                             label_HardwareRev.Text = "pre Rev. D";
                         }
@@ -916,7 +916,7 @@ namespace User_Scripts
                         {
                             // The revision byte is shown as a character, so a value of 68 ('D')
                             // shows as "Rev. D". Zero is treated as a revision from before D.
-                            label_HardwareRev.Text = string.Format("Rev. {0}", (char)sysinfo_request.HardwareRevision);
+                            label_HardwareRev.Text = string.Format("Rev. {0}", (char)sysInfo.HardwareRevision);
                         }
 
                         // The slot of the reported mode in the combo box is stored, not the enum
@@ -926,7 +926,7 @@ namespace User_Scripts
                         _deviceMode = 0;
                         foreach (ModeItem item in comboBox_DeviceMode.Items)
                         {
-                            if (item.Value == (int)sysinfo_request.Mode)
+                            if (item.Value == (int)sysInfo.Mode)
                             {
                                 break;
                             }
@@ -934,19 +934,19 @@ namespace User_Scripts
                         }
                         this.SetComboBox(comboBox_DeviceMode, _deviceMode);
 
-                        _hostPort_SCIA = SetEnumCheck(checkBox_Host_SCIA, (uint)sysinfo_request.DataPort, (uint)Port.SCI_A);
-                        _hostPort_SCIB = SetEnumCheck(checkBox_Host_SCIB, (uint)sysinfo_request.DataPort, (uint)Port.SCI_B);
-                        _diagPort_SCIA = SetEnumCheck(checkBox_Diag_SCIA, (uint)sysinfo_request.DiagPort, (uint)Port.SCI_A);
-                        _diagPort_SCIB = SetEnumCheck(checkBox_Diag_SCIB, (uint)sysinfo_request.DiagPort, (uint)Port.SCI_B);
+                        _hostPort_SCIA = SetEnumCheck(checkBox_Host_SCIA, (uint)sysInfo.DataPort, (uint)Port.SCI_A);
+                        _hostPort_SCIB = SetEnumCheck(checkBox_Host_SCIB, (uint)sysInfo.DataPort, (uint)Port.SCI_B);
+                        _diagPort_SCIA = SetEnumCheck(checkBox_Diag_SCIA, (uint)sysInfo.DiagPort, (uint)Port.SCI_A);
+                        _diagPort_SCIB = SetEnumCheck(checkBox_Diag_SCIB, (uint)sysInfo.DiagPort, (uint)Port.SCI_B);
                         // The stored value and the box text are set from one string, so
                         // AddressDataChanged is false until the user edits. This relies on the
                         // mask accepting the formatted text unchanged: 8 pairs of hex characters
                         // joined with ':'.
-                        _longAddress = maskedTextBox_LongAddress.Text = FormatArray(sysinfo_request.LongAddress.Data, ":", 8);
-                        _TMR = SetEnumCheck(checkBox_TMR, (uint)sysinfo_request.TMR, (uint)ToneMapRequestMode.Enabled);
+                        _longAddress = maskedTextBox_LongAddress.Text = FormatArray(sysInfo.LongAddress.Data, ":", 8);
+                        _TMR = SetEnumCheck(checkBox_TMR, (uint)sysInfo.TMR, (uint)ToneMapRequestMode.Enabled);
                         if (checkBox_COH.Visible)
                         {
-                            _COH = SetEnumCheck(checkBox_COH, (uint)sysinfo_request.COH, (uint)CoherentModulation.Enabled);
+                            _COH = SetEnumCheck(checkBox_COH, (uint)sysInfo.COH, (uint)CoherentModulation.Enabled);
                         }
                         else
                         {

@@ -1439,8 +1439,8 @@ namespace User_Scripts
                     BasicForm._sendQueue.QueueMessage(param);
 
                     iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Device, 10000);
-                    Status_Reply success = msg as Status_Reply;
-                    if (success.Status != StatusCode.OK)
+                    Status_Reply status = msg as Status_Reply;
+                    if (status.Status != StatusCode.OK)
                     {
                         throw new Exception("Set G3 PHY TX Parameter message failed.");
                     }
@@ -1479,8 +1479,8 @@ namespace User_Scripts
                     BasicForm._sendQueue.QueueMessage(param);
 
                     iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Device, 10000);
-                    Status_Reply success = msg as Status_Reply;
-                    if (success.Status != StatusCode.OK)
+                    Status_Reply status = msg as Status_Reply;
+                    if (status.Status != StatusCode.OK)
                     {
                         throw new Exception("Set G3 PHY RX Parameter message failed.");
                     }
@@ -1494,8 +1494,8 @@ namespace User_Scripts
                     BasicForm._sendQueue.QueueMessage(param);
 
                     iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Device, 10000);
-                    Status_Reply success = msg as Status_Reply;
-                    if (success.Status != StatusCode.OK)
+                    Status_Reply status = msg as Status_Reply;
+                    if (status.Status != StatusCode.OK)
                     {
                         throw new Exception("Set G3 PHY TX Test Parameter message failed.");
                     }
@@ -1511,8 +1511,8 @@ namespace User_Scripts
                     BasicForm._sendQueue.QueueMessage(param);
 
                     iBaseMessage msg = BasicForm.WaitForResponse(param.Id, typeof(Status_Reply), PLC_Message_Library.Origin.Device, 10000);
-                    Status_Reply success = msg as Status_Reply;
-                    if (success.Status != StatusCode.OK)
+                    Status_Reply status = msg as Status_Reply;
+                    if (status.Status != StatusCode.OK)
                     {
                         throw new Exception("Set G3 PHY RX Test Parameter message failed.");
                     }

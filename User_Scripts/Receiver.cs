@@ -731,7 +731,7 @@ namespace User_Scripts
         }
 
         /// <summary>
-        /// Handles SerialPort DateReceived events.
+        /// Handles SerialPort DataReceived events.
         /// Parses information returned from the PNDevice.
         /// </summary>
         /// <param name="sender">The source of the event.</param>

@@ -66,7 +66,7 @@ namespace User_Scripts
         /// <summary>
         /// SREC Hex Byte Handling Algorithm, handles the request based upon the combination length of the bytes being utilized. 
         /// </summary>
-        /// <param name="pc">Pointer to a structure containing the array of S-Recorder Type Values being parsed.</param>
+        /// <param name="pc">Pointer to a structure containing the array of S-record Type Values being parsed.</param>
         /// <param name="offset">Integer Value offset from the beginning in which the values are used.</param>
         /// <param name="len">Length of the Address Value Bytes.</param>
         /// <returns>uint</returns>

@@ -109,14 +109,14 @@ namespace User_Scripts
 
                         // One request object is reused, cleared and refilled per setting, so each
                         // query carries exactly one attribute id.
-                        PLC_Host_Message_Library.Request_MAC_PIB reply = new PLC_Host_Message_Library.Request_MAC_PIB();
+                        PLC_Host_Message_Library.Request_MAC_PIB query = new PLC_Host_Message_Library.Request_MAC_PIB();
                         // Send queries according to MAC_PIB list
                         foreach (PLC_Host_Message_Library.MAC_PIB PIB in request.AttributeIds)
                         {
                             PLC_Host_Message_Library.MAC_PIB PIBValue = PIB;
-                            reply.AttributeIds.Clear();
-                            reply.AttributeIds.Add(PIBValue);
-                            SendMessage(reply);
+                            query.AttributeIds.Clear();
+                            query.AttributeIds.Add(PIBValue);
+                            SendMessage(query);
                         }
                     }
                     catch (ApplicationSuiteLibrary.MessageTimeOutException)

@@ -57,8 +57,8 @@ namespace User_Scripts
         {
             try
             {
-                P1901_PHY_Parameters_Dialog listAsyncTestForm = new P1901_PHY_Parameters_Dialog();
-                listAsyncTestForm.ShowDialog();
+                P1901_PHY_Parameters_Dialog dialog = new P1901_PHY_Parameters_Dialog();
+                dialog.ShowDialog();
             }
             catch (Exception ex)
             {}

@@ -816,8 +816,8 @@ namespace User_Scripts
                         // reset, and the device time to restart before the caller sends more.
                         Thread.Sleep(100);
 
-                        Request_Shut_Down serv = new Request_Shut_Down() { ResetType = ResetType.LOAD_DEFAULT_SETTINGS };
-                        BasicForm._sendQueue.QueueMessage(serv);
+                        Request_Shut_Down loadDefaults = new Request_Shut_Down() { ResetType = ResetType.LOAD_DEFAULT_SETTINGS };
+                        BasicForm._sendQueue.QueueMessage(loadDefaults);
 
                         Thread.Sleep(2000);
                     }

@@ -16,12 +16,12 @@ namespace AutomatedTestMiddleware.Messages.ConformanceCommands
     [MessageAttribute("DC", "Host", "Prime")]
     public class CloseUnicastConnection : ConformanceCommandBaseMessage
     {
-        int dn;
+        int handle;
         [MessageData()]
         public int Handle
         {
-            get { return dn; }
-            set { dn = value; }
+            get { return handle; }
+            set { handle = value; }
         }
 
         public CloseUnicastConnection()
