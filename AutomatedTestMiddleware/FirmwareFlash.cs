@@ -118,7 +118,7 @@ namespace AutomatedTestMiddleware
                     // Only the reply to packet 1 can start the erase wait. Erasing happens after
                     // the first data packet, so the Ok for that packet comes later through the
                     // read handler.
-                    if (ffr.Status == Firmware_Flash_Reply.FirmwareStatus.EraseInProgress && ffr.PacketNumber == 1)
+                    if (ffr.Status == Firmware_Flash_Reply.FirmwareStatus.EraseInProgress && ffr.PacketNumber == (ushort)FlashStatus.Min)
                     {
                         _VCC.Text = "Erase in progress.";
                         while (true)
@@ -272,7 +272,7 @@ namespace AutomatedTestMiddleware
             // Data packets must stay below the two reserved numbers at the top of the UInt16
             // range. For example, 234,000 bytes need 1,001 packets, which is well within the
             // limit.
-            if ((binSize / MAX_PACKET_SIZE) + 1 > ushort.MaxValue-2)
+            if ((binSize / MAX_PACKET_SIZE) + 1 > (ushort)FlashStatus.Max)
             {
                 throw new AbortFlashException("Firmware file exceeds the maximun length, aborting");
             }
@@ -280,7 +280,7 @@ namespace AutomatedTestMiddleware
             _VCC.Text = "Sending Firmware Flash BOF";
 
             Firmware_Flash ff = new Firmware_Flash();
-            ff.PacketNumber = 0;
+            ff.PacketNumber = (ushort)FlashStatus.BOF;
             ff.FileSize = binSize;
             Firmware_Flash_Reply ffr = SendMessageWithRetry(ff);
             // Data packets are sent only after the device accepts the start message. A null or
@@ -374,7 +374,7 @@ namespace AutomatedTestMiddleware
             UpdateStatusBar(offset, binSize);
             ff = new Firmware_Flash();
             // This number marks the end of the download. Its reply is not checked.
-            ff.PacketNumber = ushort.MaxValue - 1;
+            ff.PacketNumber = (ushort)FlashStatus.EOF;
             SendMessageWithRetry(ff);
         }
         #endregion
@@ -396,7 +396,7 @@ namespace AutomatedTestMiddleware
             }
             UInt32 bytesSent = 0;
             UInt32 fileSize = (UInt32)tsr.BaseStream.Length;
-            if ((fileSize / MAX_PACKET_SIZE) + 1 > ushort.MaxValue-2)
+            if ((fileSize / MAX_PACKET_SIZE) + 1 > (ushort)FlashStatus.Max)
             {
                 throw new AbortFlashException("Firmware file exceeds the maximun length, aborting");
             }
@@ -405,7 +405,7 @@ namespace AutomatedTestMiddleware
             // Start message
             _VCC.Text = "Sending Firmware Flash BOF";
             Firmware_Flash ff = new Firmware_Flash();
-            ff.PacketNumber = 0;
+            ff.PacketNumber = (ushort)FlashStatus.BOF;
             ff.FileSize = fileSize;
             Firmware_Flash_Reply ffr = SendMessageWithRetry(ff);
             if (ffr == null || ffr.Status != Firmware_Flash_Reply.FirmwareStatus.Ok)
@@ -475,7 +475,7 @@ namespace AutomatedTestMiddleware
             }
             // Done message
             ff = new Firmware_Flash();
-            ff.PacketNumber = ushort.MaxValue - 1;
+            ff.PacketNumber = (ushort)FlashStatus.EOF;
             SendMessageWithRetry(ff);
         }
         #endregion
@@ -492,7 +492,7 @@ namespace AutomatedTestMiddleware
                 UpdateStatusBar(-1, 100);
                 _VCC.Fill(Color.DarkRed, Color.Red, "Sending Firmware Flash Abort", Color.Black);
                 Firmware_Flash ff = new Firmware_Flash();
-                ff.PacketNumber = ushort.MaxValue;
+                ff.PacketNumber = (ushort)FlashStatus.Abort;
                 _Channel.Write(ff);
                 if (_ServerChannel != null)
                 {

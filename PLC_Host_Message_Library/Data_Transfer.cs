@@ -35,12 +35,12 @@ namespace PLC_Host_Message_Library
             UInt64 k = ((ulong)Id << 32);
             KeyValuePair<UInt64, iMessageFactory> di1 = new KeyValuePair<UInt64, iMessageFactory>(k, this);
 
-            // Ids 192 and 193 are registered in addition to Id so the sniffer indications reach
-            // this factory too.
-            UInt64 k2 = ((192UL) << 32) | (0UL);
+            // The two sniffer ids are registered in addition to Id so the sniffer indications
+            // reach this factory too.
+            UInt64 k2 = ((ulong)HostMessageId.G3_Sniffer_Data << 32) | (0UL);
             KeyValuePair<UInt64, iMessageFactory> di2 = new KeyValuePair<UInt64, iMessageFactory>(k2, this);
 
-            UInt64 k3 = ((193UL) << 32) | (0UL);
+            UInt64 k3 = ((ulong)HostMessageId.PRIME_Sniffer_Data << 32) | (0UL);
             KeyValuePair<UInt64, iMessageFactory> di3 = new KeyValuePair<UInt64, iMessageFactory>(k3, this);
 
             return new KeyValuePair<ulong, iMessageFactory>[] { di1, di2, di3 };
@@ -56,9 +56,9 @@ namespace PLC_Host_Message_Library
 
             // The sniffer ids are checked first, so they are decoded the same way whatever the
             // device type or mode.
-            if (header.Id == 192u)
+            if (header.Id == (uint)HostMessageId.G3_Sniffer_Data)
                 msg = new Data_Transfer_Indication_G3_Sniffer(serialData, offset);
-            else if (header.Id == 193u)
+            else if (header.Id == (uint)HostMessageId.PRIME_Sniffer_Data)
                 msg = new Data_Transfer_Indication_PRIME_Sniffer(serialData, offset);
             else if (BaseMessage.PLC_Type == DeviceType.LITE)
             {

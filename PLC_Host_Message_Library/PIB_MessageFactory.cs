@@ -24,11 +24,11 @@ namespace PLC_Host_Message_Library
         /// </summary>
         public KeyValuePair<ulong, iMessageFactory>[] RegisterMessage()
         {
-            ulong phyKey = 0x0000000200000000;
-            ulong clearPhyKey = 0x0000000E00000000;
-            ulong macKey = 0x0000000300000000;
-            ulong setMacKey = 0x0000000D00000000;
-            ulong clearMacKey = 0x0000000F00000000;
+            ulong phyKey = (ulong)HostMessageId.Get_PHY_PIB << 32;
+            ulong clearPhyKey = (ulong)HostMessageId.Clear_PHY_PIB << 32;
+            ulong macKey = (ulong)HostMessageId.Get_MAC_PIB << 32;
+            ulong setMacKey = (ulong)HostMessageId.Set_MAC_PIB << 32;
+            ulong clearMacKey = (ulong)HostMessageId.Clear_MAC_PIB << 32;
             KeyValuePair<ulong, iMessageFactory> msg1 = new KeyValuePair<ulong, iMessageFactory>(phyKey, this);
             KeyValuePair<ulong, iMessageFactory> msg2 = new KeyValuePair<ulong, iMessageFactory>(clearPhyKey, this);
             KeyValuePair<ulong, iMessageFactory> msg3 = new KeyValuePair<ulong, iMessageFactory>(macKey, this);
@@ -48,12 +48,12 @@ namespace PLC_Host_Message_Library
             header.ReadHeader(serialData, offset);
 
             // Set MAC PIB (0x0D) is registered by Set_G3_MAC_PIB as well; both decode it alike.
-            if (header.Id == 0x0000000D)
+            if (header.Id == (uint)HostMessageId.Set_MAC_PIB)
             {
                 msg = new Set_G3_MAC_PIB().CreateMessage(serialData, offset);
             }
             // PHY ids 0x02 and 0x0E are handled the same way for every PLC type.
-            else if (header.Id == 0x00000002)//PHY
+            else if (header.Id == (uint)HostMessageId.Get_PHY_PIB)//PHY
             {
                 if (header.Origin == Origin.Device)
                 {
@@ -64,7 +64,7 @@ namespace PLC_Host_Message_Library
                     msg = new Request_PHY_PIB(serialData, offset);
                 }
             }
-            else if (header.Id == 0x0000000E)//PHY
+            else if (header.Id == (uint)HostMessageId.Clear_PHY_PIB)//PHY
             {
                 if (header.Origin == Origin.Device)
                 {
@@ -77,7 +77,7 @@ namespace PLC_Host_Message_Library
             }
             else if ((BaseMessage.PLC_Type == DeviceType.G3) || (BaseMessage.PLC_Type == DeviceType.P1901_2)) //MAC G3
             {
-                if (header.Id == 0x00000003)//MAC PIB
+                if (header.Id == (uint)HostMessageId.Get_MAC_PIB)//MAC PIB
                 {
                     if (header.Origin == Origin.Device)
                     {
@@ -104,7 +104,7 @@ namespace PLC_Host_Message_Library
                         msg = new Request_G3_MAC_PIB(serialData, offset);
                     }
                 }
-                else if (header.Id == 0x0000000D)//MAC G3 PIB
+                else if (header.Id == (uint)HostMessageId.Set_MAC_PIB)//MAC G3 PIB
                 {
                     if (header.Origin == Origin.Device)
                     {
@@ -115,7 +115,7 @@ namespace PLC_Host_Message_Library
                         msg = new Set_G3_MAC_PIB(serialData, offset);
                     }
                 }
-                else if (header.Id == 0x0000000F)//MAC G3 PIB
+                else if (header.Id == (uint)HostMessageId.Clear_MAC_PIB)//MAC G3 PIB
                 {
                     if (header.Origin == Origin.Device)
                     {
@@ -129,7 +129,7 @@ namespace PLC_Host_Message_Library
             }
             else //MAC PRIME
             {
-                if (header.Id == 0x00000003)//MAC PIB
+                if (header.Id == (uint)HostMessageId.Get_MAC_PIB)//MAC PIB
                 {
                     if (header.Origin == Origin.Device)
                     {
@@ -167,7 +167,7 @@ namespace PLC_Host_Message_Library
                         msg = new Request_MAC_PIB(serialData, offset);
                     }
                 }
-                else if (header.Id == 0x0000000D)//MAC PIB
+                else if (header.Id == (uint)HostMessageId.Set_MAC_PIB)//MAC PIB
                 {
                     if (header.Origin == Origin.Device)
                     {
@@ -178,7 +178,7 @@ namespace PLC_Host_Message_Library
                         msg = new Set_MAC_PIB(serialData, offset);
                     }
                 }
-                else if (header.Id == 0x0000000F)//MAC PIB
+                else if (header.Id == (uint)HostMessageId.Clear_MAC_PIB)//MAC PIB
                 {
                     if (header.Origin == Origin.Device)
                     {

@@ -72,7 +72,7 @@ namespace PLC_Message_Library
       /// </summary>
       public Channel_Synchronization_Status()
          {
-         Id = 130;
+         Id = (UInt32)DiagMessageId.ChannelSynchronizationStatus;
          Reply = Reply.Diag_Message_End_Of_Sequence;
          MessageBodyLength = 20;
          }

@@ -169,7 +169,7 @@ namespace PLC_Message_Library
          BER = new uint[8];
          TotalNumberBits = new uint[8];
          SubbandSNR = new SNR[24];
-         Id = 129;
+         Id = (UInt32)DiagMessageId.LinkQualityReport;
          Origin = Origin.Device;
          Reply = Reply.Diag_Message_End_Of_Sequence;
          // Repeats the 136 the SubbandSNR setter already set.

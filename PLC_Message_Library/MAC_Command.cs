@@ -56,7 +56,7 @@ namespace PLC_Message_Library
         public MAC_Command() :
             base()
         {
-            Id = 147;
+            Id = (UInt32)DiagMessageId.MAC_Command;
             Origin = PLC_Message_Library.Origin.Host;
             Reply = Reply.Diag_Message_End_Of_Sequence;
             MessageBodyLength = 0;

@@ -39,7 +39,7 @@ namespace PLC_Message_Library
         #region Creation and Serialization
         public WriteBlob()
         {
-            this.Id = 151;
+            this.Id = (UInt32)DiagMessageId.WriteBlob;
             this.Origin = Origin.Host;
             this.Reply = Reply.Diag_Message_End_Of_Sequence;
             this.MessageBodyLength = 0;
@@ -179,7 +179,7 @@ namespace PLC_Message_Library
         #region Serialization
         public WriteBlobReply()
         {
-            this.Id = 151;
+            this.Id = (UInt32)DiagMessageId.WriteBlob;
             this.Origin = Origin.Device;
             this.Reply = Reply.Diag_Message_End_Of_Sequence;
             // The header advertises 6 body bytes, while this class itself reads and writes only
@@ -315,7 +315,7 @@ namespace PLC_Message_Library
         #region Serialization
         public Set_PHY_RX_Test_Mode()
         {
-            Id = 142;
+            Id = (UInt32)DiagMessageId.Set_PHY_RX_Test_Mode;
             this.Origin = Origin.Host;
             this.Reply = Reply.Diag_Message_Reply_Expected;
             this.toneMask = new ToneMask();
@@ -542,7 +542,7 @@ namespace PLC_Message_Library
         #region Serialization
         public Request_PHY_Parameters()
         {
-            this.Id = 138;
+            this.Id = (UInt32)DiagMessageId.PHYParameters;
             this.Origin = Origin.Host;
             this.Reply = Reply.Diag_Message_Reply_Expected;
             this.MessageBodyLength = 0;
@@ -552,7 +552,7 @@ namespace PLC_Message_Library
         // overwrites the header fields from the data.
         public Request_PHY_Parameters(Byte[] dataArray, int offset)
         {
-            this.Id = 138;
+            this.Id = (UInt32)DiagMessageId.PHYParameters;
             this.Origin = Origin.Host;
             this.Reply = Reply.Diag_Message_End_Of_Sequence;
             this.MessageBodyLength = 0;
@@ -801,7 +801,7 @@ namespace PLC_Message_Library
 
         public LogEvent()
         {
-            this.Id = 164;
+            this.Id = (UInt32)DiagMessageId.EventLoggerOutput;
             this.Origin = Origin.Device;
             this.Reply = Reply.Diag_Message_End_Of_Sequence;
             // The default body length is 4. MakeMessage always recomputes it from the log data

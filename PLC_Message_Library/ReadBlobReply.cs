@@ -46,7 +46,7 @@ namespace PLC_Message_Library
         public ReadBlobReply() :
             base()
         {
-            Id = 150;
+            Id = (UInt32)DiagMessageId.ReadBlob;
             Origin = Origin.Host;
             Reply = Reply.Diag_Message_End_Of_Sequence;
             MessageBodyLength = 0;

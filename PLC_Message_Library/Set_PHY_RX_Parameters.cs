@@ -45,7 +45,7 @@ namespace PLC_Message_Library
         public Set_PHY_RX_Parameters() :
             base()
         {
-            Id = 140;
+            Id = (UInt32)DiagMessageId.Set_RX_PHY_Parameters;
             Origin = PLC_Message_Library.Origin.Host;
             Reply = PLC_Message_Library.Reply.Diag_Message_Reply_Expected;
             ToneMask = new ToneMask();

@@ -85,7 +85,7 @@ namespace PLC_Message_Library
          {
          // Length is 6 bytes for Flags, Modulation and TransmitLevel, plus the variable tone mask
          // and sub-band blocks.
-         Id = 139;
+         Id = (UInt32)DiagMessageId.Set_TX_PHY_Parameters;
          Origin = Origin.Host;
          Reply = Reply.Diag_Message_Reply_Expected;
          ToneMask = new ToneMask();

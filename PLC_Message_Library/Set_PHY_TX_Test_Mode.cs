@@ -92,7 +92,7 @@ namespace PLC_Message_Library
         public Set_PHY_TX_Test_Mode() :
             base()
         {
-            Id = 141;
+            Id = (UInt32)DiagMessageId.Set_PHY_TX_Test_Mode;
             Origin = PLC_Message_Library.Origin.Host;
             Reply = PLC_Message_Library.Reply.Diag_Message_Reply_Expected;
             ToneMask = new ToneMask();

@@ -137,7 +137,7 @@ namespace System_GUI
 				// Sends 100-byte PPDUs at the modem's current modulation.
 				phytm.Flags = (PHY_Flags.NN | PHY_Flags.RootDecodeLevel);
 				phytm.Modulation = phyParams.Modulation;
-				phytm.TransmitLevel = (TransmitLevelDB)2;
+				phytm.TransmitLevel = TransmitLevelDB.dbMin2;
 				phytm.PPDU_Length = 100;
 				phytm.Number_Of_PPDU = 0;
 				phytm.DataPattern = 2;
@@ -290,7 +290,7 @@ namespace System_GUI
                 // Only after that is the PHY put into receive test mode.
                 ptp.Flags = (PHY_TX_Flags.TxEnable | PHY_TX_Flags.RootDecode | PHY_TX_Flags.TxScrambling);
                 ptp.Modulation = phyParams.Modulation;
-                ptp.TransmitLevel = (TransmitLevelDB)2;
+                ptp.TransmitLevel = TransmitLevelDB.dbMin2;
 
                 Basic.BasicForm._sendQueue.QueueMessage(ptp);
 

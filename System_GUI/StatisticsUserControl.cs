@@ -194,7 +194,7 @@ namespace System_GUI
                 {
                     // Any exception, including a failed wait, ends this listener for good.
                     // Link-quality values then stop updating until a new control is created.
-                    iBaseMessage data = BasicForm.WaitForResponse(129u, -1);
+                    iBaseMessage data = BasicForm.WaitForResponse((uint)DiagMessageId.LinkQualityReport, -1);
                     SetStatisticsPanel(data);
                 }
                 catch { return; }
@@ -209,7 +209,7 @@ namespace System_GUI
                 {
                     // Same rule as the link-quality listener: any exception stops
                     // channel-synchronization updates permanently.
-                    iBaseMessage data = BasicForm.WaitForResponse(130u, -1);
+                    iBaseMessage data = BasicForm.WaitForResponse((uint)DiagMessageId.ChannelSynchronizationStatus, -1);
                     SetStatisticsPanel(data);
                 }
                 catch { return; }

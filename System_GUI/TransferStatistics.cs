@@ -136,7 +136,7 @@ namespace System_GUI
         {
             // Only these ids are waited for, and of the replies only the two message types below
             // are counted.
-            uint[] msgArray = { 129, 130 };
+            uint[] msgArray = { (uint)DiagMessageId.LinkQualityReport, (uint)DiagMessageId.ChannelSynchronizationStatus };
             List<uint> msgIndList = new List<uint>(msgArray);
             while (true)
             {

@@ -518,7 +518,7 @@ namespace User_Scripts
             // Packet numbers 0, 0xFFFE and 0xFFFF are reserved for start, end and abort, so the
             // data packet count must stay at or below 0xFFFD. Example: a 234000 byte file gives
             // 234000 / 234 + 1 = 1001 packets.
-            if (((fileSizeBytes / MAX_PACKET_SIZE) + 1) > 0xFFFD)
+            if (((fileSizeBytes / MAX_PACKET_SIZE) + 1) > (ushort)FlashStatus.Max)
             {
                 throw new AbortFlashException("Firmware file exceeds the maximun length, aborting");
             }
@@ -526,7 +526,7 @@ namespace User_Scripts
             UpdateStatusLabel("Sending Firmware Flash BOF");
 
             Firmware_Flash ff = new Firmware_Flash();
-            ff.PacketNumber = 0;
+            ff.PacketNumber = (ushort)FlashStatus.BOF;
             ff.FileSize = fileSizeBytes;
 
             Firmware_Flash_Reply ffr = SendMessageWithRetry(ff);
@@ -647,7 +647,7 @@ namespace User_Scripts
 
             ff = new Firmware_Flash();
             // 0xFFFE marks the end of the transfer; its reply is not checked.
-            ff.PacketNumber = 0xFFFE;
+            ff.PacketNumber = (ushort)FlashStatus.EOF;
             SendMessageWithRetry(ff);
         }
 
@@ -658,7 +658,7 @@ namespace User_Scripts
             UpdateStatusBar(0, (uint)fs.Length);
             uint fileSizeBytes = (uint)fs.Length;
 
-            if (((fileSizeBytes / MAX_PACKET_SIZE) + 1) > 0xFFFD)
+            if (((fileSizeBytes / MAX_PACKET_SIZE) + 1) > (ushort)FlashStatus.Max)
             {
                 throw new AbortFlashException("Firmware file exceeds the maximun length, aborting");
             }
@@ -666,7 +666,7 @@ namespace User_Scripts
             UpdateStatusLabel("Sending Firmware Flash BOF");
 
             Firmware_Flash ff = new Firmware_Flash();
-            ff.PacketNumber = 0;
+            ff.PacketNumber = (ushort)FlashStatus.BOF;
             ff.FileSize = fileSizeBytes;
             
 			Firmware_Flash_Reply ffr = SendMessageWithRetry(ff);
@@ -746,7 +746,7 @@ namespace User_Scripts
             UpdateStatusBar((uint)bytesSent, fileSizeBytes);
             //Now send EOB
             ff = new Firmware_Flash();
-            ff.PacketNumber = 0xFFFE;
+            ff.PacketNumber = (ushort)FlashStatus.EOF;
             SendMessageWithRetry(ff);
 
         }
@@ -768,7 +768,7 @@ namespace User_Scripts
 			uint bytesSent = 0;
 			uint bytesAll = (uint)sr.BaseStream.Length;
 
-			if (((bytesAll / MAX_PACKET_SIZE) + 1) > 0xFFFD)
+			if (((bytesAll / MAX_PACKET_SIZE) + 1) > (ushort)FlashStatus.Max)
 			{
 				throw new AbortFlashException("Firmware file exceeds the maximun length, aborting");
 			}
@@ -779,7 +779,7 @@ namespace User_Scripts
 			UpdateStatusLabel("Sending Firmware Flash BOF");
 
 			Firmware_Flash ff = new Firmware_Flash();
-            ff.PacketNumber = 0;
+            ff.PacketNumber = (ushort)FlashStatus.BOF;
 			ff.FileSize = bytesAll;
 
 			Firmware_Flash_Reply ffr = SendMessageWithRetry(ff);
@@ -859,7 +859,7 @@ namespace User_Scripts
 			}
 
             ff = new Firmware_Flash();
-            ff.PacketNumber = 0xFFFE;
+            ff.PacketNumber = (ushort)FlashStatus.EOF;
 			SendMessageWithRetry(ff);
 		}
 
@@ -906,7 +906,7 @@ namespace User_Scripts
 					// Only the first data packet can trigger the erase wait; after that, replies
 					// are taken from the receive-queue handler through _FirmwareFlashEvent rather
 					// than from WaitForResponse.
-					if (ffr.Status == Firmware_Flash_Reply.FirmwareStatus.RECEIVED_AND_ERASING && ffr.PacketNumber == 1)
+					if (ffr.Status == Firmware_Flash_Reply.FirmwareStatus.RECEIVED_AND_ERASING && ffr.PacketNumber == (ushort)FlashStatus.Min)
 					{
 						UpdateStatusLabel("Erase in progress..");
 
@@ -1059,7 +1059,7 @@ namespace User_Scripts
 			{
 				UpdateStatusLabel("Sending Firmware Flash Abort");
 				Firmware_Flash ff = new Firmware_Flash();
-                ff.PacketNumber = 0xFFFF;
+                ff.PacketNumber = (ushort)FlashStatus.Abort;
 				System_GUI.Basic.BasicForm._sendQueue.QueueMessage(ff);
 				try
 				{

@@ -187,7 +187,7 @@ namespace User_Scripts
 
             UpdateStatusLabel("Placing PLC into DFU Mode");
             Firmware_Flash mesg = new Firmware_Flash();
-            mesg.PacketNumber = 0;
+            mesg.PacketNumber = (ushort)PLC_Message_Library.FlashStatus.BOF;
             mesg.FileSize = 0;
 
             Firmware_Flash_Reply reply = SendMessageWithRetry(mesg) as Firmware_Flash_Reply;
@@ -371,7 +371,7 @@ namespace User_Scripts
                 UpdateStatusLabel("Aborting Firmware upload");
                 Firmware_Flash Abort = new Firmware_Flash();
                 // Packet number 0xFFFF marks this Firmware_Flash message as the abort request.
-                Abort.PacketNumber = 0xFFFF;
+                Abort.PacketNumber = (ushort)PLC_Message_Library.FlashStatus.Abort;
                 BasicForm._sendQueue.QueueMessage(Abort);
 
                 try

@@ -6,7 +6,7 @@ using PLC_Attributes;
 namespace CalraVan.Messages
 {    
     [Message("DC", "Device", "PRIME")]
-    [MiddleWare((MiddlewareDevices)1001, MessageType.Notification, 8461)]
+    [MiddleWare(MiddlewareDevices.PRIME_DC, MessageType.Notification, 8461)]
     public class PRIME_DataIndication : Common.BaseMessage
     {
         #region Attributes

@@ -4,7 +4,7 @@ using ApplicationSuiteLibrary;
 
 namespace CalraVan.Messages
 {
-    [MiddleWare((MiddlewareDevices)1001, MessageType.Command, 4369)]
+    [MiddleWare(MiddlewareDevices.PRIME_DC, MessageType.Command, 4369)]
     [Message("DC", "Host", "PRIME")]
     public class PRIME_EnableKeepAliveAutoAdjust : SimpleMessage
     {

@@ -4,7 +4,7 @@ using ApplicationSuiteLibrary;
 
 namespace CalraVan.Messages
 {
-    [MiddleWare((MiddlewareDevices)1001, MessageType.Notification, 8465)]
+    [MiddleWare(MiddlewareDevices.PRIME_DC, MessageType.Notification, 8465)]
     [Message("DC", "Device", "PRIME")]
     public class PRIME_EnableKeepAliveAutoAdjustResponse : SimpleMessage
     {

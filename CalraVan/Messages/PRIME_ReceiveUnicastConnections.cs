@@ -7,7 +7,7 @@ using PLC_Attributes;
 namespace CalraVan.Messages
 {
     [Message("DC", "DEVICE", "PRIME")]
-    [MiddleWare((MiddlewareDevices)1001, MessageType.Notification, 8462)]
+    [MiddleWare(MiddlewareDevices.PRIME_DC, MessageType.Notification, 8462)]
     public class PRIME_ReceiveUnicastConnections : SimpleMessage
     {
         private Common.TLV _ConnectionList;

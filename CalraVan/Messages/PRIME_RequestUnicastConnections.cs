@@ -3,7 +3,7 @@ using PLC_Attributes;
 
 namespace CalraVan.Messages
 {
-    [MiddleWare((MiddlewareDevices)1001, MessageType.Command, 4366)]
+    [MiddleWare(MiddlewareDevices.PRIME_DC, MessageType.Command, 4366)]
     [Message("DC", "HOST", "PRIME")]
     public class PRIME_RequestUnicastConnections : PRIME_UnregisterNode
     {

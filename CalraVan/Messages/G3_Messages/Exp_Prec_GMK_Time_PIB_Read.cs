@@ -4,7 +4,7 @@ using PLC_Attributes;
 namespace CalraVan.Messages.G3_Messages
 {
     [Message("DC", "Device", "G3")]
-    [MiddleWare((MiddlewareDevices)1006, MessageType.Notification, 9245)]
+    [MiddleWare(MiddlewareDevices.G3_DC, MessageType.Notification, 9245)]
     public class Exp_Prec_GMK_Time_PIB_Read : Base_PIB
     {
         [MessageData]

@@ -2,7 +2,7 @@ using ApplicationSuiteLibrary;
 using PLC_Attributes;
 namespace CalraVan.Messages.G3_Messages
 {
-    [MiddleWare((MiddlewareDevices)1006, MessageType.Notification, 9260)]
+    [MiddleWare(MiddlewareDevices.G3_DC, MessageType.Notification, 9260)]
     [Message("DC", "Device", "G3")]
     public class G3_DC_Max_Age_Time_Read : Base_PIB
     {

@@ -2,7 +2,7 @@ using ApplicationSuiteLibrary;
 using PLC_Attributes;
 namespace CalraVan.Messages.G3_Messages
 {
-    [MiddleWare((MiddlewareDevices)1006, MessageType.Command, 5164)]
+    [MiddleWare(MiddlewareDevices.G3_DC, MessageType.Command, 5164)]
     [Message("DC", "Host", "G3")]
     public class G3_DC_Max_Age_Time_Write : Base_PIB
     {

@@ -4,7 +4,7 @@ using ApplicationSuiteLibrary;
 
 namespace CalraVan.Messages.G3_Messages
 {
-    [MiddleWare((MiddlewareDevices)1006, MessageType.Notification, 9252)]
+    [MiddleWare(MiddlewareDevices.G3_DC, MessageType.Notification, 9252)]
     [Message("DC", "Device", "G3")]
     public class G3_DC_TX_Cmd_Packet_Count_Read : Base_PIB
     {

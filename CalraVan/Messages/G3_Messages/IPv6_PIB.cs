@@ -5,7 +5,7 @@ using ApplicationSuiteLibrary;
 
 namespace CalraVan.Messages.G3_Messages
 {
-    [MiddleWare((MiddlewareDevices)1006, MessageType.Notification, 9217)]
+    [MiddleWare(MiddlewareDevices.G3_DC, MessageType.Notification, 9217)]
     [Message("DC", "Device", "G3")]
     public class IPv6_PIB : Base_PIB
     {

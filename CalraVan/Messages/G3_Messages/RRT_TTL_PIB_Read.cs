@@ -4,7 +4,7 @@ using PLC_Attributes;
 namespace CalraVan.Messages.G3_Messages
 {
     [Message("DC", "Device", "G3")]
-    [MiddleWare((MiddlewareDevices)1006, MessageType.Notification, 9225)]
+    [MiddleWare(MiddlewareDevices.G3_DC, MessageType.Notification, 9225)]
     public class RRT_TTL_PIB_Read : Base_PIB
     {
         [MessageData]

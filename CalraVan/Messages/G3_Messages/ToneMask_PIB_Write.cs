@@ -7,7 +7,7 @@ using PLC_Attributes;
 namespace CalraVan.Messages.G3_Messages
 {
     [Message("DC", "Host", "G3")]
-    [MiddleWare((MiddlewareDevices)1006, MessageType.Command, 5126)]
+    [MiddleWare(MiddlewareDevices.G3_DC, MessageType.Command, 5126)]
     public class ToneMask_PIB_Write : Base_PIB
     {
         [MessageData]

@@ -5,7 +5,7 @@ using PLC_Attributes;
 namespace CalraVan.Messages.G3_Messages
 {
     [Message("DC", "Device", "G3")]
-    [MiddleWare((MiddlewareDevices)1006, MessageType.Notification, 9233)]
+    [MiddleWare(MiddlewareDevices.G3_DC, MessageType.Notification, 9233)]
     public class Weak_LQI_Value_PIB_Read : Base_PIB
     {
         [MessageData]

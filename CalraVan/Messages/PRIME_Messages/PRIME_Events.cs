@@ -4,7 +4,7 @@ using PLC_Attributes;
 namespace CalraVan.Messages.PRIME_Messages
 {
     [Message("DC", "Device", "Prime")]
-    [MiddleWare((MiddlewareDevices)1001, MessageType.Notification, 8704)]
+    [MiddleWare(MiddlewareDevices.PRIME_DC, MessageType.Notification, 8704)]
     public class BeaconStarted : PRIME_Event
     {
         public BeaconStarted()
@@ -17,7 +17,7 @@ namespace CalraVan.Messages.PRIME_Messages
         }
     }                    
     [Message("DC", "Device", "Prime")]
-    [MiddleWare((MiddlewareDevices)1001, MessageType.Notification, 8719)]
+    [MiddleWare(MiddlewareDevices.PRIME_DC, MessageType.Notification, 8719)]
     public class KeepAliveTimerChanged : PRIME_Event
     {
         [MessageData]
