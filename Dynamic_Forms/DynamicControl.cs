@@ -63,7 +63,7 @@ namespace Dynamic_Forms
                     // 127, plus 1.
                     float newHeight = ((DynamicCheckedListBox)control).Items.Count * (control.Font.GetHeight() +
                         (control.Font.Height / 4.5f));
-                    ((DynamicCheckedListBox)control).Size = new System.Drawing.Size(control.Size.Width,
+                    control.Size = new System.Drawing.Size(control.Size.Width,
                         ((int)newHeight) + 1);
                 }
                 else if (mda.GetType() == typeof(PIB_DataAttribute))
@@ -117,7 +117,7 @@ namespace Dynamic_Forms
                                 controlNumber.ToString(), tabIndex, index);
                             float newHeight = ((DynamicCheckedListBox)control).Items.Count * (control.Font.GetHeight() +
                                 (control.Font.Height / 4.5f));
-                            ((DynamicCheckedListBox)control).Size = new System.Drawing.Size(control.Size.Width,
+                            control.Size = new System.Drawing.Size(control.Size.Width,
                                 ((int)newHeight) + 1);
                         }
                     }

@@ -110,7 +110,7 @@ namespace IP_Protocols
             for (int i = 0; i < IP_Address.Length; i++)
             {
                 ushort bigEndian = BitConverter.ToUInt16(inputData, offset);
-                IP_Address[i] = (ushort)(Function.SwapBytes(bigEndian));
+                IP_Address[i] = Function.SwapBytes(bigEndian);
                 offset += 2;
             }
 
@@ -125,7 +125,7 @@ namespace IP_Protocols
             Byte[] buffer = new Byte[16];
             for (int i = 0, j = 0; i < IP_Address.Length; i++, j += 2)
             {
-                ushort bigEndian = (ushort)(Function.SwapBytes(IP_Address[i]));
+                ushort bigEndian = Function.SwapBytes(IP_Address[i]);
                 Buffer.BlockCopy(BitConverter.GetBytes(bigEndian), 0, buffer, j, 2);
             }
 

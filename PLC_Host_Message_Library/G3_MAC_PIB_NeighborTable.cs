@@ -192,7 +192,7 @@ namespace PLC_Host_Message_Library
                     // Each nibble of TX_Coeff is one gain entry, low nibble first. For example,
                     // 0x00000021 gives [1,2,0,0,0,0,0,0].
                     for (int b = 0; b < TX_GainArray.Length; b++)
-                        TX_GainArray[b] = (byte)((((uint)TX_Coeff & (uint)(0xF << (4 * b))) >> (4 * b)));
+                        TX_GainArray[b] = (byte)(((TX_Coeff & (uint)(0xF << (4 * b))) >> (4 * b)));
                     LQI = this.MAC_PIB_TLV.Value[it++];
                     Phase = RelativePhase._0;
                     Age = this.MAC_PIB_TLV.Value[it++];

@@ -144,7 +144,7 @@ namespace PLC_Host_Message_Library
             messageMemoryStream.Write(buf, 0, buf.Length);
 
             messageMemoryStream.WriteByte(StaticPattern);
-            messageMemoryStream.WriteByte((byte)DataPattern);
+            messageMemoryStream.WriteByte(DataPattern);
 
             int length = (int)messageMemoryStream.Length - posBegin;
 

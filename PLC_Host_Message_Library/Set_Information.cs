@@ -124,8 +124,8 @@ namespace PLC_Host_Message_Library
             // 0x0000001200000006.
             ulong id = (ulong)Id << 32;
             ulong id2 = ((ulong)Id << 32) + 6;
-            KeyValuePair<ulong, iMessageFactory> pair = new KeyValuePair<ulong, iMessageFactory>(id, (iMessageFactory)this);
-            KeyValuePair<ulong, iMessageFactory> pair2 = new KeyValuePair<ulong, iMessageFactory>(id2, (iMessageFactory)(new Status_Reply(Id)));
+            KeyValuePair<ulong, iMessageFactory> pair = new KeyValuePair<ulong, iMessageFactory>(id, this);
+            KeyValuePair<ulong, iMessageFactory> pair2 = new KeyValuePair<ulong, iMessageFactory>(id2, new Status_Reply(Id));
             KeyValuePair<ulong, iMessageFactory>[] ret = new KeyValuePair<ulong, iMessageFactory>[] { pair, pair2 };
 
             return ret;

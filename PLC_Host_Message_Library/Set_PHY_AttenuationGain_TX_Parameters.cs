@@ -49,7 +49,7 @@ namespace PLC_Host_Message_Library
 				offset = base.ReadMessage(serialData, offset);
 				// Read as signed, so a byte of 0xF6 gives -10, which is shown as -1.0 dB.
 				Attenuation_Gain = (sbyte)serialData[offset++];
-				PGA_Attenuation = (byte)serialData[offset++];
+				PGA_Attenuation = serialData[offset++];
 			}
 			catch (Exception ex)
 			{

@@ -211,7 +211,7 @@ namespace PLC_Message_Library
         {
             Origin = Origin.Device;
             Reply = Reply.Diag_Message_End_Of_Sequence;
-            Id = (UInt32)msgId;
+            Id = msgId;
             MessageBodyLength = 2;
         }
 
@@ -259,7 +259,7 @@ namespace PLC_Message_Library
         {
             System.Text.StringBuilder ts = new System.Text.StringBuilder();
 
-            ts.AppendFormat("{0}.Status Message:  Status = {1}\r", Print.Enum((DiagMessageId)(int)Id),
+            ts.AppendFormat("{0}.Status Message:  Status = {1}\r", Print.Enum((DiagMessageId)Id),
                             Print.Enum(Status));
 
             return ts.ToString();
@@ -400,8 +400,8 @@ namespace PLC_Message_Library
         {
             System.Text.StringBuilder ts = new System.Text.StringBuilder();
 
-            ts.AppendFormat("{0}.Message:  Status = {1}\r", Print.Enum((DiagMessageId)(int)Id),
-                            Print.Enum((DiagMessageId)(int)Id));
+            ts.AppendFormat("{0}.Message:  Status = {1}\r", Print.Enum((DiagMessageId)Id),
+                            Print.Enum((DiagMessageId)Id));
             ts.AppendFormat("     Blob Id=\t{0}\r", Print.Enum(BlobId));
             ts.AppendFormat("     Length= \t{0}\r", BlobLength);
 

@@ -139,7 +139,7 @@ namespace PLC_Message_Library
             {
                 //Since we are receiving this message, move the pointer up the the force the parser 
                 //to go to the correct point in the data.
-                offset = offset + (int)MessageBodyLength;
+                offset = offset + MessageBodyLength;
                 throw (e);
             }
             catch (Exception e)

@@ -34,7 +34,7 @@ namespace User_Scripts
 			// Fourteen fixed bytes written with no framing, to check how the device handles input
 			// that is not a message.
 			byte[] b = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14 };
-			BasicForm._currentSerialPort.Write(b, 0, (int)b.Length);
+			BasicForm._currentSerialPort.Write(b, 0, b.Length);
 		}
 
 		private void button_RequestSysInfo_Click(object sender, EventArgs e)
@@ -83,7 +83,7 @@ namespace User_Scripts
 			list[4] = (byte)s1;
 			int num = list[5] + 1;
 			list[5] = (byte)num;
-			BasicForm._currentSerialPort.Write(list, 0, (int)list.Length);
+			BasicForm._currentSerialPort.Write(list, 0, list.Length);
 		}
 
 		private void button_SendSetInfoShortBytes_Click(object sender, EventArgs e)
@@ -99,7 +99,7 @@ namespace User_Scripts
 			byte[] list = stream.ToArray();
 			// Drops the last two bytes, so the device receives a frame shorter than its encoding
 			// and must handle the missing tail.
-			BasicForm._currentSerialPort.Write(list, 0, (int)list.Length - 2);
+			BasicForm._currentSerialPort.Write(list, 0, list.Length - 2);
 		}
 
 		private void button_SendInfoTooManyBytes_Click(object sender, EventArgs e)
@@ -115,17 +115,17 @@ namespace User_Scripts
 			byte[] bytes = stream.ToArray();
 			// Ten bytes longer than the real frame, so the extra bytes sit after a well-formed
 			// message.
-			byte[] b = new byte[(int)bytes.Length + 10];
+			byte[] b = new byte[bytes.Length + 10];
 			// Fills the whole buffer with its index values first; the copy below then overwrites
 			// the front, leaving only the last ten bytes as filler. With a 20-byte frame, the tail
 			// holds 20 to 29.
-			for (int i = 0; i < (int)b.Length; i++)
+			for (int i = 0; i < b.Length; i++)
 			{
 				b[i] = (byte)i;
 			}
 			// Must run after the fill loop, or the loop would overwrite the encoded frame.
-			Buffer.BlockCopy(bytes, 0, b, 0, (int)bytes.Length);
-			BasicForm._currentSerialPort.Write(b, 0, (int)b.Length);
+			Buffer.BlockCopy(bytes, 0, b, 0, bytes.Length);
+			BasicForm._currentSerialPort.Write(b, 0, b.Length);
 		}
 
 		protected override void Dispose(bool disposing)

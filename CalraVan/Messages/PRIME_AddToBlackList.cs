@@ -52,7 +52,7 @@ namespace CalraVan.Messages
         public override iBaseMessage CreateMessage(byte[] serialData, int offset)
         {
             PRIME_AddToBlackList Msg = new PRIME_AddToBlackList(serialData, offset);
-            return (iBaseMessage)Msg;
+            return Msg;
         }
         /// <summary>
         /// Creates the Body for Transmission to the DC
@@ -68,7 +68,7 @@ namespace CalraVan.Messages
             // The list length is fixed at 10 instead of taken from the inner bytes, so it stays
             // right only while the inner TLV encodes to that size.
             TLV TLV_List = new TLV(TLV_Id.EUI_List, (ushort)10, LengthFlag.Short);
-            TLV_List.Value = (byte[])ms.ToArray();
+            TLV_List.Value = ms.ToArray();
             ms = new MemoryStream();
             TLV_List.MakeTLV(ms);
          

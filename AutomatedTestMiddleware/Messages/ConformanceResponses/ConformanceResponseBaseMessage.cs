@@ -44,9 +44,7 @@ namespace AutomatedTestMiddleware.Messages.ConformanceResponses
                 UInt64 id = (UInt64)Id + 16640;
                 id *= 0x100000000;
 
-                UInt64 tid = id;
-
-                return tid;
+                return id;
             }
         }
 
