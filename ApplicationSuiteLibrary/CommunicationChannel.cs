@@ -445,7 +445,7 @@ namespace ApplicationSuiteLibrary {
 
         #endregion
 
-        #region WaitForMessage Refactor
+        #region WaitForMessage
         /// <summary>
         /// Wait for a message with an id to arrive 
         /// </summary>

@@ -97,7 +97,7 @@ namespace PLC_Host_Message_Library
         {
             // Here the Id 20 goes in the upper 32 bits and 6 in the lower, giving
             // 0x0000001400000006.
-            UInt64 key = 20UL * 0x100000000UL + 6UL;
+            UInt64 key = (ulong)HostMessageId.Get_Info * 0x100000000UL + 6UL;
             KeyValuePair<UInt64, iMessageFactory> pair = new KeyValuePair<UInt64, iMessageFactory>(key, this);
 
             KeyValuePair<UInt64, iMessageFactory>[] pairs = new KeyValuePair<UInt64, iMessageFactory>[1];

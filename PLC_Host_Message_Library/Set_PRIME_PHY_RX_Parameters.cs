@@ -94,7 +94,7 @@ namespace PLC_Host_Message_Library
 		public Set_PRIME_PHY_RX_Parameters() : base()
 		{
 			this.MessageBodyLength = 12;
-			this.InformationLength = 4;
+			this.InformationLength = info_length;
 			this.Type = Set_Info_TLV_Id.PRIME_PHY_RX;
 		}
 		// This constructor does not chain to this(), so the defaults are repeated here. Keep both
@@ -102,7 +102,7 @@ namespace PLC_Host_Message_Library
 		public Set_PRIME_PHY_RX_Parameters( byte[] serialData, int offset )
 		{
 			this.MessageBodyLength = 12;
-			this.InformationLength = 4;
+			this.InformationLength = info_length;
 			this.Type = Set_Info_TLV_Id.PRIME_PHY_RX;
 			ReadMessage( serialData, offset );
 		}

@@ -85,7 +85,7 @@ namespace PLC_Host_Message_Library
         {
             // Registers id 4 with a 6-byte body; the low 32 bits hold the body length. Id 9 is
             // decoded by Network_Unregister, which tells the request from the reply.
-            ulong key = (4UL << 32) | 6UL;
+            ulong key = ((ulong)HostMessageId.Set_Information << 32) | 6UL;
 
 
             KeyValuePair<ulong, iMessageFactory> p1 = new KeyValuePair<ulong, iMessageFactory>(key, this);

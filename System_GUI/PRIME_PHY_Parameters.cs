@@ -331,7 +331,7 @@ namespace System_GUI
                 SetText(_PRMLabel, _PRMValue, "Off");
             }
             // TX ROBO is read from bit 128 (0x80) of Flags.
-            if (((int)ptp.Flags & 128) != 0)
+            if (((int)ptp.Flags & (int)TX_PHY_FLAGS.PHY_TX_FLAG_ROBO_MODE) != 0)
             {
                 SetText(_TxRoboLabel, _TxRoboValue, "On");
             }

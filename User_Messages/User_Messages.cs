@@ -114,7 +114,7 @@ namespace User_Messages
 			MessageId++;
 			// The fixed header is 24 bytes: type (2), subtype (2), then status, id, page, page
 			// count and length (4 each). The UTF-8 text follows it.
-			Data = new byte[24 + textBytes.Length];
+			Data = new byte[UserMessageHeader.Size + textBytes.Length];
 			int d = 0;
 			System.Buffer.BlockCopy(BitConverter.GetBytes((ushort)MessageType), 0, Data, d, 2);
 			d += 2;
@@ -219,7 +219,7 @@ namespace User_Messages
 			int d = 0;
 
 			// Anything shorter than the 24-byte header is rejected before any field is read.
-			if (Data.Length < 24)
+			if (Data.Length < UserMessageHeader.Size)
 			{
 				throw new ApplicationSuiteLibrary.InvalidMessageException(
 						"Not a G3 File Transfer Data packet, invalid data length: " + Data.Length.ToString());
@@ -256,7 +256,7 @@ namespace User_Messages
 		public override int MakeMessage(System.IO.MemoryStream header, System.IO.MemoryStream body)
 		{
 			// MessageData must be set before sending, since its length sizes the buffer.
-			Data = new byte[24 + MessageData.Length];
+			Data = new byte[UserMessageHeader.Size + MessageData.Length];
 			int d = 0;
 			System.Buffer.BlockCopy(BitConverter.GetBytes((ushort)MessageType), 0, Data, d, 2);
 			d += 2;
@@ -381,7 +381,7 @@ namespace User_Messages
 			byte[] textBytes = encoding.GetBytes(Text);
 			// Each address takes AddressLength bytes. For example, with AddressLength 2 and 5 text
 			// bytes the buffer is 24 + 4 + 5 = 33 bytes.
-			Data = new byte[24 + 2 * PLC_Host_Message_Library.Data_Transfer_LITE.AddressLength + textBytes.Length];
+			Data = new byte[UserMessageHeader.Size + 2 * PLC_Host_Message_Library.Data_Transfer_LITE.AddressLength + textBytes.Length];
 			int d = 0;
 			System.Buffer.BlockCopy(BitConverter.GetBytes((ushort)MessageType), 0, Data, d, 2);
 			d += 2;

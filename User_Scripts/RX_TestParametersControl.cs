@@ -251,7 +251,7 @@ namespace User_Scripts
             Link_Quality_Control lqr = new Link_Quality_Control();
             // A zero mask is always sent first. The mask-7 message follows 500 ms later only in RX
             // test mode.
-            lqr.ControlMask = 0;
+            lqr.ControlMask = LinkQualityControlMask.Disable_All;
             lqr.ReportInterval = 5;
 
             BF._sendQueue.QueueMessage(lqr);
@@ -260,7 +260,7 @@ namespace User_Scripts
             {
                 Thread.Sleep(500);
 
-                lqr.ControlMask = (LinkQualityControlMask)7;
+                lqr.ControlMask = LinkQualityControlMask.Enable_All;
                 lqr.ReportInterval = 5;
                 BF._sendQueue.QueueMessage(lqr);
             }

@@ -769,7 +769,7 @@ namespace User_Scripts
             }
             else
             {
-                tp.ControlMask = 0;
+                tp.ControlMask = LinkQualityControlMask.Disable_All;
                 tp.ReportInterval = 3;
             }
 
