@@ -104,7 +104,7 @@ namespace PLC_Host_Message_Library
         public Data_Transfer_Indication_PRIME_Sniffer()
         {
             // Fill Generic Header with specific Message Id value
-            Id = 0xC1;
+            Id = (uint)HostMessageId.PRIME_Sniffer_Data;
             Origin = Origin.PC;
             // Stays 0 until a header is read.
             MessageBodyLength = 0;

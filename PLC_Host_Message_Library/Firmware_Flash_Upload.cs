@@ -26,7 +26,7 @@ namespace PLC_Host_Message_Library
         #region Construction
         public Firmware_Flash_Upload()
         {
-            this.Id = 0x99;
+            this.Id = (uint)HostMessageId.Firmware_Flash_Upload;
             this.Reply = Reply.Request;
             this.Origin = Origin.Host;
             this.MessageBodyLength = 4;
@@ -38,7 +38,7 @@ namespace PLC_Host_Message_Library
         /// </summary>
         public Firmware_Flash_Upload(byte[] dataArray, int offset)
         {
-            this.Id = 0x99;
+            this.Id = (uint)HostMessageId.Firmware_Flash_Upload;
             this.Reply = Reply.Request;
             this.Origin = Origin.Host;
             this.MessageBodyLength = 4;

@@ -27,7 +27,7 @@ namespace PLC_Host_Message_Library
         #region Construction
         public Firmware_Upgrade_Reply()
         {
-            this.Id = 0x13;
+            this.Id = (uint)HostMessageId.Firmware_Upgrade;
             this.MessageSubType = FirmwareMessageSubType.Invalid;
             this.Origin = Origin.Host;
             this.MessageBodyLength = 8;

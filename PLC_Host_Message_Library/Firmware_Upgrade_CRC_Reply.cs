@@ -48,7 +48,7 @@ namespace PLC_Host_Message_Library
         {
             // Id 19 and subtype CRC identify this message. Reply starts as NACK until a parsed
             // status or caller sets it otherwise.
-            Id = 19;
+            Id = (uint)HostMessageId.Firmware_Upgrade;
             MessageSubType = FirmwareMessageSubType.CRC;
             Origin = Origin.Host;
             MessageBodyLength = 12;

@@ -93,7 +93,7 @@ namespace PLC_Host_Message_Library
         /// </summary>
         public G3_Attach_Indication()
         {
-            Id = 16;
+            Id = (uint)HostMessageId.Attach;
             Origin = Origin.PLC;
             MessageBodyLength = 30;
             Reply = Reply.None;

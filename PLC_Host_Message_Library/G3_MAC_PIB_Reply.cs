@@ -21,7 +21,7 @@ namespace PLC_Host_Message_Library
 
         public G3_MAC_PIB_Reply()
         {
-            Id = 3;
+            Id = (uint)HostMessageId.Get_MAC_PIB;
             this.Origin = Origin.PLC;
             this.Reply = PLC_Message_Library.Reply.UnSolicited;
             // The body length is left at zero and comes from the header when the reply is read.

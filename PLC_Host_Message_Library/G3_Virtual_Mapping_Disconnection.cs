@@ -29,7 +29,7 @@ namespace PLC_Host_Message_Library
         #region Construction
         public G3_Virtual_Mapping_Disconnection()
         {
-            this.Id = 0x0b;
+            this.Id = (uint)HostMessageId.G3_Virtual_Mapping_Disconnection;
             this.Reply = Reply.Request;
             this.Origin = Origin.Host;
             this.MessageBodyLength = 0;

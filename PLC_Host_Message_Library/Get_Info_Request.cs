@@ -27,7 +27,7 @@ namespace PLC_Host_Message_Library
         public Get_Info_Request()
         {
             // Id 20 matches the 20 hard-coded in RegisterMessage's key; change both together.
-            Id = 20;
+            Id = (uint)HostMessageId.Get_Info;
             Origin = Origin.Host;
             Reply = Reply.Is_Message;
             MessageBodyLength = 6;

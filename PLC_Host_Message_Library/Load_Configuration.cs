@@ -156,7 +156,7 @@ namespace PLC_Host_Message_Library
         /// </summary>
         public Load_Configuration()
         {
-            this.Id = 12;
+            this.Id = (uint)HostMessageId.Load_System_Config;
             this.Origin = Origin.Host;
             MessageBodyLength = 0;
 

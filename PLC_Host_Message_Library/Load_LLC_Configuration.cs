@@ -31,7 +31,7 @@ namespace PLC_Host_Message_Library
 
         public Load_LLC_Configuration()
         {
-            Id = 12;
+            Id = (uint)HostMessageId.Load_System_Config;
             MessageBodyLength = 0;
             Origin = PLC_Message_Library.Origin.Host;
             ConfigType = LoadSystemConfigType.PRIME_LLC_Configuration;

@@ -17,7 +17,7 @@ namespace PLC_Host_Message_Library
 
 		public Load_PLC_Lite_Address_Mask()
 		{
-			this.Id = 12;
+			this.Id = (uint)HostMessageId.Load_System_Config;
 			this.MessageBodyLength = 0;
 			this.Origin = PLC_Message_Library.Origin.host;
 

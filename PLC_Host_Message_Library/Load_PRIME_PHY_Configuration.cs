@@ -58,7 +58,7 @@ namespace PLC_Host_Message_Library
         public Load_PRIME_PHY_Configuration()
         {
 
-            Id = 12;
+            Id = (uint)HostMessageId.Load_System_Config;
             MessageBodyLength = 0;
             // Configuration payload length is one byte, the mode byte; ConfigLength adds the 4
             // bytes of type and length, giving 5.

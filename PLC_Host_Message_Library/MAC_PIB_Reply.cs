@@ -36,7 +36,7 @@ namespace PLC_Host_Message_Library
         
         public MAC_PIB_Reply()
         {
-            this.Id = 0x03;
+            this.Id = (uint)HostMessageId.Get_MAC_PIB;
             this.Origin = Origin.Device;
             this.Reply = Reply.Request;
             this.MessageBodyLength = 0;

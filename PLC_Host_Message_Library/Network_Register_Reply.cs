@@ -74,7 +74,7 @@ namespace PLC_Host_Message_Library
         {
             // The body length of 18 and the 3-entry arrays below go together; change both if the
             // layout changes.
-            Id = 8;
+            Id = (uint)HostMessageId.Network_Register;
             MessageBodyLength = 18;
             SNA = new WordArray(3);
             EUI48 = new WordArray(3);

@@ -40,7 +40,7 @@ namespace PLC_Host_Message_Library
         {
             // The body is the 4-byte length set here. The same 4 is used as the low half of the
             // registration key below.
-            Id = 9;
+            Id = (uint)HostMessageId.Network_Unregister;
             Origin = Origin.Host;
             Reply = Reply.None;
             MessageBodyLength = 4;

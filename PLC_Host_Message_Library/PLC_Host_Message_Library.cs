@@ -125,7 +125,7 @@ namespace PLC_Host_Message_Library
         public Load_PRIME_MAC_Configuration()
             : base()
         {
-            Id = 12;
+            Id = (uint)HostMessageId.Load_System_Config;
             MessageBodyLength = 0;
             Origin = Origin.Host;
             Reserved = new ByteArray(6);
@@ -262,7 +262,7 @@ namespace PLC_Host_Message_Library
 
         public Firmware_Upgrade_Request()
         {
-            Id = 19;
+            Id = (uint)HostMessageId.Firmware_Upgrade;
             MessageSubType = FirmwareMessageSubType.Invalid;
             Origin = Origin.Device;
             // Body length of 6 bytes, made up of three 2-byte fields.
@@ -351,7 +351,7 @@ namespace PLC_Host_Message_Library
         public G3_Detach_Indication()
             : base()
         {
-            Id = 17;
+            Id = (uint)HostMessageId.Detach;
             Origin = Origin.Device;
             // Body length of 12 bytes: the 4-word extended address is 8 bytes, and the other 4 are
             // read by the base.

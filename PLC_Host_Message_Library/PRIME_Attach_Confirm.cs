@@ -101,7 +101,7 @@ namespace PLC_Host_Message_Library
 		/// </summary>
 	    public PRIME_Attach_Confirm() : base() 
 		{
-			this.Id = 0x0010;
+			this.Id = (uint)HostMessageId.Attach;
 			this.Origin = PLC_Message_Library.Origin.Device;
 			this.MessageBodyLength = 0;
 			this.Reply = PLC_Message_Library.Reply.Confirm;

@@ -44,7 +44,7 @@ namespace PLC_Host_Message_Library
 		public Path_Discover_Confirm()
 			: base()
 		{
-            Id = 18;
+            Id = (uint)HostMessageId.Path_Discovery;
 
             Origin = Origin.PLC;
             MessageBodyLength = 0;											// Message has no body

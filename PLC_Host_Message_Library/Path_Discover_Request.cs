@@ -17,7 +17,7 @@ namespace PLC_Host_Message_Library
     {
         public Path_Discover_Request()
         {
-            Id = 18;
+            Id = (uint)HostMessageId.Path_Discovery;
             Origin = Origin.Host;
             // MessageBodyLength is set to 8 here, while ReadMessage and MakeMessage handle only
             // four body bytes.

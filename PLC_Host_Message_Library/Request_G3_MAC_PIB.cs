@@ -38,7 +38,7 @@ namespace PLC_Host_Message_Library
 			: base()
 		{
             // MessageBodyLength stays 0 here even though MakeMessage writes 6 body bytes.
-            Id = 3;
+            Id = (uint)HostMessageId.Get_MAC_PIB;
             Origin = Origin.Host;
             Reply = Reply.MessageOnly;
             MessageBodyLength = 0;

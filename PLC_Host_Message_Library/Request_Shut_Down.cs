@@ -32,7 +32,7 @@ namespace PLC_Host_Message_Library
 		{
             // Id 5 also feeds the factory key built in RegisterMessage, so changing it changes
             // which frames this factory claims.
-            Id = 5;
+            Id = (uint)HostMessageId.ShutDown;
             Origin = Origin.Host;
             Reply = PLC_Message_Library.Reply.MessageOnly;
             // Body length of 6 is used only in the exception text here; the body itself is the
