@@ -84,13 +84,11 @@ namespace CalraVan.Messages
         {
             // Parses the outer list TLV and then the first inner TLV only; further EUIs in the
             // list are not read.
-            TLV tlv = new TLV(serialData, offset,LengthFlag.Short);
+            TLV tlv = new TLV(serialData, ref offset,LengthFlag.Short);
             TLV tlv2 = new TLV(tlv.Value, 0,LengthFlag.Short);
             this.EUI = (ByteArray)tlv2.Value;
             // Returns the offset just past the outer list TLV.
-            MemoryStream ms = new MemoryStream();
-            tlv.MakeTLV(ms);
-            return offset + (int)ms.Length;
+            return offset;
         }
         /// <summary>
         /// Registers the type with the message factory dictionary
