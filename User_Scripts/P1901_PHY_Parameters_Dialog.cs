@@ -605,10 +605,6 @@ namespace User_Scripts
             doc.XmlResolver = null;
             try
             {
-                if (!System.IO.File.Exists("AvailableToneMask.xml"))
-                {
-                    throw new System.Xml.XmlException("AvailableToneMask.xml not found");
-                }
                 doc.Load("AvailableToneMask.xml");
                 XmlNodeList nodes = doc.SelectNodes("//tonemask");
                 for (int i = 0; i < nodes.Count; i++)
@@ -714,8 +710,12 @@ namespace User_Scripts
                 // throws.
                 maskList = listMaskList.ToArray();
             }
-            catch (System.Xml.XmlException)
+            catch (Exception ex)
             {
+                if (!(ex is System.Xml.XmlException || ex is System.IO.IOException || ex is UnauthorizedAccessException))
+                {
+                    throw;
+                }
                 // Fallback Cenelec masks used when the file is missing or malformed XML; the FCC
                 // band then gets the same Cenelec entries.
                 maskList = new LocalToneMask[]
