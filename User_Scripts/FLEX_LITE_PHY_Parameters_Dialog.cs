@@ -521,15 +521,13 @@ namespace User_Scripts
 		}
         
         /// <summary>
-        /// Parameters are sent from a background thread that immediately marshals back to the UI
-        /// thread. The close is posted after the send, so the send runs before the form closes.
+        /// The parameters are sent on the UI thread before Close, as in the PRIME dialog, so
+        /// nothing is posted back to a form that is already closing.
         /// </summary>
         private void button_OK_Click(object sender, EventArgs e)
         {
-            Thread thread = new Thread(new ThreadStart(delegate { SetParameters(); BeginInvoke(new MethodInvoker(Close)); }));
-            thread.Name = "Phy Set Parameter Thread";
-            thread.IsBackground = true;
-            thread.Start();
+            SetParameters();
+            Close();
         }
         /// <summary>
         /// This builds and queues the transmit and receive messages, but only for the sides whose
