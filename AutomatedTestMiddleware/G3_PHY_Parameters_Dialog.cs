@@ -927,9 +927,9 @@ namespace AutomatedTestMiddleware
         /// <summary>
         /// Sends the non-null messages to one device in a fixed order: TX, RX, TX test, RX test.
         /// Each message is resent until a Status_Reply with STATUS_SUCCESS arrives. Timeouts and
-        /// other replies count toward the limit: the third failed attempt ends that device's run. The result is shown on
-        /// the device's own control, green after every message succeeds and red with the reason on
-        /// the first failure. Later messages are then not sent.
+        /// other replies count toward the limit: the third failed attempt ends that device's run.
+        /// The result is shown on the device's own control, green after every message succeeds and
+        /// red with the reason on the first failure. Later messages are then not sent.
         /// </summary>
         private void SetParameters(int index, Set_G3_PHY_TX_Parameters txp, Set_G3_PHY_TX_Test_Parameters txtp, Set_G3_PHY_RX_Parameters rxp, Set_G3_PHY_RX_Test_Parameters rxtp)
         {
