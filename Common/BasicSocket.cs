@@ -377,6 +377,7 @@ namespace Common
                         message = DecompressData((byte[])arg.ReadQueue.Dequeue());
                         MemoryStream mem = new MemoryStream(message);
                         BinaryFormatter formatter = new BinaryFormatter();
+                        formatter.Binder = new MessageBinder();
                         msgObj = (BaseMessage)formatter.Deserialize(mem);
                         length = (int)mem.Length;
                     }
@@ -583,6 +584,32 @@ namespace Common
             arg.WriteEventWaitHandle.Set();
             if (arg.GetBasicSocket.CloseEvent != null)
                 arg.GetBasicSocket.CloseEvent(arg);
+        }
+        /// <summary>
+        /// Binds only the types a message is made of: the program's own types, and the system's
+        /// primitives, strings, dates, objects, arrays and generic collections of these. Any other
+        /// type named by the peer is refused before it is made.
+        /// </summary>
+        private class MessageBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (!Allowed(type))
+                    throw new SerializationException("Type not allowed in a message: " + typeName);
+                return type;
+            }
+            private static bool Allowed(Type type)
+            {
+                if (type == null)
+                    return false;
+                if (type.IsArray)
+                    return Allowed(type.GetElementType());
+                if (type.IsGenericType && type.Namespace == "System.Collections.Generic")
+                    return Array.TrueForAll(type.GetGenericArguments(), Allowed);
+                return type.Assembly == typeof(BaseMessage).Assembly || type.IsPrimitive
+                    || type == typeof(string) || type == typeof(DateTime) || type == typeof(object);
+            }
         }
     }
 }
