@@ -151,8 +151,6 @@ namespace PLC_Host_Message_Library
             // assigned before.
             Reserved_2[4] = 0xef;
             Reserved_2.MakeMessage(messageStream);
-            // Returns ConfigLength, which also forces Length back to 16 as a side effect of the
-            // getter.
             return ConfigLength;
         }
 
@@ -201,15 +199,13 @@ namespace PLC_Host_Message_Library
         }
 
 
-        // Always 16 + 2 + 2 = 20: the body plus the config type and length fields; reading it
-        // resets Length to 16 even after a 14 was chosen.
+        // Always 16 + 2 + 2 = 20: the body MakeMessage writes plus the config type and length
+        // fields, whether Length declares 16 or the older firmware's 14.
         public int ConfigLength
         {
             get 
             {
-                Length = 16;
-
-                return Length + 2 + 2; 
+                return 16 + 2 + 2; 
             }
         }
 

@@ -87,9 +87,8 @@ namespace PLC_Host_Message_Library
 
             StringBuilder buf = new StringBuilder();
 
-            // The count element comes before the list, whereas XmlFormat puts it inside the list.
-            buf.AppendFormat(format, "count", Table.Count);
             buf.AppendFormat("<list>\r\n");
+            buf.AppendFormat(format, "count", Table.Count);
             foreach (DataTable dt in Table)
             {
                 buf.Append("<row>\r\n");

@@ -117,14 +117,13 @@ namespace PLC_Host_Message_Library
             return sb.ToString();
         }
 
-        // The count element comes before the list here, while the schema puts it inside the list.
         public override string ToXML()
         {
             string xmlfmt = "<{0}>{1}</{0}>\r\n";
 
             StringBuilder sb = new StringBuilder();
-            sb.AppendFormat(xmlfmt, "count", SwitchTable.Count);
             sb.AppendFormat("<list>\r\n");
+            sb.AppendFormat(xmlfmt, "count", SwitchTable.Count);
             foreach (DataTable dt in SwitchTable)
             {
                 sb.Append("<row>\r\n");

@@ -110,6 +110,14 @@ namespace PLC_Application_Suite.Tests
             set.MAC_TLV_List.Add(new MAC_PIB_TLV(MAC_PIB.Beacons_Per_Frame, (byte)2));
             Assert.Equal(2, RoundTrip<Set_MAC_PIB>(set).MAC_TLV_List[0].Value[0]);
 
+            // The tables' XML puts the count inside the list, as their XmlFormat does
+            foreach (MAC_PIB table in new[] { MAC_PIB.Mcast_Entries_Count, MAC_PIB.PHY_Comm })
+            {
+                MAC_PIB_Reply rows = new MAC_PIB_Reply();
+                rows.TLV_List.Add(new MAC_PIB_TLV { PIB = table, Length = 42, Value = new byte[42] });
+                Assert.StartsWith("<list>\r\n<count>", ((MAC_PIB_Reply)Decode(Frame(rows))).ToXML());
+            }
+
             Request_PHY_PIB phy = new Request_PHY_PIB();
             phy.AttributeIds.Add(PHY_PIB.TX_Drop_Count);
             phy.AttributeIds.Add(PHY_PIB.RX_Drop_Count);
@@ -133,6 +141,23 @@ namespace PLC_Application_Suite.Tests
 
             Assert.Single(RoundTrip<Load_System_Config>(new Load_Port_Configuration()).ConfigurationList);
             Assert.Equal(StatusCode.Success, RoundTrip<Status_Reply>(config.Response()[0]).Status);
+
+            // Older FLEX_190 firmware's length stays 14 when the block is sent again
+            DeviceType type = BaseMessage.PLC_Type;
+            uint firmware = BaseMessage.FirmwareVersion;
+            try
+            {
+                BaseMessage.PLC_Type = DeviceType.FLEX_190;
+                BaseMessage.FirmwareVersion = 0x01000000;
+                Load_G3_Configuration old = new Load_G3_Configuration();
+                Frame(old);
+                Assert.Equal(14, Assert.IsType<Load_G3_Configuration>(RoundTrip<Load_System_Config>(old).ConfigurationList[0]).Length);
+            }
+            finally
+            {
+                BaseMessage.PLC_Type = type;
+                BaseMessage.FirmwareVersion = firmware;
+            }
         }
 
         [Fact]
