@@ -2,8 +2,7 @@ namespace PLC_Message_Library
 {
     /// <summary>
     /// The values are bit flags, 0x01 link quality, 0x02 channel synchronization and 0x04 MAC
-    /// statistics; the combined members are their ORs, for example 0x01 | 0x04 = 0x05, but 0x05 is
-    /// named Channel_Synch_and_MAC_Statistics rather than matching that sum.
+    /// statistics; the combined members are their ORs, for example 0x02 | 0x04 = 0x06.
     /// </summary>
     public enum LinkQualityControlMask { Disable_All = 0x00, // Disable link quality control
                                   Enable_Link_Quality_Report = 0x01, // Enable device link quality reporting
@@ -16,9 +15,9 @@ namespace PLC_Message_Library
                                   [PLC_Attributes.MessageData("PRIME", "G3", "Flex")]
                                   Enable_MAC_Statistics_Report = 0x04, //Enable MAC statistics reporting
                                   [PLC_Attributes.MessageData("PRIME", "G3", "Flex")]
-                                  Enable_Channel_Synch_and_MAC_Statistics = 0x05,
+                                  Enable_Channel_Synch_and_MAC_Statistics = 0x06,
                                   [PLC_Attributes.MessageData("PRIME", "G3", "Flex")]
-                                  Enable_Link_Quality_Report_and_Mac_Statistics = 0x06,
+                                  Enable_Link_Quality_Report_and_Mac_Statistics = 0x05,
                                   [PLC_Attributes.MessageData("PRIME", "G3", "Flex")]
                                   Enable_All = 0x07, // Enable any and all PHY/MAC statistics
                                   // Other names (013 UserScripts); reports with their statistics memory

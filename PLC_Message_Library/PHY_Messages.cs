@@ -68,7 +68,7 @@ namespace PLC_Message_Library
                 // Moves the offset past the blob bytes the ByteArray has already consumed. Keep
                 // this step paired with the body length below so the two agree on how far the
                 // message reaches.
-                offset += this.BlobLength - 4;
+                offset += this.BlobLength;
                 // The body is the 2-byte BlobId plus the 2-byte length field, followed by the blob
                 // itself. For example, a 10-byte blob gives a body length of 14.
                 this.MessageBodyLength = (UInt16)(4 + this.BlobLength); // 4 + DataLength
@@ -94,6 +94,7 @@ namespace PLC_Message_Library
                 {
                     this.blobLength = (ushort)this.BlobDataArray.Length;
                 }
+                this.MessageBodyLength = (UInt16)(4 + this.blobLength);
                 // The base class writes the header first, and the body fields must follow it in
                 // this order: BlobId, then length, then data. ReadMessage expects exactly that
                 // sequence.

@@ -41,6 +41,32 @@ namespace PLC_Application_Suite.Tests
         }
 
         [Fact]
+        public void EachCombinedLinkQualityMaskSetsTheBitsItNames()
+        {
+            Assert.Equal(LinkQualityControlMask.Enable_Channel_Synchronization | LinkQualityControlMask.Enable_MAC_Statistics_Report,
+                LinkQualityControlMask.Enable_Channel_Synch_and_MAC_Statistics);
+            Assert.Equal(LinkQualityControlMask.Enable_Link_Quality_Report | LinkQualityControlMask.Enable_MAC_Statistics_Report,
+                LinkQualityControlMask.Enable_Link_Quality_Report_and_Mac_Statistics);
+        }
+
+        [Fact]
+        public void AWriteBlobIsFramedWithItsDataAndEndsWhereItsBlobEnds()
+        {
+            System_GUI.Program.RegisterMessages();
+            WriteBlob sent = new WriteBlob();
+            sent.BlobDataArray = new ByteArray(new byte[] { 1, 2, 3 });
+            MemoryStream ms = new MemoryStream();
+            sent.MakeMessage(ms);
+            byte[] frame = sent.MakeSerialMessage(ms);
+            Assert.Equal(sent.TotalMessageLength, new WriteBlob().ReadMessage(frame, 0));
+
+            MessageQueue receiveQueue = new MessageQueue(new PLC_MessageHeader());
+            new Thread(() => { Thread.Sleep(100); receiveQueue.QueueMessage(frame); }).Start();
+            WriteBlob received = receiveQueue.WaitForMessage(sent.Id, typeof(WriteBlob), 3000) as WriteBlob;
+            Assert.Equal(new byte[] { 1, 2, 3 }, received.BlobDataArray.Data);
+        }
+
+        [Fact]
         public void WordArrayParsesHexWordsAndWritesThemLittleEndian()
         {
             WordArray words = new WordArray("FE80 0 7755", ' ');
