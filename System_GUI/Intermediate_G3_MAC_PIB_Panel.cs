@@ -362,7 +362,7 @@ namespace System_GUI
                     Age = tlv.Value[i++];
 
                     // In this layout Age comes before the phase byte. The multi-record layout
-                    // below reads phase before Age.
+                    // below carries no phase.
                     Neighbor = (tlv.Value[i++] == 0) ? false : true;
 
                     RxPhase = (RelativePhase)tlv.Value[i++];
@@ -415,7 +415,7 @@ namespace System_GUI
                         }
 
                         LQI = tlv.Value[i++];
-                        RxPhase = (RelativePhase)tlv.Value[i++];
+                        RxPhase = RelativePhase._0;
                         Age = tlv.Value[i++];
 
                         string neighborFlag = (tlv.Value[i++] != 0) ? "T" : "F";

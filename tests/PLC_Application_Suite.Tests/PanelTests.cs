@@ -289,8 +289,20 @@ namespace PLC_Application_Suite.Tests
                     Tuple.Create(4, (iBaseMessage)lite, "0x9000", " = 0", " = 7", false) })
                 {
                     ChoosePort(Port(family.Item1));
+                    if (family.Item1 == 1)
+                    {
+                        // A neighbour table entry in the 9-byte layout (no phase) is listed under its table
+                        Window.Value._sendQueue.QueueMessage(new Set_G3_MAC_PIB { G3_MAC_TLV = new G3_MAC_PIB_TLV {
+                            PIB = G3_MAC_PIB.Neighbor_Table.ID, Length = 9, Value = new ByteArray(new byte[] { 0, 0, 0, 0, 0, 0, 7, 3, 1 }) } });
+                    }
                     Show("MACPIB");
                     WaitUntil(() => Node(family.Item3).EndsWith(family.Item4), "the modem's value of " + family.Item3);
+                    if (family.Item1 == 1)
+                    {
+                        string table = string.Format("0x{0:X8}", G3_MAC_PIB.Neighbor_Table.ID);
+                        WaitUntil(() => OnWindow(() => Window.Value.Controls.Find("tabPageMACPIB", true).First().Controls[0].Controls.OfType<TreeView>().First()
+                            .Nodes.Find(table, true).SelectMany(n => n.Nodes.Cast<TreeNode>()).Any(n => n.Text.Contains("LQI=7 ") && n.Text.Contains("Age=3 Neighbor=T"))), "the neighbour entry");
+                    }
                     Assert.Equal(family.Item6, OnWindow(() => MenuItem("Tools", "textTransferToolStripMenuItem").Enabled));
                     Window.Value._sendQueue.QueueMessage(family.Item2);
                     Show("MACPIB");
