@@ -63,9 +63,9 @@ namespace CalraVan.PRIME_Dialogs
         }
 
         /// <summary>
-        /// The input must be six hex groups separated by colons, such as 00:1A:2B:3C:4D:5E.
-        /// Convert.ToByte with base 16 throws on a group that is not valid hex, and gives an
-        /// overflow error above FF.
+        /// The input must be six hex groups separated by colons, such as 00:1A:2B:3C:4D:5E. An
+        /// empty group, a group that is not valid hex or one above FF is refused like a wrong
+        /// group count.
         /// </summary>
         private void button_Locate_Click(object sender, EventArgs e)
         {
@@ -79,7 +79,20 @@ namespace CalraVan.PRIME_Dialogs
                 _EUI_Address = new byte[6];
                 for (int i = 0 ;  i <  split.Length;  ++i)
                 {
-                    byte b = Convert.ToByte(split[i],16);
+                    byte b;
+                    try
+                    {
+                        b = Convert.ToByte(split[i],16);
+                    }
+                    catch (Exception ex)
+                    {
+                        if (!(ex is FormatException || ex is OverflowException || ex is ArgumentException))
+                        {
+                            throw;
+                        }
+                        MessageBox.Show("_EUI must contain six bytes\r\nFormat must be '00:00:00:00:00:00'", "_EUI Address error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
                     _EUI_Address[i] = b;
                 }
                 PRIME_RequestSwitchList request = new PRIME_RequestSwitchList();

@@ -282,6 +282,10 @@ namespace PLC_Application_Suite.Tests
             Answer(f => f.Text == "_EUI Address error", f => { refused = f.Text; f.Close(); });
             Do(() => { find.Controls["textBox_EUI"].Text = "00:11:22:00"; Press(find.Controls["button_Locate"]); });
             Assert.Equal("_EUI Address error", refused);
+            refused = null;
+            Answer(f => f.Text == "_EUI Address error", f => { refused = f.Text; f.Close(); });
+            Do(() => { find.Controls["textBox_EUI"].Text = "00:11::00:00:04"; Press(find.Controls["button_Locate"]); });
+            Assert.Equal("_EUI Address error", refused);
 
             Do(() => { find.Controls["textBox_EUI"].Text = "00:11:22:00:00:04"; Press(find.Controls["button_Locate"]); });
             PRIME_SwitchTerminalListForm list = null;
