@@ -70,9 +70,8 @@ namespace User_Scripts
                                 catch(MessageTimeOutException)
                                 {
                                     BasicForm.DisplayStatus(BasicForm._logStatus, "Timeout waiting for G3 MAC PIB reply");
-                                    // A read-back timeout on a scalar PIB returns from the whole
-                                    // method. Any PIBs not yet visited are left uncleared.
-                                    return;
+                                    // A read-back timeout on a scalar PIB is logged, and the walk
+                                    // goes on to the next PIB, as for a table.
                                 }
 
                                 // A fresh request object is used for each send.

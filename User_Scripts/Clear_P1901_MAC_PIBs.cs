@@ -52,9 +52,8 @@ namespace User_Scripts
                             catch (MessageTimeOutException ex)
                             {
                                 BasicForm.DisplayStatus(BasicForm._logStatus, "Timeout waiting for P1901.2 MAC PIB reply");
-                                // A read-back timeout ends the entire script, unlike a clear
-                                // timeout.
-                                return;
+                                // A read-back timeout is logged, and the loop goes on with the
+                                // rest, as after a clear timeout.
                             }
                             pibRequestMessage = new Request_G3_MAC_PIB();
                         }
