@@ -1680,9 +1680,6 @@ namespace User_Scripts
                     logControl.Log(Color.Red, string.Format("Changing modulation to: {0}", Print.Enum(ptp.Modulation)));
                     for (int i = 0; (!exit) && (i < _SelectedToneMasksList.Count); i++)
                     {
-                        // Reset before each dwell so a Set from a previous stop cannot end the
-                        // next wait at once; this also restarts the progress-bar ticking.
-                        _EndTestEvent.Reset();
                         logControl.Log(Color.Red, "****************************************************************");
                         logControl.Log(Color.Red, string.Format("Setting Tone Mask: {0}", _SelectedToneMasksList[i].Mask.ToString()));
                         
