@@ -6,8 +6,8 @@ using PLC_Attributes;
 namespace CalraVan.Messages.G3_Messages
 {
     /// <summary>
-    /// Writes ADP PIB attribute 9 with New_GMK_Time as its value. The PIB_Value TLV is one byte
-    /// long.
+    /// Writes ADP PIB attribute 35 with New_GMK_Time as its value. The PIB_Value TLV is
+    /// declared one byte long, and setting UINT16 makes it two.
     /// </summary>
     [MessageAttribute("DC", "Host", "G3")]
     [MiddleWareAttribute(MiddlewareDevices.TI_PLC_Host, MessageType.Actuate, 5148)]
