@@ -259,11 +259,16 @@ namespace PLC_Application_Suite.Tests
             }
         }
 
+        static TreeView MacPibTree()
+        {
+            return Window.Value.Controls.Find("tabPageMACPIB", true).First().Controls[0].Controls.OfType<TreeView>().First();
+        }
+
         static string Node(string name)
         {
             return OnWindow(() =>
             {
-                TreeNode[] nodes = Window.Value.Controls.Find("tabPageMACPIB", true).First().Controls[0].Controls.OfType<TreeView>().First().Nodes.Find(name, true);
+                TreeNode[] nodes = MacPibTree().Nodes.Find(name, true);
                 // Text only once a reply for the node came (its bytes are kept in Tag)
                 return (nodes.Length == 0 || nodes[0].Tag == null) ? "" : nodes[0].Text;
             });
@@ -300,8 +305,7 @@ namespace PLC_Application_Suite.Tests
                     if (family.Item1 == 1)
                     {
                         string table = string.Format("0x{0:X8}", G3_MAC_PIB.Neighbor_Table.ID);
-                        WaitUntil(() => OnWindow(() => Window.Value.Controls.Find("tabPageMACPIB", true).First().Controls[0].Controls.OfType<TreeView>().First()
-                            .Nodes.Find(table, true).SelectMany(n => n.Nodes.Cast<TreeNode>()).Any(n => n.Text.Contains("LQI=7 ") && n.Text.Contains("Age=3 Neighbor=T"))), "the neighbour entry");
+                        WaitUntil(() => OnWindow(() => MacPibTree().Nodes.Find(table, true).SelectMany(n => n.Nodes.Cast<TreeNode>()).Any(n => n.Text.Contains("LQI=7 ") && n.Text.Contains("Age=3 Neighbor=T"))), "the neighbour entry");
                     }
                     Assert.Equal(family.Item6, OnWindow(() => MenuItem("Tools", "textTransferToolStripMenuItem").Enabled));
                     Window.Value._sendQueue.QueueMessage(family.Item2);
