@@ -516,6 +516,9 @@ namespace ApplicationSuiteLibrary
                     done = true;
                 }
             }
+            // The peer closed or the read failed: the socket is closed and the write thread
+            // released.
+            Close(arg);
         }
 
         /// <summary>

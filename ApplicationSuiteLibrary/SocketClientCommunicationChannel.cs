@@ -32,7 +32,8 @@ namespace ApplicationSuiteLibrary
 
 		/// <summary>
 		/// Takes no arguments to use the configured address and port, or a (string host, int port)
-		/// pair. Errors go to OpenExceptionError and the method still returns true.
+		/// pair. Errors go to OpenExceptionError, and the method returns false when no connection
+		/// was made.
 		/// </summary>
 		public override bool Open(params object[] openParemeters)
 		{
@@ -66,8 +67,9 @@ namespace ApplicationSuiteLibrary
 			catch (Exception ex)
 			{
 				OpenExceptionError(ex, null);
+				retval = false;
 			}
-			return retval;
+			return retval && Connection != null;
 		}
 	}
 }

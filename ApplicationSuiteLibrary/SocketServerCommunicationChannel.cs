@@ -83,11 +83,10 @@ namespace ApplicationSuiteLibrary
             }
             catch (Exception ex)
             {
-                // On failure Socket and Connection are cleared, so this instance needs new ones
-                // before another Open.
+                // On failure Connection is cleared; the socket and its event subscriptions stay, so
+                // the same instance can be opened again.
                 OpenExceptionError(ex, null);
                 retVal = false;
-                Socket = null;
                 Connection = null;
             }
             if (retVal)
@@ -100,8 +99,9 @@ namespace ApplicationSuiteLibrary
         {
             if (Connection != null)
             {
+                BasicSocket.Close(Connection);
             }
-            // A new connection replaces the previous Connection reference.
+            // A new connection replaces the previous one, which is closed above.
             Connection = arg;
 
             // The lambda captures arg, so each read thread keeps its own connection.

@@ -320,8 +320,8 @@ namespace Common
                             lock (param.ReadSyncObject)
                             {
                                 // we got one return a message. add the
-                                // message to the read queue
-                                param.ReadQueue.Enqueue(msg);
+                                // message body, which Read decompresses, to the read queue
+                                param.ReadQueue.Enqueue(messageBody);
                                 // signal that a message is ready to be 
                                 // de-queued and read by the code directly above
                                 // us.
@@ -539,9 +539,18 @@ namespace Common
             formatter.Serialize(mem, data);
             mem.Position = 0;
             BinaryReader reader = new BinaryReader(mem);
+            byte[] body = CompressData(reader.ReadBytes((int)mem.Length));
+            // The header the read thread expects: an id byte, a flag byte whose 0x10 bit announces a
+            // four-byte size, then the body's size, most significant byte first.
+            byte[] size = BitConverter.GetBytes(body.Length);
+            Array.Reverse(size);
+            byte[] frame = new byte[6 + body.Length];
+            frame[1] = 0x10;
+            Buffer.BlockCopy(size, 0, frame, 2, 4);
+            Buffer.BlockCopy(body, 0, frame, 6, body.Length);
             lock (arg.WriteSyncObject)
             {
-                arg.WriteQueue.Enqueue(CompressData(reader.ReadBytes((int)mem.Length)));
+                arg.WriteQueue.Enqueue(frame);
             }
             arg.WriteEventWaitHandle.Set();
         }

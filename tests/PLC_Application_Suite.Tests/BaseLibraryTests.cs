@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using ApplicationSuiteLibrary;
 using IP_Protocols;
@@ -159,6 +162,47 @@ namespace PLC_Application_Suite.Tests
             Assert.Equal(0x1Au, form.ParseString("0x1A"));
             Assert.Equal(0x1Au, form.ParseString("1A"));
             Assert.Equal(0u, form.ParseString(""));
+        }
+
+        [Fact]
+        public void SocketChannelsTellAFailedOpenAndTheServerClosesTheConnectionsItDrops()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            // Nothing listens on the port yet
+            Assert.False(new SocketClientCommunicationChannel(new PLC_MessageHeader(), "127.0.0.1", port).Open());
+
+            // Opened with a host and no port it fails, and the same channel then opens
+            SocketServerCommunicationChannel server = new SocketServerCommunicationChannel("127.0.0.1", port);
+            List<SocketThreadParameters> closed = new List<SocketThreadParameters>();
+            server.Socket.CloseEvent += arg => { lock (closed) closed.Add(arg); };
+            Assert.False(server.Open("127.0.0.1"));
+            Assert.True(server.Open());
+            Thread.Sleep(500);
+            try
+            {
+                using (TcpClient first = new TcpClient("127.0.0.1", port))
+                {
+                    for (int i = 0; i < 50 && server.Connection == null; i++) Thread.Sleep(100);
+                    SocketThreadParameters firstConnection = server.Connection;
+                    TcpClient second = new TcpClient("127.0.0.1", port);
+                    // The second client's connection replaces the first, which is closed
+                    first.GetStream().ReadTimeout = 5000;
+                    Assert.Equal(0, first.GetStream().Read(new byte[1], 0, 1));
+                    Assert.NotSame(firstConnection, server.Connection);
+                    // A client that closes has its connection closed at the server too
+                    SocketThreadParameters secondConnection = server.Connection;
+                    second.Close();
+                    for (int i = 0; i < 50 && !closed.Contains(secondConnection); i++) Thread.Sleep(100);
+                    Assert.Contains(secondConnection, closed);
+                }
+            }
+            finally
+            {
+                server.Close();
+            }
         }
     }
 }
