@@ -409,6 +409,8 @@ namespace CalraVan
                 if (dc.Is_G3)
                 {
                     request = new G3_DC_RequestActiveNodeList();
+                    this.menuStrip_Manager.Items["multicastFirmwareUpgradeToolStripMenuItem"].Visible = false;
+                    this.menuStrip_Manager.Items["findNodeToolStripMenuItem"].Visible = false;
                     SetTitle(string.Format("CalteZa G3 DC Manager {2} - IP Address={0}  Port={1}", _DC_IP_Address.ToString(), _DC_PortAddress, _Version));
                     if (_TreeListControl == null)
                     {
@@ -426,7 +428,7 @@ namespace CalraVan
                 else
                 {
                     // The firmware-upgrade and find-node menus are shown only for the non-G3
-                    // variant, and nothing shown hides them again on a later G3 connection.
+                    // variant; a later G3 connection hides them again.
                     this.menuStrip_Manager.Items["multicastFirmwareUpgradeToolStripMenuItem"].Visible = true;
                     this.menuStrip_Manager.Items["findNodeToolStripMenuItem"].Visible = true;
                     request = new PRIME_RequestSwitchList();

@@ -274,6 +274,7 @@ namespace CalraVan
         private ToolStripMenuItem pathRequestToolStripMenuItem;
         private ToolStripMenuItem detachToolStripMenuItem;
         private bool _PathRequestActive = false;
+        private readonly object _PathRequestLock = new object();
         private System.ComponentModel.IContainer components = null;
         #endregion
         #region Constructor
@@ -372,15 +373,19 @@ namespace CalraVan
         #region SendPathRequest(TreeListNode tln)
         private void SendPathRequest(TreeListNode tln)
         {
-            while (_PathRequestActive)
+            // The wait and the claim are one step under the lock, so only one thread at a time
+            // sends a path request and reads the shared queue for its replies.
+            lock (_PathRequestLock)
             {
-                Thread.Sleep(1000);
+                while (_PathRequestActive)
+                {
+                    Thread.Sleep(1000);
+                }
+                // begin processing messages
+                _PathRequestActive = true;
             }
             try
             {
-                // begin processing messages
-                _PathRequestActive = true;
-
                 Messages.G3_DC_PathRequest prequest = new Messages.G3_DC_PathRequest();
                 Messages.G3_DC_NodeInfo ni = tln.Tag as CalraVan.Messages.G3_DC_NodeInfo;
                 prequest.ShortAddress = ni.Get_UInt16(Messages.TLV_Id.Short_Address);

@@ -22,7 +22,7 @@ namespace CalraVan.Messages
         /// 
         /// </summary>
         [MessageDataAttribute]
-        private ushort Status { get; set; }
+        public ushort Status { get; set; }
         #endregion
 
         #region Constructors

@@ -207,6 +207,7 @@ namespace CalraVan.PRIME_Dialogs
                     }
                 }
             }
+            PRIME_ReceiveSwitchTerminalList.MessageReadEventHandler -= new BaseMessage.MessageHanderEvent(CheckForEUI);
         }
 
         /// <summary>

@@ -204,6 +204,11 @@ namespace PLC_Application_Suite.Tests
             Dc.Stop();
             Assert.IsType<PRIME_SwitchTreeList>(Connect("PRIME"));
             Assert.Contains("PRIME DC Manager", Do(() => Main.Text));
+            Assert.True(Do(() => MenuItem("findNodeToolStripMenuItem").Visible));
+            // A G3 DC after a PRIME one: the PRIME-only menus go
+            Dc.Stop();
+            Assert.IsType<G3_TreeList>(Connect("G3"));
+            Assert.False(Do(() => MenuItem("findNodeToolStripMenuItem").Visible));
         }
 
         [Fact]
@@ -292,6 +297,10 @@ namespace PLC_Application_Suite.Tests
             Assert.True(Until(() => (list = Do(() => Application.OpenForms.OfType<PRIME_SwitchTerminalListForm>().FirstOrDefault())) != null));
             Assert.True(Until(() => Do(() => All<TreeListControl>(list).First().TreeListNodes.Selection.Count == 1)));
             Assert.Equal("00:11:22:00:00:04", Do(() => All<TreeListControl>(list).First().TreeListNodes.Selection[0].GetValue(1)));
+            // The search lets go of the terminal lists' replies once done
+            Func<Delegate> handlers = () => (Delegate)typeof(PRIME_ReceiveSwitchTerminalList).GetField("MessageReadEventHandler",
+                System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            Assert.True(Until(() => handlers() == null || handlers().GetInvocationList().All(d => d.Target != find)));
         }
 
         [Fact]

@@ -4,8 +4,8 @@ using PLC_Attributes;
 namespace CalraVan.Messages.G3_Messages
 {
     /// <summary>
-    /// Writes a 16-bit value through the base PIB TLV layout, sending PIB id 9 with the value in a
-    /// two-byte TLV.
+    /// Writes a 16-bit value through the base PIB TLV layout, sending PIB id 0x24 with the value in
+    /// a two-byte TLV.
     /// </summary>
     [MiddleWareAttribute(MiddlewareDevices.PLC_C13, MessageType.Request, 0x141D)]
     [MessageAttribute("DC", "Host", "G3")]

@@ -6,7 +6,7 @@ using PLC_Attributes;
 namespace CalraVan.Messages.G3_Messages
 {
     /// <summary>
-    /// Writes ADP PIB attribute 24 with Max_Attempts as its value. The PIB_Value TLV is one byte
+    /// Writes ADP PIB attribute 64 with Max_Attempts as its value. The PIB_Value TLV is one byte
     /// long.
     /// </summary>
     [MiddleWareAttribute(MiddlewareDevices.TI_PLC_Host, MessageType.Actuate, 5146)]
