@@ -20,6 +20,7 @@ namespace PLC_Host_Message_Library
 
 		public G3_MAC_PIB_RREQ_RetriesWaitTime()
 		{
+			MAC_PIB_TLV = new G3_MAC_PIB_TLV();
 		}
 
 		public G3_MAC_PIB_RREQ_RetriesWaitTime(byte[] serialData, int offset)

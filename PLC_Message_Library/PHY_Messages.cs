@@ -869,7 +869,7 @@ namespace PLC_Message_Library
             int length = base.MakeMessage(ms);
 
             // Debug level, Event Id packed into the Event value
-            UInt16 value = (UInt16)((EventId << 4) + (DebugLevel - 1));
+            UInt16 value = (UInt16)((EventId << 4) + DebugLevel);
             ms.Write(BitConverter.GetBytes(value), 0, 2);
             ms.Write(BitConverter.GetBytes(this.TimeTag), 0, 4);
 

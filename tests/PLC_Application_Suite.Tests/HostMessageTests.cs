@@ -238,6 +238,21 @@ namespace PLC_Application_Suite.Tests
             Assert.Equal(StatusCode.Success, Assert.IsType<Status_Reply>(Decode(EmptyStatusReply(9))).Status);
         }
 
+        [Fact]
+        public void MessagesMadeHereDecodeAsTheyWereMade()
+        {
+            // A log event of debug level 0: the level is the event value's low 4 bits, the id above
+            LogEvent log = new LogEvent { EventId = 0x123, TimeTag = 7 };
+            LogEvent logRead = new LogEvent(Frame(log), 0);
+            Assert.Equal(new[] { 0, 0x123 }, new int[] { logRead.DebugLevel, logRead.EventId });
+
+            G3_MAC_PIB_RREQ_RetriesWaitTime wait = new G3_MAC_PIB_RREQ_RetriesWaitTime { PIB_Id = G3_MAC_PIB.ADP_RREQ_Retries_Wait.ID, WaitTime = 300 };
+            Assert.Equal(300, new G3_MAC_PIB_RREQ_RetriesWaitTime(Frame(wait), 0).WaitTime);
+
+            CalraVan.Messages.PRIME_SetPIBResponse response = new CalraVan.Messages.PRIME_SetPIBResponse { Status = 5 };
+            Assert.Equal(5, new CalraVan.Messages.PRIME_SetPIBResponse(Frame(response), 0).Status);
+        }
+
         [Theory]
         [InlineData(-1, StatusCode.Success)]
         [InlineData(4, StatusCode.Header_CRC_Error)]
