@@ -207,7 +207,8 @@ namespace System_GUI
                 iDataTransfer ack = dt.MakeAck();
                 Basic.BasicForm._sendQueue.QueueMessage(ack);
 
-                if (dt.Page == 0)
+                // A later page gives the size too when page 0 was missed
+                if (dt.Page == 0 || FileTransferPageSize == 0)
                 {
                     if (BaseMessage.PLC_Type == DeviceType.LITE_PLC)
                         FileTransferPageSize = 56;
@@ -306,7 +307,9 @@ namespace System_GUI
 
             Debug.Print("Sending {0} Missing Pages..", missingPages);
 
-            int pagesPerMessage = (int)FileTransferPageSize / 4;
+            // With no page received yet the size is unknown (0), and one page number goes in each
+            // message
+            int pagesPerMessage = Math.Max(1, (int)FileTransferPageSize / 4);
 
             iDataTransfer missingPageMessage = dt.MakeAck();
             missingPageMessage.MessageSubtype = MessageSubtype.AckReceived;
@@ -418,7 +421,7 @@ namespace System_GUI
             {
                 bool pageAlreadyReceived = _ReceivedPageArray[dt.Page];
 
-                if (dt.Page == 0)
+                if (dt.Page == 0 || FileTransferPageSize == 0)
                 {
                     if (PLC_Host_Message_Library.System_Information.DeviceType == DeviceType.LITE_PLC)
                         FileTransferPageSize = 56;

@@ -216,6 +216,8 @@ namespace System_GUI
             catch (System.Exception ex)
             {
                 Basic.BasicForm.BasicMessageBox(ex.Message);
+                Basic.TX_PHY_TestEnabled = false;
+                Basic.PHY_TestActive = false;
                 ResetPHY_Test();
                 EndTransmiting();
             }
@@ -383,6 +385,8 @@ namespace System_GUI
             catch (System.Exception ex)
             {
                 Basic.BasicForm.BasicMessageBox(ex.Message);
+                Basic.PHY_TestActive = false;
+                Basic.RX_PHY_TestEnabled = false;
                 ResetReceivePHY_Test();
                 EndReceiveTest();
             }

@@ -784,13 +784,13 @@ namespace User_Scripts
          }
       }
       /// <summary>
-      /// The text is parsed as a single byte; text that is empty or outside 0 to 255 fails TryParse
-      /// and sends 0.
+      /// The text is parsed as a whole number, which the TLV cuts to the PIB's length; text that is
+      /// empty or not a number fails TryParse and sends 0.
       /// </summary>
       private UInt64 ParseTextBox(MaskedTextBox tb)
       {
-         byte value = 0;
-         byte.TryParse(tb.Text, out value);
+         UInt64 value = 0;
+         UInt64.TryParse(tb.Text, out value);
          return value;
       }
       private delegate void DisplayErrorDelegate(String msg);

@@ -232,13 +232,13 @@ namespace User_Scripts
                 new Thread(new ThreadStart(delegate { SendChanges(tlvList); })) { Name = "Send P19101.2 MAC PIB Changes Thread", IsBackground = true }.Start();
         }
         /// <summary>
-        /// Byte.TryParse leaves 0 for empty, non-numeric or out-of-range text. For example, "300"
-        /// or "" gives 0, and "12" gives 12.
+        /// UInt64.TryParse leaves 0 for empty or non-numeric text. For example, "" gives 0, and
+        /// "300" gives 300, which the TLV cuts to the PIB's length.
         /// </summary>
         private UInt64 ParseTextBox(MaskedTextBox tb)
         {
-            byte value = 0;
-            Byte.TryParse(tb.Text, out value);
+            UInt64 value = 0;
+            UInt64.TryParse(tb.Text, out value);
             return value;
         }
         private delegate void DisplayErrorDelegate(string msg);

@@ -65,10 +65,9 @@ namespace User_Scripts
             try
             {
                 BasicForm._sendQueue.QueueMessage(info);
-                // If the reply is of another type, the cast yields null and the Count check below
-                // throws.
+                // A reply of another type casts to null and leaves the box as it was.
                 MAC_PIB_Reply reply = BasicForm.WaitForResponse(info.Id) as MAC_PIB_Reply;
-                if (reply.TLV_List.Count > 0)
+                if (reply != null && reply.TLV_List.Count > 0)
                 {
                     SetText(textBox1, reply.TLV_List[0].ConvertToString());
                 }
@@ -87,7 +86,7 @@ namespace User_Scripts
             {
                 BasicForm._sendQueue.QueueMessage(info);
                 MAC_PIB_Reply reply = BasicForm.WaitForResponse(info.Id) as MAC_PIB_Reply;
-                if (reply.TLV_List.Count > 0)
+                if (reply != null && reply.TLV_List.Count > 0)
                 {
                     SetText(textBox2, reply.TLV_List[0].ConvertToString());
                 }

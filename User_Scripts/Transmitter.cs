@@ -1465,7 +1465,7 @@ namespace User_Scripts
             // stage skips the rest.
             bool Ok = false;
             //Check if EVM is in PTP mode and if not change the mode and reset the EVM
-            if (_G3_SystemInfo.Mode == DeviceMode.POINT_TO_POINT)
+            if (_G3_SystemInfo != null && _G3_SystemInfo.Mode == DeviceMode.POINT_TO_POINT)
             {
                 Ok = true;
             }

@@ -175,12 +175,12 @@ namespace PLC_Application_Suite.Tests
                     // The statistics panel shows the modem's reports, which the transfer asked for
                     WaitUntil(() => Text("_averageReceivedSignalStrength") == Print.Enum(RSSI._90_dbuV) && Text("_numberOfPacketsDetected") != "0:", "reports shown");
 
-                    // The peer sends; the window, missing page 2, asks for it again
+                    // The peer sends; the window, missing pages 0 and 2, asks for them again
                     G3_File_Transfer file = new G3_File_Transfer { MessageType = MessageType.Data_Transfer, MessageSubtype = MessageSubtype.CONTROL,
                         Text = "dir/received.bin", Length = 1000, NumberOfPages = 4, MessageId = 9 };
                     peer.Send(file);
                     peer.NextFile(MessageSubtype.ACK);
-                    foreach (uint page in new uint[] { 0, 1, 3, 2 })
+                    foreach (uint page in new uint[] { 1, 3, 2, 0 })
                     {
                         if (page == 2)
                         {
@@ -188,7 +188,7 @@ namespace PLC_Application_Suite.Tests
                             file.MessageData = new byte[0];
                             peer.Send(file);
                             G3_File_Indication ask = peer.NextFile(MessageSubtype.AckReceived);
-                            Assert.Equal(new object[] { 1u, 2 }, new object[] { ask.NumberOfPages, BitConverter.ToInt32(ask.MessageData, 0) });
+                            Assert.Equal(new object[] { 2u, 0, 2 }, new object[] { ask.NumberOfPages, BitConverter.ToInt32(ask.MessageData, 0), BitConverter.ToInt32(ask.MessageData, 4) });
                             peer.Send(ask.MakeAck());
                         }
                         file.MessageSubtype = MessageSubtype.DATA;
@@ -203,7 +203,7 @@ namespace PLC_Application_Suite.Tests
                     Assert.Equal(0u, done.NumberOfPages);
                     peer.Send(done.MakeAck());
                     WaitUntil(() => Text("label_ReceiveStatus").Contains("Completed") && Text("_totalFilesReceived") == "1", "received and counted");
-                    Assert.Equal(new[] { 4, 1 }, new[] { Basic.RX_Stats.Packets, Basic.RX_Stats.MissingPackets });
+                    Assert.Equal(new[] { 4, 2 }, new[] { Basic.RX_Stats.Packets, Basic.RX_Stats.MissingPackets });
                     Assert.Equal(content, File.ReadAllBytes(Path.Combine(Path.GetTempPath(), "ComPort-" + Path.GetFileName(Port(1)).ToLower(), "received.bin")));
                 }
             }

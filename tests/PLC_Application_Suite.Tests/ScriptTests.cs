@@ -148,10 +148,11 @@ namespace PLC_Application_Suite.Tests
         }
 
         [Theory]
-        [InlineData("G3", "Set G3 MAC PIBs", "MaskedTextBox_0x00000059", "5", "0")]
+        [InlineData("G3", "Set G3 MAC PIBs", "MaskedTextBox_0x00000059", "300", "0")]
         [InlineData("G3:5.0.0.0", "Set G3 MAC PIBs", "MaskedTextBox_0x0100010D", "4", "0")]
         [InlineData("G3:5.0.0.0", "Set G3 ADP NIBs", "TextBox_0x00000010", "8", "0")]
         [InlineData("P1901_2:5.0.0.0", "Set P1901.2 MAC PIBs", "MaskedTextBox_0x0100010D", "4", "0")]
+        [InlineData("P1901_2:5.0.0.0", "Set P1901.2 MAC PIBs", "MaskedTextBox_0x01000107", "300", "0")]
         [InlineData("P1901_2:5.0.0.0", "Set P1901.2 ADP NIBs", "maskedTextBox_0x00000014", "9", "0")]
         [InlineData("G3", "Set G3 Configuration", "maskedTextBox_LongAddress", "00:80:E1:FF:FE:00:00:22", "00:80:E1:FF:FE:00:00:01")]
         [InlineData("P1901_2:5.0.0.0", "Set P1901.2 Configuration", "checkBox_TMR", "True", "False")]
