@@ -1,6 +1,6 @@
 using System;
-using System.IO;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -180,10 +180,16 @@ namespace PLC_Application_Suite.Tests
             server.Socket.CloseEvent += arg => { lock (closed) closed.Add(arg); };
             Assert.False(server.Open("127.0.0.1"));
             Assert.True(server.Open());
-            Thread.Sleep(500);
             try
             {
-                using (TcpClient first = new TcpClient("127.0.0.1", port))
+                // The listener binds on a thread of its own
+                TcpClient first = null;
+                for (int i = 0; i < 50 && first == null; i++)
+                {
+                    try { first = new TcpClient("127.0.0.1", port); }
+                    catch (SocketException) { Thread.Sleep(100); }
+                }
+                using (first)
                 {
                     for (int i = 0; i < 50 && server.Connection == null; i++) Thread.Sleep(100);
                     SocketThreadParameters firstConnection = server.Connection;
@@ -191,6 +197,7 @@ namespace PLC_Application_Suite.Tests
                     // The second client's connection replaces the first, which is closed
                     first.GetStream().ReadTimeout = 5000;
                     Assert.Equal(0, first.GetStream().Read(new byte[1], 0, 1));
+                    for (int i = 0; i < 50 && server.Connection == firstConnection; i++) Thread.Sleep(100);
                     Assert.NotSame(firstConnection, server.Connection);
                     // A client that closes has its connection closed at the server too
                     SocketThreadParameters secondConnection = server.Connection;
