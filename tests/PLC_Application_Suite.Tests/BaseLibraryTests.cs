@@ -191,19 +191,17 @@ namespace PLC_Application_Suite.Tests
                 }
                 using (first)
                 {
-                    for (int i = 0; i < 50 && server.Connection == null; i++) Thread.Sleep(100);
+                    MainWindowTests.WaitUntil(() => server.Connection != null, "first client accepted");
                     SocketThreadParameters firstConnection = server.Connection;
                     TcpClient second = new TcpClient("127.0.0.1", port);
                     // The second client's connection replaces the first, which is closed
                     first.GetStream().ReadTimeout = 5000;
                     Assert.Equal(0, first.GetStream().Read(new byte[1], 0, 1));
-                    for (int i = 0; i < 50 && server.Connection == firstConnection; i++) Thread.Sleep(100);
-                    Assert.NotSame(firstConnection, server.Connection);
+                    MainWindowTests.WaitUntil(() => server.Connection != firstConnection, "second client's connection stored");
                     // A client that closes has its connection closed at the server too
                     SocketThreadParameters secondConnection = server.Connection;
                     second.Close();
-                    for (int i = 0; i < 50 && !closed.Contains(secondConnection); i++) Thread.Sleep(100);
-                    Assert.Contains(secondConnection, closed);
+                    MainWindowTests.WaitUntil(() => { lock (closed) return closed.Contains(secondConnection); }, "second connection closed");
                 }
             }
             finally
