@@ -125,11 +125,9 @@ namespace PLC_Application_Suite.Tests
             log.LogToFile = true;
             log.LogFilename = file;
             log.Log("modem reset");
-            for (int i = 0; i < 100 && !File.Exists(file); i++)
-            {
-                Thread.Sleep(20);
-            }
-            Assert.Contains("modem reset", File.ReadAllText(file));
+            // The logger thread creates the file before it writes the entry, so wait for the text
+            Func<string> text = () => { try { return File.ReadAllText(file); } catch (IOException) { return ""; } };
+            MainWindowTests.WaitUntil(() => text().Contains("modem reset"), "the entry reaches the log file");
         }
 
         [Fact]
